@@ -1,0 +1,8 @@
+namespace Sense.Algorithm.FSI.Measure2d
+{
+    public enum ShowImageType
+    {
+        Fill,
+        OriginSizeRate
+    }
+}

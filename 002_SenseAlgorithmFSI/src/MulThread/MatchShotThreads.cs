@@ -1,0 +1,135 @@
+using HalconDotNet;
+using OpenCvSharp.Dnn;
+using Sense.Algorithm.FSI.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Sense.Algorithm.FSI.MulThread
+{
+    /// <summary>
+    /// Pool of ShotThread workers sharing one MatchTool; results from all workers go out through
+    /// ShotDoneEvent.
+    /// </summary>
+    public class MatchShotThreads
+    {
+        private bool _isRunning;
+        private bool stopFlag;
+        public List<ShotThread> TypeThreads;
+        public int ThreadCount { get; set; } = 8;
+        public MatchTool matchTool { get; private set; }
+        
+        public ShotDoneHandler ShotDoneEvent;
+
+        public bool IsRunning
+        {
+            get { return _isRunning; }
+        }
+        public MatchShotThreads()
+        {
+            stopFlag = false;
+            _isRunning = false;
+            TypeThreads = new List<ShotThread>();
+            matchTool = new MatchTool();
+        }
+
+        ~MatchShotThreads()
+        {
+            Stop();
+        }
+        public bool Start(string product)
+        {
+            // Stop first so repeated Start calls never leave old workers running.
+            this.Stop();
+            stopFlag = false;
+            HOperatorSet.SetSystem("temporary_mem_cache", "false");
+            this.matchTool = AppStatus.Instance.MatchTool;
+            // Only initialises when the shared tool is neither ready nor already initialising;
+            // another caller's init is not awaited.
+            if (!matchTool.isInit && !matchTool.isIniting)
+            {
+                matchTool.InitProduct(product);
+            }
+            //匹配Tool初始化是否OK
+            var isSucc = matchTool.isInit;
+            
+            TypeThreads = new List<ShotThread>();
+            for (var i = 0; i < ThreadCount; i++)
+            {
+                var thread = new ShotThread();
+                thread.TName = "Type-" + (i + 1);
+                thread.TIndex = i;
+                thread.matchTool = this.matchTool;
+                thread.ProcDone += OnTypeDone;
+                TypeThreads.Add(thread);
+            }
+
+            // If init failed, the built workers are discarded unstarted and the shared tool is
+            // disposed.
+            if (!isSucc)
+            {
+                //清理
+                this.Stop();
+            }
+            else
+            {
+                foreach (var item in TypeThreads)
+                {
+                    item.Start();
+                }
+                _isRunning = true;
+            }
+            return isSucc;
+        }
+        public void Stop()
+        {
+            stopFlag = true;
+            if (TypeThreads != null && TypeThreads.Count > 0)
+            {
+                foreach (var item in TypeThreads)
+                {
+                    if (item != null)
+                    {
+                        item.ProcDone -= OnTypeDone;
+                        item.Stop(100);
+                    }
+                }
+                TypeThreads.Clear();
+                TypeThreads = null;
+            }
+            // Disposes the tool taken from AppStatus, which other users of that instance share.
+            matchTool?.Dispose();
+            GC.Collect();
+            _isRunning = false;
+        }
+
+        public void AddShotData(ShotData input)
+        {
+            if (this.IsRunning && TypeThreads.Count > 0)
+            {
+                // Round-robin by frame number, e.g. index 19 with 8 workers goes to worker 3; the
+                // same index always lands on the same worker.
+                TypeThreads[input.imageIndex % ThreadCount].AddInspectData(input);
+            }
+        }
+        /// <summary>
+        /// Called from any worker thread, so ShotDoneEvent handlers must tolerate concurrent calls.
+        /// </summary>
+        private void OnTypeDone(MatchResult result)
+        {
+            try
+            {
+                if (ShotDoneEvent != null)
+                {
+                    ShotDoneEvent(result);
+                    Console.WriteLine("Shot Match 结果传输完成");
+                    Sense.Client.SDK.Logger.LogInfo("Shot Match 结果传输完成");
+                }
+            }
+            catch (Exception er)
+            {
+                Console.WriteLine("Shot Match Error:" + er.ToString());
+                Sense.Client.SDK.Logger.LogInfo("Shot Match Error:" + er.ToString());
+            }
+        }
+    }
+}
