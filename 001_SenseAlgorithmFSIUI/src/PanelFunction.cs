@@ -23,7 +23,7 @@ namespace Sense.Algorithm.FSI.UI
 
         PanelParamSet panelParam;
         Form frm = new Form();
-        public Pos posSite { get; set; } = Pos.Center;
+        public Pos posSite { get; set; } = Pos.Pattern;
         TimeCount tk = new TimeCount();
         int procNum = 0;
         private object locker = new object();

@@ -164,7 +164,7 @@ namespace Sense.Algorithm.FSI.UI
         /// <param name="productID"></param>
         /// <param name="pos"></param>
         /// <param name="dieIndex"></param>
-        public PanelModelSet(string productID, Pos pos = Pos.Pos1,int dieIndex=0)
+        public PanelModelSet(string productID, Pos pos = Pos.Pattern,int dieIndex=0)
         {
             try
             {
@@ -870,7 +870,7 @@ namespace Sense.Algorithm.FSI.UI
                 {
                     // The RGB buffer is read as interleaved BGR at 3 bytes per pixel. data.Image
                     // must therefore hold at least Width × Height × 3 bytes.
-                    Mat matImage = new Mat(data.Height, data.Width, MatType.CV_8UC3, pImage);
+                    Mat matImage = Mat.FromPixelData(data.Height, data.Width, MatType.CV_8UC3, pImage);
                     image.GenImageInterleaved(matImage.Data, "bgr", data.Width, data.Height, -1, "byte", data.Width, data.Height, 0, 0, -1, 0);
                     matImage.Dispose();
                 }

@@ -6,8 +6,6 @@ using System.Linq;
 using Sunny.UI;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using Sense.Algorithm.FSI.Managers;
-using Sense.Algorithm.FSI.Common;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using System.Drawing;
@@ -639,7 +637,7 @@ namespace Sense.Algorithm.FSI.UI
                 {
                     new SiteInfoInCameraView
                     {
-                        NeedleType = ckNeedle.Checked ? NeedleMarks.CircleMark : NeedleMarks.NoMark,
+                        NeedleType = ckNeedle.Checked ? NeedleMarks.NeedleAndInspect : NeedleMarks.NoNeedle,
                         PixelHeight = (ushort)10000,
                         PixelWidth = (ushort)10000,
                         DieType = (ushort)CurDieType
@@ -741,7 +739,7 @@ namespace Sense.Algorithm.FSI.UI
                                         LeftTopPixelY = (ushort)(procModel.CenterY - CurrProduct.DiePositions[0][(int)procModel.SiteIndex].SiteHeight),
                                         PixelWidth =(ushort)( CurrProduct.DiePositions[0][(int)procModel.SiteIndex].SiteWidth*2),
                                         PixelHeight =(ushort)( procModel.CenterY - CurrProduct.DiePositions[0][(int)procModel.SiteIndex].SiteHeight*2),
-                                        NeedleType = NeedleMarks.CircleMark  }};
+                                        NeedleType = NeedleMarks.NeedleAndInspect  }};
 
                                         // The same one-below conversion from SiteIndex to a
                                         // zero-based site index is used here as in Process.
@@ -773,7 +771,7 @@ namespace Sense.Algorithm.FSI.UI
                                         // Only the ST02 task moves the selection back to the first
                                         // entry, and it does so through SetSelectIndex because it
                                         // runs off the UI thread.
-                                        if (procModel.SiteIndex == Pos.ST02)
+                                        if (procModel.SiteIndex == Pos.Site_2)
                                         {
                                             SetSelectIndex(0);
                                         }

@@ -26,7 +26,7 @@ namespace Sense.Algorithm.FSI.UI
         /// <summary>
         /// SiteIndex
         /// </summary>
-        public Pos SiteIndex { get; set; } = Pos.Mid;
+        public Pos SiteIndex { get; set; } = Pos.Pattern;
         /// <summary>
         ///     图片在DIE中心X坐标 (µm)
         /// </summary>

@@ -30,8 +30,8 @@ namespace Sense.Algorithm.FSI
             int dieTypeIndex = 0;
             foreach (var dieFile in waferFiles)
             {
-                int dieX = Convert.ToInt32(dieFile.Split("_")[1]);
-                int dieY = Convert.ToInt32(dieFile.Split("_")[2]);
+                int dieX = Convert.ToInt32(dieFile.Split('_')[1]);
+                int dieY = Convert.ToInt32(dieFile.Split('_')[2]);
 
                 // Abs makes dies on either side of the zero die count by distance, so the pattern
                 // mirrors about the zero die instead of wrapping.
@@ -56,8 +56,8 @@ namespace Sense.Algorithm.FSI
 
             List<string> currentGroupFiles = groupsFiles[dieTypeIndex];
             // Max and Min throw InvalidOperationException when this group has no files.
-            List<int> allDiesXs = currentGroupFiles.Select(f => Convert.ToInt32(Path.GetFileName(f).Split("_")[1])).ToList();
-            List<int> allDiesYs = currentGroupFiles.Select(f => Convert.ToInt32(Path.GetFileName(f).Split("_")[2])).ToList();
+            List<int> allDiesXs = currentGroupFiles.Select(f => Convert.ToInt32(Path.GetFileName(f).Split('_')[1])).ToList();
+            List<int> allDiesYs = currentGroupFiles.Select(f => Convert.ToInt32(Path.GetFileName(f).Split('_')[2])).ToList();
 
             // Integer division happens before Convert, so the centre rounds toward zero. For X
             // from 25 to 40 the centre is 32.
@@ -71,13 +71,13 @@ namespace Sense.Algorithm.FSI
 
             // Offsets are scaled by the die-type pitch because same-type dies repeat only every
             // dieTypeColNum columns and every dieTypeRowNum rows.
-            List<string> filteredDieFiles = currentGroupFiles.Where(f => Convert.ToInt32(Path.GetFileName(f).Split("_")[1]) >= dieCenterX - offsetX * dieTypeColNum
-            && Convert.ToInt32(Path.GetFileName(f).Split("_")[1]) <= dieCenterX + offsetX * dieTypeColNum
-            && Convert.ToInt32(Path.GetFileName(f).Split("_")[2]) >= dieCenterY - offsetY * dieTypeRowNum
-            && Convert.ToInt32(Path.GetFileName(f).Split("_")[2]) <= dieCenterY + offsetY * dieTypeRowNum).Select(f => f).ToList();
+            List<string> filteredDieFiles = currentGroupFiles.Where(f => Convert.ToInt32(Path.GetFileName(f).Split('_')[1]) >= dieCenterX - offsetX * dieTypeColNum
+            && Convert.ToInt32(Path.GetFileName(f).Split('_')[1]) <= dieCenterX + offsetX * dieTypeColNum
+            && Convert.ToInt32(Path.GetFileName(f).Split('_')[2]) >= dieCenterY - offsetY * dieTypeRowNum
+            && Convert.ToInt32(Path.GetFileName(f).Split('_')[2]) <= dieCenterY + offsetY * dieTypeRowNum).Select(f => f).ToList();
 
             // Sorting by site last keeps a die's site images next to each other.
-            List<string> sortedFilteredFiles = filteredDieFiles.OrderBy(f => Convert.ToInt32(Path.GetFileName(f).Split("_")[1])).ThenBy(f => Convert.ToInt32(Path.GetFileName(f).Split("_")[2])).ThenBy(f => Convert.ToInt32(Path.GetFileNameWithoutExtension(f).Split("_")[3])).ToList();
+            List<string> sortedFilteredFiles = filteredDieFiles.OrderBy(f => Convert.ToInt32(Path.GetFileName(f).Split('_')[1])).ThenBy(f => Convert.ToInt32(Path.GetFileName(f).Split('_')[2])).ThenBy(f => Convert.ToInt32(Path.GetFileNameWithoutExtension(f).Split('_')[3])).ToList();
 
             // Each die has siteNum images, so selectedDieNum dies need selectedDieNum * siteNum
             // files. The list is sorted by X first, so truncation keeps the lowest X columns. With
@@ -246,7 +246,7 @@ namespace Sense.Algorithm.FSI
                 for (var i = 0; i < disOrderFiles.Count; i++)
                 {
                     var imagesName = Path.GetFileNameWithoutExtension(disOrderFiles[i]);
-                    var numStrings = imagesName.Split("_");
+                    var numStrings = imagesName.Split('_');
                     // Every underscore-separated field of the name must parse as an integer,
                     // otherwise int.Parse throws.
                     var dieInfo = Array.ConvertAll(numStrings, p => int.Parse(p)).ToList<int>();
@@ -281,8 +281,8 @@ namespace Sense.Algorithm.FSI
         {
             List<string> orderFiles = new List<string>();
 
-            orderFiles = disOrderFiles.OrderBy(x => Convert.ToInt32(Path.GetFileName(x).Split("_")[1])).ThenBy(x => Convert.ToInt32(Path.GetFileName(x).Split("_")[1]))
-                .ThenBy(x => Convert.ToInt32(Path.GetFileNameWithoutExtension(x).Split("_")[2])).ToList();
+            orderFiles = disOrderFiles.OrderBy(x => Convert.ToInt32(Path.GetFileName(x).Split('_')[1])).ThenBy(x => Convert.ToInt32(Path.GetFileName(x).Split('_')[1]))
+                .ThenBy(x => Convert.ToInt32(Path.GetFileNameWithoutExtension(x).Split('_')[2])).ToList();
 
             return orderFiles;
         }
@@ -297,10 +297,10 @@ namespace Sense.Algorithm.FSI
             var allImages = Directory.GetFiles(waferPath, "*.bmp").ToList();
             // Keeps only dies whose X + Y is odd, a checkerboard half. Abs makes negative odd sums
             // count too.
-            var skipedFiles = allImages.Where(x => Math.Abs(Convert.ToInt32(Path.GetFileName(x).Split("_")[1]) + Convert.ToInt32(Path.GetFileName(x).Split("_")[2])) % 2 == 1).Select(x => x).ToList();
+            var skipedFiles = allImages.Where(x => Math.Abs(Convert.ToInt32(Path.GetFileName(x).Split('_')[1]) + Convert.ToInt32(Path.GetFileName(x).Split('_')[2])) % 2 == 1).Select(x => x).ToList();
             // Groups by site number in ascending order. Within a group the order follows
             // Directory.GetFiles.
-            groupedDies = skipedFiles.GroupBy(x => Convert.ToInt32(Path.GetFileNameWithoutExtension(x).Split("_")[3])).ToList().OrderBy(x => x.Key).Select(x => x.ToList()).ToList();
+            groupedDies = skipedFiles.GroupBy(x => Convert.ToInt32(Path.GetFileNameWithoutExtension(x).Split('_')[3])).ToList().OrderBy(x => x.Key).Select(x => x.ToList()).ToList();
 
             return groupedDies;
         }

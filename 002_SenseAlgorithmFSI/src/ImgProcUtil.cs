@@ -25,7 +25,7 @@ namespace Sense.Algorithm.FSI
                 else if (data.channels == ImageType.RGB)
                 {
                     // The Mat wraps data.Image in BGR order, three bytes per pixel.
-                    Mat src = new Mat(data.Height, data.Width, MatType.CV_8UC3, data.Image);
+                    Mat src = Mat.FromPixelData(data.Height, data.Width, MatType.CV_8UC3, data.Image);
                     Image.GenImageInterleaved(src.Data, "bgr", data.Width, data.Height, -1, "byte", data.Width, data.Height, 0, 0, -1, 0);
                     Image = Image.Rgb1ToGray();
                     src.Dispose();

@@ -1,7 +1,6 @@
 using HalconDotNet;
 using OpenCvSharp;
 using Sense.Client.SDK;
-using Sense.FSI.ExternalService;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -111,16 +111,6 @@ namespace Sense.Algorithm.FSI
     }
 
     /// <summary>
-    /// Chooses the diameter method in MeasureTool: threshold blob, or edge points scanned around a
-    /// ring.
-    /// </summary>
-    public enum DiameterType
-    {
-        阈值分割区域,
-        扫描边界点,
-
-    }
-    /// <summary>
     /// 光线类型
     /// </summary>
     public enum PolarityType
@@ -181,13 +171,6 @@ namespace Sense.Algorithm.FSI
     {
         可接受 = 0,
         最佳 = 1
-    }
-
-    //边缘测量碰撞白边方向
-    public enum EdgeDirection
-    {
-        水平,
-        垂直
     }
 
     public interface ISiteInfo

@@ -421,7 +421,7 @@ namespace Sense.Algorithm.FSI
                 }
                 else if (inputData.channels == ImageType.RGB)
                 {
-                    OpenCvSharp.Mat imageRGB = new OpenCvSharp.Mat(inputData.Height, inputData.Width, OpenCvSharp.MatType.CV_8UC3, ptr, 0);
+                    OpenCvSharp.Mat imageRGB = OpenCvSharp.Mat.FromPixelData(inputData.Height, inputData.Width, OpenCvSharp.MatType.CV_8UC3, ptr, 0);
                     // RGB data is read as interleaved bgr and converted to gray, because the shape
                     // models search a single channel.
                     image.GenImageInterleaved(imageRGB.Data, "bgr", inputData.Width, inputData.Height, -1, "byte", inputData.Width, inputData.Height, 0, 0, -1, 0);

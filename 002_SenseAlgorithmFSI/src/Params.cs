@@ -29,7 +29,7 @@ namespace Sense.Algorithm.FSI
         /// <summary>
         /// 芯片模型
         /// </summary>
-        public static Sense.Algorithm.FSI.InspectDefect.DieModel DieModel { get; set; }
+        public static Sense.Algorithm.FSI.DieModel DieModel { get; set; }
 
     }
 }

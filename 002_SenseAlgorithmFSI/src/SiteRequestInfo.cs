@@ -1,6 +1,4 @@
 using HalconDotNet;
-using Sense.FSI.ExternalService.Milvus;
-using Sense.FSI.Proto;
 
 namespace Sense.Algorithm.FSI;
 

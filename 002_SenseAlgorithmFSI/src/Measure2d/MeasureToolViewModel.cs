@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using HalconDotNet;
-using AlvoVel.Utilty;
 using System.Collections.ObjectModel;
 
 namespace Sense.Algorithm.FSI.Measure2d

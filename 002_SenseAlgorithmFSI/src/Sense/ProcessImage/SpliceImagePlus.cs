@@ -1,6 +1,5 @@
 using HalconDotNet;
 using Sense.Algorithm.FSI;
-using AlvoVel.ExternalService;
 using System;
 using System.Collections.Generic;
 
