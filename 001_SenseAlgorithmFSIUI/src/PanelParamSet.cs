@@ -320,7 +320,7 @@ namespace Sense.Algorithm.FSI.UI
             // true below.
             if (inspectTool.ledType != materialID)
             {
-                bRet = inspectTool.Init(materialID, siteNum, ref errMsg);
+                bRet = inspectTool.Init(materialID, siteNum, out errMsg);
             }
             cbDie.SelectedIndexChanged -= CbDie_SelectedIndexChanged;
             cbDie.Items.Clear();
