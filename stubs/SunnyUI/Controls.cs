@@ -1,4 +1,4 @@
-// Stand-in for the Sunny.UI control library: its controls, written from the project's callers on plain WinForms controls.
+// Stand-in for the Sunny.UI control library, written from the project's callers on plain WinForms controls: the controls.
 // Look-only properties (colours, style, radius, symbols, alignment, zoom records) are stored and not drawn.
 using System.ComponentModel;
 using System.Drawing;

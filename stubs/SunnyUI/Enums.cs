@@ -1,4 +1,4 @@
-// Stand-in for the Sunny.UI control library: enums, colours and interfaces, written from the project's callers.
+// Stand-in for the Sunny.UI control library, written from the project's callers on plain WinForms controls: its enums, colours and frame interface.
 using System.Drawing;
 
 namespace Sunny.UI

@@ -1,4 +1,4 @@
-// Stand-in for the Sunny.UI control library: its form, written from the project's callers on a plain WinForms Form.
+// Stand-in for the Sunny.UI control library, written from the project's callers on plain WinForms controls: its form.
 // Tips are small windows that close themselves; dialogs are message boxes.
 using System.Drawing;
 using System.Windows.Forms;
