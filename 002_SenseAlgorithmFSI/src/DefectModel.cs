@@ -43,6 +43,40 @@ public class DieModel : IDisposable
 }
 
 /// <summary>
+/// 单个镜头(site)的检测模型
+/// </summary>
+public class SiteModel : IDisposable
+{
+    public int SiteIndex { get; set; }
+    public int DieTye { get; set; }
+    public TransInfo transInfo { get; set; }
+    public List<RegionModel> RegionModels { get; set; } = new List<RegionModel>();
+    public List<RegionModel> NeedleRegionModels { get; set; } = new List<RegionModel>();
+    public List<HVariationModel> VariationModelID { get; set; } = new List<HVariationModel>();
+    public List<HImage> VarBrightImage { get; set; } = new List<HImage>();
+    public List<HImage> VarDarkImage { get; set; } = new List<HImage>();
+    public HRegion ignore { get; set; }
+    public HImage ModelImage { get; set; }
+    public HImage ModelMax { get; set; }
+    public HImage ModelMin { get; set; }
+    public HImage VarImage { get; set; }
+    public void Dispose()
+    {
+        RegionModels?.ForEach(r => r?.Region?.Dispose());
+        NeedleRegionModels?.ForEach(r => r?.Region?.Dispose());
+        VariationModelID?.ForEach(v => v?.Dispose());
+        VarBrightImage?.ForEach(i => i?.Dispose());
+        VarDarkImage?.ForEach(i => i?.Dispose());
+        transInfo?.Dispose();
+        ignore?.Dispose();
+        ModelImage?.Dispose();
+        ModelMax?.Dispose();
+        ModelMin?.Dispose();
+        VarImage?.Dispose();
+    }
+}
+
+/// <summary>
 /// Holds the defect regions of one inspection region in a site; Dispose disposes every region, then
 /// sets both lists to null.
 /// </summary>

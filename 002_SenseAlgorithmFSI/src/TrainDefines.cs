@@ -96,3 +96,12 @@ public class VariationModel : IDisposable
         varImage?.Dispose();
     }
 }
+
+/// <summary>
+/// 差分模板训练次数：文件名 {site}{type}VariationModel.vam 中的 type
+/// </summary>
+public enum CompareStdType
+{
+    Train_Type1 = 1,
+    Train_Type2 = 2
+}
