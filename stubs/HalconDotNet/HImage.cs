@@ -112,10 +112,19 @@ namespace HalconDotNet
 
         // domain
         public HRegion GetDomain() => Make<HRegion>(Images.Select(g => (object)g.DomainOrFull));
-        public HImage ReduceDomain(HRegion region) => throw Todo();
+        public HImage ReduceDomain(HRegion region)
+        {
+            var r = RegionItem.Union(region.Regions);
+            return Of(Images.Select(g => g.WithDomain(RegionItem.Intersect(g.DomainOrFull, r))));
+        }
         public HImage Rectangle1Domain(int row1, int column1, int row2, int column2) =>
             Of(Images.Select(g => g.WithDomain(RegionItem.Rect(Math.Max(0, row1), Math.Max(0, column1), Math.Min(g.Height - 1, row2), Math.Min(g.Width - 1, column2)))));
-        public HImage CropDomain() => throw Todo();
+        public HImage CropDomain() => Of(Images.Select(g =>
+        {
+            if (!g.DomainOrFull.Bounds(out int r1, out int c1, out int r2, out int c2)) throw new InvalidOperationException("stand-in CropDomain: empty domain");
+            var rc = new Rect(c1, r1, c2 - c1 + 1, r2 - r1 + 1);
+            return new ImageItem(g.Channels.Select(m => new Mat(m, rc).Clone()));
+        }));
         public HImage CropRectangle1(int row1, int column1, int row2, int column2)
         {
             return Of(Images.Select(g =>
@@ -145,7 +154,15 @@ namespace HalconDotNet
         public double Intensity(HRegion regions, out double deviation) => throw Todo();
 
         // segmentation
-        public HRegion Threshold(double minGray, double maxGray) => throw Todo();
+        public HRegion Threshold(double minGray, double maxGray) => Make<HRegion>(Images.Select(g =>
+        {
+            using (var m = new Mat())
+            {
+                Cv2.InRange(g.Channels[0], new Scalar(minGray), new Scalar(maxGray), m);
+                var r = RegionItem.FromMask(m, 0, 0);
+                return (object)(g.Domain == null ? r : RegionItem.Intersect(r, g.Domain));
+            }
+        }));
         public HRegion DynThreshold(HImage thresholdImage, double offset, string lightDark) => throw Todo();
         public HRegion VarThreshold(int maskWidth, int maskHeight, double stdDevScale, double absThreshold, string lightDark) => throw Todo();
         public HRegion AutoThreshold(double sigma) => throw Todo();

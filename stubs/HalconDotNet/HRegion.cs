@@ -65,6 +65,63 @@ namespace HalconDotNet
             Runs.Clear(); Runs.AddRange(o);
             return this;
         }
+        /// <summary>Runs grouped by row (the runs must be normalized).</summary>
+        internal Dictionary<int, List<Run>> ByRow()
+        {
+            var d = new Dictionary<int, List<Run>>();
+            foreach (var r in Runs) { if (!d.TryGetValue(r.Row, out var l)) d[r.Row] = l = new List<Run>(); l.Add(r); }
+            return d;
+        }
+        internal static RegionItem Union(IEnumerable<RegionItem> items)
+        {
+            var g = new RegionItem();
+            foreach (var i in items) g.Runs.AddRange(i.Runs);
+            return g.Normalize();
+        }
+        internal static RegionItem Intersect(RegionItem a, RegionItem b)
+        {
+            var g = new RegionItem(); var bb = b.ByRow();
+            foreach (var r in a.Runs)
+                if (bb.TryGetValue(r.Row, out var l))
+                    foreach (var q in l) { int cb = Math.Max(r.Cb, q.Cb), ce = Math.Min(r.Ce, q.Ce); if (cb <= ce) g.Runs.Add(new Run(r.Row, cb, ce)); }
+            return g.Normalize();
+        }
+        internal static RegionItem Subtract(RegionItem a, RegionItem b)
+        {
+            var g = new RegionItem(); var bb = b.ByRow();
+            foreach (var r in a.Runs)
+            {
+                if (!bb.TryGetValue(r.Row, out var l)) { g.Runs.Add(r); continue; }
+                int cb = r.Cb;
+                foreach (var q in l)
+                {
+                    if (q.Ce < cb || q.Cb > r.Ce) continue;
+                    if (q.Cb > cb) g.Runs.Add(new Run(r.Row, cb, q.Cb - 1));
+                    cb = Math.Max(cb, q.Ce + 1);
+                }
+                if (cb <= r.Ce) g.Runs.Add(new Run(r.Row, cb, r.Ce));
+            }
+            return g.Normalize();
+        }
+        /// <summary>8-connected components, in order of their first run.</summary>
+        internal List<RegionItem> Components()
+        {
+            var res = new List<RegionItem>();
+            if (Runs.Count == 0) return res;
+            using (var mask = ToMask(out int row0, out int col0))
+            using (var labels = new Mat())
+            {
+                int n = Cv2.ConnectedComponents(mask, labels, PixelConnectivity.Connectivity8, MatType.CV_32S);
+                for (int i = 0; i < n - 1; i++) res.Add(new RegionItem());
+                var idx = labels.GetGenericIndexer<int>();
+                foreach (var r in Runs)
+                {
+                    int lab = idx[r.Row - row0, r.Cb - col0];
+                    res[lab - 1].Runs.Add(r);
+                }
+            }
+            return res.OrderBy(g => g.Runs[0].Row).ThenBy(g => g.Runs[0].Cb).ToList();
+        }
         internal static RegionItem Rect(int r1, int c1, int r2, int c2)
         {
             var g = new RegionItem();
@@ -138,11 +195,11 @@ namespace HalconDotNet
         public HRegion SelectShapeStd(string shape, double percent) => throw Todo();
 
         // set operations
-        public HRegion Union1() => throw Todo();
-        public HRegion Union2(HRegion region2) => throw Todo();
-        public HRegion Intersection(HRegion region2) => throw Todo();
-        public HRegion Difference(HRegion sub) => throw Todo();
-        public HRegion Connection() => throw Todo();
+        public HRegion Union1() => new HRegion(RegionItem.Union(Regions));
+        public HRegion Union2(HRegion region2) { var b = RegionItem.Union(region2.Regions); return Make<HRegion>(Regions.Select(a => (object)RegionItem.Union(new[] { a, b }))); }
+        public HRegion Intersection(HRegion region2) { var b = RegionItem.Union(region2.Regions); return Make<HRegion>(Regions.Select(a => (object)RegionItem.Intersect(a, b))); }
+        public HRegion Difference(HRegion sub) { var b = RegionItem.Union(sub.Regions); return Make<HRegion>(Regions.Select(a => (object)RegionItem.Subtract(a, b))); }
+        public HRegion Connection() => Make<HRegion>(Regions.SelectMany(a => a.Components()));
         public HRegion FillUp() => throw Todo();
         public HRegion FillUpShape(string feature, double min, double max) => throw Todo();
         public HRegion ShapeTrans(string type) => throw Todo();
