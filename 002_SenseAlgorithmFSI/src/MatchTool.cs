@@ -845,6 +845,49 @@ namespace Sense.Algorithm.FSI
             return dieSize;
         }
 
+        /// <summary>
+        /// 获取Shot: finds the shot feature with the shot models (the product's die-type match
+        /// settings), at the given zoom factor (0 = original size); centres are in image pixels.
+        /// </summary>
+        public MatchResult GetShot(HImage image, double rate)
+        {
+            MatchResult ret = new MatchResult();
+            try
+            {
+                ProductInfo productInfo = AppCfg.Instance.Cfg.GetProduct(ledType);
+                if (productInfo != null && shotModels != null && shotModels.Length > 0)
+                {
+                    if (rate <= 0)
+                    {
+                        rate = 1.0;
+                    }
+                    MatchInfo matchInfo = productInfo.DieTypeMatch;
+                    HImage iZoom = image.ZoomImageFactor(rate, rate, "constant");
+                    HOperatorSet.FindNccModel(iZoom, shotModels, new HTuple(matchInfo.AngleStart).TupleRad(), new HTuple(matchInfo.AngleEnd).TupleRad(),
+                                             new HTuple(matchInfo.MinScore / 100.0), 0, 0.5, "true", 0, out HTuple row, out HTuple column, out HTuple angle, out HTuple score);
+                    for (int j = 0; j < row.TupleLength(); j++)
+                    {
+                        ret.centers.Add(new MatchCenter() { X = Math.Round(column[j].D / rate, 2), Y = Math.Round(row[j].D / rate, 2), Angle = angle[j], Score = score[j] });
+                    }
+                    ret.IsSuccess = ret.centers.Count > 0;
+                    ret.ErrMsg = ret.IsSuccess ? "" : "未找到Shot";
+                    iZoom.Dispose();
+                }
+                else
+                {
+                    ret.ErrCode = 1;
+                    ret.ErrMsg = "产品信息不存在或模板文件缺失";
+                }
+            }
+            catch (Exception ex)
+            {
+                ret.ErrCode = 2;
+                ret.ErrMsg = "获取Shot出错:" + ex.ToString();
+                Logger.LogError(ret.ErrMsg);
+            }
+            return ret;
+        }
+
         #endregion
     }
 
