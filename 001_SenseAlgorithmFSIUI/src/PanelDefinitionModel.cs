@@ -577,6 +577,8 @@ namespace Sense.Algorithm.FSI.UI
                     CurrProduct.DefinitionModel.ModelCol = colD;
                     CurrProduct.DefinitionModel.ModelAngle = angleD;
                     shapeModel.WriteShapeModel(Path.Combine(ModelPath, Definition.Instance.ModelFile));
+                    // The region the template is made from, for 选图计算清晰度's local measure (Definition.InitData reads it).
+                    (rdContour.Checked ? modelregion : modelXLD.GenRegionContourXld("filled").Union1()).WriteRegion(Path.Combine(ModelPath, Definition.Instance.RegionFile));
                     HXLDCont contours = shapeModel.GetShapeModelContours(1);
                     HHomMat2D hom2D = new HHomMat2D();
                     hom2D.VectorAngleToRigid(0, 0, 0, rowD, colD, angleD);

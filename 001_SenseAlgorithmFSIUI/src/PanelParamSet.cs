@@ -520,6 +520,7 @@ namespace Sense.Algorithm.FSI.UI
                 if (Directory.Exists(dir))
                 {
                     string[] files = Directory.GetFiles(dir, "*.bmp");
+                    SetImgList(files, "bmp");
                 }
                 else
                 {
@@ -536,7 +537,25 @@ namespace Sense.Algorithm.FSI.UI
         /// </summary>
         private void bnReadImgs_Click(object sender, EventArgs e)
         {
-
+            if (!Directory.Exists(FBD.SelectedPath))
+            {
+                AppUtil.ShowErrorBox("路径:" + FBD.SelectedPath + "不存在！");
+                return;
+            }
+            string[] jpgFiles = Directory.GetFiles(FBD.SelectedPath, "*.jpg");
+            SetImgList(jpgFiles.Length > 0 ? jpgFiles : Directory.GetFiles(FBD.SelectedPath, "*.bmp"), jpgFiles.Length > 0 ? "jpg" : "bmp");
+        }
+        /// <summary>
+        /// Makes the files the step list, as 选择文件夹 does.
+        /// </summary>
+        private void SetImgList(string[] files, string ext)
+        {
+            ListImg = new List<string>(files);
+            ListImgIndex = new List<int>();
+            nImgIndex = -1;
+            pattern = ext;
+            AppUtil.ShowInfoTip("查找到" + files.Length.ToString() + "张" + ext + "照片");
+            CheckBNStatus();
         }
         /// <summary>
         /// 向下单步测试
@@ -910,6 +929,9 @@ namespace Sense.Algorithm.FSI.UI
 
         private void CbDie_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (cbDie.SelectedIndex != -1)
+                CurDieType = cbDie.SelectedIndex;
+            InitRegion();
         }
     }
 }

@@ -2908,6 +2908,7 @@ namespace Sense.Algorithm.FSI.UI
             this.proGrid1.ToolbarVisible = false;
             this.proGrid1.ViewBackColor = System.Drawing.Color.FromArgb(235, 243, 255);
             this.proGrid1.Click += new System.EventHandler(this.proGrid1_Click);
+            this.proGrid1.PropertyValueChanged += new System.Windows.Forms.PropertyValueChangedEventHandler(this.proGrid1_PropertyValueChanged_1);
             // 
             // tt
             // 

@@ -770,6 +770,7 @@ namespace Sense.Algorithm.FSI.UI
             this.ckShowMode.TabIndex = 121;
             this.ckShowMode.Text = "是否显示结果";
             this.ckShowMode.ZoomScaleRect = new System.Drawing.Rectangle(0, 0, 0, 0);
+            this.ckShowMode.CheckedChanged += new System.EventHandler(this.ckShowMode_CheckedChanged);
             // 
             // bnShowFirstImage
             // 
@@ -1008,6 +1009,7 @@ namespace Sense.Algorithm.FSI.UI
             this.proGrid1.TabIndex = 40;
             this.proGrid1.ToolbarVisible = false;
             this.proGrid1.ViewBackColor = System.Drawing.Color.FromArgb(235, 243, 255);
+            this.proGrid1.PropertyValueChanged += new System.Windows.Forms.PropertyValueChangedEventHandler(this.proGrid1_PropertyValueChanged);
             // 
             // tt
             // 
