@@ -309,7 +309,8 @@ namespace Sense.Algorithm.FSI.UI
             double f = e.Delta > 0 ? 1 / 1.25 : 1.25;
             w.ConvertCoordinatesWindowToImage(e.Y, e.X, out double r, out double c);
             w.GetPart(out double pr1, out double pc1, out double pr2, out double pc2);
-            w.SetPart(r - (r - pr1) * f, c - (c - pc1) * f, r + (pr2 - r) * f, c + (pc2 - c) * f);
+            // the part's outer pixel edges (row1 - 0.5 .. row2 + 0.5) scale about the point under the mouse
+            w.SetPart(r - (r - pr1 + 0.5) * f + 0.5, c - (c - pc1 + 0.5) * f + 0.5, r + (pr2 + 0.5 - r) * f - 0.5, c + (pc2 + 0.5 - c) * f - 0.5);
             changeSizeShow?.Invoke();
         }
 
