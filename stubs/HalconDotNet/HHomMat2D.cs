@@ -12,7 +12,6 @@ namespace HalconDotNet
         internal HHomMat2D(double[] m) { M = m; }
         public void Dispose() { }
         public static implicit operator HTuple(HHomMat2D m) => new HTuple(m.M);
-        static Exception Todo() => new NotImplementedException("stand-in: issue 4");
 
         /// <summary>Maps point (x = row, y = column); projective matrices divide by w.</summary>
         internal void Map(double x, double y, out double qx, out double qy)
@@ -51,6 +50,33 @@ namespace HalconDotNet
             return (object)new XldItem(r, c);
         }));
         public HRegion AffineTransRegion(HRegion region, string interpolate) => region.AffineTransRegion(this, interpolate);
-        public HImage AffineTransImage(HImage image, string interpolation, string adaptImageSize) => throw Todo();
+        /// <summary>Warps each image into an image of the same size (pixels without a source are 0); the domain is the warped domain.</summary>
+        public HImage AffineTransImage(HImage image, string interpolation, string adaptImageSize)
+        {
+            var m = M; // OpenCV works in (x = column, y = row)
+            double[] cv = m.Length == 9 ? new[] { m[4], m[3], m[5], m[1], m[0], m[2], m[7], m[6], m[8] } : new[] { m[4], m[3], m[5], m[1], m[0], m[2] };
+            var flags = interpolation == "nearest_neighbor" ? InterpolationFlags.Nearest : InterpolationFlags.Linear;
+            using (var t = new Mat(cv.Length / 3, 3, MatType.CV_64FC1))
+            {
+                t.SetArray(cv);
+                return HImage.Of(image.Images.Select(g =>
+                {
+                    Mat Warp(Mat src, InterpolationFlags f)
+                    {
+                        var dst = new Mat();
+                        if (cv.Length == 9) Cv2.WarpPerspective(src, dst, t, src.Size(), f, BorderTypes.Constant, Scalar.All(0));
+                        else Cv2.WarpAffine(src, dst, t, src.Size(), f, BorderTypes.Constant, Scalar.All(0));
+                        return dst;
+                    }
+                    RegionItem dom;
+                    using (var d = new Mat(g.Height, g.Width, MatType.CV_8UC1, Scalar.All(0)))
+                    {
+                        using (var mk = g.DomainOrFull.ToMask(out int r0, out int c0)) using (var roi = new Mat(d, new Rect(c0, r0, mk.Cols, mk.Rows))) mk.CopyTo(roi);
+                        using (var wd = Warp(d, InterpolationFlags.Nearest)) dom = RegionItem.FromMask(wd, 0, 0);
+                    }
+                    return new ImageItem(g.Channels.Select(c => Warp(c, flags)).ToList(), dom);
+                }).ToList());
+            }
+        }
     }
 }

@@ -40,6 +40,15 @@ namespace HalconDotNet
         public HObject SelectObj(HTuple index) => SelectAs<HObject>(index);
         public HObject ConcatObj(HObject objects2) => ConcatAs<HObject>(objects2);
         public HObject Clone() => CloneAs<HObject>();
-        public void WriteObject(string fileName) => throw new NotImplementedException("stand-in: issue 4");
+        /// <summary>write_object: own text format, one line per object ("xld r,c ...", "region row,cb,ce ...", "image w h type base64-planes").</summary>
+        public void WriteObject(string fileName)
+        {
+            var ci = System.Globalization.CultureInfo.InvariantCulture;
+            string Plane(OpenCvSharp.Mat m) { using (var k = m.Clone()) { var b = new byte[k.Total() * k.ElemSize()]; System.Runtime.InteropServices.Marshal.Copy(k.Data, b, 0, b.Length); return Convert.ToBase64String(b); } }
+            System.IO.File.WriteAllLines(System.IO.Path.HasExtension(fileName) ? fileName : fileName + ".hobj", Req().Select(o =>
+                o is XldItem x ? "xld " + string.Join(" ", x.Rows.Select((r, i) => r.ToString("R", ci) + "," + x.Cols[i].ToString("R", ci)))
+                : o is RegionItem g ? "region " + string.Join(" ", g.Runs.Select(r => r.Row + "," + r.Cb + "," + r.Ce))
+                : o is ImageItem m ? "image " + m.Width + " " + m.Height + " " + m.Type + " " + string.Join(" ", m.Channels.Select(Plane)) : ""));
+        }
     }
 }
