@@ -34,7 +34,7 @@ namespace HalconDotNet
         internal RegionItem ToRegion(bool filled)
         {
             if (Rows.Length == 0) return new RegionItem();
-            var pts = Rows.Select((r, i) => new Point((int)Math.Round(Cols[i]), (int)Math.Round(r))).ToArray();
+            var pts = Rows.Select((r, i) => new Point((int)Math.Floor(Cols[i] + 0.5), (int)Math.Floor(r + 0.5))).ToArray();
             int r0 = pts.Min(p => p.Y), c0 = pts.Min(p => p.X);
             var shifted = new[] { pts.Select(p => new Point(p.X - c0, p.Y - r0)).ToArray() };
             using (var m = new Mat(pts.Max(p => p.Y) - r0 + 1, pts.Max(p => p.X) - c0 + 1, MatType.CV_8UC1, Scalar.All(0)))

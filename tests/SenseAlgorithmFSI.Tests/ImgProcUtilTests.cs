@@ -15,9 +15,9 @@ namespace SenseAlgorithmFSI.Tests
 
             Circle c = ImgProcUtil.GetCircleByPoints(points);
 
-            Assert.Equal(120, c.CenterX, 0);
-            Assert.Equal(80, c.CenterY, 0);
-            Assert.Equal(45, c.Radius, 0);
+            Assert.Equal(120, c.CenterX, 0.1);
+            Assert.Equal(80, c.CenterY, 0.1);
+            Assert.Equal(45, c.Radius, 0.5); // the ring points are whole pixels
         }
 
         [Fact]
