@@ -1095,7 +1095,7 @@ namespace Sense.Algorithm.FSI.UI
                     himage?.Dispose();
                 }
                 string spliceFilePath = null;
-                SpliceImagePlus.Instance.SpliceImages(imgs, imageWidth, imageHeigth, ref spliceFilePath);
+                SpliceImagePlus.Instance.SpliceImages(imgs, imageWidth, imageHeigth, out spliceFilePath);
             }
         }
         private void button2_Click(object sender, EventArgs e)
