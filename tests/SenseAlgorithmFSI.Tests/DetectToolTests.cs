@@ -65,5 +65,19 @@ namespace SenseAlgorithmFSI.Tests
             Assert.True(new DetectTool().FindBlobDefect(rules, Roi(), DrawImage(), out HRegion defect));
             Assert.Equal(0, defect.Area.D);
         }
+
+        [OpenCvFact]
+        public void FindBlobDefect_FilterBorder_KeepsOnlyBlobsTouchingTheRoiEdge()
+        {
+            var rules = new RegionInfo { enabled = true, thresholddown = 0, thresholdup = 60, filterBorder = true, area = 1 };
+            var roi = new HRegion();
+            roi.GenRectangle1(55, 10, 189, 189); // its top edge cuts through the disc
+
+            Assert.True(new DetectTool().FindBlobDefect(rules, roi, DrawImage(), out HRegion defect));
+            Assert.Equal(1, defect.CountObj());
+            defect.AreaCenter(out double row, out double col);
+            Assert.InRange(row, 55, 70);
+            Assert.Equal(60, col, 3);
+        }
     }
 }
