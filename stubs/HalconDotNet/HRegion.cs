@@ -255,12 +255,33 @@ namespace HalconDotNet
             var h = Cv2.ConvexHull(Runs.SelectMany(r => new[] { new Point(r.Cb, r.Row), new Point(r.Ce, r.Row) }), false);
             return Union(new[] { this, Polygon(h.Select(p => (double)p.Y).ToArray(), h.Select(p => (double)p.X).ToArray()) });
         }
-        internal RegionItem Skeleton()
+        /// <summary>Zhang-Suen thinning that revisits only the border pixels and the neighbours of removed ones (whole-mask passes are too slow on large blobs).</summary>
+        internal unsafe RegionItem Skeleton()
         {
-            using (var m = ToMask(out int r0, out int c0, 1)) using (var o = new Mat())
+            using (var m = ToMask(out int r0, out int c0, 1))
             {
-                OpenCvSharp.XImgProc.CvXImgProc.Thinning(m, o, OpenCvSharp.XImgProc.ThinningTypes.ZHANGSUEN);
-                return FromMask(o, r0, c0);
+                byte* b = (byte*)m.Data; int w = m.Cols;
+                int[] nb = { -w, -w + 1, 1, w + 1, w, w - 1, -1, -w - 1 }; // P2..P9: N, NE, E, SE, S, SW, W, NW
+                var cand = new HashSet<int>();
+                for (int i = 0; i < m.Rows * w; i++) if (b[i] != 0 && nb.Any(d => b[i + d] == 0)) cand.Add(i);
+                for (bool changed = true; changed;)
+                {
+                    changed = false;
+                    for (int step = 0; step < 2; step++)
+                    {
+                        var del = cand.Where(i =>
+                        {
+                            int n = 0, a = 0;
+                            for (int k = 0; k < 8; k++) { bool v = b[i + nb[k]] != 0, u = b[i + nb[(k + 1) % 8]] != 0; if (v) n++; if (!v && u) a++; }
+                            bool p2 = b[i + nb[0]] != 0, p4 = b[i + nb[2]] != 0, p6 = b[i + nb[4]] != 0, p8 = b[i + nb[6]] != 0;
+                            return n >= 2 && n <= 6 && a == 1 && (step == 0 ? !(p2 && p4 && p6) && !(p4 && p6 && p8) : !(p2 && p4 && p8) && !(p2 && p6 && p8));
+                        }).ToList();
+                        foreach (int i in del) { b[i] = 0; cand.Remove(i); }
+                        foreach (int i in del) foreach (int d in nb) if (b[i + d] != 0) cand.Add(i + d);
+                        changed |= del.Count > 0;
+                    }
+                }
+                return FromMask(m, r0, c0);
             }
         }
         /// <summary>Traced borders through the centres of the border pixels (outer borders, and hole borders unless outerOnly), (x = column, y = row).</summary>
@@ -367,8 +388,6 @@ namespace HalconDotNet
             switch (name)
             {
                 case "area": return area;
-                case "row": return Center.Row;
-                case "column": return Center.Col;
                 case "width": return c2 - c1 + 1;
                 case "height": return r2 - r1 + 1;
                 case "contlength": return Borders(true).Sum(Length);
@@ -420,13 +439,12 @@ namespace HalconDotNet
             for (int i = 0; i < rows.Length; i++) { int r = rows[i].I, c = columns[i].I; g.Runs.Add(new RegionItem.Run(r, c, c)); }
             Items = new List<object> { g.Normalize() };
         }
-        /// <summary>Outline through the points in order (not closed).</summary>
-        public void GenRegionPolygon(HTuple rows, HTuple columns)
-        {
-            double[] r = rows.DArr, c = columns.DArr;
-            Set(RegionItem.Union(r.Length < 2 ? new[] { RegionItem.Polygon(r, c) } : Enumerable.Range(1, r.Length - 1).Select(i => RegionItem.Line(r[i - 1], c[i - 1], r[i], c[i]))));
-        }
-        public void GenRegionPolygonFilled(HTuple rows, HTuple columns) => Set(RegionItem.Polygon(rows.DArr, columns.DArr));
+        /// <summary>Outline through the points in order (closed when filled too: the filled polygon includes its outline).</summary>
+        static RegionItem Outline(double[] r, double[] c, bool closed) =>
+            RegionItem.Union(Enumerable.Range(0, r.Length).Select(i => { int j = i > 0 ? i - 1 : closed ? r.Length - 1 : 0; return RegionItem.Line(r[j], c[j], r[i], c[i]); }));
+        public void GenRegionPolygon(HTuple rows, HTuple columns) => Set(Outline(rows.DArr, columns.DArr, false));
+        public void GenRegionPolygonFilled(HTuple rows, HTuple columns) =>
+            Set(RegionItem.Union(new[] { RegionItem.Polygon(rows.DArr, columns.DArr), Outline(rows.DArr, columns.DArr, true) }));
         /// <summary>Reads a mask image (non-zero = region) whose top-left pixel is (0, 0), or the offset held by a second page.</summary>
         public void ReadRegion(string fileName)
         {
@@ -437,9 +455,10 @@ namespace HalconDotNet
             {
                 int r0 = 0, c0 = 0;
                 if (pages.Length > 1 && pages[1].Type() == MatType.CV_32FC1) { r0 = (int)pages[1].At<float>(0, 0); c0 = (int)pages[1].At<float>(0, 1); }
+                if (pages[0].Channels() > 1) { var p0 = pages[0]; pages[0] = p0.ExtractChannel(0); p0.Dispose(); }
                 using (var m = new Mat())
                 {
-                    Cv2.Compare(pages[0].Channels() > 1 ? pages[0].ExtractChannel(0) : pages[0], Scalar.All(0), m, CmpTypes.NE);
+                    Cv2.Compare(pages[0], Scalar.All(0), m, CmpTypes.NE);
                     Set(RegionItem.FromMask(m, r0, c0));
                 }
             }
