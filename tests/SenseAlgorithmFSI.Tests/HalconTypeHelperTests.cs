@@ -1,0 +1,52 @@
+using HalconDotNet;
+using OpenCvSharp;
+using Sense.Algorithm.FSI;
+using Xunit;
+
+namespace SenseAlgorithmFSI.Tests
+{
+    public class HalconTypeHelperTests
+    {
+        static string NewDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        [OpenCvFact]
+        public void Bytes2HImage_AndBack_KeepsSizeAndPixels()
+        {
+            byte[] data = Enumerable.Range(0, 40 * 30).Select(i => (byte)(i * 7)).ToArray();
+
+            HImage image = HalconTypeHelper.Bytes2HImage(data, 40, 30);
+
+            image.GetImageSize(out int width, out int height);
+            Assert.Equal((40, 30), (width, height));
+            Assert.Equal(data, HalconTypeHelper.HImage2Bytes(image));
+            Assert.Null(HalconTypeHelper.HImage2Bytes(new HImage()));
+        }
+
+        [OpenCvFact]
+        public void ImageFolder_GivesListsOfImagesAndBytes_InFileOrder()
+        {
+            string dir = NewDir();
+            var mats = new[] { 60, 200 }.Select(v => new Mat(30, 40, MatType.CV_8UC1, Scalar.All(v))).ToList();
+            Cv2.Circle(mats[1], new Point(20, 15), 8, Scalar.All(10), -1);
+            for (int i = 0; i < mats.Count; i++) Cv2.ImWrite(Path.Combine(dir, "img" + i + ".bmp"), mats[i]);
+
+            List<byte[]> bytes = HalconTypeHelper.ImagesFile2ListBytes(dir);
+            HImage[] images = HalconTypeHelper.ImagesFile2HImages(dir);
+
+            Assert.Equal(2, bytes.Count);
+            for (int i = 0; i < mats.Count; i++)
+            {
+                mats[i].GetArray(out byte[] expected);
+                Assert.Equal(expected, bytes[i]);
+                Assert.Equal(expected, HalconTypeHelper.HImage2Bytes(images[i]));
+            }
+            Assert.Equal(2, HalconTypeHelper.HImages2HImage(images).CountObj());
+            Assert.Empty(HalconTypeHelper.ImagesFile2ListImage(Path.Combine(dir, "missing")));
+        }
+    }
+}
