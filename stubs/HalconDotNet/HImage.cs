@@ -201,8 +201,8 @@ namespace HalconDotNet
         {
             var g = Img; var r = RegionItem.Intersect(regions.Item<RegionItem>(), g.DomainOrFull);
             deviation = 0;
-            if (!r.Bounds(out int r1, out int c1, out int r2, out int c2)) return 0;
-            using (var mask = r.ToMask(out _, out _)) using (var sub = new Mat(g.Channels[0], new Rect(c1, r1, c2 - c1 + 1, r2 - r1 + 1)))
+            if (!Box(r, out Rect rc)) return 0;
+            using (var mask = MaskIn(r, rc)) using (var sub = new Mat(g.Channels[0], rc))
             {
                 Cv2.MeanStdDev(sub, out Scalar mean, out Scalar dev, mask);
                 deviation = dev.Val0; return mean.Val0;
@@ -240,7 +240,7 @@ namespace HalconDotNet
                 Cv2.Multiply(f, f, f2);
                 Cv2.Blur(f, mean, k, new Point(-1, -1), BorderTypes.Reflect101);
                 Cv2.Blur(f2, sq, k, new Point(-1, -1), BorderTypes.Reflect101);
-                using (var var = new Mat()) { Cv2.Multiply(mean, mean, var); Cv2.Subtract(sq, var, var); Cv2.Max(var, new Scalar(0), var); Cv2.Sqrt(var, dev); }
+                using (var vr = new Mat()) { Cv2.Multiply(mean, mean, vr); Cv2.Subtract(sq, vr, vr); Cv2.Max(vr, new Scalar(0), vr); Cv2.Sqrt(vr, dev); }
                 dev.ConvertTo(v, MatType.CV_64F, stdDevScale);
                 Cv2.Max(v, new Scalar(absThreshold), v);
                 Cv2.Subtract(f, mean, d);
@@ -252,15 +252,12 @@ namespace HalconDotNet
         {
             if (g.Type != "byte") throw new NotSupportedException("stand-in AutoThreshold: " + g.Type + " image");
             var h = new double[256];
-            Seg(g, rc =>
+            if (!Box(g.DomainOrFull, out Rect box)) return new List<object>();
+            using (var sub = new Mat(g.Channels[0], box)) using (var mask = MaskIn(g.DomainOrFull, box)) using (var hist = new Mat())
             {
-                using (var sub = new Mat(g.Channels[0], rc)) using (var mask = g.DomainOrFull.ToMask(out _, out _)) using (var hist = new Mat())
-                {
-                    Cv2.CalcHist(new[] { sub }, new[] { 0 }, mask, hist, 1, new[] { 256 }, new[] { new Rangef(0, 256) });
-                    for (int i = 0; i < 256; i++) h[i] = hist.At<float>(i);
-                }
-                return new Mat(rc.Size, MatType.CV_8UC1, Scalar.All(0));
-            });
+                Cv2.CalcHist(new[] { sub }, new[] { 0 }, mask, hist, 1, new[] { 256 }, new[] { new Rangef(0, 256) });
+                for (int i = 0; i < 256; i++) h[i] = hist.At<float>(i);
+            }
             int rad = (int)Math.Ceiling(3 * sigma); var s = new double[256];
             for (int i = 0; i < 256; i++)
                 for (int j = -rad; j <= rad; j++) s[i] += h[Math.Max(0, Math.Min(255, i + j))] * (sigma > 0 ? Math.Exp(-j * j / (2 * sigma * sigma)) : 1);
@@ -285,9 +282,9 @@ namespace HalconDotNet
         public HRegion RegiongrowingMean(int startRows, int startColumns, double tolerance, int minSize) => Make<HRegion>(Images.Select(g =>
         {
             var dom = g.DomainOrFull; var res = new RegionItem();
-            if (!dom.Bounds(out int r1, out int c1, out int r2, out int c2) || !dom.Runs.Any(r => r.Row == startRows && r.Cb <= startColumns && startColumns <= r.Ce)) return (object)res;
-            int w = c2 - c1 + 1, hh = r2 - r1 + 1;
-            byte[] inDom; using (var m = dom.ToMask(out _, out _)) m.GetArray(out inDom);
+            if (!Box(dom, out Rect box) || !dom.Runs.Any(r => r.Row == startRows && r.Cb <= startColumns && startColumns <= r.Ce)) return (object)res;
+            int w = box.Width, hh = box.Height, r1 = box.Y, c1 = box.X;
+            byte[] inDom; using (var m = MaskIn(dom, box)) m.GetArray(out inDom);
             var px = new Px(g.Channels[0]); var taken = new bool[w * hh]; var q = new Queue<int>();
             int s0 = (startRows - r1) * w + startColumns - c1; taken[s0] = true; q.Enqueue(s0);
             double sum = px[startRows, startColumns]; long n = 1;
@@ -379,8 +376,8 @@ namespace HalconDotNet
         /// <summary>Region of a CV_8U mask the function computes over the domain's bounding box, cut to the domain.</summary>
         static RegionItem Seg(ImageItem g, Func<Rect, Mat> mask)
         {
-            if (!g.DomainOrFull.Bounds(out int r1, out int c1, out int r2, out int c2)) return new RegionItem();
-            using (var m = mask(new Rect(c1, r1, c2 - c1 + 1, r2 - r1 + 1))) { var r = RegionItem.FromMask(m, r1, c1); return g.Domain == null ? r : RegionItem.Intersect(r, g.Domain); }
+            if (!Box(g.DomainOrFull, out Rect rc)) return new RegionItem();
+            using (var m = mask(rc)) { var r = RegionItem.FromMask(m, rc.Y, rc.X); return g.Domain == null ? r : RegionItem.Intersect(r, g.Domain); }
         }
         static Mat Cmp(Mat d, Mat v, string mode)
         {
@@ -397,9 +394,12 @@ namespace HalconDotNet
         {
             var m = new Mat(rc.Height, rc.Width, MatType.CV_8UC1, Scalar.All(0));
             var c = RegionItem.Intersect(r, RegionItem.Rect(rc.Y, rc.X, rc.Bottom - 1, rc.Right - 1));
-            if (c.Bounds(out int r1, out int c1, out int r2, out int c2))
-                using (var s = c.ToMask(out _, out _)) using (var roi = new Mat(m, new Rect(c1 - rc.X, r1 - rc.Y, c2 - c1 + 1, r2 - r1 + 1))) s.CopyTo(roi);
+            if (Box(c, out Rect b)) using (var s = c.ToMask(out _, out _)) using (var roi = new Mat(m, new Rect(b.X - rc.X, b.Y - rc.Y, b.Width, b.Height))) s.CopyTo(roi);
             return m;
+        }
+        static bool Box(RegionItem r, out Rect rc)
+        {
+            bool any = r.Bounds(out int r1, out int c1, out int r2, out int c2); rc = new Rect(c1, r1, c2 - c1 + 1, r2 - r1 + 1); return any;
         }
         static Mat Morph(Mat m, int w, int h, bool dilate)
         {
@@ -447,12 +447,12 @@ namespace HalconDotNet
         {
             var res = new List<XldItem>();
             var dom = g.DomainOrFull;
-            if (!dom.Bounds(out int r1, out int c1, out int r2, out int c2)) return res;
+            if (!Box(dom, out Rect box)) return res;
             int mg = (int)Math.Ceiling(3 * alpha) + 2;
-            var rc = new Rect(c1 - mg, r1 - mg, c2 - c1 + 1 + 2 * mg, r2 - r1 + 1 + 2 * mg).Intersect(new Rect(0, 0, g.Width, g.Height));
+            var rc = new Rect(box.X - mg, box.Y - mg, box.Width + 2 * mg, box.Height + 2 * mg).Intersect(new Rect(0, 0, g.Width, g.Height));
             int W = rc.Width, H = rc.Height;
             using (var src = new Mat(g.Channels[0], rc)) using (var f = new Mat()) using (var dx = new Mat()) using (var dy = new Mat()) using (var amp = new Mat())
-            using (var ix = new Mat()) using (var iy = new Mat()) using (var edges = new Mat()) using (var dm = MaskIn(dom, rc))
+            using (var ix = new Mat()) using (var iy = new Mat()) using (var edges = new Mat())
             {
                 src.ConvertTo(f, MatType.CV_32F);
                 if (alpha > 0) Cv2.GaussianBlur(f, f, new Size(0, 0), alpha, alpha, BorderTypes.Reflect101);
@@ -464,7 +464,7 @@ namespace HalconDotNet
                 double s = Math.Min(64, 32000 / Math.Max(max, 1e-9));
                 dx.ConvertTo(ix, MatType.CV_16S, s); dy.ConvertTo(iy, MatType.CV_16S, s);
                 Cv2.Canny(ix, iy, edges, low * s, high * s, true);
-                Cv2.BitwiseAnd(edges, dm, edges);
+                if (g.Domain != null) using (var dm = MaskIn(dom, rc)) Cv2.BitwiseAnd(edges, dm, edges);
                 edges.GetArray(out byte[] e);
                 var chains = Link(e, W, H);
                 float* pa = (float*)amp.Data, px = (float*)dx.Data, py = (float*)dy.Data; long st = amp.Step() / sizeof(float);
