@@ -144,14 +144,14 @@ namespace HalconDotNet
         public HImage Rgb1ToGray() => Of(Images.Select(g => g.Channels.Count < 3 ? new ImageItem(new[] { g.Channels[0].Clone() }, g.Domain) : Gray(g.Channels, g.Domain)));
         public HImage Rgb3ToGray(HImage imageGreen, HImage imageBlue)
         {
-            var bs = Pairs(imageBlue).ToList();
+            var bs = Pairs(imageBlue);
             return Of(Pairs(imageGreen).Select((p, i) => Gray(new[] { p.a.Channels[0], p.b.Channels[0], bs[i].b.Channels[0] }, Meet(p.a.Domain, p.b.Domain))));
         }
         /// <summary>trans_from_rgb: "hsv" only; byte images get H, S, V in 0..255.</summary>
         public HImage TransFromRgb(HImage imageGreen, HImage imageBlue, out HImage imageResult2, out HImage imageResult3, string colorSpace)
         {
             if (colorSpace != "hsv") throw new NotSupportedException("stand-in TransFromRgb: color space " + colorSpace);
-            var bs = Pairs(imageBlue).ToList();
+            var bs = Pairs(imageBlue);
             var res = Pairs(imageGreen).Select((p, i) =>
             {
                 using (var bgr = new Mat()) using (var hsv = new Mat())
