@@ -222,9 +222,9 @@ namespace HalconDotNet
         /// <summary>dyn_threshold: g - t &gt;= offset ("light"), &lt;= -offset ("dark"), |g - t| &lt;= offset ("equal") or &gt; offset ("not_equal").</summary>
         public HRegion DynThreshold(HImage thresholdImage, double offset, string lightDark) => Make<HRegion>(Pairs(thresholdImage).Select(p => (object)Seg(p.a.WithDomain(Meet(p.a.Domain, p.b.Domain)), rc =>
         {
-            using (var a = new Mat(p.a.Channels[0], rc)) using (var b = new Mat(p.b.Channels[0], rc)) using (var d = new Mat()) using (var v = new Mat(rc.Size, MatType.CV_64FC1, Scalar.All(offset)))
+            using (var a = new Mat(p.a.Channels[0], rc)) using (var b = new Mat(p.b.Channels[0], rc)) using (var d = new Mat()) using (var v = new Mat(rc.Size, MatType.CV_32FC1, Scalar.All(offset)))
             {
-                Cv2.Subtract(a, b, d, null, MatType.CV_64F);
+                Cv2.Subtract(a, b, d, null, MatType.CV_32F);
                 return Cmp(d, v, lightDark);
             }
         })));
@@ -236,12 +236,12 @@ namespace HalconDotNet
             using (var src = new Mat(g.Channels[0], ex)) using (var f = new Mat()) using (var mean = new Mat()) using (var sq = new Mat()) using (var f2 = new Mat())
             using (var dev = new Mat()) using (var v = new Mat()) using (var d = new Mat())
             {
-                src.ConvertTo(f, MatType.CV_64F);
+                src.ConvertTo(f, MatType.CV_32F);
                 Cv2.Multiply(f, f, f2);
                 Cv2.Blur(f, mean, k, new Point(-1, -1), BorderTypes.Reflect101);
                 Cv2.Blur(f2, sq, k, new Point(-1, -1), BorderTypes.Reflect101);
                 using (var vr = new Mat()) { Cv2.Multiply(mean, mean, vr); Cv2.Subtract(sq, vr, vr); Cv2.Max(vr, new Scalar(0), vr); Cv2.Sqrt(vr, dev); }
-                dev.ConvertTo(v, MatType.CV_64F, stdDevScale);
+                dev.ConvertTo(v, MatType.CV_32F, stdDevScale);
                 Cv2.Max(v, new Scalar(absThreshold), v);
                 Cv2.Subtract(f, mean, d);
                 using (var di = new Mat(d, inner)) using (var vi = new Mat(v, inner)) return Cmp(di, vi, lightDark);
