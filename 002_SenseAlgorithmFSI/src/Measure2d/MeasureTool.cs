@@ -10,11 +10,10 @@ namespace Sense.Algorithm.FSI.Measure2d
     public class MeasureTool
     {
         /// <summary>
-        /// Always returns false; the outcome is in measureData.Success and measureData.ErrMsg.
+        /// Returns measureData.Success; the error text is in measureData.ErrMsg.
         /// </summary>
         public bool MeasureDiameter(HImage image,HShapeModel shape, MeasureInfoBase measureInfo, out MeasureData measureData)
         {
-            bool result = false;
             measureData = new MeasureData();            
             try
             {               
@@ -267,17 +266,15 @@ namespace Sense.Algorithm.FSI.Measure2d
             {
                 Client.SDK.Logger.LogError("MeasureDiameter:" + ex.ToString());
             }
-            return result;
+            return measureData.Success;
         }
 
         /// <summary>
-        /// Always returns false. Fits a line to edge points along each of two trained segments and
+        /// Returns measureData.Success. Fits a line to edge points along each of two trained segments and
         /// reports the mean distance between the two lines.
         /// </summary>
         public bool MeasureEdgeDis(HImage image, HShapeModel shape, MeasureInfoBase measureInfo, out MeasureData measureData)
         {
-            bool result = false;
-
             measureData = new MeasureData();
             try
             {
@@ -521,7 +518,7 @@ namespace Sense.Algorithm.FSI.Measure2d
             {
                 Client.SDK.Logger.LogError("MeasureEdgeDis:" + ex.ToString());
             }
-            return result;
+            return measureData.Success;
         }
 
         /// <summary>

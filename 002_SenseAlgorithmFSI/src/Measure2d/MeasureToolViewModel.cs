@@ -70,6 +70,9 @@ namespace Sense.Algorithm.FSI.Measure2d
         public RelayCommand MeasureSingleCommand { get; private set; }
         private void MeasureSingle()
         {
+            if (this.PointTools == null) return;
+            MeasureDatas.Clear();
+            MeasureDatas.Add(this.Measure.GetMeasure(this.CurrImage, this.MeasureInfo, this.PointTools.Id));
         }
         public RelayCommand MeasureToolCommand { get; private set; }
         /// <summary>
