@@ -118,6 +118,7 @@ namespace Sense.ProcessImage
                 // Clears the previous job's managers and image before starting so SpliceAll only
                 // sees this job's rows.
                 Dispose();
+                this.RowNum = RowNum; SpliceDone = SpliceSuccess = false;
                 for (int i = 0; i < RowNum; i++)
                 {
                     LineSpliceMgr lineSpliceMgr = new LineSpliceMgr();
@@ -220,8 +221,7 @@ namespace Sense.ProcessImage
                             lineSpliceMgr.LineImages = totalImageTmp;
                             lineSpliceMgr.RowIndex = RowNum;
                             // ImageNum must equal the row count or the vertical join rejects the
-                            // stack; this uses the RowNum property, set only by the byte[]
-                            // overload.
+                            // stack.
                             lineSpliceMgr.ImageNum = RowNum;
                             lineSpliceMgr.ModelSizeWidth = ModelSizeWidth;
                             lineSpliceMgr.ModelSizeHeight = ModelSizeHeight;
@@ -264,8 +264,6 @@ namespace Sense.ProcessImage
             ErrMsg = "";
             try
             {
-                // Stored here because SpliceAll reads RowNum for the vertical join; the HImage
-                // overload does not set these properties.
                 this.RowNum = RowNum;
                 this.ColNum = ColNum;
                 this.ModelSizeWidth = ModelSizeWidth;
