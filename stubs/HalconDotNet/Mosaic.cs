@@ -67,7 +67,7 @@ namespace HalconDotNet
                     new HHomMat2D(t[i].Cast<double>().ToArray()).Map(r, c, out double qr, out double qc);
                     r0 = Math.Min(r0, qr); c0 = Math.Min(c0, qc); r1 = Math.Max(r1, qr); c1 = Math.Max(c1, qc);
                 }
-            var size = new Size((int)Math.Ceiling(c1 - c0 - 1e-6), (int)Math.Ceiling(r1 - r0 - 1e-6));
+            var size = new Size((int)Math.Ceiling(c1 - c0 - 1e-3), (int)Math.Ceiling(r1 - r0 - 1e-3));
             var shift = new double[,] { { 1, 0, -r0 - 0.5 }, { 0, 1, -c0 - 0.5 }, { 0, 0, 1 } };
             var canvas = imgs[0].Channels.Select(ch => new Mat(size, ch.Type(), Scalar.All(0))).ToList();
             mosaicMatrices2D = new HHomMat2D[imgs.Count];
