@@ -1,39 +1,542 @@
-// Stand-in for MVTec HALCON's HalconDotNet, written from the project's callers: shape-based and NCC template matching (issue 5).
+// Stand-in for MVTec HALCON's HalconDotNet, written from the project's callers: shape-based and NCC template matching
+// (HShapeModel, HNCCModel and the matching members of HImage, HXLDCont, HOperatorSet), handed on to OpenCvSharp.
+using System.IO;
+using System.Threading.Tasks;
+using OpenCvSharp;
+
 namespace HalconDotNet
 {
-    public class HShapeModel : HHandle
+    /// <summary>One match: model origin (Row, Col), Angle (rad, counter-clockwise on screen), Score 0..1, Model = index in a model tuple.</summary>
+    internal struct Pose { internal double Row, Col, Angle, Score; internal int Model; }
+
+    /// <summary>Score map of one pyramid level and angle for the origins inside win (level pixels); map(0,0) is origin org. Null if the model does not fit.</summary>
+    internal delegate Mat ScoreFn(int level, double angle, Rect win, bool fine, out Point org);
+
+    /// <summary>Coarse-to-fine search shared by both model kinds: every angle on the top pyramid level, candidates refined level by level, then sub-pixel.</summary>
+    internal static class PyramidSearch
     {
-        static Exception Todo() => new NotImplementedException("stand-in: issue 5");
-        public HShapeModel() { }
-        public HShapeModel(string fileName) { ReadShapeModel(fileName); }
-        public void ReadShapeModel(string fileName) => throw Todo();
-        public void WriteShapeModel(string fileName) => throw Todo();
-        public void CreateShapeModelXld(HXLDCont contours, HTuple numLevels, HTuple angleStart, HTuple angleExtent, HTuple angleStep,
-            HTuple optimization, HTuple metric, HTuple minContrast) => throw Todo();
-        public void SetShapeModelParam(string genParamName, HTuple genParamValue) => throw Todo();
-        public HXLDCont GetShapeModelContours(int level) => throw Todo();
+        internal static double Step(double radius, int level) => Math.Min(0.3, Math.Max(0.004, (1 << level) / Math.Max(radius, 2)));
+        static double Thr(double minScore, int level) => minScore * (level == 0 ? 0.9 : Math.Max(0.5, 1 - 0.12 * level));
+        static Rect Scale(Rect r, int l, Size s)
+        {
+            double f = 1 << l;
+            int x1 = (int)Math.Floor(r.X / f) - 1, y1 = (int)Math.Floor(r.Y / f) - 1, x2 = (int)Math.Ceiling((r.Right - 1) / f) + 1, y2 = (int)Math.Ceiling((r.Bottom - 1) / f) + 1;
+            return Rect.FromLTRB(Math.Max(0, x1), Math.Max(0, y1), Math.Min(s.Width, x2 + 1), Math.Min(s.Height, y2 + 1));
+        }
+        static double Parabola(double l, double c, double r) { double d = l - 2 * c + r; return d < 0 ? Math.Max(-0.5, Math.Min(0.5, 0.5 * (l - r) / d)) : 0; }
+
+        /// <summary>Poses (level-0 pixels of the search data) scoring at least minScore, unordered; the caller suppresses overlaps.</summary>
+        internal static List<Pose> Run(ScoreFn score, Size[] sizes, Rect win0, double radius, double a0, double ext, double minScore, int num, bool subPixel)
+        {
+            int lt = sizes.Length - 1;
+            bool full = ext >= 2 * Math.PI - 1e-6;
+            bool InRange(double a) => full || (a >= a0 - 1e-9 && a <= a0 + ext + 1e-9);
+            Rect win = Scale(win0, lt, sizes[lt]);
+            if (win.Width <= 0 || win.Height <= 0) return new List<Pose>();
+            double st = Step(radius, lt);
+            int n = ext <= 0 ? 0 : (int)Math.Ceiling(ext / st);
+            var angles = Enumerable.Range(0, n + 1).Where(i => !(full && i == n && n > 0)).Select(i => n == 0 ? a0 : a0 + ext * i / n).ToArray();
+            var maps = new Mat[angles.Length]; var orgs = new Point[angles.Length];
+            Parallel.For(0, angles.Length, i => maps[i] = score(lt, angles[i], win, false, out orgs[i]));
+            var cands = new List<(double S, int X, int Y, double A)>();
+            using (var best = new Mat(win.Height, win.Width, MatType.CV_32FC1, Scalar.All(-2)))
+            using (var bestA = new Mat(win.Height, win.Width, MatType.CV_32SC1, Scalar.All(0)))
+            {
+                for (int i = 0; i < maps.Length; i++)
+                {
+                    if (maps[i] == null) continue;
+                    var roi = new Rect(orgs[i].X - win.X, orgs[i].Y - win.Y, maps[i].Cols, maps[i].Rows);
+                    using (var b = new Mat(best, roi)) using (var ba = new Mat(bestA, roi)) using (var gt = new Mat())
+                    {
+                        Cv2.Compare(maps[i], b, gt, CmpTypes.GT);
+                        maps[i].CopyTo(b, gt); ba.SetTo(Scalar.All(i), gt);
+                    }
+                    maps[i].Dispose();
+                }
+                using (var dil = new Mat()) using (var pk = new Mat()) using (var hi = best.GreaterThanOrEqual(Thr(minScore, lt)).ToMat()) using (var nz = new Mat())
+                {
+                    Cv2.Dilate(best, dil, null);
+                    Cv2.Compare(best, dil, pk, CmpTypes.GE);
+                    Cv2.BitwiseAnd(pk, hi, pk);
+                    Cv2.FindNonZero(pk, nz);
+                    if (nz.Rows > 0)
+                    {
+                        nz.GetArray(out Point[] pts);
+                        foreach (var p in pts) cands.Add((best.At<float>(p.Y, p.X), p.X + win.X, p.Y + win.Y, angles[bestA.At<int>(p.Y, p.X)]));
+                    }
+                }
+            }
+            double dmin = Math.Max(2, 0.3 * radius / (1 << lt));
+            var kept = new List<(double S, int X, int Y, double A)>();
+            foreach (var c in cands.OrderByDescending(c => c.S))
+            {
+                if (kept.Any(k => (k.X - c.X) * (k.X - c.X) + (k.Y - c.Y) * (k.Y - c.Y) < dmin * dmin)) continue;
+                kept.Add(c);
+                if (kept.Count >= (num > 0 ? 4 * num + 8 : 200)) break;
+            }
+            var res = new Pose?[kept.Count];
+            Parallel.For(0, kept.Count, ci =>
+            {
+                var c = kept[ci];
+                int x = c.X, y = c.Y; double a = c.A, s = c.S, prev = st;
+                for (int l = lt - 1; l >= 0; l--)
+                {
+                    x *= 2; y *= 2;
+                    double sl = Step(radius, l);
+                    int k = (int)Math.Ceiling(prev / sl);
+                    var w = new Rect(x - 2, y - 2, 5, 5) & Scale(win0, l, sizes[l]);
+                    double bs = -2; int bx = x, by = y; double ba = a;
+                    for (int j = -k; j <= k; j++)
+                    {
+                        double aj = a + prev * j / k;
+                        if (!InRange(aj)) continue;
+                        using (var m = score(l, aj, w, false, out var o))
+                        {
+                            if (m == null) continue;
+                            Cv2.MinMaxLoc(m, out _, out double mx, out _, out Point p);
+                            if (mx > bs) { bs = mx; bx = o.X + p.X; by = o.Y + p.Y; ba = aj; }
+                        }
+                    }
+                    if (bs < Thr(minScore, l)) return;
+                    x = bx; y = by; a = ba; s = bs; prev = sl;
+                }
+                double row = y, col = x;
+                var w0 = Scale(win0, 0, sizes[0]);
+                if (subPixel)
+                {
+                    double Peak(double aa, Rect w, bool fine, out Point at)
+                    {
+                        at = new Point(x, y);
+                        using (var m = score(0, aa, w & w0, fine, out var o))
+                        {
+                            if (m == null) return double.NaN;
+                            Cv2.MinMaxLoc(m, out _, out double mx, out _, out Point p);
+                            at = new Point(o.X + p.X, o.Y + p.Y);
+                            return mx;
+                        }
+                    }
+                    var w1 = new Rect(x - 1, y - 1, 3, 3);
+                    double sm = InRange(a - prev) ? Peak(a - prev, w1, true, out _) : double.NaN, s0 = Peak(a, w1, true, out _), sp = InRange(a + prev) ? Peak(a + prev, w1, true, out _) : double.NaN;
+                    if (!double.IsNaN(sm) && !double.IsNaN(sp) && s0 >= sm && s0 >= sp) a += Parabola(sm, s0, sp) * prev;
+                    using (var m = score(0, a, new Rect(x - 2, y - 2, 5, 5) & w0, true, out var o))
+                        if (m != null)
+                        {
+                            Cv2.MinMaxLoc(m, out _, out double _, out _, out Point p);
+                            x = o.X + p.X; y = o.Y + p.Y; row = y; col = x;
+                            if (p.Y > 0 && p.Y < m.Rows - 1) row += Parabola(m.At<float>(p.Y - 1, p.X), m.At<float>(p.Y, p.X), m.At<float>(p.Y + 1, p.X));
+                            if (p.X > 0 && p.X < m.Cols - 1) col += Parabola(m.At<float>(p.Y, p.X - 1), m.At<float>(p.Y, p.X), m.At<float>(p.Y, p.X + 1));
+                        }
+                    double su = Peak(a, new Rect(x, y, 1, 1), false, out _);
+                    if (!double.IsNaN(su)) s = su;
+                }
+                if (s >= minScore) res[ci] = new Pose { Row = row, Col = col, Angle = full ? a0 + ((a - a0) % (2 * Math.PI) + 2 * Math.PI) % (2 * Math.PI) : a, Score = Math.Min(1, s) };
+            });
+            return res.Where(p => p.HasValue).Select(p => p.Value).ToList();
+        }
+
+        /// <summary>Best first; drops a pose whose box (model box r1,c1,r2,c2 about the origin, turned) overlaps a better one by more than maxOverlap; at most num per model (0 = all).</summary>
+        internal static List<Pose> Select(IEnumerable<Pose> poses, Func<Pose, double[]> box, double maxOverlap, int num)
+        {
+            RotatedRect Rr(Pose p)
+            {
+                var b = box(p); double c = Math.Cos(p.Angle), s = Math.Sin(p.Angle), mr = (b[0] + b[2]) / 2, mc = (b[1] + b[3]) / 2;
+                return new RotatedRect(new Point2f((float)(p.Col + s * mr + c * mc), (float)(p.Row + c * mr - s * mc)), new Size2f(b[3] - b[1] + 1, b[2] - b[0] + 1), (float)(-p.Angle * 180 / Math.PI));
+            }
+            var kept = new List<(Pose P, RotatedRect R)>();
+            foreach (var p in poses.OrderByDescending(p => p.Score))
+            {
+                if (num > 0 && kept.Count(k => k.P.Model == p.Model) >= num) continue;
+                var r = Rr(p); double area = r.Size.Width * r.Size.Height;
+                bool drop = kept.Any(k =>
+                {
+                    if (Math.Abs(k.P.Row - p.Row) < 1 && Math.Abs(k.P.Col - p.Col) < 1) return true;
+                    if (Cv2.RotatedRectangleIntersection(k.R, r, out Point2f[] pts) == RectanglesIntersectTypes.None || pts.Length < 3) return false;
+                    return Cv2.ContourArea(Cv2.ConvexHull(pts)) / Math.Min(area, k.R.Size.Width * k.R.Size.Height) > maxOverlap;
+                });
+                if (!drop) kept.Add((p, r));
+            }
+            return kept.Select(k => k.P).ToList();
+        }
+
+        /// <summary>First channel as CV_32F.</summary>
+        internal static Mat Gray32(ImageItem g) { var m = new Mat(); g.Channels[0].ConvertTo(m, MatType.CV_32FC1); return m; }
+        /// <summary>Domain bounding box, or false for an empty domain.</summary>
+        internal static bool DomainBox(ImageItem g, out Rect r)
+        {
+            r = new Rect(0, 0, g.Width, g.Height);
+            if (g.Domain == null) return true;
+            if (!g.Domain.Bounds(out int r1, out int c1, out int r2, out int c2)) return false;
+            r = Rect.FromLTRB(c1, r1, c2 + 1, r2 + 1) & r;
+            return r.Width > 0 && r.Height > 0;
+        }
+        /// <summary>Search area around the domain: crop of the image holding every placement of a model of the given radius.</summary>
+        internal static Rect CropAround(Rect dom, double radius, int levels, ImageItem g) =>
+            Grow(dom, (int)Math.Ceiling(radius) + 4 + (1 << levels)) & new Rect(0, 0, g.Width, g.Height);
+        internal static List<Pose> Finish(List<Pose> poses, Rect crop, ImageItem g, Func<Pose, double[]> box, double maxOverlap, int num)
+        {
+            var dom = g.Domain?.ByRow();
+            bool In(double r, double c) { int ri = (int)Math.Round(r), ci = (int)Math.Round(c); return dom == null || (dom.TryGetValue(ri, out var l) && l.Any(q => q.Cb <= ci && ci <= q.Ce)); }
+            return Select(poses.Select(p => { p.Row += crop.Y; p.Col += crop.X; return p; }).Where(p => In(p.Row, p.Col)), box, maxOverlap, num);
+        }
+        internal static Rect Grow(Rect r, int d) => new Rect(r.X - d, r.Y - d, r.Width + 2 * d, r.Height + 2 * d);
+        internal static double Num(HTuple t, double auto) => t == null || t.Length == 0 || t.O is string ? auto : t.D;
+        internal static bool SubPix(HTuple t) => !(t.O is string s) || (s != "none" && s != "false");
+        internal static void Out(List<Pose> p, out HTuple row, out HTuple column, out HTuple angle, out HTuple score)
+        {
+            row = new HTuple(p.Select(x => x.Row).ToArray()); column = new HTuple(p.Select(x => x.Col).ToArray());
+            angle = new HTuple(p.Select(x => x.Angle).ToArray()); score = new HTuple(p.Select(x => x.Score).ToArray());
+        }
+        internal static void WriteArr(BinaryWriter w, double[] a) { w.Write(a.Length); foreach (var v in a) w.Write(v); }
+        internal static double[] ReadArr(BinaryReader r) { var a = new double[r.ReadInt32()]; for (int i = 0; i < a.Length; i++) a[i] = r.ReadDouble(); return a; }
     }
 
+    /// <summary>Shape model: edge points (offsets from the origin, unit gradient directions) scored by the mean agreement of edge directions
+    /// (cos of the angle difference; with local polarity ignored, cos of twice the difference), invariant to contrast.</summary>
+    public class HShapeModel : HHandle
+    {
+        internal int Levels = 4;
+        internal double AngleStart, AngleExtent, AngleStep, MinContrast = 5, Timeout = -1;
+        internal string Metric = "ignore_local_polarity";
+        internal double[] Pr = new double[0], Pc = new double[0], Ur = new double[0], Uc = new double[0];
+        internal double[] Box = new double[4];
+        internal List<XldItem> Contours = new List<XldItem>();
+        bool Polar => Metric != "ignore_local_polarity";
+        double Radius => Enumerable.Range(0, Pr.Length).Select(i => Math.Sqrt(Pr[i] * Pr[i] + Pc[i] * Pc[i])).DefaultIfEmpty(1).Max();
+
+        public HShapeModel() { }
+        public HShapeModel(string fileName) { ReadShapeModel(fileName); }
+
+        public void ReadShapeModel(string fileName)
+        {
+            using (var r = new BinaryReader(File.OpenRead(fileName)))
+            {
+                if (r.ReadString() != "stand-in shape model 1") throw new IOException("stand-in ReadShapeModel: not a shape model file: " + fileName);
+                Levels = r.ReadInt32(); AngleStart = r.ReadDouble(); AngleExtent = r.ReadDouble(); AngleStep = r.ReadDouble();
+                MinContrast = r.ReadDouble(); Timeout = r.ReadDouble(); Metric = r.ReadString();
+                Box = PyramidSearch.ReadArr(r); Pr = PyramidSearch.ReadArr(r); Pc = PyramidSearch.ReadArr(r); Ur = PyramidSearch.ReadArr(r); Uc = PyramidSearch.ReadArr(r);
+                Contours = Enumerable.Range(0, r.ReadInt32()).Select(_ => new XldItem(PyramidSearch.ReadArr(r), PyramidSearch.ReadArr(r))).ToList();
+            }
+        }
+        public void WriteShapeModel(string fileName)
+        {
+            using (var w = new BinaryWriter(File.Create(fileName)))
+            {
+                w.Write("stand-in shape model 1"); w.Write(Levels); w.Write(AngleStart); w.Write(AngleExtent); w.Write(AngleStep);
+                w.Write(MinContrast); w.Write(Timeout); w.Write(Metric);
+                foreach (var a in new[] { Box, Pr, Pc, Ur, Uc }) PyramidSearch.WriteArr(w, a);
+                w.Write(Contours.Count);
+                foreach (var c in Contours) { PyramidSearch.WriteArr(w, c.Rows); PyramidSearch.WriteArr(w, c.Cols); }
+            }
+        }
+        /// <summary>create_shape_model_xld: model points sampled every pixel along the contours, directions normal to them; origin = centre of the contours' box.</summary>
+        public void CreateShapeModelXld(HXLDCont contours, HTuple numLevels, HTuple angleStart, HTuple angleExtent, HTuple angleStep,
+            HTuple optimization, HTuple metric, HTuple minContrast)
+        {
+            var xs = contours.Xlds.Where(x => x.Rows.Length > 0).ToList();
+            if (xs.Count == 0) throw new ArgumentException("stand-in CreateShapeModelXld: no contour points");
+            double r1 = xs.Min(x => x.Rows.Min()), r2 = xs.Max(x => x.Rows.Max()), c1 = xs.Min(x => x.Cols.Min()), c2 = xs.Max(x => x.Cols.Max());
+            double or = (r1 + r2) / 2, oc = (c1 + c2) / 2;
+            var pr = new List<double>(); var pc = new List<double>(); var ur = new List<double>(); var uc = new List<double>();
+            foreach (var x in xs)
+                for (int i = 0; i + 1 < x.Rows.Length; i++)
+                {
+                    double dr = x.Rows[i + 1] - x.Rows[i], dc = x.Cols[i + 1] - x.Cols[i], len = Math.Sqrt(dr * dr + dc * dc);
+                    if (len < 1e-9) continue;
+                    int n = Math.Max(1, (int)Math.Round(len));
+                    for (int t = 0; t < n; t++) { pr.Add(x.Rows[i] + dr * (t + 0.5) / n - or); pc.Add(x.Cols[i] + dc * (t + 0.5) / n - oc); ur.Add(dc / len); uc.Add(-dr / len); }
+                }
+            if (pr.Count == 0) throw new ArgumentException("stand-in CreateShapeModelXld: contours have no length");
+            Set(pr, pc, ur, uc, new[] { r1 - or, c1 - oc, r2 - or, c2 - oc }, xs.Select(x => new XldItem(x.Rows.Select(v => v - or).ToArray(), x.Cols.Select(v => v - oc).ToArray())),
+                numLevels, angleStart, angleExtent, angleStep, "ignore_local_polarity", PyramidSearch.Num(minContrast, 5));
+        }
+        /// <summary>create_shape_model: Canny edges of the image inside its domain (contrast "auto": from the strongest gradients); origin = centre of gravity of the domain.</summary>
+        internal static HShapeModel FromImage(ImageItem g, HTuple numLevels, HTuple angleStart, HTuple angleExtent, HTuple angleStep, HTuple metric, HTuple contrast, HTuple minContrast)
+        {
+            if (!PyramidSearch.DomainBox(g, out Rect dom)) throw new ArgumentException("stand-in CreateShapeModel: empty domain");
+            var dr = g.DomainOrFull; var (or, oc) = dr.Center;
+            var crop = PyramidSearch.Grow(dom, 3) & new Rect(0, 0, g.Width, g.Height);
+            var m = new HShapeModel();
+            using (var src = new Mat(g.Channels[0], crop)) using (var g8 = new Mat()) using (var bl = new Mat()) using (var dx = new Mat()) using (var dy = new Mat()) using (var edges = new Mat())
+            {
+                src.ConvertTo(g8, MatType.CV_8UC1);
+                Cv2.GaussianBlur(g8, bl, new Size(5, 5), 1);
+                Cv2.Sobel(bl, dx, MatType.CV_32FC1, 1, 0, 3, 0.25); Cv2.Sobel(bl, dy, MatType.CV_32FC1, 0, 1, 3, 0.25);
+                double hi;
+                using (var mag = new Mat()) { Cv2.Magnitude(dx, dy, mag); Cv2.MinMaxLoc(mag, out _, out double mx); hi = PyramidSearch.Num(contrast, Math.Max(10, 0.3 * mx)); }
+                Cv2.Canny(bl, edges, 2 * hi, 4 * hi, 3, true);
+                using (var dm = dr.ToMask(out int mr, out int mc)) using (var full = new Mat(crop.Height, crop.Width, MatType.CV_8UC1, Scalar.All(0)))
+                {
+                    var inter = new Rect(mc - crop.X, mr - crop.Y, dm.Cols, dm.Rows) & new Rect(0, 0, crop.Width, crop.Height);
+                    using (var dsub = new Mat(dm, new Rect(inter.X + crop.X - mc, inter.Y + crop.Y - mr, inter.Width, inter.Height))) using (var fsub = new Mat(full, inter)) dsub.CopyTo(fsub);
+                    Cv2.BitwiseAnd(edges, full, edges);
+                }
+                var pr = new List<double>(); var pc = new List<double>(); var ur = new List<double>(); var uc = new List<double>();
+                using (var nz = new Mat())
+                {
+                    Cv2.FindNonZero(edges, nz);
+                    if (nz.Rows == 0) throw new ArgumentException("stand-in CreateShapeModel: no edges in the domain");
+                    nz.GetArray(out Point[] pts);
+                    foreach (var p in pts)
+                    {
+                        double gx = dx.At<float>(p.Y, p.X), gy = dy.At<float>(p.Y, p.X), l = Math.Sqrt(gx * gx + gy * gy);
+                        if (l < 1e-6) continue;
+                        pr.Add(p.Y + crop.Y - or); pc.Add(p.X + crop.X - oc); ur.Add(gy / l); uc.Add(gx / l);
+                    }
+                }
+                var cs = Cv2.FindContoursAsArray(edges, RetrievalModes.List, ContourApproximationModes.ApproxNone)
+                    .Select(c => new XldItem(c.Select(p => p.Y + crop.Y - or).ToArray(), c.Select(p => p.X + crop.X - oc).ToArray()));
+                m.Set(pr, pc, ur, uc, new[] { dom.Y - or, dom.X - oc, dom.Bottom - 1 - or, dom.Right - 1 - oc }, cs, numLevels, angleStart, angleExtent, angleStep,
+                    metric.S == "auto" ? "use_polarity" : metric.S, PyramidSearch.Num(minContrast, Math.Max(3, hi / 4)));
+            }
+            return m;
+        }
+        void Set(List<double> pr, List<double> pc, List<double> ur, List<double> uc, double[] box, IEnumerable<XldItem> contours,
+            HTuple numLevels, HTuple angleStart, HTuple angleExtent, HTuple angleStep, string metric, double minContrast)
+        {
+            Pr = pr.ToArray(); Pc = pc.ToArray(); Ur = ur.ToArray(); Uc = uc.ToArray(); Box = box; Contours = contours.ToList();
+            Metric = metric; MinContrast = minContrast;
+            AngleStart = angleStart.D; AngleExtent = angleExtent.D; AngleStep = PyramidSearch.Num(angleStep, PyramidSearch.Step(Radius, 0));
+            double side = Math.Min(box[2] - box[0], box[3] - box[1]) + 1;
+            int auto = 1; while (auto < 6 && side / (1 << auto) >= 12) auto++;
+            Levels = (int)PyramidSearch.Num(numLevels, 0) > 0 ? (int)numLevels.D : auto;
+        }
+        public void SetShapeModelParam(string genParamName, HTuple genParamValue)
+        {
+            if (genParamName == "min_contrast") MinContrast = genParamValue.D;
+            else if (genParamName == "timeout") Timeout = PyramidSearch.Num(genParamValue, -1);
+        }
+        /// <summary>get_shape_model_contours: the model contours about the origin (row/column 0), at pyramid level `level` (1 = full size).</summary>
+        public HXLDCont GetShapeModelContours(int level)
+        {
+            double f = 1.0 / (1 << Math.Max(0, level - 1));
+            return HObjectBase.Make<HXLDCont>(Contours.Select(c => (object)new XldItem(c.Rows.Select(v => v * f).ToArray(), c.Cols.Select(v => v * f).ToArray())));
+        }
+
+        /// <summary>Kernels of the model turned by angle at a pyramid level: x and y parts of the (doubled, unless polar) direction, origin at (oy, ox).</summary>
+        void Kernel(int l, double a, out Mat k1, out Mat k2, out int oy, out int ox)
+        {
+            double f = 1.0 / (1 << l), c = Math.Cos(a), s = Math.Sin(a);
+            int n = Pr.Length;
+            var rr = new double[n]; var cc = new double[n];
+            for (int i = 0; i < n; i++) { rr[i] = (c * Pr[i] - s * Pc[i]) * f; cc[i] = (s * Pr[i] + c * Pc[i]) * f; }
+            oy = 1 - (int)Math.Floor(rr.Min()); ox = 1 - (int)Math.Floor(cc.Min());
+            int kh = (int)Math.Ceiling(rr.Max()) + oy + 2, kw = (int)Math.Ceiling(cc.Max()) + ox + 2;
+            var a1 = new float[kh * kw]; var a2 = new float[kh * kw];
+            for (int i = 0; i < n; i++)
+            {
+                double vr = c * Ur[i] - s * Uc[i], vc = s * Ur[i] + c * Uc[i];
+                double v1 = Polar ? vc : vc * vc - vr * vr, v2 = Polar ? vr : 2 * vr * vc;
+                double y = rr[i] + oy, x = cc[i] + ox; int y0 = (int)Math.Floor(y), x0 = (int)Math.Floor(x); double fy = y - y0, fx = x - x0;
+                void Add(int yy, int xx, double w) { a1[yy * kw + xx] += (float)(w * v1 / n); a2[yy * kw + xx] += (float)(w * v2 / n); }
+                Add(y0, x0, (1 - fy) * (1 - fx)); Add(y0, x0 + 1, (1 - fy) * fx); Add(y0 + 1, x0, fy * (1 - fx)); Add(y0 + 1, x0 + 1, fy * fx);
+            }
+            k1 = new Mat(kh, kw, MatType.CV_32FC1); k1.SetArray(a1);
+            k2 = new Mat(kh, kw, MatType.CV_32FC1); k2.SetArray(a2);
+        }
+
+        /// <summary>Direction fields of one pyramid level: unit (doubled) gradient directions where the gradient reaches MinContrast, else 0;
+        /// the "fine" pair is weighted by the gradient magnitude (sharp peaks for sub-pixel refinement).</summary>
+        void Fields(Mat g, bool blur, Mat f1, Mat f2, Mat w1, Mat w2)
+        {
+            using (var dx = new Mat()) using (var dy = new Mat()) using (var m2 = new Mat()) using (var t = new Mat()) using (var low = new Mat())
+            {
+                Cv2.Sobel(g, dx, MatType.CV_32FC1, 1, 0, 3, 0.25); Cv2.Sobel(g, dy, MatType.CV_32FC1, 0, 1, 3, 0.25);
+                Cv2.Multiply(dx, dx, m2); Cv2.Multiply(dy, dy, t); Cv2.Add(m2, t, m2);
+                Cv2.Compare(m2, new Scalar(MinContrast * MinContrast), low, CmpTypes.LT);
+                Cv2.Add(m2, new Scalar(1e-6), m2);
+                using (var mag = new Mat()) using (var a = new Mat()) using (var b = new Mat())
+                {
+                    Cv2.Sqrt(m2, mag);
+                    if (Polar) { dx.CopyTo(a); dy.CopyTo(b); }
+                    else { Cv2.Multiply(dx, dx, a); Cv2.Subtract(a, t, a); Cv2.Multiply(dx, dy, b, 2); Cv2.Divide(a, mag, a); Cv2.Divide(b, mag, b); }
+                    Cv2.Divide(a, mag, f1); Cv2.Divide(b, mag, f2);
+                    f1.SetTo(Scalar.All(0), low); f2.SetTo(Scalar.All(0), low);
+                    if (w1 != null) { a.CopyTo(w1); b.CopyTo(w2); w1.SetTo(Scalar.All(0), low); w2.SetTo(Scalar.All(0), low); }
+                }
+                if (blur) { Cv2.GaussianBlur(f1, f1, new Size(3, 3), 0); Cv2.GaussianBlur(f2, f2, new Size(3, 3), 0); }
+            }
+        }
+
+        internal List<Pose> Find(HImage image, double a0, double ext, double minScore, int num, double maxOverlap, bool subPixel, int numLevels)
+        {
+            var g = image.Img;
+            if (!PyramidSearch.DomainBox(g, out Rect dom)) return new List<Pose>();
+            int L = numLevels > 0 ? Math.Min(numLevels, Levels) : Levels;
+            var crop = PyramidSearch.CropAround(dom, Radius, L, g);
+            var f1 = new Mat[L]; var f2 = new Mat[L]; var sizes = new Size[L]; Mat w1 = new Mat(), w2 = new Mat();
+            using (var src = new Mat(g.Channels[0], crop))
+            {
+                var gl = new Mat(); src.ConvertTo(gl, MatType.CV_32FC1);
+                for (int l = 0; l < L; l++)
+                {
+                    if (l > 0) { var d = new Mat(); Cv2.PyrDown(gl, d); gl.Dispose(); gl = d; }
+                    f1[l] = new Mat(); f2[l] = new Mat(); sizes[l] = gl.Size();
+                    Fields(gl, l > 0, f1[l], f2[l], l == 0 ? w1 : null, l == 0 ? w2 : null);
+                }
+                gl.Dispose();
+            }
+            bool absScore = Metric == "ignore_global_polarity";
+            Mat Score(int l, double a, Rect win, bool fine, out Point org)
+            {
+                org = default;
+                Kernel(l, a, out Mat k1, out Mat k2, out int oy, out int ox);
+                using (k1) using (k2)
+                {
+                    Mat a1 = fine ? w1 : f1[l], a2 = fine ? w2 : f2[l];
+                    var r = Rect.FromLTRB(win.X - ox, win.Y - oy, win.Right - 1 - ox + k1.Cols, win.Bottom - 1 - oy + k1.Rows) & new Rect(0, 0, a1.Cols, a1.Rows);
+                    if (r.Width < k1.Cols || r.Height < k1.Rows) return null;
+                    org = new Point(r.X + ox, r.Y + oy);
+                    var res = new Mat();
+                    using (var s1 = new Mat(a1, r)) using (var s2 = new Mat(a2, r)) using (var t = new Mat())
+                    {
+                        Cv2.MatchTemplate(s1, k1, res, TemplateMatchModes.CCorr); Cv2.MatchTemplate(s2, k2, t, TemplateMatchModes.CCorr);
+                        Cv2.Add(res, t, res);
+                    }
+                    if (absScore) Cv2.Absdiff(res, Scalar.All(0), res);
+                    return res;
+                }
+            }
+            try
+            {
+                var poses = PyramidSearch.Run(Score, sizes, new Rect(dom.X - crop.X, dom.Y - crop.Y, dom.Width, dom.Height), Radius, a0, ext, minScore, num, subPixel);
+                return PyramidSearch.Finish(poses, crop, g, p => Box, maxOverlap, num);
+            }
+            finally { foreach (var m in f1.Concat(f2)) m.Dispose(); w1.Dispose(); w2.Dispose(); }
+        }
+    }
+
+    /// <summary>NCC model: the gray values of the template (masked by its domain), scored by the normalized correlation coefficient.</summary>
     public class HNCCModel : HHandle
     {
-        static Exception Todo() => new NotImplementedException("stand-in: issue 5");
+        internal int Levels = 3;
+        internal double AngleStart, AngleExtent, AngleStep, OrgR, OrgC;
+        internal string Metric = "use_polarity";
+        internal Mat Tpl, Msk;
+        Mat[] tpls, msks;
+        double Radius => new[] { -OrgR, Tpl.Rows - 1 - OrgR }.SelectMany(r => new[] { -OrgC, Tpl.Cols - 1 - OrgC }.Select(c => Math.Sqrt(r * r + c * c))).Max();
+        double[] Box => new[] { -OrgR, -OrgC, Tpl.Rows - 1 - OrgR, Tpl.Cols - 1 - OrgC };
+
         public HNCCModel() { }
         public HNCCModel(string fileName) { ReadNccModel(fileName); }
-        public void ReadNccModel(string fileName) => throw Todo();
-        public void WriteNccModel(string fileName) => throw Todo();
+
+        public void ReadNccModel(string fileName)
+        {
+            using (var r = new BinaryReader(File.OpenRead(fileName)))
+            {
+                if (r.ReadString() != "stand-in ncc model 1") throw new IOException("stand-in ReadNccModel: not an NCC model file: " + fileName);
+                Levels = r.ReadInt32(); AngleStart = r.ReadDouble(); AngleExtent = r.ReadDouble(); AngleStep = r.ReadDouble();
+                OrgR = r.ReadDouble(); OrgC = r.ReadDouble(); Metric = r.ReadString();
+                int rows = r.ReadInt32(), cols = r.ReadInt32();
+                var t = new float[rows * cols]; for (int i = 0; i < t.Length; i++) t[i] = r.ReadSingle();
+                Tpl = new Mat(rows, cols, MatType.CV_32FC1); Tpl.SetArray(t);
+                Msk = new Mat(rows, cols, MatType.CV_8UC1); Msk.SetArray(r.ReadBytes(rows * cols));
+            }
+            Build();
+        }
+        public void WriteNccModel(string fileName)
+        {
+            using (var w = new BinaryWriter(File.Create(fileName)))
+            {
+                w.Write("stand-in ncc model 1"); w.Write(Levels); w.Write(AngleStart); w.Write(AngleExtent); w.Write(AngleStep);
+                w.Write(OrgR); w.Write(OrgC); w.Write(Metric); w.Write(Tpl.Rows); w.Write(Tpl.Cols);
+                Tpl.GetArray(out float[] t); foreach (var v in t) w.Write(v);
+                Msk.GetArray(out byte[] m); w.Write(m);
+            }
+        }
+        /// <summary>create_ncc_model: the domain's bounding box of the first channel; origin = centre of gravity of the domain.</summary>
+        internal static HNCCModel FromImage(ImageItem g, HTuple numLevels, HTuple angleStart, HTuple angleExtent, HTuple angleStep, HTuple metric)
+        {
+            if (!PyramidSearch.DomainBox(g, out Rect dom)) throw new ArgumentException("stand-in CreateNccModel: empty domain");
+            var m = new HNCCModel { AngleStart = angleStart.D, AngleExtent = angleExtent.D, Metric = metric.S };
+            var (or, oc) = g.DomainOrFull.Center; m.OrgR = or - dom.Y; m.OrgC = oc - dom.X;
+            m.Tpl = new Mat(); using (var s = new Mat(g.Channels[0], dom)) s.ConvertTo(m.Tpl, MatType.CV_32FC1);
+            m.Msk = new Mat(dom.Height, dom.Width, MatType.CV_8UC1, Scalar.All(0));
+            using (var dm = g.DomainOrFull.ToMask(out int mr, out int mc))
+            using (var src = new Mat(dm, new Rect(dom.X - mc, dom.Y - mr, dom.Width, dom.Height))) src.CopyTo(m.Msk);
+            m.AngleStep = PyramidSearch.Num(angleStep, PyramidSearch.Step(m.Radius, 0));
+            int auto = 1; while (auto < 6 && Math.Min(dom.Width, dom.Height) / (double)(1 << auto) >= 8) auto++;
+            m.Levels = PyramidSearch.Num(numLevels, 0) > 0 ? (int)numLevels.D : auto;
+            m.Build();
+            return m;
+        }
+        void Build()
+        {
+            tpls = new Mat[Levels]; msks = new Mat[Levels]; tpls[0] = Tpl; msks[0] = Msk;
+            for (int l = 1; l < Levels; l++)
+            {
+                tpls[l] = new Mat(); Cv2.PyrDown(tpls[l - 1], tpls[l]);
+                msks[l] = new Mat(); Cv2.PyrDown(msks[l - 1], msks[l]); Cv2.Threshold(msks[l], msks[l], 254, 255, ThresholdTypes.Binary);
+            }
+        }
+        /// <summary>The template of a level turned by angle about the origin, which lands on kernel pixel (oy, ox); mask null when all pixels count.</summary>
+        void Kernel(int l, double a, out Mat t, out Mat m, out int oy, out int ox)
+        {
+            Mat T = tpls[l], M = msks[l];
+            double f = 1.0 / (1 << l), or = OrgR * f, oc = OrgC * f, c = Math.Cos(a), s = Math.Sin(a);
+            var rr = new List<double>(); var cc = new List<double>();
+            foreach (var r in new[] { -or, T.Rows - 1 - or }) foreach (var q in new[] { -oc, T.Cols - 1 - oc }) { rr.Add(c * r - s * q); cc.Add(s * r + c * q); }
+            oy = -(int)Math.Floor(rr.Min() + 1e-6); ox = -(int)Math.Floor(cc.Min() + 1e-6);
+            var size = new Size((int)Math.Ceiling(cc.Max() - 1e-6) + ox + 1, (int)Math.Ceiling(rr.Max() - 1e-6) + oy + 1);
+            using (var mat = new Mat(2, 3, MatType.CV_64FC1))
+            {
+                mat.SetArray(new[] { c, -s, oc - c * ox + s * oy, s, c, or - s * ox - c * oy });
+                t = new Mat(); m = new Mat();
+                Cv2.WarpAffine(T, t, mat, size, InterpolationFlags.Linear | InterpolationFlags.WarpInverseMap, BorderTypes.Constant, Scalar.All(0));
+                Cv2.WarpAffine(M, m, mat, size, InterpolationFlags.Linear | InterpolationFlags.WarpInverseMap, BorderTypes.Constant, Scalar.All(0));
+                Cv2.Threshold(m, m, 254, 255, ThresholdTypes.Binary);
+                if (Cv2.CountNonZero(m) == m.Rows * m.Cols) { m.Dispose(); m = null; }
+            }
+        }
+        internal List<Pose> Find(HImage image, double a0, double ext, double minScore, int num, double maxOverlap, bool subPixel, int numLevels)
+        {
+            var g = image.Img;
+            if (!PyramidSearch.DomainBox(g, out Rect dom)) return new List<Pose>();
+            int L = numLevels > 0 ? Math.Min(numLevels, Levels) : Levels;
+            var crop = PyramidSearch.CropAround(dom, Radius, L, g);
+            var imgs = new Mat[L]; var sizes = new Size[L];
+            using (var src = new Mat(g.Channels[0], crop)) { imgs[0] = new Mat(); src.ConvertTo(imgs[0], MatType.CV_32FC1); }
+            for (int l = 0; l < L; l++) { if (l > 0) { imgs[l] = new Mat(); Cv2.PyrDown(imgs[l - 1], imgs[l]); } sizes[l] = imgs[l].Size(); }
+            bool absScore = Metric == "ignore_global_polarity";
+            Mat Score(int l, double a, Rect win, bool fine, out Point org)
+            {
+                org = default;
+                Kernel(l, a, out Mat t, out Mat m, out int oy, out int ox);
+                using (t) using (m)
+                {
+                    var r = Rect.FromLTRB(win.X - ox, win.Y - oy, win.Right - 1 - ox + t.Cols, win.Bottom - 1 - oy + t.Rows) & new Rect(0, 0, imgs[l].Cols, imgs[l].Rows);
+                    if (r.Width < t.Cols || r.Height < t.Rows) return null;
+                    org = new Point(r.X + ox, r.Y + oy);
+                    var res = new Mat();
+                    using (var s = new Mat(imgs[l], r)) Cv2.MatchTemplate(s, t, res, TemplateMatchModes.CCoeffNormed, m);
+                    Cv2.PatchNaNs(res, 0);
+                    if (absScore) Cv2.Absdiff(res, Scalar.All(0), res);
+                    return res;
+                }
+            }
+            try
+            {
+                var poses = PyramidSearch.Run(Score, sizes, new Rect(dom.X - crop.X, dom.Y - crop.Y, dom.Width, dom.Height), Radius, a0, ext, minScore, num, subPixel);
+                return PyramidSearch.Finish(poses, crop, g, p => Box, maxOverlap, num);
+            }
+            finally { foreach (var m in imgs) m.Dispose(); }
+        }
         public void FindNccModel(HImage image, HTuple angleStart, HTuple angleExtent, HTuple minScore, HTuple numMatches, HTuple maxOverlap,
-            HTuple subPixel, HTuple numLevels, out HTuple row, out HTuple column, out HTuple angle, out HTuple score) => throw Todo();
+            HTuple subPixel, HTuple numLevels, out HTuple row, out HTuple column, out HTuple angle, out HTuple score) =>
+            PyramidSearch.Out(Find(image, angleStart.D, angleExtent.D, minScore.D, numMatches.I, maxOverlap.D, PyramidSearch.SubPix(subPixel), (int)PyramidSearch.Num(numLevels, 0)),
+                out row, out column, out angle, out score);
+        internal double[] BoxOf() => Box;
     }
 
     public partial class HImage
     {
         public HShapeModel CreateShapeModel(HTuple numLevels, HTuple angleStart, HTuple angleExtent, HTuple angleStep, HTuple optimization,
-            HTuple metric, HTuple contrast, HTuple minContrast) => throw new NotImplementedException("stand-in: issue 5");
+            HTuple metric, HTuple contrast, HTuple minContrast) => HShapeModel.FromImage(Img, numLevels, angleStart, angleExtent, angleStep, metric, contrast, minContrast);
         public void FindShapeModel(HShapeModel modelID, HTuple angleStart, HTuple angleExtent, HTuple minScore, HTuple numMatches, HTuple maxOverlap,
             HTuple subPixel, HTuple numLevels, HTuple greediness, out HTuple row, out HTuple column, out HTuple angle, out HTuple score) =>
-            throw new NotImplementedException("stand-in: issue 5");
+            PyramidSearch.Out(modelID.Find(this, angleStart.D, angleExtent.D, minScore.D, numMatches.I, maxOverlap.D, PyramidSearch.SubPix(subPixel), (int)PyramidSearch.Num(numLevels, 0)),
+                out row, out column, out angle, out score);
         public HNCCModel CreateNccModel(HTuple numLevels, HTuple angleStart, HTuple angleExtent, HTuple angleStep, HTuple metric) =>
-            throw new NotImplementedException("stand-in: issue 5");
+            HNCCModel.FromImage(Img, numLevels, angleStart, angleExtent, angleStep, metric);
     }
 
     public partial class HXLDCont
@@ -54,8 +557,18 @@ namespace HalconDotNet
         public static void FindNccModel(HObject image, HTuple modelID, HTuple angleStart, HTuple angleExtent, HTuple minScore, HTuple numMatches,
             HTuple maxOverlap, HTuple subPixel, HTuple numLevels, out HTuple row, out HTuple column, out HTuple angle, out HTuple score) =>
             ((HNCCModel)modelID.O).FindNccModel(new HImage(image), angleStart, angleExtent, minScore, numMatches, maxOverlap, subPixel, numLevels, out row, out column, out angle, out score);
+        /// <summary>find_ncc_models: every model of the tuple searched; at most numMatches per model, overlaps suppressed across models; model = index in the tuple.</summary>
         public static void FindNccModels(HObject image, HTuple modelIDs, HTuple angleStart, HTuple angleExtent, HTuple minScore, HTuple numMatches,
-            HTuple maxOverlap, HTuple subPixel, HTuple numLevels, out HTuple row, out HTuple column, out HTuple angle, out HTuple score, out HTuple model) =>
-            throw new NotImplementedException("stand-in: issue 5");
+            HTuple maxOverlap, HTuple subPixel, HTuple numLevels, out HTuple row, out HTuple column, out HTuple angle, out HTuple score, out HTuple model)
+        {
+            var img = new HImage(image); var models = modelIDs.V.Cast<HNCCModel>().ToList();
+            var all = new List<Pose>();
+            for (int i = 0; i < models.Count; i++)
+                all.AddRange(models[i].Find(img, angleStart.D, angleExtent.D, minScore.D, numMatches.I, maxOverlap.D, PyramidSearch.SubPix(subPixel), (int)PyramidSearch.Num(numLevels, 0))
+                    .Select(p => { p.Model = i; return p; }));
+            var sel = PyramidSearch.Select(all, p => models[p.Model].BoxOf(), maxOverlap.D, numMatches.I);
+            PyramidSearch.Out(sel, out row, out column, out angle, out score);
+            model = new HTuple(sel.Select(p => (long)p.Model).ToArray());
+        }
     }
 }
