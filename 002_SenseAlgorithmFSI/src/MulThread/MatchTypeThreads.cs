@@ -60,8 +60,6 @@ namespace Sense.Algorithm.FSI.MulThread
             bool result = matchTool.isInit;
 
             TypeThreads = new List<TypeThread>();
-            // Each worker is built and subscribed here but not added to TypeThreads, so the start
-            // loop and AddType see only what the list already holds.
             for (int i1 = 0; i1 < ThreadCount; i1++)
             {
                 TypeThread thread = new TypeThread();
@@ -69,6 +67,7 @@ namespace Sense.Algorithm.FSI.MulThread
                 thread.TIndex = i1;
                 thread.matchTool = matchTool;
                 thread.ProcDone += OnTypeDone;
+                TypeThreads.Add(thread);
             } 
 
             // If the match tool failed to initialise, Stop tears everything down and IsRunning
