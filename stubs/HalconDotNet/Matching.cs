@@ -116,8 +116,14 @@ namespace HalconDotNet
                         }
                     }
                     var w1 = new Rect(x - 1, y - 1, 3, 3);
-                    double sm = InRange(a - prev) ? Peak(a - prev, w1, true, out _) : double.NaN, s0 = Peak(a, w1, true, out _), sp = InRange(a + prev) ? Peak(a + prev, w1, true, out _) : double.NaN;
-                    if (!double.IsNaN(sm) && !double.IsNaN(sp) && s0 >= sm && s0 >= sp) a += Parabola(sm, s0, sp) * prev;
+                    for (int it = 0; it < 2; it++)
+                    {
+                        // least-squares parabola through the scores at a - 2 step .. a + 2 step
+                        var sv = Enumerable.Range(-2, 5).Select(k => InRange(a + k * prev) ? Peak(a + k * prev, w1, true, out _) : double.NaN).ToArray();
+                        double b = (2 * (sv[4] - sv[0]) + sv[3] - sv[1]) / 10, q = (5 * (4 * (sv[0] + sv[4]) + sv[1] + sv[3]) - 10 * sv.Sum()) / 70;
+                        if (sv.Any(double.IsNaN) || !(q < 0)) break;
+                        a += Math.Max(-2, Math.Min(2, -b / (2 * q))) * prev;
+                    }
                     using (var m = score(0, a, new Rect(x - 2, y - 2, 5, 5) & w0, true, out var o))
                         if (m != null)
                         {
