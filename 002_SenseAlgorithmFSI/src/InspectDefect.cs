@@ -138,7 +138,7 @@ namespace Sense.Algorithm.FSI
                             for (int regionInfoIndex = 0; regionInfoIndex < regionInfos[dieIndex].Count; regionInfoIndex++)
                             {
                                 //对于RegionType选择其他区域的情况或者自动阈值法没有填满数组，则会跳过更新
-                                if (siteModel.VariationModelID.Count > regionInfoIndex + 1 && siteModel.VariationModelID[regionInfoIndex] != null)
+                                if (siteModel.VariationModelID.Count > regionInfoIndex && siteModel.VariationModelID[regionInfoIndex] != null)
                                 {
                                     RegionInfo regionInfo = regionInfos[dieIndex][regionInfoIndex];
                                     // Delta and factor tuples are ordered bright first, then dark,
@@ -146,10 +146,13 @@ namespace Sense.Algorithm.FSI
                                     HTuple deltaHVM = new HTuple(regionInfo.BrightGrayDelta, regionInfo.DarkGrayDelta);
                                     HTuple factorHVM = new HTuple(regionInfo.BrightGrayFactor, regionInfo.DarkGrayFactor);
                                     siteModel.VariationModelID[regionInfoIndex].PrepareVariationModel(deltaHVM, factorHVM);
+                                    siteModel.VarDarkImage[regionInfoIndex] = siteModel.VariationModelID[regionInfoIndex].GetThreshImagesVariationModel(out HImage varImageBright);
+                                    siteModel.VarBrightImage[regionInfoIndex] = varImageBright;
                                 }
                             }
                         }
                     }
+                    isSuccess = true;
                 }
             }
             catch (Exception ex)
@@ -158,8 +161,6 @@ namespace Sense.Algorithm.FSI
                 Console.WriteLine(ex.ToString());
             }
 
-            // isSuccess is never assigned after its initial false, so callers always get false
-            // here.
             return isSuccess;
         }
 
@@ -465,18 +466,14 @@ namespace Sense.Algorithm.FSI
                             siteRegionModel.RegionModelIndex = i;
                             siteRegionModel.Region = trans_intersect_region;
                             RegionInfo regionInfo = regionInfos[dieIndex][i];
-                            // Needle-trace regions go to a separate list and not into
-                            // siteRegionModels. ReadDieModel later requires siteRegionModels.Count
-                            // to equal the number of die regions, so that check passes only when
-                            // every die region is non-null and none is a needle-trace region.
+                            // Needle-trace regions also go to a separate list. siteRegionModels
+                            // keeps every region, so its indices stay those of regionInfos, and
+                            // ReadDieModel's count check passes when every die region is non-null.
                             if (regionInfo.RegionType == RegionType.针迹区域)
                             {
                                 NeedleRegionModel.Add(siteRegionModel);
                             }
-                            else
-                            {
-                                siteRegionModels.Add(siteRegionModel);
-                            }
+                            siteRegionModels.Add(siteRegionModel);
 
                             trans_region?.Dispose();
                         }
@@ -637,6 +634,7 @@ namespace Sense.Algorithm.FSI
                                 HImage varImageBright = siteVarModel.GetThreshImagesVariationModel(out HImage varImageDark);
                                 siteModel.VarBrightImage.Add(varImageDark.Clone());
                                 siteModel.VarDarkImage.Add(varImageBright.Clone());
+                                siteModel.VariationModelID.Add(siteVarModel);
                                 varImageDark?.Dispose();
                                 varImageBright?.Dispose();
                             }
@@ -644,6 +642,7 @@ namespace Sense.Algorithm.FSI
                             {
                                 siteModel.VarBrightImage.Add(null);
                                 siteModel.VarDarkImage.Add(null);
+                                siteModel.VariationModelID.Add(null);
                             }
                             AppLog.Info($"DieIndex:{dieType},SiteIndex:{i + 1} 区域 {j} 差分模板图片准备完成");
 
@@ -695,7 +694,7 @@ namespace Sense.Algorithm.FSI
                     }
                     siteModels[i] = siteModel;
 
-                    siteVarModel?.Dispose();
+                    if (siteModel == null) siteVarModel?.Dispose();
                 });
 
                 // success stays true only if every site loaded; one failed site makes the whole
@@ -2421,13 +2420,12 @@ namespace Sense.Algorithm.FSI
                         }
                         singleImageModelRegions.Clear();
                     }
+                    isSuccess = true;
                 }
             }
             catch (Exception)
             {
             }
-            // isSuccess is never set to true, and exceptions are swallowed, so the return value
-            // says nothing about the outcome.
             return isSuccess;
         }
 
