@@ -1,0 +1,85 @@
+using HalconDotNet;
+using Sense.Algorithm.FSI;
+using Xunit;
+
+namespace SenseAlgorithmFSI.Tests
+{
+    [Collection("AppCfg")]
+    public class GoldenSampleTests : IDisposable
+    {
+        readonly string oldRoot = AppCfg.RootDir;
+        static readonly int Good = TestProduct.Shifts.Length;
+
+        public GoldenSampleTests() => TestProduct.Build();
+        public void Dispose() => AppCfg.RootDir = oldRoot;
+
+        /// <summary>The good training images of a site, then one with a spot.</summary>
+        static byte[] Training(int site, int k) =>
+            k < Good ? TestProduct.SiteBytes(site, TestProduct.Shifts[k]) : TestProduct.SiteBytes(site, TestProduct.Shifts[0], TestProduct.Spot(TestProduct.Shifts[0].Row, TestProduct.Shifts[0].Col));
+
+        static HImage Image(byte[] px) => HalconTypeHelper.Bytes2HImage(px, TestProduct.ImageSize, TestProduct.ImageSize);
+
+        static string VamFile(int site, string title = "") => Path.Combine(TestProduct.DieDir, title, $"{site}2VariationModel.vam");
+
+        [OpenCvFact]
+        public void Training_JudgesTheBadCropBad_WritesEverySite_AndInspectionFindsADefect()
+        {
+            using (var golden = new GoldenSample())
+            {
+                Assert.True(golden.Init(TestProduct.Id, TestProduct.Sites));
+                for (int s = 0; s < TestProduct.Sites; s++)
+                {
+                    var crops = new List<HImage>();
+                    var temps = new List<SiteTempResult>();
+                    for (int k = 0; k <= Good; k++)
+                    {
+                        Assert.True(golden.AddTrainDieGoldenSample(Image(Training(s, k)), k, s, false, out List<SiteTempResult> t, out List<HImage> c));
+                        crops.AddRange(c);
+                        temps.AddRange(t);
+                    }
+                    golden.RefreshInspectTool(s);
+
+                    var judged = crops.Select((c, i) => golden.JudgeSiteGoodOrBad(c, temps[i], (Pos)(s + 1), out _));
+
+                    Assert.Equal(Enumerable.Repeat(true, Good).Append(false), judged);
+                    golden.StartSecondTrain(s);
+                    Assert.True(File.Exists(VamFile(s)));
+                }
+            }
+
+            using (var tool = new InspectDefect())
+            {
+                Assert.True(tool.Init(TestProduct.Id, TestProduct.Sites, out string msg), msg);
+                ImageResult result = tool.GetImageResult(TestProduct.SiteImage(1, (36, 36), TestProduct.Spot(36, 36)), 1);
+                DefectNGResult d = Assert.Single(Assert.Single(result.SitesResults).DefectNGResults);
+                Assert.Equal(36 + 50, d.XReal, 0.7);
+            }
+        }
+
+        [OpenCvFact]
+        public void BulkBytes_TrainEverySiteOnWorkers_IntoTheSameFilesAsTheImagePath()
+        {
+            using (var golden = new GoldenSample())
+            {
+                Assert.True(golden.Init(TestProduct.Id, TestProduct.Sites, "bulk"));
+                for (int k = 0; k <= Good; k++)
+                    for (int s = 0; s < TestProduct.Sites; s++)
+                        golden.AddTrainDieGoldenSample(Training(s, k), k, s, k == Good, TestProduct.ImageSize, TestProduct.ImageSize);
+                Assert.True(SpinWait.SpinUntil(() => golden.TrainDone, TimeSpan.FromMinutes(3)));
+            }
+            using (var golden = new GoldenSample())
+            {
+                Assert.True(golden.Init(TestProduct.Id, TestProduct.Sites));
+                for (int s = 0; s < TestProduct.Sites; s++)
+                {
+                    for (int k = 0; k <= Good; k++)
+                        golden.AddTrainDieGoldenSample(Image(Training(s, k)), k, s, k == Good, out _, out _);
+                    golden.StartSecondTrain(s);
+                }
+            }
+
+            for (int s = 0; s < TestProduct.Sites; s++)
+                Assert.Equal(File.ReadAllBytes(VamFile(s)), File.ReadAllBytes(VamFile(s, "bulk")));
+        }
+    }
+}
