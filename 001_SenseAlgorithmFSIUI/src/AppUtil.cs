@@ -1,4 +1,5 @@
 using Sunny.UI;
+using System;
 using System.Windows.Forms;
 
 namespace Sense.Algorithm.FSI.UI
@@ -8,16 +9,22 @@ namespace Sense.Algorithm.FSI.UI
     /// </summary>
     public static class AppUtil
     {
-        public static void ShowErrorBox(string msg) => MessageBox.Show(msg, "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+        /// <summary>When set (scripted runs, tests), boxes are not shown: it gets each box's text and gives ShowAskBox's answer.</summary>
+        public static Func<string, bool> Answer;
 
-        public static void ShowInfoBox(string msg) => MessageBox.Show(msg, "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
+        public static void ShowErrorBox(string msg) => Box(msg, "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
-        public static bool ShowAskBox(string msg) => MessageBox.Show(msg, "询问", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+        public static void ShowInfoBox(string msg) => Box(msg, "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
+
+        public static bool ShowAskBox(string msg) => Box(msg, "询问", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
         public static void ShowSuccessTip(string msg) => new UIForm().ShowSuccessTip(msg);
 
         public static void ShowErrorTip(string msg) => new UIForm().ShowErrorTip(msg);
 
         public static void ShowInfoTip(string msg) => new UIForm().ShowInfoTip(msg);
+
+        static bool Box(string msg, string title, MessageBoxButtons buttons, MessageBoxIcon icon) =>
+            Answer != null ? Answer(msg) : MessageBox.Show(msg, title, buttons, icon) == DialogResult.Yes;
     }
 }

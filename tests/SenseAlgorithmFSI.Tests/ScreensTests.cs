@@ -1,0 +1,125 @@
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using HalconDotNet;
+using Sense.Algorithm.FSI;
+using Sense.Algorithm.FSI.UI;
+using Xunit;
+
+namespace SenseAlgorithmFSI.Tests
+{
+    /// <summary>The screens (they need an X display: run under xvfb-run). Boxes are answered through AppUtil.Answer, never shown.</summary>
+    [Collection("AppCfg")]
+    public class ScreensTests : IDisposable
+    {
+        const string LedType = "3a09fa8a-b688-8a1d-f4e2-ea5b339dd0cc";
+        readonly string oldRoot = AppCfg.RootDir;
+
+        public ScreensTests()
+        {
+            AppCfg.RootDir = "data";
+            AppUtil.Answer = m => false;
+        }
+
+        public void Dispose()
+        {
+            AppUtil.Answer = null;
+            AppCfg.RootDir = oldRoot;
+        }
+
+        /// <summary>The shipped product has no taught templates yet: PanelModelSet reports its missing Image.bmp in boxes.</summary>
+        [OpenCvFact]
+        public void EachPanel_OpensOnTheShippedProduct()
+        {
+            var regionSet = new PanelRegionSet(LedType);
+            regionSet.InitProduct();
+            var definition = new PanelDefinitionModel(LedType);
+            definition.InitData(out _);
+            var modelSet = new PanelModelSet(LedType);
+            modelSet.InitProduct();
+            var train = new PanelTrainGolden(0, LedType);
+            foreach (Control panel in new Control[] { new PanelFunction(LedType), new PanelParamSet(LedType), modelSet, regionSet, definition, train })
+            {
+                var form = panel as Form ?? new Form { Size = new Size(1600, 1000), Controls = { panel } };
+                panel.Dock = DockStyle.Fill;
+                form.Show();
+                Application.DoEvents();
+                Assert.True(panel.Visible && panel.Width > 0, panel.GetType().Name);
+                form.Close();
+            }
+        }
+
+        [OpenCvFact]
+        public void Render_ClickRoiZoomAndPan_GiveImageCoordinates()
+        {
+            using (Host(out FormSuperRender w))
+            {
+                var got = new List<string>();
+                w.SelectUp += (r, c) => got.Add($"select {r},{c}");
+                w.DrawUp += region => { region.AreaCenter(out double r, out double c); got.Add($"draw {r},{c}"); w.DrawROI = null; };
+
+                Click(w, 41, 21);                                                           // 2 window pixels per image pixel
+                w.SetROI(new ROIRectangle1());
+                Mouse(w, "MouseDown", 41, 21); Mouse(w, "MouseMove", 81, 61); Mouse(w, "MouseUp", 81, 61);
+                Mouse(w, "MouseWheel", 41, 21);                                             // zoom in about (10, 20): 2.5 pixels
+                Click(w, 41, 21); Click(w, 141, 21);
+                Mouse(w, "MouseDown", 41, 21); Mouse(w, "MouseMove", 61, 21); Mouse(w, "MouseUp", 61, 21);   // pan 8 pixels
+                Click(w, 41, 21);
+
+                Assert.Equal(new[] { "select 10,20", "draw 20,30", "select 10,20", "select 10,60", "select 10,12" }, got);
+            }
+        }
+
+        [OpenCvFact]
+        public void Render_Modes_RaiseTheirEventsUntilEnded()
+        {
+            using (Host(out FormSuperRender w))
+            {
+                var got = new List<string>();
+                w.MagicDown += (r, c, up, ctrl) => got.Add($"magic {r},{c},{up}");
+                w.ReduceDown += (r, c) => got.Add($"reduce {r},{c}");
+                w.SubDown += (r, c) => got.Add($"sub {r},{c}");
+                w.PaintEvent += reg => { reg.AreaCenter(out double r, out double c); got.Add($"paint {r},{c}"); };
+                w.PaintUp += () => got.Add("end");
+                w.DrawAnyUp += (r, c, end) => got.Add($"any {r},{c},{end}");
+                w.SelectUp += (r, c) => got.Add($"select {r},{c}");
+                w.SelectSiteUp += id => got.Add($"site {id}");
+                w.ProcUp += p => got.Add("proc " + p.id);
+
+                w.IsMagic = true; Click(w, 41, 21); Click(w, 41, 21, MouseButtons.Right);
+                w.IsReducing = true; Mouse(w, "MouseDown", 41, 21); Mouse(w, "MouseMove", 43, 21); Mouse(w, "MouseUp", 43, 21); Click(w, 1, 1, MouseButtons.Right);
+                w.IsSubbing = true; Click(w, 41, 21); Mouse(w, "DoubleClick", 0, 0);
+                w.CanPaint = true; w.PaintRadius = 3; Click(w, 41, 21); Click(w, 1, 1, MouseButtons.Right);
+                w.DrawAnyRegion = true; Click(w, 41, 21); Click(w, 81, 61); Click(w, 81, 61, MouseButtons.Right);
+                w.ImageResult.SitesResults.Add(new SiteResult { SiteInnerID = 5, SiteMatchRow = 12, SiteMatchColumn = 22 });
+                w.MaterialID = LedType;
+                Click(w, 41, 21); Click(w, 41, 21, MouseButtons.Right);
+
+                Assert.Equal(new[] { "magic 10,20,False", "magic 10,20,True", "reduce 10,20", "reduce 10,21", "end", "sub 10,20", "end",
+                    "paint 10,20", "end", "any 10,20,False", "any 30,40,False", "any 30,40,True", "select 10,20", "site 5", "proc " + LedType }, got);
+            }
+        }
+
+        /// <summary>A 400×200 window showing a 200×100 image (fitted: 2 window pixels per image pixel).</summary>
+        static Form Host(out FormSuperRender w)
+        {
+            var form = new Form { FormBorderStyle = FormBorderStyle.None, ClientSize = new Size(400, 200) };
+            w = new FormSuperRender { Dock = DockStyle.Fill };
+            form.Controls.Add(w);
+            form.Show();
+            Assert.True(w.SetHImage(new HImage("byte", 200, 100)));
+            return form;
+        }
+
+        static void Click(FormSuperRender w, int x, int y, MouseButtons b = MouseButtons.Left)
+        {
+            Mouse(w, "MouseDown", x, y, b);
+            Mouse(w, "MouseUp", x, y, b);
+        }
+
+        /// <summary>Raises the window's own mouse handling (Control.OnMouseDown/Move/Up/Wheel, OnDoubleClick).</summary>
+        static void Mouse(FormSuperRender w, string what, int x, int y, MouseButtons b = MouseButtons.Left) =>
+            typeof(Control).GetMethod("On" + what, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(w.HWin, new object[] { new MouseEventArgs(b, 1, x, y, what == "MouseWheel" ? 120 : 0) });
+    }
+}
