@@ -754,7 +754,7 @@ namespace Sense.Algorithm.FSI.UI
             // PanelDefinitionModel
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 17F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.Controls.Add(this.tableLayoutAll);
             this.Name = "PanelDefinitionModel";
             this.Size = new System.Drawing.Size(1550, 1150);

@@ -1437,7 +1437,7 @@ namespace Sense.Algorithm.FSI.UI
             // PanelFunction
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 17F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.Controls.Add(this.uiPanel1);
             this.Name = "PanelFunction";
             this.Size = new System.Drawing.Size(996, 721);

@@ -3287,7 +3287,7 @@ namespace Sense.Algorithm.FSI.UI
             // PanelModelSet
             // 
             AutoScaleDimensions = new SizeF(7F, 17F);
-            AutoScaleMode = AutoScaleMode.Font;
+            AutoScaleMode = AutoScaleMode.None;
             Controls.Add(uiPanel1);
             Margin = new System.Windows.Forms.Padding(4);
             Name = "PanelModelSet";

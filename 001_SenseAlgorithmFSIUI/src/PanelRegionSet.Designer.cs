@@ -784,6 +784,7 @@ namespace Sense.Algorithm.FSI.UI
             {
                 var fileName = openFileDialog.FileName;
                 var tImg = new HalconDotNet.HImage(fileName);
+                Directory.CreateDirectory(modelPath);
                 tImg.WriteImage("bmp", 0, Path.Combine(modelPath, outName));
                 AppUtil.ShowInfoTip("模板图片文件导入成功!");
             }
