@@ -94,7 +94,7 @@ namespace Sense.Algorithm.FSI.UI
             return image != null && image.IsInitialized();
         }
 
-        /// <summary>Fill: the whole image stretched over the window; OriginSizeRate: the whole image with its aspect ratio kept.</summary>
+        /// <summary>Fill: the whole image fitted into the window; OriginSizeRate: one image pixel per window pixel, centred.</summary>
         public void SetShowImageType(ShowImageType type, bool refresh)
         {
             showType = type;
@@ -187,8 +187,8 @@ namespace Sense.Algorithm.FSI.UI
             var (iw, ih) = SizeOf(image);
             double w = iw, h = ih;
             double ww = HWin.ClientSize.Width, wh = HWin.ClientSize.Height;
-            if (showType == ShowImageType.Fill || ww < 1 || wh < 1) { HWin.HalconWindow.SetPart(0, 0, h - 1, w - 1); return; }
-            double s = Math.Min(ww / w, wh / h), pw = ww / s, ph = wh / s;
+            if (ww < 1 || wh < 1) { HWin.HalconWindow.SetPart(0, 0, h - 1, w - 1); return; }
+            double s = showType == ShowImageType.Fill ? Math.Min(ww / w, wh / h) : 1, pw = ww / s, ph = wh / s;
             double r1 = (h - ph) / 2, c1 = (w - pw) / 2;
             HWin.HalconWindow.SetPart(r1, c1, r1 + ph - 1, c1 + pw - 1);
         }

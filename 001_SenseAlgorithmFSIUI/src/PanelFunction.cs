@@ -69,6 +69,7 @@ namespace Sense.Algorithm.FSI.UI
             ledType = System.Configuration.ConfigurationSettings.AppSettings["LedType"];
 
             panelParam = new PanelParamSet(ledType);
+            panelParam.InitProduct(out _);
             panelParam.Size = new Size(1600, 1000);
             panelParam.Dock = DockStyle.Fill;
             panelParam.Location = new Point(0, 0);
