@@ -196,18 +196,19 @@ namespace HalconDotNet
         internal static double[] ReadArr(BinaryReader r) { var a = new double[r.ReadInt32()]; for (int i = 0; i < a.Length; i++) a[i] = r.ReadDouble(); return a; }
     }
 
-    /// <summary>Shape model: edge points (offsets from the origin, unit gradient directions) scored by the mean agreement of edge directions
-    /// (cos of the angle difference; with local polarity ignored, cos of twice the difference), invariant to contrast.</summary>
+    /// <summary>Shape model: edge points per pyramid level (offsets from the origin, unit gradient directions), scored by the mean agreement of
+    /// edge directions (cos of the angle difference; with local polarity ignored, cos of twice the difference), invariant to contrast.</summary>
     public class HShapeModel : HHandle
     {
-        internal int Levels = 4;
+        /// <summary>Model points of one pyramid level, in that level's pixels about the origin.</summary>
+        internal sealed class Pts { internal double[] R, C, Ur, Uc; }
+        internal List<Pts> Lv = new List<Pts>();
         internal double AngleStart, AngleExtent, AngleStep, MinContrast = 5, Timeout = -1;
         internal string Metric = "ignore_local_polarity";
-        internal double[] Pr = new double[0], Pc = new double[0], Ur = new double[0], Uc = new double[0];
         internal double[] Box = new double[4];
         internal List<XldItem> Contours = new List<XldItem>();
         bool Polar => Metric != "ignore_local_polarity";
-        double Radius => Enumerable.Range(0, Pr.Length).Select(i => Math.Sqrt(Pr[i] * Pr[i] + Pc[i] * Pc[i])).DefaultIfEmpty(1).Max();
+        double Radius => Enumerable.Range(0, Lv[0].R.Length).Select(i => Math.Sqrt(Lv[0].R[i] * Lv[0].R[i] + Lv[0].C[i] * Lv[0].C[i])).DefaultIfEmpty(1).Max();
 
         public HShapeModel() { }
         public HShapeModel(string fileName) { ReadShapeModel(fileName); }
@@ -217,9 +218,9 @@ namespace HalconDotNet
             using (var r = new BinaryReader(File.OpenRead(fileName)))
             {
                 if (r.ReadString() != "stand-in shape model 1") throw new IOException("stand-in ReadShapeModel: not a shape model file: " + fileName);
-                Levels = r.ReadInt32(); AngleStart = r.ReadDouble(); AngleExtent = r.ReadDouble(); AngleStep = r.ReadDouble();
-                MinContrast = r.ReadDouble(); Timeout = r.ReadDouble(); Metric = r.ReadString();
-                Box = PyramidSearch.ReadArr(r); Pr = PyramidSearch.ReadArr(r); Pc = PyramidSearch.ReadArr(r); Ur = PyramidSearch.ReadArr(r); Uc = PyramidSearch.ReadArr(r);
+                AngleStart = r.ReadDouble(); AngleExtent = r.ReadDouble(); AngleStep = r.ReadDouble();
+                MinContrast = r.ReadDouble(); Timeout = r.ReadDouble(); Metric = r.ReadString(); Box = PyramidSearch.ReadArr(r);
+                Lv = Enumerable.Range(0, r.ReadInt32()).Select(_ => new Pts { R = PyramidSearch.ReadArr(r), C = PyramidSearch.ReadArr(r), Ur = PyramidSearch.ReadArr(r), Uc = PyramidSearch.ReadArr(r) }).ToList();
                 Contours = Enumerable.Range(0, r.ReadInt32()).Select(_ => new XldItem(PyramidSearch.ReadArr(r), PyramidSearch.ReadArr(r))).ToList();
             }
         }
@@ -227,14 +228,16 @@ namespace HalconDotNet
         {
             using (var w = new BinaryWriter(File.Create(fileName)))
             {
-                w.Write("stand-in shape model 1"); w.Write(Levels); w.Write(AngleStart); w.Write(AngleExtent); w.Write(AngleStep);
-                w.Write(MinContrast); w.Write(Timeout); w.Write(Metric);
-                foreach (var a in new[] { Box, Pr, Pc, Ur, Uc }) PyramidSearch.WriteArr(w, a);
+                w.Write("stand-in shape model 1"); w.Write(AngleStart); w.Write(AngleExtent); w.Write(AngleStep);
+                w.Write(MinContrast); w.Write(Timeout); w.Write(Metric); PyramidSearch.WriteArr(w, Box);
+                w.Write(Lv.Count);
+                foreach (var a in Lv.SelectMany(p => new[] { p.R, p.C, p.Ur, p.Uc })) PyramidSearch.WriteArr(w, a);
                 w.Write(Contours.Count);
                 foreach (var c in Contours) { PyramidSearch.WriteArr(w, c.Rows); PyramidSearch.WriteArr(w, c.Cols); }
             }
         }
-        /// <summary>create_shape_model_xld: model points sampled every pixel along the contours, directions normal to them; origin = centre of the contours' box.</summary>
+        /// <summary>create_shape_model_xld: points sampled every pixel along the contours, directions normal to them, scaled down for the
+        /// higher levels; origin = centre of the contours' box.</summary>
         public void CreateShapeModelXld(HXLDCont contours, HTuple numLevels, HTuple angleStart, HTuple angleExtent, HTuple angleStep,
             HTuple optimization, HTuple metric, HTuple minContrast)
         {
@@ -252,59 +255,75 @@ namespace HalconDotNet
                     for (int t = 0; t < n; t++) { pr.Add(x.Rows[i] + dr * (t + 0.5) / n - or); pc.Add(x.Cols[i] + dc * (t + 0.5) / n - oc); ur.Add(dc / len); uc.Add(-dr / len); }
                 }
             if (pr.Count == 0) throw new ArgumentException("stand-in CreateShapeModelXld: contours have no length");
-            Set(pr, pc, ur, uc, new[] { r1 - or, c1 - oc, r2 - or, c2 - oc }, xs.Select(x => new XldItem(x.Rows.Select(v => v - or).ToArray(), x.Cols.Select(v => v - oc).ToArray())),
-                numLevels, angleStart, angleExtent, angleStep, "ignore_local_polarity", PyramidSearch.Num(minContrast, 5));
+            double side = Math.Min(r2 - r1, c2 - c1) + 1;
+            int levels = (int)PyramidSearch.Num(numLevels, 0);
+            if (levels <= 0) { levels = 1; while (levels < 6 && side / (1 << levels) >= 12) levels++; }
+            Lv = Enumerable.Range(0, levels).Select(l => new Pts { R = pr.Select(v => v / (1 << l)).ToArray(), C = pc.Select(v => v / (1 << l)).ToArray(), Ur = ur.ToArray(), Uc = uc.ToArray() }).ToList();
+            Set(new[] { r1 - or, c1 - oc, r2 - or, c2 - oc }, xs.Select(x => new XldItem(x.Rows.Select(v => v - or).ToArray(), x.Cols.Select(v => v - oc).ToArray())),
+                angleStart, angleExtent, angleStep, "ignore_local_polarity", PyramidSearch.Num(minContrast, 5));
         }
-        /// <summary>create_shape_model: Canny edges of the image inside its domain (contrast "auto": from the strongest gradients); origin = centre of gravity of the domain.</summary>
+        /// <summary>create_shape_model: Canny edges inside the domain on every level of the image pyramid (contrast "auto": from the strongest
+        /// gradient, relative on the higher levels); the levels stop where too few edges are left; origin = centre of gravity of the domain.</summary>
         internal static HShapeModel FromImage(ImageItem g, HTuple numLevels, HTuple angleStart, HTuple angleExtent, HTuple angleStep, HTuple metric, HTuple contrast, HTuple minContrast)
         {
             if (!PyramidSearch.DomainBox(g, out Rect dom)) throw new ArgumentException("stand-in CreateShapeModel: empty domain");
             var dr = g.DomainOrFull; var (or, oc) = dr.Center;
-            var crop = PyramidSearch.Grow(dom, 3) & new Rect(0, 0, g.Width, g.Height);
+            var crop = PyramidSearch.Grow(dom, 64) & new Rect(0, 0, g.Width, g.Height);
+            int want = (int)PyramidSearch.Num(numLevels, 0);
             var m = new HShapeModel();
-            using (var src = new Mat(g.Channels[0], crop)) using (var g8 = new Mat()) using (var bl = new Mat()) using (var dx = new Mat()) using (var dy = new Mat()) using (var edges = new Mat())
+            double hi0 = 0, max0 = 0;
+            var g8 = new Mat(); var msk = new Mat(crop.Height, crop.Width, MatType.CV_8UC1, Scalar.All(0));
+            using (var src = new Mat(g.Channels[0], crop)) src.ConvertTo(g8, MatType.CV_8UC1);
+            using (var dm = dr.ToMask(out int mr, out int mc))
             {
-                src.ConvertTo(g8, MatType.CV_8UC1);
-                Cv2.GaussianBlur(g8, bl, new Size(5, 5), 1);
-                Cv2.Sobel(bl, dx, MatType.CV_32FC1, 1, 0, 3, 0.25); Cv2.Sobel(bl, dy, MatType.CV_32FC1, 0, 1, 3, 0.25);
-                double hi;
-                using (var mag = new Mat()) { Cv2.Magnitude(dx, dy, mag); Cv2.MinMaxLoc(mag, out _, out double mx); hi = PyramidSearch.Num(contrast, Math.Max(10, 0.3 * mx)); }
-                Cv2.Canny(bl, edges, 2 * hi, 4 * hi, 3, true);
-                using (var dm = dr.ToMask(out int mr, out int mc)) using (var full = new Mat(crop.Height, crop.Width, MatType.CV_8UC1, Scalar.All(0)))
-                {
-                    var inter = new Rect(mc - crop.X, mr - crop.Y, dm.Cols, dm.Rows) & new Rect(0, 0, crop.Width, crop.Height);
-                    using (var dsub = new Mat(dm, new Rect(inter.X + crop.X - mc, inter.Y + crop.Y - mr, inter.Width, inter.Height))) using (var fsub = new Mat(full, inter)) dsub.CopyTo(fsub);
-                    Cv2.BitwiseAnd(edges, full, edges);
-                }
-                var pr = new List<double>(); var pc = new List<double>(); var ur = new List<double>(); var uc = new List<double>();
-                using (var nz = new Mat())
-                {
-                    Cv2.FindNonZero(edges, nz);
-                    if (nz.Rows == 0) throw new ArgumentException("stand-in CreateShapeModel: no edges in the domain");
-                    nz.GetArray(out Point[] pts);
-                    foreach (var p in pts)
-                    {
-                        double gx = dx.At<float>(p.Y, p.X), gy = dy.At<float>(p.Y, p.X), l = Math.Sqrt(gx * gx + gy * gy);
-                        if (l < 1e-6) continue;
-                        pr.Add(p.Y + crop.Y - or); pc.Add(p.X + crop.X - oc); ur.Add(gy / l); uc.Add(gx / l);
-                    }
-                }
-                var cs = Cv2.FindContoursAsArray(edges, RetrievalModes.List, ContourApproximationModes.ApproxNone)
-                    .Select(c => new XldItem(c.Select(p => p.Y + crop.Y - or).ToArray(), c.Select(p => p.X + crop.X - oc).ToArray()));
-                m.Set(pr, pc, ur, uc, new[] { dom.Y - or, dom.X - oc, dom.Bottom - 1 - or, dom.Right - 1 - oc }, cs, numLevels, angleStart, angleExtent, angleStep,
-                    metric.S == "auto" ? "use_polarity" : metric.S, PyramidSearch.Num(minContrast, Math.Max(3, hi / 4)));
+                var inter = new Rect(mc - crop.X, mr - crop.Y, dm.Cols, dm.Rows) & new Rect(0, 0, crop.Width, crop.Height);
+                using (var dsub = new Mat(dm, new Rect(inter.X + crop.X - mc, inter.Y + crop.Y - mr, inter.Width, inter.Height))) using (var msub = new Mat(msk, inter)) dsub.CopyTo(msub);
             }
+            for (int l = 0; l < (want > 0 ? want : 6); l++)
+            {
+                if (l > 0)
+                {
+                    if (want <= 0 && Math.Min(dom.Width, dom.Height) / (double)(1 << l) < 12) break;
+                    Cv2.PyrDown(g8, g8); Cv2.PyrDown(msk, msk); Cv2.Threshold(msk, msk, 127, 255, ThresholdTypes.Binary);
+                }
+                using (var bl = new Mat()) using (var dx = new Mat()) using (var dy = new Mat()) using (var edges = new Mat()) using (var mag = new Mat()) using (var nz = new Mat())
+                {
+                    if (l == 0) Cv2.GaussianBlur(g8, bl, new Size(5, 5), 1); else g8.CopyTo(bl);
+                    Cv2.Sobel(bl, dx, MatType.CV_32FC1, 1, 0, 3, 0.25); Cv2.Sobel(bl, dy, MatType.CV_32FC1, 0, 1, 3, 0.25);
+                    Cv2.Magnitude(dx, dy, mag); Cv2.MinMaxLoc(mag, out _, out double mx, out _, out _, msk);
+                    if (l == 0) { max0 = Math.Max(mx, 1e-6); hi0 = PyramidSearch.Num(contrast, Math.Max(10, 0.3 * mx)); }
+                    double hi = hi0 * mx / max0;
+                    Cv2.Canny(bl, edges, 2 * hi, 4 * hi, 3, true);
+                    Cv2.BitwiseAnd(edges, msk, edges);
+                    Cv2.FindNonZero(edges, nz);
+                    if (nz.Rows < (l == 0 ? 1 : 16) && !(want > 0 && nz.Rows > 0))
+                    {
+                        if (l == 0) throw new ArgumentException("stand-in CreateShapeModel: no edges in the domain");
+                        break;
+                    }
+                    nz.GetArray(out Point[] pts);
+                    double f = 1 << l, lr = (or - crop.Y) / f, lc = (oc - crop.X) / f;
+                    var p = new Pts { R = new double[pts.Length], C = new double[pts.Length], Ur = new double[pts.Length], Uc = new double[pts.Length] };
+                    for (int i = 0; i < pts.Length; i++)
+                    {
+                        double gx = dx.At<float>(pts[i].Y, pts[i].X), gy = dy.At<float>(pts[i].Y, pts[i].X), n = Math.Max(1e-6, Math.Sqrt(gx * gx + gy * gy));
+                        p.R[i] = pts[i].Y - lr; p.C[i] = pts[i].X - lc; p.Ur[i] = gy / n; p.Uc[i] = gx / n;
+                    }
+                    m.Lv.Add(p);
+                    if (l == 0)
+                        m.Contours = Cv2.FindContoursAsArray(edges, RetrievalModes.List, ContourApproximationModes.ApproxNone)
+                            .Select(c => new XldItem(c.Select(q => q.Y - lr).ToArray(), c.Select(q => q.X - lc).ToArray())).ToList();
+                }
+            }
+            g8.Dispose(); msk.Dispose();
+            m.Set(new[] { dom.Y - or, dom.X - oc, dom.Bottom - 1 - or, dom.Right - 1 - oc }, m.Contours, angleStart, angleExtent, angleStep,
+                metric.S == "auto" ? "use_polarity" : metric.S, PyramidSearch.Num(minContrast, Math.Max(3, hi0 / 4)));
             return m;
         }
-        void Set(List<double> pr, List<double> pc, List<double> ur, List<double> uc, double[] box, IEnumerable<XldItem> contours,
-            HTuple numLevels, HTuple angleStart, HTuple angleExtent, HTuple angleStep, string metric, double minContrast)
+        void Set(double[] box, IEnumerable<XldItem> contours, HTuple angleStart, HTuple angleExtent, HTuple angleStep, string metric, double minContrast)
         {
-            Pr = pr.ToArray(); Pc = pc.ToArray(); Ur = ur.ToArray(); Uc = uc.ToArray(); Box = box; Contours = contours.ToList();
-            Metric = metric; MinContrast = minContrast;
+            Box = box; Contours = contours.ToList(); Metric = metric; MinContrast = minContrast;
             AngleStart = angleStart.D; AngleExtent = angleExtent.D; AngleStep = PyramidSearch.Num(angleStep, PyramidSearch.Step(Radius, 0));
-            double side = Math.Min(box[2] - box[0], box[3] - box[1]) + 1;
-            int auto = 1; while (auto < 6 && side / (1 << auto) >= 12) auto++;
-            Levels = (int)PyramidSearch.Num(numLevels, 0) > 0 ? (int)numLevels.D : auto;
         }
         public void SetShapeModelParam(string genParamName, HTuple genParamValue)
         {
@@ -321,16 +340,16 @@ namespace HalconDotNet
         /// <summary>Kernels of the model turned by angle at a pyramid level: x and y parts of the (doubled, unless polar) direction, origin at (oy, ox).</summary>
         void Kernel(int l, double a, out Mat k1, out Mat k2, out int oy, out int ox)
         {
-            double f = 1.0 / (1 << l), c = Math.Cos(a), s = Math.Sin(a);
-            int n = Pr.Length;
+            double c = Math.Cos(a), s = Math.Sin(a);
+            var P = Lv[l]; int n = P.R.Length;
             var rr = new double[n]; var cc = new double[n];
-            for (int i = 0; i < n; i++) { rr[i] = (c * Pr[i] - s * Pc[i]) * f; cc[i] = (s * Pr[i] + c * Pc[i]) * f; }
+            for (int i = 0; i < n; i++) { rr[i] = c * P.R[i] - s * P.C[i]; cc[i] = s * P.R[i] + c * P.C[i]; }
             oy = 1 - (int)Math.Floor(rr.Min()); ox = 1 - (int)Math.Floor(cc.Min());
             int kh = (int)Math.Ceiling(rr.Max()) + oy + 2, kw = (int)Math.Ceiling(cc.Max()) + ox + 2;
             var a1 = new float[kh * kw]; var a2 = new float[kh * kw];
             for (int i = 0; i < n; i++)
             {
-                double vr = c * Ur[i] - s * Uc[i], vc = s * Ur[i] + c * Uc[i];
+                double vr = c * P.Ur[i] - s * P.Uc[i], vc = s * P.Ur[i] + c * P.Uc[i];
                 double v1 = Polar ? vc : vc * vc - vr * vr, v2 = Polar ? vr : 2 * vr * vc;
                 double y = rr[i] + oy, x = cc[i] + ox; int y0 = (int)Math.Floor(y), x0 = (int)Math.Floor(x); double fy = y - y0, fx = x - x0;
                 void Add(int yy, int xx, double w) { a1[yy * kw + xx] += (float)(w * v1 / n); a2[yy * kw + xx] += (float)(w * v2 / n); }
@@ -340,15 +359,16 @@ namespace HalconDotNet
             k2 = new Mat(kh, kw, MatType.CV_32FC1); k2.SetArray(a2);
         }
 
-        /// <summary>Direction fields of one pyramid level: unit (doubled) gradient directions where the gradient reaches MinContrast, else 0;
+        /// <summary>Direction fields of one pyramid level: unit (doubled) gradient directions where the gradient reaches MinContrast (halved per level), else 0;
         /// the "fine" pair is weighted by the gradient magnitude (sharp peaks for sub-pixel refinement).</summary>
-        void Fields(Mat g, bool blur, Mat f1, Mat f2, Mat w1, Mat w2)
+        void Fields(Mat g, int l, Mat f1, Mat f2, Mat w1, Mat w2)
         {
             using (var dx = new Mat()) using (var dy = new Mat()) using (var m2 = new Mat()) using (var t = new Mat()) using (var low = new Mat())
             {
                 Cv2.Sobel(g, dx, MatType.CV_32FC1, 1, 0, 3, 0.25); Cv2.Sobel(g, dy, MatType.CV_32FC1, 0, 1, 3, 0.25);
                 Cv2.Multiply(dx, dx, m2); Cv2.Multiply(dy, dy, t); Cv2.Add(m2, t, m2);
-                Cv2.Compare(m2, new Scalar(MinContrast * MinContrast), low, CmpTypes.LT);
+                double mc = MinContrast / (1 << l);
+                Cv2.Compare(m2, new Scalar(mc * mc), low, CmpTypes.LT);
                 Cv2.Add(m2, new Scalar(1e-6), m2);
                 using (var mag = new Mat()) using (var a = new Mat()) using (var b = new Mat())
                 {
@@ -359,7 +379,7 @@ namespace HalconDotNet
                     f1.SetTo(Scalar.All(0), low); f2.SetTo(Scalar.All(0), low);
                     if (w1 != null) { a.CopyTo(w1); b.CopyTo(w2); w1.SetTo(Scalar.All(0), low); w2.SetTo(Scalar.All(0), low); }
                 }
-                if (blur) { Cv2.GaussianBlur(f1, f1, new Size(3, 3), 0); Cv2.GaussianBlur(f2, f2, new Size(3, 3), 0); }
+                if (l > 0) { Cv2.GaussianBlur(f1, f1, new Size(3, 3), 0); Cv2.GaussianBlur(f2, f2, new Size(3, 3), 0); }
             }
         }
 
@@ -367,7 +387,7 @@ namespace HalconDotNet
         {
             var g = image.Img;
             if (!PyramidSearch.DomainBox(g, out Rect dom)) return new List<Pose>();
-            int L = numLevels > 0 ? Math.Min(numLevels, Levels) : Levels;
+            int L = numLevels > 0 ? Math.Min(numLevels, Lv.Count) : Lv.Count;
             var crop = PyramidSearch.CropAround(dom, Radius, L, g);
             var f1 = new Mat[L]; var f2 = new Mat[L]; var sizes = new Size[L]; Mat w1 = new Mat(), w2 = new Mat();
             using (var src = new Mat(g.Channels[0], crop))
@@ -377,7 +397,7 @@ namespace HalconDotNet
                 {
                     if (l > 0) { var d = new Mat(); Cv2.PyrDown(gl, d); gl.Dispose(); gl = d; }
                     f1[l] = new Mat(); f2[l] = new Mat(); sizes[l] = gl.Size();
-                    Fields(gl, l > 0, f1[l], f2[l], l == 0 ? w1 : null, l == 0 ? w2 : null);
+                    Fields(gl, l, f1[l], f2[l], l == 0 ? w1 : null, l == 0 ? w2 : null);
                 }
                 gl.Dispose();
             }
