@@ -344,8 +344,8 @@ namespace HalconDotNet
             var P = Lv[l]; int n = P.R.Length;
             var rr = new double[n]; var cc = new double[n];
             for (int i = 0; i < n; i++) { rr[i] = c * P.R[i] - s * P.C[i]; cc[i] = s * P.R[i] + c * P.C[i]; }
-            oy = 1 - (int)Math.Floor(rr.Min()); ox = 1 - (int)Math.Floor(cc.Min());
-            int kh = (int)Math.Ceiling(rr.Max()) + oy + 2, kw = (int)Math.Ceiling(cc.Max()) + ox + 2;
+            oy = -(int)Math.Floor(rr.Min()); ox = -(int)Math.Floor(cc.Min());
+            int kh = (int)Math.Floor(rr.Max()) + oy + 2, kw = (int)Math.Floor(cc.Max()) + ox + 2;
             var a1 = new float[kh * kw]; var a2 = new float[kh * kw];
             for (int i = 0; i < n; i++)
             {
