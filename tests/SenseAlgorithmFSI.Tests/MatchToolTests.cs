@@ -151,6 +151,7 @@ namespace SenseAlgorithmFSI.Tests
             var until = DateTime.Now.AddSeconds(30);
             while (results.Count < 3 && DateTime.Now < until) Thread.Sleep(20);
             stream.Stop();
+            GC.SuppressFinalize(stream); // its finalizer would Stop again, disposing the shared AppStatus MatchTool other tests use
 
             Assert.Equal(3, results.Count);
             Assert.All(results, r => Assert.Equal(new[] { 0, 1, 1, 0 }, r.centers.Select(c => c.DieType)));
