@@ -23,7 +23,7 @@ namespace HalconDotNet
             int x1 = (int)Math.Floor(r.X / f) - 1, y1 = (int)Math.Floor(r.Y / f) - 1, x2 = (int)Math.Ceiling((r.Right - 1) / f) + 1, y2 = (int)Math.Ceiling((r.Bottom - 1) / f) + 1;
             return Rect.FromLTRB(Math.Max(0, x1), Math.Max(0, y1), Math.Min(s.Width, x2 + 1), Math.Min(s.Height, y2 + 1));
         }
-        static double Parabola(double l, double c, double r) { double d = l - 2 * c + r; return d < 0 ? Math.Max(-0.5, Math.Min(0.5, 0.5 * (l - r) / d)) : 0; }
+        internal static double Parabola(double l, double c, double r) { double d = l - 2 * c + r; return d < 0 ? Math.Max(-0.5, Math.Min(0.5, 0.5 * (l - r) / d)) : 0; }
 
         /// <summary>Poses (level-0 pixels of the search data) scoring at least minScore, unordered; the caller suppresses overlaps.</summary>
         internal static List<Pose> Run(ScoreFn score, Size[] sizes, Rect win0, double radius, double a0, double ext, double minScore, int num, bool subPixel)
@@ -307,7 +307,9 @@ namespace HalconDotNet
                     for (int i = 0; i < pts.Length; i++)
                     {
                         double gx = dx.At<float>(pts[i].Y, pts[i].X), gy = dy.At<float>(pts[i].Y, pts[i].X), n = Math.Max(1e-6, Math.Sqrt(gx * gx + gy * gy));
-                        p.R[i] = pts[i].Y - lr; p.C[i] = pts[i].X - lc; p.Ur[i] = gy / n; p.Uc[i] = gx / n;
+                        // sub-pixel edge: vertex of the gradient magnitude across the edge
+                        double t = PyramidSearch.Parabola(Bilinear(mag, pts[i].Y - gy / n, pts[i].X - gx / n), mag.At<float>(pts[i].Y, pts[i].X), Bilinear(mag, pts[i].Y + gy / n, pts[i].X + gx / n));
+                        p.R[i] = pts[i].Y + t * gy / n - lr; p.C[i] = pts[i].X + t * gx / n - lc; p.Ur[i] = gy / n; p.Uc[i] = gx / n;
                     }
                     m.Lv.Add(p);
                     if (l == 0)
@@ -319,6 +321,12 @@ namespace HalconDotNet
             m.Set(new[] { dom.Y - or, dom.X - oc, dom.Bottom - 1 - or, dom.Right - 1 - oc }, m.Contours, angleStart, angleExtent, angleStep,
                 metric.S == "auto" ? "use_polarity" : metric.S, PyramidSearch.Num(minContrast, Math.Max(3, hi0 / 4)));
             return m;
+        }
+        static double Bilinear(Mat m, double y, double x)
+        {
+            int y0 = Math.Max(0, Math.Min(m.Rows - 2, (int)Math.Floor(y))), x0 = Math.Max(0, Math.Min(m.Cols - 2, (int)Math.Floor(x)));
+            double fy = Math.Max(0, Math.Min(1, y - y0)), fx = Math.Max(0, Math.Min(1, x - x0));
+            return (1 - fy) * ((1 - fx) * m.At<float>(y0, x0) + fx * m.At<float>(y0, x0 + 1)) + fy * ((1 - fx) * m.At<float>(y0 + 1, x0) + fx * m.At<float>(y0 + 1, x0 + 1));
         }
         void Set(double[] box, IEnumerable<XldItem> contours, HTuple angleStart, HTuple angleExtent, HTuple angleStep, string metric, double minContrast)
         {
