@@ -24,7 +24,7 @@ namespace SenseAlgorithmFSI.Tests
             else { Cv2.Circle(img, P(0, 0), (int)(75 * size * 16), Scalar.All(190), (int)(16 * size), LineTypes.AntiAlias, 4); Box(-12, -50, 12, 50); }
         }
 
-        /// <summary>Gray 8-bit scene: clutter rings, the patterns (r, c, angle, kind), Gaussian noise.</summary>
+        /// <summary>Gray 8-bit scene: clutter rings (none near a pattern), the patterns (r, c, angle, kind), Gaussian noise.</summary>
         static byte[] Scene(int w, int h, int seed, double size, params (double R, double C, double A, int Kind)[] patterns)
         {
             using (var m = new Mat(h, w, MatType.CV_8UC1, Scalar.All(60)))
@@ -32,7 +32,11 @@ namespace SenseAlgorithmFSI.Tests
             using (var m16 = new Mat())
             {
                 var rng = new Random(seed);
-                for (int i = 0; i < 20; i++) Cv2.Circle(m, new Point(rng.Next(w), rng.Next(h)), rng.Next(10, 40), Scalar.All(rng.Next(80, 200)), rng.Next(2, 5));
+                for (int i = 0; i < 20; i++)
+                {
+                    int x = rng.Next(w), y = rng.Next(h), r = rng.Next(10, 40), g = rng.Next(80, 200), t = rng.Next(2, 5);
+                    if (patterns.All(p => Math.Abs(p.R - y) > 130 * size + r || Math.Abs(p.C - x) > 130 * size + r)) Cv2.Circle(m, new Point(x, y), r, Scalar.All(g), t);
+                }
                 foreach (var p in patterns) Draw(m, p.R, p.C, p.A, p.Kind, size);
                 Cv2.Randn(n, Scalar.All(0), Scalar.All(8));
                 m.ConvertTo(m16, MatType.CV_16SC1); Cv2.Add(m16, n, m16); m16.ConvertTo(m, MatType.CV_8UC1);
@@ -174,6 +178,35 @@ namespace SenseAlgorithmFSI.Tests
             Assert.Equal(600, size.Width, 1.0);
             Assert.Equal(450, size.Height, 1.0);
             Assert.Equal(4, shots.centers.Count);
+        }
+
+        [OpenCvFact]
+        public void CalDefinition_ByRegion_MeasuresInsideTheRegionMovedOntoTheMatch()
+        {
+            ProductInfo p = NewProduct(1, 1);
+            byte[] reference = Scene(800, 600, 8, 1, (300, 400, 0, 0));
+            HImage refImage = HalconTypeHelper.Bytes2HImage(reference, 800, 600);
+            var rect = new HRegion();
+            rect.GenRectangle1(200, 300, 400, 500);
+            HShapeModel model = refImage.ReduceDomain(rect).CreateShapeModel("auto", -0.39, 0.79, "auto", "auto", "use_polarity", "auto", "auto");
+            model.WriteShapeModel(Path.Combine(ModelDir(), "DefinitionModel.shm"));
+            refImage.FindShapeModel(model, -0.39, 0.79, 0.7, 1, 0.5, "least_squares", 0, 0.9, out HTuple row, out HTuple col, out HTuple angle, out _);
+            p.DefinitionModel.ModelRow = row.D; p.DefinitionModel.ModelCol = col.D; p.DefinitionModel.ModelAngle = angle.D;
+            var top = new HRegion();
+            top.GenRectangle1(200, 370, 240, 430); // the top end of the cross's upright bar
+            top.WriteRegion(Path.Combine(ModelDir(), "DefinitionRegion.tif"));
+            byte[] moved = Scene(800, 600, 9, 1, (380.5, 520.3, 0.1, 0));
+            byte[] blurred;
+            using (var m = new Mat(600, 800, MatType.CV_8UC1)) { m.SetArray(moved); Cv2.GaussianBlur(m, m, new Size(9, 9), 3); m.GetArray(out blurred); }
+
+            Assert.True(Definition.Instance.InitData("P1", out string msg), msg);
+            Assert.True(Definition.Instance.CalDefinition(reference, 800, 600, out double atReference, true), "reference");
+            Assert.True(Definition.Instance.CalDefinition(moved, 800, 600, out double atMoved, true), "moved");
+            Assert.True(Definition.Instance.CalDefinition(blurred, 800, 600, out double whenBlurred, true), "blurred");
+            Assert.False(Definition.Instance.CalDefinition(Scene(800, 600, 10, 1), 800, 600, out _, true));
+
+            Assert.Equal(atReference, atMoved, atReference * 0.1);
+            Assert.True(whenBlurred < atMoved * 0.6);
         }
     }
 }
