@@ -87,12 +87,19 @@ namespace SenseAlgorithmFSI.Tests
 
             MatchResult nearest = tool.FindShapeModel(image, Pos.Pattern, true);
             MatchResult all = tool.FindShapeModel(image, Pos.Site_1, false);
+            MatchResult rgb;
+            using (var gray = new Mat(1536, 2048, MatType.CV_8UC1)) using (var bgr = new Mat())
+            {
+                gray.SetArray(image.Image); Cv2.CvtColor(gray, bgr, ColorConversionCodes.GRAY2BGR); bgr.GetArray(out Vec3b[] px);
+                rgb = tool.FindShapeModel(new DataInfo { Image = px.SelectMany(v => new[] { v.Item0, v.Item1, v.Item2 }).ToArray(), Width = 2048, Height = 1536, channels = ImageType.RGB }, Pos.Pattern, true);
+            }
 
             Assert.True(nearest.IsSuccess, nearest.ErrMsg);
             MatchCenter m = Assert.Single(nearest.centers);
             Assert.InRange(m.X, 1402.7, 1404.7);
             Assert.InRange(m.Y, 811.3, 813.3);
             Assert.InRange(m.Angle * 180 / Math.PI, 6.07, 8.07);
+            Assert.Equal(m.X, Assert.Single(rgb.centers).X, 0.1);
             Assert.Equal(2, all.centers.Count);
             MatchCenter other = all.centers.Single(c => c.X < 1000);
             Assert.InRange(other.X, 399, 401);
