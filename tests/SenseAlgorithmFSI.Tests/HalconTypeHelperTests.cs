@@ -48,5 +48,24 @@ namespace SenseAlgorithmFSI.Tests
             Assert.Equal(2, HalconTypeHelper.HImages2HImage(images).CountObj());
             Assert.Empty(HalconTypeHelper.ImagesFile2ListImage(Path.Combine(dir, "missing")));
         }
+
+        [OpenCvFact]
+        public void RegionFolder_ReadsOnlyTifRegions()
+        {
+            string dir = NewDir();
+            var a = new HRegion(); a.GenRectangle1(5, 10, 14, 29);
+            var b = new HRegion(); b.GenRectangle1(40, 50, 42, 52);
+            a.WriteRegion(Path.Combine(dir, "region_1.tif"));
+            b.WriteRegion(Path.Combine(dir, "region_2.tif"));
+            File.WriteAllText(Path.Combine(dir, "notes.txt"), "not a region");
+
+            List<HRegion> regions = HalconTypeHelper.RegionsFile2ListRegion(dir, ".tif");
+            HObject all = HalconTypeHelper.RegionsFile2HObjects(dir);
+
+            Assert.Equal(new[] { 200.0, 9.0 }, regions.Select(r => r.Area.D));
+            Assert.Equal(2, all.CountObj());
+            regions[1].AreaCenter(out double row, out double column);
+            Assert.Equal((41.0, 51.0), (row, column));
+        }
     }
 }
