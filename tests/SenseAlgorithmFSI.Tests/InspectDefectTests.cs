@@ -51,9 +51,17 @@ namespace SenseAlgorithmFSI.Tests
 
         public static string DieDir => Path.Combine(AppCfg.BasePath, Id, "Die_0");
 
+        /// <summary>Runs pending finalizers first: a finalized stream (MatchTypeThreads) disposes the shared AppStatus MatchTool.</summary>
+        public static void Settle()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+        }
+
         /// <summary>Writes the model tree and the product configuration in a new RootDir (no variation model yet).</summary>
         public static void Build()
         {
+            Settle();
             AppCfg.RootDir = Path.Combine(Path.GetTempPath(), "fsi-" + Guid.NewGuid().ToString("N"));
             var positions = new List<PositionInfo> { new PositionInfo { id = 1 } };
             for (int s = 0; s < Sites; s++)
@@ -129,7 +137,11 @@ namespace SenseAlgorithmFSI.Tests
         readonly string oldRoot = AppCfg.RootDir;
         static readonly (double Row, double Col) At = (36.25, 35.75);
 
-        public InspectDefectTests(TrainedProduct product) => AppCfg.RootDir = product.Root;
+        public InspectDefectTests(TrainedProduct product)
+        {
+            TestProduct.Settle();
+            AppCfg.RootDir = product.Root;
+        }
         public void Dispose() => AppCfg.RootDir = oldRoot;
 
         static T Ready<T>(T tool) where T : InspectDefect
