@@ -42,6 +42,8 @@ namespace Sense.Algorithm.FSI
         private ImageResult GetImageAndNeedleResult(HImage image, int siteIndex, int imageIndex, int dieRow, int dieCol, int dieNo, int dieIndex, List<SiteInfoInCameraView> dieInfos, int needleType)
         {
             ImageResult imageResult = GetImageResult(image, siteIndex, imageIndex, dieRow, dieCol, dieNo, dieIndex, dieInfos);
+            imageResult.ImgIndex = imageIndex;
+            imageResult.SiteIndex = siteIndex;
             foreach (SiteResult siteResult in imageResult.SitesResults)
             {
                 int dieType = dieIndex;

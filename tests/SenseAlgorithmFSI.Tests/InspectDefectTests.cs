@@ -236,6 +236,27 @@ namespace SenseAlgorithmFSI.Tests
         }
 
         [OpenCvFact]
+        public void PostProcImageResult_TwoPreDefectsOnTheDie_MakeEverySiteNG()
+        {
+            RegionInfo region = AppCfg.Instance.Cfg.GetProduct(TestProduct.Id).DieRegionInfos[0][0];
+            region.JudgeStandard = 3;
+            region.MinDefectAreaUm = 100000; // each spot alone is only a pre-defect
+            region.OneRegionMinDefectsNum = 2;
+            using (var tool = Ready(new InspectDefectPro()))
+            {
+                List<ImageResult> results = Enumerable.Range(0, 2).Select(s =>
+                    tool.GetImageResultPro(TestProduct.SiteImage(s, At, TestProduct.Spot(At.Row, At.Col)), s, null, machineID: 0, triggerNum: 0, productID: 0, needleType: 0)).ToList();
+                Assert.All(results, r => Assert.Equal(0, r.SitesResults[0].LocationResult.NGType));
+
+                Assert.True(tool.PostProcImageResult(ref results, 2, 0, out _));
+
+                Assert.All(results, r => Assert.Equal(1, r.SitesResults[0].LocationResult.NGType));
+                Assert.All(results, r => Assert.True(r.SitesResults[0].IsPreDefect));
+                Assert.Equal(At.Col + 50, Assert.Single(results[1].SitesResults[0].PreDefectNGResults).XReal, 1.0);
+            }
+        }
+
+        [OpenCvFact]
         public void Init_WithoutTheDieModelImage_FailsWithItsMessage()
         {
             TestProduct.Build();
