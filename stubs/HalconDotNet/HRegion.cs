@@ -284,15 +284,55 @@ namespace HalconDotNet
                 return FromMask(m, r0, c0);
             }
         }
-        /// <summary>Traced borders through the centres of the border pixels (outer borders, and hole borders unless outerOnly), (x = column, y = row).</summary>
-        internal Point[][] Borders(bool outerOnly)
+        /// <summary>Traced outer borders through the centres of the border pixels, (x = column, y = row).</summary>
+        internal Point[][] Borders()
         {
             if (Runs.Count == 0) return new Point[0][];
             using (var m = ToMask(out int r0, out int c0, 1))
             {
-                Cv2.FindContours(m, out Point[][] cs, out _, outerOnly ? RetrievalModes.External : RetrievalModes.List, ContourApproximationModes.ApproxNone, new Point(c0, r0));
+                Cv2.FindContours(m, out Point[][] cs, out _, RetrievalModes.External, ContourApproximationModes.ApproxNone, new Point(c0, r0));
                 return cs;
             }
+        }
+        /// <summary>Per 8-connected component (in order of first run): its outer boundary along the pixel edges, clockwise on screen, closed (first point repeated).</summary>
+        internal unsafe List<XldItem> EdgeBorders()
+        {
+            var res = new List<XldItem>();
+            if (Runs.Count == 0) return res;
+            using (var m = ToMask(out int r0, out int c0, 1))
+            using (var lab = new Mat())
+            {
+                Cv2.ConnectedComponents(m, lab, PixelConnectivity.Connectivity8, MatType.CV_32S);
+                int* L = (int*)lab.Data; long st = lab.Step() / 4;
+                var seen = new HashSet<int>();
+                int[] di = { 0, 1, 0, -1 }, dj = { 1, 0, -1, 0 };
+                foreach (var run in Runs)
+                {
+                    int si = run.Row - r0, sj = run.Cb - c0, k = L[si * st + sj];
+                    if (!seen.Add(k)) continue;
+                    bool In(int y, int x) => L[y * st + x] == k;
+                    // vertex (i, j) = top-left corner of mask pixel (i, j); start at the first pixel's top-left corner heading right
+                    var rows = new List<double>(); var cols = new List<double>();
+                    int i = si, j = sj, d = 0;
+                    do
+                    {
+                        rows.Add(i + r0 - 0.5); cols.Add(j + c0 - 0.5);
+                        i += di[d]; j += dj[d];
+                        bool al, ar; // pixels ahead-left and ahead-right of vertex (i, j) for heading d
+                        switch (d)
+                        {
+                            case 0: al = In(i - 1, j); ar = In(i, j); break;
+                            case 1: al = In(i, j); ar = In(i, j - 1); break;
+                            case 2: al = In(i, j - 1); ar = In(i - 1, j - 1); break;
+                            default: al = In(i - 1, j - 1); ar = In(i - 1, j); break;
+                        }
+                        d = al ? (d + 3) % 4 : ar ? d : (d + 1) % 4;
+                    } while (i != si || j != sj || d != 0);
+                    rows.Add(rows[0]); cols.Add(cols[0]);
+                    res.Add(new XldItem(rows.ToArray(), cols.ToArray()));
+                }
+            }
+            return res;
         }
         /// <summary>Region moved by a (row, column) affine matrix; each result pixel takes the nearest source pixel.</summary>
         internal RegionItem Affine(double[] h)
@@ -376,7 +416,7 @@ namespace HalconDotNet
         void Radial(out double mean, out double dev)
         {
             var (cr, cc) = Center;
-            var d = Borders(true).SelectMany(c => c).Select(p => Math.Sqrt((p.Y - cr) * (p.Y - cr) + (p.X - cc) * (p.X - cc))).ToList();
+            var d = Borders().SelectMany(c => c).Select(p => Math.Sqrt((p.Y - cr) * (p.Y - cr) + (p.X - cc) * (p.X - cc))).ToList();
             mean = d.Count == 0 ? 0 : d.Average(); double m = mean;
             dev = d.Count == 0 ? 0 : Math.Sqrt(d.Sum(x => (x - m) * (x - m)) / d.Count);
         }
@@ -390,7 +430,7 @@ namespace HalconDotNet
                 case "area": return area;
                 case "width": return c2 - c1 + 1;
                 case "height": return r2 - r1 + 1;
-                case "contlength": return Borders(true).Sum(Length);
+                case "contlength": return Borders().Sum(Length);
                 case "circularity":
                     var (cr, cc) = Center;
                     double max = Runs.Max(r => (r.Row - cr) * (r.Row - cr) + Math.Max((r.Cb - cc) * (r.Cb - cc), (r.Ce - cc) * (r.Ce - cc)));
@@ -567,12 +607,11 @@ namespace HalconDotNet
 
         // transforms, contours
         public HRegion AffineTransRegion(HHomMat2D homMat2D, string interpolate) => Each(g => g.Affine(homMat2D.M));
-        /// <summary>"border": closed contours through the centres of the border pixels, outer borders and hole borders.</summary>
+        /// <summary>"border": per connected component, its closed outer boundary along the pixel edges (no hole borders).</summary>
         public HXLDCont GenContourRegionXld(string mode)
         {
             if (mode != "border") throw new NotSupportedException("stand-in GenContourRegionXld: " + mode);
-            return Make<HXLDCont>(Regions.SelectMany(g => g.Borders(false)).Select(c =>
-                (object)new XldItem(c.Concat(c.Take(1)).Select(p => (double)p.Y).ToArray(), c.Concat(c.Take(1)).Select(p => (double)p.X).ToArray())));
+            return Make<HXLDCont>(Regions.SelectMany(g => g.EdgeBorders()));
         }
     }
 }

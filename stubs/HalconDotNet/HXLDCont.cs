@@ -30,11 +30,24 @@ namespace HalconDotNet
             }
             return best;
         }
-        /// <summary>Pixels the polyline passes through (margin) or that its closed polygon covers (filled).</summary>
+        /// <summary>Pixels the polyline passes through (margin) or that its closed polygon covers (filled); on a closed contour, points on pixel edges take the inner pixel.</summary>
         internal RegionItem ToRegion(bool filled)
         {
             if (Rows.Length == 0) return new RegionItem();
-            var pts = Rows.Select((r, i) => new Point((int)Math.Floor(Cols[i] + 0.5), (int)Math.Floor(r + 0.5))).ToArray();
+            int n = Rows.Length - 1; double a = 0;
+            bool closed = n > 2 && Rows[0] == Rows[n] && Cols[0] == Cols[n];
+            if (closed) for (int i = 0; i < n; i++) a += Cols[i] * Rows[i + 1] - Cols[i + 1] * Rows[i];
+            var pts = Rows.Select((r, i) =>
+            {
+                double nr = 0, nc = 0; // inward direction: sum of the inward unit normals of the two segments at point i
+                if (closed && a != 0)
+                    foreach (var (p, q) in new[] { ((i + n - 1) % n, i % n), (i % n, (i + 1) % n) })
+                    {
+                        double dr = Rows[q] - Rows[p], dc = Cols[q] - Cols[p], l = Math.Sqrt(dr * dr + dc * dc);
+                        if (l > 0) { nr += Math.Sign(a) * dc / l; nc -= Math.Sign(a) * dr / l; }
+                    }
+                return new Point((int)Math.Floor(Cols[i] + 1e-6 * nc + 0.5), (int)Math.Floor(r + 1e-6 * nr + 0.5));
+            }).ToArray();
             int r0 = pts.Min(p => p.Y), c0 = pts.Min(p => p.X);
             var shifted = new[] { pts.Select(p => new Point(p.X - c0, p.Y - r0)).ToArray() };
             using (var m = new Mat(pts.Max(p => p.Y) - r0 + 1, pts.Max(p => p.X) - c0 + 1, MatType.CV_8UC1, Scalar.All(0)))
