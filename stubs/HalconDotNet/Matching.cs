@@ -16,7 +16,7 @@ namespace HalconDotNet
     internal static class PyramidSearch
     {
         internal static double Step(double radius, int level) => Math.Min(0.3, Math.Max(0.004, (1 << level) / Math.Max(radius, 2)));
-        static double Thr(double minScore, int level) => minScore * (level == 0 ? 0.9 : Math.Max(0.5, 1 - 0.12 * level));
+        static double Thr(double minScore, int level) => minScore * (level == 0 ? 0.9 : Math.Max(0.45, 1 - 0.15 * level));
         static Rect Scale(Rect r, int l, Size s)
         {
             double f = 1 << l;
@@ -72,7 +72,7 @@ namespace HalconDotNet
             {
                 if (kept.Any(k => (k.X - c.X) * (k.X - c.X) + (k.Y - c.Y) * (k.Y - c.Y) < dmin * dmin)) continue;
                 kept.Add(c);
-                if (kept.Count >= (num > 0 ? 4 * num + 8 : 200)) break;
+                if (kept.Count >= (num > 0 ? 16 * num + 48 : 400)) break;
             }
             var res = new Pose?[kept.Count];
             Parallel.For(0, kept.Count, ci =>
@@ -256,9 +256,16 @@ namespace HalconDotNet
                 }
             if (pr.Count == 0) throw new ArgumentException("stand-in CreateShapeModelXld: contours have no length");
             double side = Math.Min(r2 - r1, c2 - c1) + 1;
-            int levels = (int)PyramidSearch.Num(numLevels, 0);
-            if (levels <= 0) { levels = 1; while (levels < 6 && side / (1 << levels) >= 12) levels++; }
-            Lv = Enumerable.Range(0, levels).Select(l => new Pts { R = pr.Select(v => v / (1 << l)).ToArray(), C = pc.Select(v => v / (1 << l)).ToArray(), Ur = ur.ToArray(), Uc = uc.ToArray() }).ToList();
+            Lv = new List<Pts> { new Pts { R = pr.ToArray(), C = pc.ToArray(), Ur = ur.ToArray(), Uc = uc.ToArray() } };
+            // the higher levels come from the contours drawn as 1-pixel lines, taken down the same pyramid as the searched images
+            var box = PyramidSearch.Grow(Rect.FromLTRB((int)Math.Floor(c1), (int)Math.Floor(r1), (int)Math.Ceiling(c2) + 1, (int)Math.Ceiling(r2) + 1), 64);
+            using (var drawn = new Mat(box.Height, box.Width, MatType.CV_8UC1, Scalar.All(0)))
+            using (var all = new Mat(box.Height, box.Width, MatType.CV_8UC1, Scalar.All(255)))
+            {
+                foreach (var x in xs)
+                    Cv2.Polylines(drawn, new[] { x.Rows.Select((r, i) => new Point((int)Math.Round((x.Cols[i] - box.X) * 16), (int)Math.Round((r - box.Y) * 16))) }, false, Scalar.All(255), 1, LineTypes.AntiAlias, 4);
+                PyramidPoints(Lv, drawn, all, or - box.Y, oc - box.X, 1, (int)PyramidSearch.Num(numLevels, 0), side, "auto", null);
+            }
             Set(new[] { r1 - or, c1 - oc, r2 - or, c2 - oc }, xs.Select(x => new XldItem(x.Rows.Select(v => v - or).ToArray(), x.Cols.Select(v => v - oc).ToArray())),
                 angleStart, angleExtent, angleStep, "ignore_local_polarity", PyramidSearch.Num(minContrast, 5));
         }
@@ -269,21 +276,34 @@ namespace HalconDotNet
             if (!PyramidSearch.DomainBox(g, out Rect dom)) throw new ArgumentException("stand-in CreateShapeModel: empty domain");
             var dr = g.DomainOrFull; var (or, oc) = dr.Center;
             var crop = PyramidSearch.Grow(dom, 64) & new Rect(0, 0, g.Width, g.Height);
-            int want = (int)PyramidSearch.Num(numLevels, 0);
             var m = new HShapeModel();
-            double hi0 = 0, max0 = 0;
-            var g8 = new Mat(); var msk = new Mat(crop.Height, crop.Width, MatType.CV_8UC1, Scalar.All(0));
-            using (var src = new Mat(g.Channels[0], crop)) src.ConvertTo(g8, MatType.CV_8UC1);
-            using (var dm = dr.ToMask(out int mr, out int mc))
+            using (var g8 = new Mat()) using (var msk = new Mat(crop.Height, crop.Width, MatType.CV_8UC1, Scalar.All(0)))
             {
-                var inter = new Rect(mc - crop.X, mr - crop.Y, dm.Cols, dm.Rows) & new Rect(0, 0, crop.Width, crop.Height);
-                using (var dsub = new Mat(dm, new Rect(inter.X + crop.X - mc, inter.Y + crop.Y - mr, inter.Width, inter.Height))) using (var msub = new Mat(msk, inter)) dsub.CopyTo(msub);
+                using (var src = new Mat(g.Channels[0], crop)) src.ConvertTo(g8, MatType.CV_8UC1);
+                using (var dm = dr.ToMask(out int mr, out int mc))
+                {
+                    var inter = new Rect(mc - crop.X, mr - crop.Y, dm.Cols, dm.Rows) & new Rect(0, 0, crop.Width, crop.Height);
+                    using (var dsub = new Mat(dm, new Rect(inter.X + crop.X - mc, inter.Y + crop.Y - mr, inter.Width, inter.Height))) using (var msub = new Mat(msk, inter)) dsub.CopyTo(msub);
+                }
+                double hi0 = PyramidPoints(m.Lv, g8, msk, or - crop.Y, oc - crop.X, 0, (int)PyramidSearch.Num(numLevels, 0), Math.Min(dom.Width, dom.Height), contrast,
+                    (edges, lr, lc) => m.Contours = Cv2.FindContoursAsArray(edges, RetrievalModes.List, ContourApproximationModes.ApproxNone)
+                        .Select(c => new XldItem(c.Select(q => q.Y - lr).ToArray(), c.Select(q => q.X - lc).ToArray())).ToList());
+                m.Set(new[] { dom.Y - or, dom.X - oc, dom.Bottom - 1 - or, dom.Right - 1 - oc }, m.Contours, angleStart, angleExtent, angleStep,
+                    metric.S == "auto" ? "use_polarity" : metric.S, PyramidSearch.Num(minContrast, Math.Max(3, hi0 / 4)));
             }
+            return m;
+        }
+        /// <summary>Canny edge points inside msk on the pyramid levels from `from` on (origin at or, oc of g8), added to lv; returns the level-0
+        /// contrast (given, or "auto": 0.3 of the strongest gradient), which the higher levels scale by their strongest gradient. Without a
+        /// level count (want 0) the levels stop where fewer than 16 edges are left or the side gets under 12 pixels. g8 and msk are consumed.</summary>
+        static double PyramidPoints(List<Pts> lv, Mat g8, Mat msk, double or, double oc, int from, int want, double side, HTuple contrast, Action<Mat, double, double> level0)
+        {
+            double hi0 = 0, max0 = 0;
             for (int l = 0; l < (want > 0 ? want : 6); l++)
             {
                 if (l > 0)
                 {
-                    if (want <= 0 && Math.Min(dom.Width, dom.Height) / (double)(1 << l) < 12) break;
+                    if (want <= 0 && side / (1 << l) < 12) break;
                     Cv2.PyrDown(g8, g8); Cv2.PyrDown(msk, msk); Cv2.Threshold(msk, msk, 127, 255, ThresholdTypes.Binary);
                 }
                 using (var bl = new Mat()) using (var dx = new Mat()) using (var dy = new Mat()) using (var edges = new Mat()) using (var mag = new Mat()) using (var nz = new Mat())
@@ -292,6 +312,7 @@ namespace HalconDotNet
                     Cv2.Sobel(bl, dx, MatType.CV_32FC1, 1, 0, 3, 0.25); Cv2.Sobel(bl, dy, MatType.CV_32FC1, 0, 1, 3, 0.25);
                     Cv2.Magnitude(dx, dy, mag); Cv2.MinMaxLoc(mag, out _, out double mx, out _, out _, msk);
                     if (l == 0) { max0 = Math.Max(mx, 1e-6); hi0 = PyramidSearch.Num(contrast, Math.Max(10, 0.3 * mx)); }
+                    if (l < from) continue;
                     double hi = hi0 * mx / max0;
                     Cv2.Canny(bl, edges, 2 * hi, 4 * hi, 3, true);
                     Cv2.BitwiseAnd(edges, msk, edges);
@@ -302,7 +323,7 @@ namespace HalconDotNet
                         break;
                     }
                     nz.GetArray(out Point[] pts);
-                    double f = 1 << l, lr = (or - crop.Y) / f, lc = (oc - crop.X) / f;
+                    double lr = or / (1 << l), lc = oc / (1 << l);
                     var p = new Pts { R = new double[pts.Length], C = new double[pts.Length], Ur = new double[pts.Length], Uc = new double[pts.Length] };
                     for (int i = 0; i < pts.Length; i++)
                     {
@@ -311,16 +332,11 @@ namespace HalconDotNet
                         double t = PyramidSearch.Parabola(Bilinear(mag, pts[i].Y - gy / n, pts[i].X - gx / n), mag.At<float>(pts[i].Y, pts[i].X), Bilinear(mag, pts[i].Y + gy / n, pts[i].X + gx / n));
                         p.R[i] = pts[i].Y + t * gy / n - lr; p.C[i] = pts[i].X + t * gx / n - lc; p.Ur[i] = gy / n; p.Uc[i] = gx / n;
                     }
-                    m.Lv.Add(p);
-                    if (l == 0)
-                        m.Contours = Cv2.FindContoursAsArray(edges, RetrievalModes.List, ContourApproximationModes.ApproxNone)
-                            .Select(c => new XldItem(c.Select(q => q.Y - lr).ToArray(), c.Select(q => q.X - lc).ToArray())).ToList();
+                    lv.Add(p);
+                    if (l == 0) level0?.Invoke(edges, lr, lc);
                 }
             }
-            g8.Dispose(); msk.Dispose();
-            m.Set(new[] { dom.Y - or, dom.X - oc, dom.Bottom - 1 - or, dom.Right - 1 - oc }, m.Contours, angleStart, angleExtent, angleStep,
-                metric.S == "auto" ? "use_polarity" : metric.S, PyramidSearch.Num(minContrast, Math.Max(3, hi0 / 4)));
-            return m;
+            return hi0;
         }
         static double Bilinear(Mat m, double y, double x)
         {
