@@ -73,6 +73,10 @@ namespace SenseAlgorithmFSI.Tests
             Assert.Equal(0.15, p.DieRate);
             Assert.Equal(new[] { 1, 2, 3, 4, 5 }, p.DiePositions[0].Select(x => x.id));
             Assert.Empty(p.DieRegionInfos[0]);
+            Assert.True(RegionSegment.Init(LedType));
+            Assert.True(new MatchTool().InitProduct(LedType));
+            Assert.False(new InspectDefect().Init(LedType, 4, out string msg)); // the product is found; its die image is not taught yet
+            Assert.Contains("完整Die图片不存在", msg);
         }
 
         [Fact]
