@@ -51,9 +51,17 @@ namespace SenseAlgorithmFSI.Tests
 
         public static string DieDir => Path.Combine(AppCfg.BasePath, Id, "Die_0");
 
+        /// <summary>Runs pending finalizers first: a finalized stream (MatchTypeThreads) disposes the shared AppStatus MatchTool.</summary>
+        public static void Settle()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+        }
+
         /// <summary>Writes the model tree and the product configuration in a new RootDir (no variation model yet).</summary>
         public static void Build()
         {
+            Settle();
             AppCfg.RootDir = Path.Combine(Path.GetTempPath(), "fsi-" + Guid.NewGuid().ToString("N"));
             var positions = new List<PositionInfo> { new PositionInfo { id = 1 } };
             for (int s = 0; s < Sites; s++)
@@ -129,7 +137,11 @@ namespace SenseAlgorithmFSI.Tests
         readonly string oldRoot = AppCfg.RootDir;
         static readonly (double Row, double Col) At = (36.25, 35.75);
 
-        public InspectDefectTests(TrainedProduct product) => AppCfg.RootDir = product.Root;
+        public InspectDefectTests(TrainedProduct product)
+        {
+            TestProduct.Settle();
+            AppCfg.RootDir = product.Root;
+        }
         public void Dispose() => AppCfg.RootDir = oldRoot;
 
         static T Ready<T>(T tool) where T : InspectDefect
@@ -220,6 +232,27 @@ namespace SenseAlgorithmFSI.Tests
                 ImageResult bad = tool.GetImageResult(TestProduct.SiteImage(0, At, TestProduct.Spot(At.Row, At.Col)), 0);
 
                 Assert.Empty(Assert.Single(bad.SitesResults).DefectNGResults);
+            }
+        }
+
+        [OpenCvFact]
+        public void PostProcImageResult_TwoPreDefectsOnTheDie_MakeEverySiteNG()
+        {
+            RegionInfo region = AppCfg.Instance.Cfg.GetProduct(TestProduct.Id).DieRegionInfos[0][0];
+            region.JudgeStandard = 3;
+            region.MinDefectAreaUm = 100000; // each spot alone is only a pre-defect
+            region.OneRegionMinDefectsNum = 2;
+            using (var tool = Ready(new InspectDefectPro()))
+            {
+                List<ImageResult> results = Enumerable.Range(0, 2).Select(s =>
+                    tool.GetImageResultPro(TestProduct.SiteImage(s, At, TestProduct.Spot(At.Row, At.Col)), s, null, machineID: 0, triggerNum: 0, productID: 0, needleType: 0)).ToList();
+                Assert.All(results, r => Assert.Equal(0, r.SitesResults[0].LocationResult.NGType));
+
+                Assert.True(tool.PostProcImageResult(ref results, 2, 0, out _));
+
+                Assert.All(results, r => Assert.Equal(1, r.SitesResults[0].LocationResult.NGType));
+                Assert.All(results, r => Assert.True(r.SitesResults[0].IsPreDefect));
+                Assert.Equal(At.Col + 50, Assert.Single(results[1].SitesResults[0].PreDefectNGResults).XReal, 1.0);
             }
         }
 
