@@ -12,6 +12,8 @@ namespace Sense.Algorithm.FSI.UI
         [STAThread]
         static void Main()
         {
+            // Mono's Windows Forms would read the GTK+ 2 theme, which crashes beside OpenCvSharp's GTK+ 3 native library.
+            Environment.SetEnvironmentVariable("DESKTOP_SESSION", "kde");
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             string ledType = ConfigurationManager.AppSettings["LedType"];
