@@ -124,8 +124,8 @@ namespace Sense.Algorithm.FSI.UI
 
         void Show(Overlay o, bool clear)
         {
-            if (o.Obj == null || !o.Obj.IsInitialized()) return;
             if (clear) overlays.Clear();
+            if (o.Obj == null || !o.Obj.IsInitialized()) { if (clear) Redraw(); return; }
             bool again = overlays.RemoveAll(x => x.Obj == o.Obj) > 0;
             overlays.Add(o);
             if (clear || again) Redraw(); else Disp(o);
@@ -155,7 +155,7 @@ namespace Sense.Algorithm.FSI.UI
             {
                 Overlay Of(HObject obj, string c, bool fill = false) => new Overlay { Obj = obj, Color = c, Fill = fill, Width = 1 };
                 foreach (var p in site.ProcRegions.Where(p => p?.ShowRegion != null))
-                    yield return Of(p.ShowRegion, p.Color == "" ? "blue" : p.Color, p.Draw == "fill");
+                    yield return Of(p.ShowRegion, string.IsNullOrEmpty(p.Color) ? "blue" : p.Color, p.Draw == "fill");
                 if (site.MatchContour != null)
                 {
                     var m = Of(site.MatchContour, site.DefectNGResults.Count > 0 ? "red" : "green");
