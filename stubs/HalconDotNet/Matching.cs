@@ -116,13 +116,18 @@ namespace HalconDotNet
                         }
                     }
                     var w1 = new Rect(x - 1, y - 1, 3, 3);
-                    for (int it = 0; it < 2; it++)
+                    double hs = prev / 2;
+                    for (int it = 0; it < 3; it++)
                     {
-                        // least-squares parabola through the scores at a - 2 step .. a + 2 step
-                        var sv = Enumerable.Range(-2, 5).Select(k => InRange(a + k * prev) ? Peak(a + k * prev, w1, true, out _) : double.NaN).ToArray();
+                        // least-squares parabola through the scores at ag - 2 hs .. ag + 2 hs, ag = a on the grid of half steps from a0
+                        // (the same grid wherever the search came from, so equal content gives equal angles)
+                        double ag = a0 + Math.Round((a - a0) / hs) * hs;
+                        var sv = Enumerable.Range(-2, 5).Select(k => InRange(ag + k * hs) ? Peak(ag + k * hs, w1, true, out _) : double.NaN).ToArray();
                         double b = (2 * (sv[4] - sv[0]) + sv[3] - sv[1]) / 10, q = (5 * (4 * (sv[0] + sv[4]) + sv[1] + sv[3]) - 10 * sv.Sum()) / 70;
                         if (sv.Any(double.IsNaN) || !(q < 0)) break;
-                        a += Math.Max(-2, Math.Min(2, -b / (2 * q))) * prev;
+                        double d = Math.Max(-2, Math.Min(2, -b / (2 * q)));
+                        a = ag + d * hs;
+                        if (Math.Abs(d) <= 0.5) break;
                     }
                     using (var m = score(0, a, new Rect(x - 2, y - 2, 5, 5) & w0, true, out var o))
                         if (m != null)
@@ -266,6 +271,26 @@ namespace HalconDotNet
                     Cv2.Polylines(drawn, new[] { x.Rows.Select((r, i) => new Point((int)Math.Round((x.Cols[i] - box.X) * 16), (int)Math.Round((r - box.Y) * 16))) }, false, Scalar.All(255), 1, LineTypes.AntiAlias, 4);
                 PyramidPoints(Lv, drawn, all, or - box.Y, oc - box.X, 1, (int)PyramidSearch.Num(numLevels, 0), side, "auto", null);
             }
+            // "auto" levels also stop where the contours' edge directions no longer agree within a level's pixels (mean coherence of the
+            // doubled directions under 0.65): the image's edges there are blurred together and the level would not find the model
+            if (PyramidSearch.Num(numLevels, 0) <= 0 && Lv.Count > 1)
+            {
+                var a = new float[3][].Select(_ => new float[box.Width * box.Height]).ToArray();
+                for (int i = 0; i < pr.Count; i++)
+                {
+                    int j = ((int)Math.Round(pr[i] + or) - box.Y) * box.Width + (int)Math.Round(pc[i] + oc) - box.X;
+                    a[0][j] += (float)(uc[i] * uc[i] - ur[i] * ur[i]); a[1][j] += (float)(2 * ur[i] * uc[i]); a[2][j]++;
+                }
+                var d = a.Select(v => { var m = new Mat(box.Height, box.Width, MatType.CV_32FC1); m.SetArray(v); return m; }).ToArray();
+                using (var mag = new Mat())
+                    for (int l = 1; l < Lv.Count; l++)
+                    {
+                        foreach (var m in d) Cv2.PyrDown(m, m);
+                        Cv2.Magnitude(d[0], d[1], mag);
+                        if (Cv2.Sum(mag).Val0 < 0.65 * Cv2.Sum(d[2]).Val0) { Lv.RemoveRange(l, Lv.Count - l); break; }
+                    }
+                foreach (var m in d) m.Dispose();
+            }
             Set(new[] { r1 - or, c1 - oc, r2 - or, c2 - oc }, xs.Select(x => new XldItem(x.Rows.Select(v => v - or).ToArray(), x.Cols.Select(v => v - oc).ToArray())),
                 angleStart, angleExtent, angleStep, "ignore_local_polarity", PyramidSearch.Num(minContrast, 5));
         }
@@ -383,6 +408,37 @@ namespace HalconDotNet
             k2 = new Mat(kh, kw, MatType.CV_32FC1); k2.SetArray(a2);
         }
 
+        /// <summary>Scores at the few origins of win, straight from the model points (fields read bilinearly at the turned points; outside the image 0).</summary>
+        Mat Sparse(int l, double a, Rect win, Mat f1, Mat f2)
+        {
+            double c = Math.Cos(a), s = Math.Sin(a);
+            var P = Lv[l]; int n = P.R.Length, rows = (n + 1023) / 1024; // remap takes under 32767 columns: rows of 1024, padded with weight 0
+            // fixed-point maps (whole pixels, 1/32 fractions) so that the points land on the same sub-pixels wherever the origin is
+            var xy = new Vec2s[rows * 1024]; var fr = new ushort[xy.Length]; var v1 = new float[xy.Length]; var v2 = new float[xy.Length];
+            for (int i = 0; i < n; i++)
+            {
+                long iy = (long)Math.Round(32 * (c * P.R[i] - s * P.C[i])), ix = (long)Math.Round(32 * (s * P.R[i] + c * P.C[i]));
+                xy[i] = new Vec2s((short)(ix >> 5), (short)(iy >> 5)); fr[i] = (ushort)((iy & 31) * 32 + (ix & 31));
+                double vr = c * P.Ur[i] - s * P.Uc[i], vc = s * P.Ur[i] + c * P.Uc[i];
+                v1[i] = (float)((Polar ? vc : vc * vc - vr * vr) / n); v2[i] = (float)((Polar ? vr : 2 * vr * vc) / n);
+            }
+            var res = new Mat(win.Height, win.Width, MatType.CV_32FC1);
+            using (var m1 = new Mat(rows, 1024, MatType.CV_16SC2)) using (var m2 = new Mat(rows, 1024, MatType.CV_16UC1)) using (var k1 = new Mat(rows, 1024, MatType.CV_32FC1)) using (var k2 = new Mat(rows, 1024, MatType.CV_32FC1))
+            using (var sm = new Mat()) using (var g1 = new Mat()) using (var g2 = new Mat())
+            {
+                m1.SetArray(xy); m2.SetArray(fr); k1.SetArray(v1); k2.SetArray(v2);
+                for (int y = 0; y < win.Height; y++)
+                    for (int x = 0; x < win.Width; x++)
+                    {
+                        Cv2.Add(m1, new Scalar(win.X + x, win.Y + y), sm);
+                        Cv2.Remap(f1, g1, sm, m2, InterpolationFlags.Linear, BorderTypes.Constant, Scalar.All(0));
+                        Cv2.Remap(f2, g2, sm, m2, InterpolationFlags.Linear, BorderTypes.Constant, Scalar.All(0));
+                        res.Set(y, x, (float)(g1.Dot(k1) + g2.Dot(k2)));
+                    }
+            }
+            return res;
+        }
+
         /// <summary>Direction fields of one pyramid level: unit (doubled) gradient directions where the gradient reaches MinContrast (halved per level), else 0;
         /// the "fine" pair is weighted by the gradient magnitude (sharp peaks for sub-pixel refinement).</summary>
         void Fields(Mat g, int l, Mat f1, Mat f2, Mat w1, Mat w2)
@@ -429,15 +485,25 @@ namespace HalconDotNet
             Mat Score(int l, double a, Rect win, bool fine, out Point org)
             {
                 org = default;
+                Mat a1 = fine ? w1 : f1[l], a2 = fine ? w2 : f2[l];
+                if (win.Width * win.Height <= 25) { org = win.Location; var sm = Sparse(l, a, win, a1, a2); if (absScore) Cv2.Absdiff(sm, Scalar.All(0), sm); return sm; }
                 Kernel(l, a, out Mat k1, out Mat k2, out int oy, out int ox);
                 using (k1) using (k2)
                 {
-                    Mat a1 = fine ? w1 : f1[l], a2 = fine ? w2 : f2[l];
-                    var r = Rect.FromLTRB(win.X - ox, win.Y - oy, win.Right - 1 - ox + k1.Cols, win.Bottom - 1 - oy + k1.Rows) & new Rect(0, 0, a1.Cols, a1.Rows);
+                    // model points outside the image count as unmatched; the origins taken are those where the model sticks out by at most
+                    // 3 pixels (rounding on the upper levels would otherwise lose a model about as large as the image)
+                    var r = Rect.FromLTRB(win.X - ox, win.Y - oy, win.Right - 1 - ox + k1.Cols, win.Bottom - 1 - oy + k1.Rows) & new Rect(-3, -3, a1.Cols + 6, a1.Rows + 6);
                     if (r.Width < k1.Cols || r.Height < k1.Rows) return null;
                     org = new Point(r.X + ox, r.Y + oy);
+                    var ri = r & new Rect(0, 0, a1.Cols, a1.Rows);
+                    Mat Sub(Mat a)
+                    {
+                        var m = new Mat(a, ri);
+                        if (ri == r) return m;
+                        using (m) { var p = new Mat(); Cv2.CopyMakeBorder(m, p, ri.Y - r.Y, r.Bottom - ri.Bottom, ri.X - r.X, r.Right - ri.Right, BorderTypes.Constant, Scalar.All(0)); return p; }
+                    }
                     var res = new Mat();
-                    using (var s1 = new Mat(a1, r)) using (var s2 = new Mat(a2, r)) using (var t = new Mat())
+                    using (var s1 = Sub(a1)) using (var s2 = Sub(a2)) using (var t = new Mat())
                     {
                         Cv2.MatchTemplate(s1, k1, res, TemplateMatchModes.CCorr); Cv2.MatchTemplate(s2, k2, t, TemplateMatchModes.CCorr);
                         Cv2.Add(res, t, res);

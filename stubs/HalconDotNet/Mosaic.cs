@@ -11,10 +11,27 @@ namespace HalconDotNet
         {
             double[] r1 = px.DArr, c1 = py.DArr, r2 = qx.DArr, c2 = qy.DArr;
             if (r1.Length < 4 || r1.Length != r2.Length) throw new ArgumentException("stand-in VectorToProjHomMat2d: needs at least 4 point pairs, got " + r1.Length + "/" + r2.Length);
-            using (var h = Cv2.FindHomography(r1.Select((r, i) => new Point2d(r, c1[i])), r2.Select((r, i) => new Point2d(r, c2[i]))))
+            // normalized DLT in double precision (FindHomography takes float points: its noise can grow a mosaic by a pixel)
+            double[,] Norm(double[] r, double[] c, bool inv)
             {
-                if (h.Empty()) throw new InvalidOperationException("stand-in VectorToProjHomMat2d: the points give no projective map");
-                h.GetArray(out double[] m);
+                double mr = r.Average(), mc = c.Average(), d = r.Select((v, i) => Math.Sqrt((v - mr) * (v - mr) + (c[i] - mc) * (c[i] - mc))).Average(), f = d > 0 ? Math.Sqrt(2) / d : 1;
+                return inv ? new double[,] { { 1 / f, 0, mr }, { 0, 1 / f, mc }, { 0, 0, 1 } } : new double[,] { { f, 0, -f * mr }, { 0, f, -f * mc }, { 0, 0, 1 } };
+            }
+            double[,] n1 = Norm(r1, c1, false), n2 = Norm(r2, c2, false);
+            var a = new double[r1.Length * 18];
+            for (int i = 0; i < r1.Length; i++)
+            {
+                double x = n1[0, 0] * r1[i] + n1[0, 2], y = n1[1, 1] * c1[i] + n1[1, 2], u = n2[0, 0] * r2[i] + n2[0, 2], v = n2[1, 1] * c2[i] + n2[1, 2];
+                new[] { x, y, 1, 0, 0, 0, -u * x, -u * y, -u, 0, 0, 0, x, y, 1, -v * x, -v * y, -v }.CopyTo(a, i * 18);
+            }
+            using (var am = new Mat(2 * r1.Length, 9, MatType.CV_64FC1)) using (var w = new Mat()) using (var um = new Mat()) using (var vt = new Mat())
+            {
+                am.SetArray(a);
+                Cv2.SVDecomp(am, w, um, vt);
+                var h = new double[3, 3];
+                for (int i = 0; i < 9; i++) h[i / 3, i % 3] = vt.At<double>(8, i);
+                var m = Mul(Mul(Norm(r2, c2, true), h), n1).Cast<double>().ToArray();
+                if (Math.Abs(m[8]) < 1e-12) throw new InvalidOperationException("stand-in VectorToProjHomMat2d: the points give no projective map");
                 M = m.Select(v => v / m[8]).ToArray();
             }
         }

@@ -6,7 +6,8 @@ using Xunit;
 
 namespace SenseAlgorithmFSI.Tests
 {
-    /// <summary>SpliceImagePlus is a singleton: the tests of this class run one after the other.</summary>
+    /// <summary>SpliceImagePlus is a singleton: these tests run one after the other and apart from the splice screen's (same collection).</summary>
+    [Collection("AppCfg")]
     public class SpliceTests
     {
         const int W = 1000, H = 700, TW = 600, TH = 420;
