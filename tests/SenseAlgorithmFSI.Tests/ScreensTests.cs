@@ -21,8 +21,12 @@ namespace SenseAlgorithmFSI.Tests
             AppUtil.Answer = m => false;
         }
 
+        /// <summary>The panels load the shipped product into the shared MatchTool (also in the background): unload it for the other tests.</summary>
         public void Dispose()
         {
+            var match = AppStatus.Instance.MatchTool;
+            SpinWait.SpinUntil(() => !match.isIniting, 10000);
+            match.Dispose();
             AppUtil.Answer = null;
             AppCfg.RootDir = oldRoot;
         }
