@@ -16,6 +16,8 @@ namespace Sense.Algorithm.FSI.UI
             Environment.SetEnvironmentVariable("DESKTOP_SESSION", "kde");
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // As the .NET Framework does on Windows, a fault in a screen's handler is reported and the program goes on.
+            Application.ThreadException += (s, e) => AppUtil.ShowErrorBox(e.Exception.Message);
             string ledType = ConfigurationManager.AppSettings["LedType"];
 
             var tabs = new TabControl { Dock = DockStyle.Fill };

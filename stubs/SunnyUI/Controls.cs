@@ -29,9 +29,14 @@ namespace Sunny.UI
 
     public class UISymbolButton : UIButton
     {
-        public int Symbol { get; set; }
+        readonly ToolTip tip = new ToolTip();
+        int symbol;
+        string tipsText;
+
+        /// <summary>An icon-font code; the plus and minus icons the screens use show as text when the button has none.</summary>
+        public int Symbol { get => symbol; set { symbol = value; if (string.IsNullOrEmpty(Text)) Text = value == 0xF067 ? "+" : value == 0xF068 ? "−" : ""; } }
         public int SymbolSize { get; set; }
-        public string TipsText { get; set; }
+        public string TipsText { get => tipsText; set { tipsText = value; tip.SetToolTip(this, value); } }
     }
 
     public class UILabel : Label
