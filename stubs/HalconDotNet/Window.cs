@@ -64,14 +64,25 @@ namespace HalconDotNet
         public void SetDraw(string mode) { fill = mode == "fill"; }
         public void SetPart(double row1, double column1, double row2, double column2) { pr1 = row1; pc1 = column1; pr2 = row2; pc2 = column2; Refresh(); }
         public void GetPart(out double row1, out double column1, out double row2, out double column2) { row1 = pr1; column1 = pc1; row2 = pr2; column2 = pc2; }
-        public void ClearWindow() { shown.Clear(); Refresh(); }
+        public void ClearWindow() => OnUi(() => { shown.Clear(); Refresh(); });
 
-        /// <summary>Shows each object of the tuple: an image covers everything shown before it.</summary>
+        /// <summary>Shows each object of the tuple: an image covers everything shown before it. Callable from any thread.</summary>
         public void DispObj(HObject objectVal)
         {
-            if (objectVal?.Items == null) return;
+            var items = objectVal?.Items?.ToList();
+            if (items != null) OnUi(() => Show(items));
+        }
+
+        /// <summary>The shown list and its GDI+ objects belong to the control's thread.</summary>
+        void OnUi(Action action)
+        {
+            if (ctrl.InvokeRequired && ctrl.IsHandleCreated) ctrl.BeginInvoke(action); else action();
+        }
+
+        void Show(List<object> items)
+        {
             int i = 0;
-            foreach (var item in objectVal.Items)
+            foreach (var item in items)
             {
                 var c = colored > 0 ? Palette[i++ % Math.Min(colored, Palette.Length)] : color;
                 if (item is ImageItem img) { shown.Clear(); shown.Add(new Shown { Image = (Bitmap)Geometry.GetValue(img, o => ToBitmap((ImageItem)o)) }); }
