@@ -1779,6 +1779,9 @@ namespace Sense.Algorithm.FSI.UI
                     CurrProduct.GetPos(CurPos + 1, CurDieType).ModelRow = modelOffsetRow;
                     CurrProduct.GetPos(CurPos + 1, CurDieType).ModelCol = modelOffsetCol;
                     CurrProduct.GetPos(CurPos + 1, CurDieType).ModelAngle = modelOffsetAngle;
+                    // The site frame (the size boxes, half-lengths) is saved with the pose measured in it; golden training crops by it.
+                    CurrProduct.GetPos(CurPos + 1, CurDieType).SiteWidth = txtImgSizeW.IntValue;
+                    CurrProduct.GetPos(CurPos + 1, CurDieType).SiteHeight = txtImgSizeH.IntValue;
                     //匹配上后更新扣图偏移量，否则无法及时同步
                     int imgWidth, imgHeight;
                     segImageSub.GetImageSize(out imgWidth, out imgHeight);

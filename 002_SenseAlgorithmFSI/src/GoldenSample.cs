@@ -50,7 +50,8 @@ namespace Sense.Algorithm.FSI
             inspectTool = new InspectDefect();
             bool isSuccess = inspectTool.Init(ledType, sitesNum, out string sMsg, title, true);
             AppLog.Info("GoldenSample 初始化：" + sMsg);
-            return isSuccess;
+            // 训练一个site一个site进行：未示教的site(SiteModel为null)不妨碍已示教的site训练
+            return isSuccess || (inspectTool.dieDetectModel != null && inspectTool.dieDetectModel.TryGetValue(dieIndex, out DieModel die) && die != null && die.SiteModels.Any(m => m != null));
         }
 
         /// <summary>
@@ -66,6 +67,11 @@ namespace Sense.Algorithm.FSI
                 int siteWidth = position.SiteWidth * 2;
                 int siteHeight = position.SiteHeight * 2;
                 image.GetImageSize(out int width, out int height);
+                if (siteWidth <= 0 || siteHeight <= 0)
+                {
+                    AppLog.Error($"GoldenSample {pos} 的site尺寸未设置(SiteWidth/SiteHeight)，无法裁剪");
+                    return crops;
+                }
                 MatchResult matchResult = UI.AppStatus.Instance.MatchTool.FindShapeModelHimage(image, pos, sitesNum > 1, dieIndex);
                 foreach (MatchCenter center in matchResult.centers)
                 {
@@ -229,6 +235,11 @@ namespace Sense.Algorithm.FSI
                     HImage aligned = site.CropTempResults[i].sitePassed ? AlignSite(site.CropImages[i], pos) : null;
                     if (aligned != null)
                         site.OKTransImages.Add(aligned);
+                }
+                if (site.OKTransImages.Count == 0)
+                {
+                    AppLog.Error($"GoldenSample Site{siteIndex} 第二次训练：没有判定为好的小图，不写模板");
+                    return;
                 }
                 VariationModel model = TrainVariationModel(site.OKTransImages);
                 site.ModelID2?.Dispose();

@@ -1,5 +1,7 @@
+using System.Reflection;
 using HalconDotNet;
 using Sense.Algorithm.FSI;
+using Sense.Algorithm.FSI.UI;
 using Xunit;
 
 namespace SenseAlgorithmFSI.Tests
@@ -53,6 +55,41 @@ namespace SenseAlgorithmFSI.Tests
                 ImageResult result = tool.GetImageResult(TestProduct.SiteImage(1, (36, 36), TestProduct.Spot(36, 36)), 1);
                 DefectNGResult d = Assert.Single(Assert.Single(result.SitesResults).DefectNGResults);
                 Assert.Equal(36 + 50, d.XReal, 0.7);
+            }
+        }
+
+        /// <summary>PanelTrainGolden driven as a user does (images added, 第一次训练, 第二次训练) while the other site has no template yet.</summary>
+        [OpenCvFact]
+        public void Screen_TrainsItsSite_WhileAnotherSiteIsNotTaught()
+        {
+            File.Delete(Path.Combine(TestProduct.DieDir, "Pos2", "model.shm"));
+            var match = AppStatus.Instance.MatchTool;
+            match.Dispose();
+            AppUtil.Answer = m => false;
+            try
+            {
+                var panel = new PanelTrainGolden(0, TestProduct.Id) { CurSiteIndex = 1 };
+                Assert.True(panel.InitProduct());
+                T Field<T>(string name) => (T)typeof(PanelTrainGolden).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+                void Click(string handler) => typeof(PanelTrainGolden).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { null, EventArgs.Empty });
+                for (int k = 0; k < Good; k++)
+                {
+                    string file = Path.Combine(AppCfg.RootDir, $"{k}.bmp");
+                    Image(Training(1, k)).WriteImage("bmp", 0, file);
+                    Field<List<string>>("imageNodes").Add(file);
+                    Field<List<List<string>>>("siteNodes").Add(new List<string>());
+                }
+
+                Click("bnTrainFirst_Click");
+                Click("bnSecondTrain_Click");
+
+                Assert.All(Field<List<List<string>>>("siteNodes"), s => Assert.Single(s));
+                Assert.True(File.Exists(VamFile(1)));
+            }
+            finally
+            {
+                AppUtil.Answer = null;
+                match.Dispose();
             }
         }
 
