@@ -324,21 +324,24 @@ namespace HalconDotNet
         static double PyramidPoints(List<Pts> lv, Mat g8, Mat msk, double or, double oc, int from, int want, double side, HTuple contrast, Action<Mat, double, double> level0)
         {
             double hi0 = 0, max0 = 0;
+            var gf = new Mat(); g8.ConvertTo(gf, MatType.CV_32FC1);
             for (int l = 0; l < (want > 0 ? want : 6); l++)
             {
                 if (l > 0)
                 {
                     if (want <= 0 && side / (1 << l) < 12) break;
-                    Cv2.PyrDown(g8, g8); Cv2.PyrDown(msk, msk); Cv2.Threshold(msk, msk, 127, 255, ThresholdTypes.Binary);
+                    Cv2.PyrDown(gf, gf); Cv2.PyrDown(msk, msk); Cv2.Threshold(msk, msk, 127, 255, ThresholdTypes.Binary);
                 }
-                using (var bl = new Mat()) using (var dx = new Mat()) using (var dy = new Mat()) using (var edges = new Mat()) using (var mag = new Mat()) using (var nz = new Mat())
+                using (var bf = new Mat()) using (var bl = new Mat()) using (var dx = new Mat()) using (var dy = new Mat()) using (var edges = new Mat()) using (var mag = new Mat()) using (var nz = new Mat())
                 {
-                    if (l == 0) Cv2.GaussianBlur(g8, bl, new Size(5, 5), 1); else g8.CopyTo(bl);
-                    Cv2.Sobel(bl, dx, MatType.CV_32FC1, 1, 0, 3, 0.25); Cv2.Sobel(bl, dy, MatType.CV_32FC1, 0, 1, 3, 0.25);
+                    if (l == 0) Cv2.GaussianBlur(gf, bf, new Size(5, 5), 1); else gf.CopyTo(bf);
+                    bf.ConvertTo(bl, MatType.CV_8UC1);
+                    Cv2.Sobel(bf, dx, MatType.CV_32FC1, 1, 0, 3, 0.25); Cv2.Sobel(bf, dy, MatType.CV_32FC1, 0, 1, 3, 0.25);
                     Cv2.Magnitude(dx, dy, mag); Cv2.MinMaxLoc(mag, out _, out double mx, out _, out _, msk);
                     if (l == 0) { max0 = Math.Max(mx, 1e-6); hi0 = PyramidSearch.Num(contrast, Math.Max(10, 0.3 * mx)); }
                     if (l < from) continue;
-                    double hi = hi0 * mx / max0;
+                    // "auto" contrast also stays 4 times above the median gradient (the noise), so noise is not taken as edges
+                    double hi = contrast.O is string ? Math.Max(hi0 * mx / max0, 4 * Median(mag, msk)) : hi0 * mx / max0;
                     Cv2.Canny(bl, edges, 2 * hi, 4 * hi, 3, true);
                     Cv2.BitwiseAnd(edges, msk, edges);
                     Cv2.FindNonZero(edges, nz);
@@ -348,6 +351,8 @@ namespace HalconDotNet
                         break;
                     }
                     nz.GetArray(out Point[] pts);
+                    // directions as the search reads them (unsmoothed float pyramid), so that a model scores 1 on its own image
+                    Mat ex = l == 0 ? gf.Sobel(MatType.CV_32FC1, 1, 0, 3, 0.25) : dx, ey = l == 0 ? gf.Sobel(MatType.CV_32FC1, 0, 1, 3, 0.25) : dy;
                     double lr = or / (1 << l), lc = oc / (1 << l);
                     var p = new Pts { R = new double[pts.Length], C = new double[pts.Length], Ur = new double[pts.Length], Uc = new double[pts.Length] };
                     for (int i = 0; i < pts.Length; i++)
@@ -355,13 +360,25 @@ namespace HalconDotNet
                         double gx = dx.At<float>(pts[i].Y, pts[i].X), gy = dy.At<float>(pts[i].Y, pts[i].X), n = Math.Max(1e-6, Math.Sqrt(gx * gx + gy * gy));
                         // sub-pixel edge: vertex of the gradient magnitude across the edge
                         double t = PyramidSearch.Parabola(Bilinear(mag, pts[i].Y - gy / n, pts[i].X - gx / n), mag.At<float>(pts[i].Y, pts[i].X), Bilinear(mag, pts[i].Y + gy / n, pts[i].X + gx / n));
-                        p.R[i] = pts[i].Y + t * gy / n - lr; p.C[i] = pts[i].X + t * gx / n - lc; p.Ur[i] = gy / n; p.Uc[i] = gx / n;
+                        p.R[i] = pts[i].Y + t * gy / n - lr; p.C[i] = pts[i].X + t * gx / n - lc;
+                        double ey1 = Bilinear(ey, p.R[i] + lr, p.C[i] + lc), ex1 = Bilinear(ex, p.R[i] + lr, p.C[i] + lc), e = Math.Sqrt(ex1 * ex1 + ey1 * ey1);
+                        if (e > 1e-6 && ex1 * gx + ey1 * gy > 0) { p.Ur[i] = ey1 / e; p.Uc[i] = ex1 / e; } else { p.Ur[i] = gy / n; p.Uc[i] = gx / n; }
                     }
+                    if (l == 0) { ex.Dispose(); ey.Dispose(); }
                     lv.Add(p);
                     if (l == 0) level0?.Invoke(edges, lr, lc);
                 }
             }
+            gf.Dispose();
             return hi0;
+        }
+        static double Median(Mat mag, Mat msk)
+        {
+            mag.GetArray(out float[] v); msk.GetArray(out byte[] k);
+            int step = Math.Max(1, v.Length / 200000);
+            var a = Enumerable.Range(0, v.Length / step).Select(i => i * step).Where(i => k[i] != 0).Select(i => v[i]).ToArray();
+            if (a.Length == 0) return 0;
+            Array.Sort(a); return a[a.Length / 2];
         }
         static double Bilinear(Mat m, double y, double x)
         {
