@@ -175,7 +175,7 @@ namespace HalconDotNet
         internal static bool DomainBox(ImageItem g, out Rect r)
         {
             r = new Rect(0, 0, g.Width, g.Height);
-            if (g.Domain == null) return true;
+            if (g.Domain == null) return r.Width > 0 && r.Height > 0;
             if (!g.Domain.Bounds(out int r1, out int c1, out int r2, out int c2)) return false;
             r = Rect.FromLTRB(c1, r1, c2 + 1, r2 + 1) & r;
             return r.Width > 0 && r.Height > 0;
