@@ -1,3 +1,4 @@
+using Sense.ProcessImage;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
@@ -125,5 +126,33 @@ namespace SenseAlgorithmFSI.Tests
         static void Mouse(FormSuperRender w, string what, int x, int y, MouseButtons b = MouseButtons.Left) =>
             typeof(Control).GetMethod("On" + what, BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(w.HWin, new object[] { new MouseEventArgs(b, 1, x, y, what == "MouseWheel" ? 120 : 0) });
-    }
+    
+        [OpenCvFact]
+        public void PanelSplicing_Splice_JoinsFourTileFilesIntoTheFullDie_AndRefusesAWrongCount()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            using var die = new OpenCvSharp.Mat(1200, 1800, OpenCvSharp.MatType.CV_8UC1, OpenCvSharp.Scalar.All(30));
+            var rnd = new Random(7);
+            for (int i = 0; i < 500; i++)
+                OpenCvSharp.Cv2.Rectangle(die, new OpenCvSharp.Rect(rnd.Next(1740), rnd.Next(1140), rnd.Next(25, 60), rnd.Next(25, 60)), OpenCvSharp.Scalar.All(rnd.Next(80, 250)), -1);
+            var files = new List<string>();
+            foreach (var (r, c) in new[] { (0, 0), (0, 600), (400, 0), (400, 600) })
+            {
+                files.Add(Path.Combine(dir, $"tile_{r}_{c}.bmp"));
+                using var tile = new OpenCvSharp.Mat(die, new OpenCvSharp.Rect(c, r, 1200, 800));
+                OpenCvSharp.Cv2.ImWrite(files[files.Count - 1], tile);
+            }
+            var screen = new PanelSplicing(0, LedType);
+            Assert.True(screen.InitProduct());
+
+            Assert.False(screen.Splice(files.Take(3).ToList(), 2, 2, out string msg));
+            Assert.Contains("需要4张图片", msg);
+            Assert.True(screen.Splice(files, 2, 2, out msg), msg);
+
+            SpliceImagePlus.Instance.SplicedImage.GetImageSize(out int w, out int h);
+            Assert.Equal((1782, 1182), (w, h)); // each join trims 5 px top/left and 4 px bottom/right
+            Assert.False(new PanelSplicing(0, "unknown").InitProduct());
+        }
+}
 }
