@@ -69,11 +69,31 @@ namespace HalconDotNet
             string f = fileName;
             if (!File.Exists(f)) foreach (var ext in new[] { ".bmp", ".png", ".tif", ".tiff", ".jpg" }) if (File.Exists(fileName + ext)) { f = fileName + ext; break; }
             if (!File.Exists(f)) throw new FileNotFoundException("stand-in ReadImage: file not found", fileName);
-            using (var m = Cv2.ImRead(f, ImreadModes.Unchanged))
+            using (var m = Path.GetExtension(f).ToLowerInvariant() == ".bmp" ? Cv2.ImRead(f, ImreadModes.Unchanged) : ReadGdi(f))
             {
                 if (m.Empty()) throw new IOException("stand-in ReadImage: cannot decode " + f);
                 Items = new List<object> { ImageItem.FromCv(m) };
             }
+        }
+        /// <summary>Non-BMP files go through System.Drawing: OpenCV's bundled tiff/png/jpeg clash with the system ones it loads. Equal R,G,B planes = gray.</summary>
+        static Mat ReadGdi(string f)
+        {
+            try
+            {
+                using (var bmp = new System.Drawing.Bitmap(f))
+                {
+                    var d = bmp.LockBits(new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                    var m = new Mat(bmp.Height, bmp.Width, MatType.CV_8UC3);
+                    try { using (var v = Mat.FromPixelData(bmp.Height, bmp.Width, MatType.CV_8UC3, d.Scan0, d.Stride)) v.CopyTo(m); }
+                    finally { bmp.UnlockBits(d); }
+                    var ch = Cv2.Split(m);
+                    bool gray = Cv2.CountNonZero(ch[0].NotEquals(ch[1])) == 0 && Cv2.CountNonZero(ch[1].NotEquals(ch[2])) == 0;
+                    if (gray) { m.Dispose(); m = ch[0].Clone(); }
+                    foreach (var c in ch) c.Dispose();
+                    return m;
+                }
+            }
+            catch (ArgumentException) { return new Mat(); }
         }
         public void WriteImage(string format, int fillColor, string fileName)
         {

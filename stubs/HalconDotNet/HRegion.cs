@@ -490,6 +490,23 @@ namespace HalconDotNet
         {
             string f = File.Exists(fileName) || !File.Exists(fileName + ".tif") ? fileName : fileName + ".tif";
             if (!File.Exists(f)) throw new FileNotFoundException("stand-in ReadRegion: file not found", fileName);
+            var pages = Tiff.Read(f);
+            if (pages == null) { ReadRegionCv(f); return; }
+            int r0 = 0, c0 = 0;
+            if (pages.Count > 1 && pages[1].Bits == 32) { r0 = (int)BitConverter.ToSingle(pages[1].Data, 0); c0 = (int)BitConverter.ToSingle(pages[1].Data, 4); }
+            var p = pages[0];
+            if (p.Bits != 8) throw new IOException("stand-in ReadRegion: not an 8-bit mask " + f);
+            using (var m = new Mat(p.H, p.W, MatType.CV_8UC1))
+            {
+                var b = new byte[p.W * p.H];
+                for (int i = 0; i < b.Length; i++) b[i] = p.Data[i * p.Spp] != 0 ? (byte)255 : (byte)0;
+                System.Runtime.InteropServices.Marshal.Copy(b, 0, m.Data, b.Length);
+                Set(RegionItem.FromMask(m, r0, c0));
+            }
+        }
+        /// <summary>Other image files (e.g. compressed TIFF written elsewhere) through OpenCV.</summary>
+        void ReadRegionCv(string f)
+        {
             if (!Cv2.ImReadMulti(f, out Mat[] pages, ImreadModes.Unchanged) || pages.Length == 0) throw new IOException("stand-in ReadRegion: cannot decode " + f);
             try
             {
@@ -504,7 +521,7 @@ namespace HalconDotNet
             }
             finally { foreach (var m in pages) m.Dispose(); }
         }
-        /// <summary>Writes the union of the regions as a binary .tif mask from (0, 0); a region reaching negative coordinates adds a page with its offset.</summary>
+        /// <summary>Writes the union of the regions as a binary .tif mask from (0, 0); a region reaching negative coordinates adds a float page with its offset.</summary>
         public void WriteRegion(string fileName)
         {
             var g = RegionItem.Union(Regions);
@@ -512,11 +529,13 @@ namespace HalconDotNet
             int r0 = Math.Min(0, r1), c0 = Math.Min(0, c1);
             string f = Path.GetExtension(fileName).Length == 0 ? fileName + ".tif" : fileName;
             using (var m = new Mat(Math.Max(r2, 0) - r0 + 1, Math.Max(c2, 0) - c0 + 1, MatType.CV_8UC1, Scalar.All(0)))
-            using (var off = new Mat(1, 2, MatType.CV_32FC1))
             {
                 g.Paint(m, r0, c0);
-                off.Set(0, 0, (float)r0); off.Set(0, 1, (float)c0);
-                if (!(r0 == 0 && c0 == 0 ? Cv2.ImWrite(f, m) : Cv2.ImWrite(f, new[] { m, off }))) throw new IOException("stand-in WriteRegion: cannot write " + f);
+                var b = new byte[m.Rows * m.Cols];
+                System.Runtime.InteropServices.Marshal.Copy(m.Data, b, 0, b.Length);
+                var pages = new List<Tiff.Page> { new Tiff.Page { W = m.Cols, H = m.Rows, Bits = 8, Spp = 1, Data = b } };
+                if (r0 != 0 || c0 != 0) pages.Add(new Tiff.Page { W = 2, H = 1, Bits = 32, Spp = 1, Data = BitConverter.GetBytes((float)r0).Concat(BitConverter.GetBytes((float)c0)).ToArray() });
+                Tiff.Write(f, pages);
             }
         }
 
