@@ -491,7 +491,7 @@ namespace HalconDotNet
             string f = File.Exists(fileName) || !File.Exists(fileName + ".tif") ? fileName : fileName + ".tif";
             if (!File.Exists(f)) throw new FileNotFoundException("stand-in ReadRegion: file not found", fileName);
             var pages = Tiff.Read(f);
-            if (pages == null) { ReadRegionCv(f); return; }
+            if (pages == null) throw new IOException("stand-in ReadRegion: not a region file written by WriteRegion " + f);
             int r0 = 0, c0 = 0;
             if (pages.Count > 1 && pages[1].Bits == 32) { r0 = (int)BitConverter.ToSingle(pages[1].Data, 0); c0 = (int)BitConverter.ToSingle(pages[1].Data, 4); }
             var p = pages[0];
@@ -503,23 +503,6 @@ namespace HalconDotNet
                 System.Runtime.InteropServices.Marshal.Copy(b, 0, m.Data, b.Length);
                 Set(RegionItem.FromMask(m, r0, c0));
             }
-        }
-        /// <summary>Other image files (e.g. compressed TIFF written elsewhere) through OpenCV.</summary>
-        void ReadRegionCv(string f)
-        {
-            if (!Cv2.ImReadMulti(f, out Mat[] pages, ImreadModes.Unchanged) || pages.Length == 0) throw new IOException("stand-in ReadRegion: cannot decode " + f);
-            try
-            {
-                int r0 = 0, c0 = 0;
-                if (pages.Length > 1 && pages[1].Type() == MatType.CV_32FC1) { r0 = (int)pages[1].At<float>(0, 0); c0 = (int)pages[1].At<float>(0, 1); }
-                if (pages[0].Channels() > 1) { var p0 = pages[0]; pages[0] = p0.ExtractChannel(0); p0.Dispose(); }
-                using (var m = new Mat())
-                {
-                    Cv2.Compare(pages[0], Scalar.All(0), m, CmpTypes.NE);
-                    Set(RegionItem.FromMask(m, r0, c0));
-                }
-            }
-            finally { foreach (var m in pages) m.Dispose(); }
         }
         /// <summary>Writes the union of the regions as a binary .tif mask from (0, 0); a region reaching negative coordinates adds a float page with its offset.</summary>
         public void WriteRegion(string fileName)

@@ -21,10 +21,10 @@ namespace SenseAlgorithmFSI.Tests
             AppCfg.Instance.Cfg.products.Add(p);
             string dir = Path.Combine(AppCfg.BasePath, "P", "Die_0");
             Directory.CreateDirectory(dir);
-            using (var mask = new Mat(100, 120, MatType.CV_8UC1, Scalar.All(0)))
+            using (var mask = new HRegion())
             {
-                Cv2.Rectangle(mask, new Rect(50, 30, 30, 10), Scalar.All(255), -1);
-                Cv2.ImWrite(Path.Combine(dir, "region_0.tif"), mask);
+                mask.GenRectangle1(30, 50, 39, 79);
+                mask.WriteRegion(Path.Combine(dir, "region_0.tif"));
             }
             Assert.True(RegionSegment.Init("P"));
         }
