@@ -93,10 +93,9 @@ namespace Sense.Algorithm.FSI
                         HRegion pad = pads.SelectObj(p);
                         GetBox(pad, out double padRow1, out double padCol1, out double padRow2, out double padCol2);
                         NeedleResult needleResult = new NeedleResult() { PadRegion = pad, PadRow1 = padRow1, PadCol1 = padCol1, PadRow2 = padRow2, PadCol2 = padCol2, DefectRegionName = regionInfo.RegionName };
-                        // 针迹可能压在电极边上，所以在电极外接矩形内找
-                        HRegion padBox = new HRegion();
-                        padBox.GenRectangle1(padRow1, padCol1, padRow2, padCol2);
-                        HImage padImage = smoothImage.ReduceDomain(padBox);
+                        // 针迹可能压在电极边上，在电极轮廓上留下缺口，所以在电极的凸包内找(不含外接矩形角上的背景)
+                        HRegion padHull = pad.ShapeTrans("convex");
+                        HImage padImage = smoothImage.ReduceDomain(padHull);
                         HRegion markRegion = padImage.Threshold(regionInfo.NeedleThreDown, regionInfo.NeedleThreUp);
                         HRegion markConnect = markRegion.Connection();
                         HRegion marks = markConnect.SelectShape("area", "and", regionInfo.NeedleAreaDown, regionInfo.NeedleAreaUp);
@@ -123,7 +122,7 @@ namespace Sense.Algorithm.FSI
                         }
                         needleResult.NeedleDefect = JudgeNeedle(needleResult.NeedleLocs, regionInfo);
                         needleResults.Add(needleResult);
-                        padBox.Dispose();
+                        padHull.Dispose();
                         padImage.Dispose();
                         markRegion.Dispose();
                         markConnect.Dispose();

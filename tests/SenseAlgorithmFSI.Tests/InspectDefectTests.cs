@@ -85,9 +85,12 @@ namespace SenseAlgorithmFSI.Tests
                 new RegionInfo { ID = 0, RegionName = "die", RegionType = RegionType.检测区域 },
                 new RegionInfo { ID = 1, RegionName = "train", RegionType = RegionType.训练区域 },
                 new RegionInfo { ID = 2, RegionName = "pad", RegionType = RegionType.针迹区域, PadThreDown = 170, PadAreaDown = 1000, PadAreaUp = 2500,
+                    NeedleThreUp = 100, NeedleAreaDown = 10, NeedleAreaUp = 400, NeedleMinArea = 300 },
+                new RegionInfo { ID = 3, RegionName = "round pad", RegionType = RegionType.针迹区域, PadThreDown = 170, PadAreaDown = 1000, PadAreaUp = 2500,
                     NeedleThreUp = 100, NeedleAreaDown = 10, NeedleAreaUp = 400, NeedleMinArea = 300 }
             };
-            int[][] boxes = { new[] { 0, 0, 169, 299 }, new[] { 0, 0, 169, 299 }, new[] { 48, 40, 99, 91 } }; // die frame; site 0's pad is rows 54..93, cols 46..85
+            // die frame; site 0's pad is rows 54..93, cols 46..85; site 1's round pad is centred on (70, 206), radius 22
+            int[][] boxes = { new[] { 0, 0, 169, 299 }, new[] { 0, 0, 169, 299 }, new[] { 48, 40, 99, 91 }, new[] { 43, 179, 97, 233 } };
             for (int i = 0; i < regions.Count; i++)
             {
                 var r = new HRegion();
@@ -191,6 +194,30 @@ namespace SenseAlgorithmFSI.Tests
                 Assert.Equal(NeedleDefects.MultiNeedle, pad.NeedleDefect);
                 Assert.Equal(2, pad.NeedleLocs.Count);
             }
+        }
+
+        /// <summary>Marks are looked for in the pad itself: the background in the corners of a round pad's box (inside the mark threshold) is no mark.</summary>
+        [OpenCvFact]
+        public void NeedleRegion_RoundPad_CountsOnlyTheMarksOnThePad()
+        {
+            var views = new List<SiteInfoInCameraView> { new SiteInfoInCameraView { NeedleType = NeedleMarks.NeedleAndInspect } };
+            (double, double, double, int) Mark(double row, double col) => (36 + row, 36 + col, 4, 60);
+            NeedleResult Pad(params (double, double, double, int)[] marks)
+            {
+                using (var tool = Ready(new InspectDefectPro()))
+                    return Assert.Single(Assert.Single(tool.GetImageResultPro(TestProduct.SiteImage(1, (36, 36), marks), 1, views, 0, 0, 0, 0).SitesResults).SiteInnerResults);
+            }
+
+            Assert.Equal(NeedleDefects.NoNeedle, Pad().NeedleDefect);
+            NeedleResult one = Pad(Mark(50, 50));
+            Assert.Equal(NeedleDefects.NeedleOK, one.NeedleDefect);
+            Assert.Equal(36 + 50, Assert.Single(one.NeedleLocs).Row, 0.7);
+            NeedleResult two = Pad(Mark(44, 44), Mark(56, 56));
+            Assert.Equal(NeedleDefects.MultiNeedle, two.NeedleDefect);
+            Assert.Equal(2, two.NeedleLocs.Count);
+            NeedleResult edge = Pad(Mark(30, 50));
+            Assert.Equal(NeedleDefects.NeedleOffset, edge.NeedleDefect);
+            Assert.InRange(Assert.Single(edge.NeedleLocs).Column, 36 + 49, 36 + 51);
         }
 
         [OpenCvFact]
