@@ -212,6 +212,7 @@ namespace SenseAlgorithmFSI.Tests
             NeedleResult one = Pad(Mark(50, 50));
             Assert.Equal(NeedleDefects.NeedleOK, one.NeedleDefect);
             Assert.Equal(36 + 50, Assert.Single(one.NeedleLocs).Row, 0.7);
+            Assert.InRange(one.NeedleLocs[0].NeedleArea, 30, 60);
             NeedleResult two = Pad(Mark(44, 44), Mark(56, 56));
             Assert.Equal(NeedleDefects.MultiNeedle, two.NeedleDefect);
             Assert.Equal(2, two.NeedleLocs.Count);
