@@ -26,7 +26,7 @@ namespace HalconDotNet
         internal static double Parabola(double l, double c, double r) { double d = l - 2 * c + r; return d < 0 ? Math.Max(-0.5, Math.Min(0.5, 0.5 * (l - r) / d)) : 0; }
 
         /// <summary>Poses (level-0 pixels of the search data) scoring at least minScore, unordered; the caller suppresses overlaps.</summary>
-        internal static List<Pose> Run(ScoreFn score, Size[] sizes, Rect win0, double radius, double a0, double ext, double minScore, int num, bool subPixel)
+        internal static List<Pose> Run(ScoreFn score, Size[] sizes, Rect win0, double radius, double a0, double ext, double minScore, bool subPixel)
         {
             int lt = sizes.Length - 1;
             bool full = ext >= 2 * Math.PI - 1e-6;
@@ -72,7 +72,7 @@ namespace HalconDotNet
             {
                 if (kept.Any(k => (k.X - c.X) * (k.X - c.X) + (k.Y - c.Y) * (k.Y - c.Y) < dmin * dmin)) continue;
                 kept.Add(c);
-                if (kept.Count >= (num > 0 ? 16 * num + 48 : 400)) break;
+                if (kept.Count >= 400) break;
             }
             var res = new Pose?[kept.Count];
             Parallel.For(0, kept.Count, ci =>
@@ -531,7 +531,7 @@ namespace HalconDotNet
             }
             try
             {
-                var poses = PyramidSearch.Run(Score, sizes, new Rect(dom.X - crop.X, dom.Y - crop.Y, dom.Width, dom.Height), Radius, a0, ext, minScore, num, subPixel);
+                var poses = PyramidSearch.Run(Score, sizes, new Rect(dom.X - crop.X, dom.Y - crop.Y, dom.Width, dom.Height), Radius, a0, ext, minScore, subPixel);
                 return PyramidSearch.Finish(poses, crop, g, p => Box, maxOverlap, num);
             }
             finally { foreach (var m in f1.Concat(f2)) m.Dispose(); w1.Dispose(); w2.Dispose(); }
@@ -640,7 +640,19 @@ namespace HalconDotNet
                     if (r.Width < t.Cols || r.Height < t.Rows) return null;
                     org = new Point(r.X + ox, r.Y + oy);
                     var res = new Mat();
-                    using (var s = new Mat(imgs[l], r)) Cv2.MatchTemplate(s, t, res, TemplateMatchModes.CCoeffNormed, m);
+                    using (var s = new Mat(imgs[l], r))
+                    {
+                        Cv2.MatchTemplate(s, t, res, TemplateMatchModes.CCoeffNormed, m);
+                        // with a mask OpenCV gives inf or rounding noise where the image under it is flat (deviation under a gray value): no match there
+                        if (m != null)
+                            using (var k = new Mat()) using (var sq = s.Mul(s).ToMat()) using (var s1 = new Mat()) using (var s2 = new Mat())
+                            {
+                                m.ConvertTo(k, MatType.CV_32FC1, 1 / 255.0); double n = Cv2.CountNonZero(m);
+                                Cv2.MatchTemplate(s, k, s1, TemplateMatchModes.CCorr); Cv2.MatchTemplate(sq, k, s2, TemplateMatchModes.CCorr);
+                                Cv2.Multiply(s1, s1, s1, 1 / n); Cv2.Subtract(s2, s1, s2);
+                                using (var flat = s2.LessThan(n).ToMat()) res.SetTo(Scalar.All(0), flat);
+                            }
+                    }
                     Cv2.PatchNaNs(res, 0);
                     if (absScore) Cv2.Absdiff(res, Scalar.All(0), res);
                     return res;
@@ -648,7 +660,7 @@ namespace HalconDotNet
             }
             try
             {
-                var poses = PyramidSearch.Run(Score, sizes, new Rect(dom.X - crop.X, dom.Y - crop.Y, dom.Width, dom.Height), Radius, a0, ext, minScore, num, subPixel);
+                var poses = PyramidSearch.Run(Score, sizes, new Rect(dom.X - crop.X, dom.Y - crop.Y, dom.Width, dom.Height), Radius, a0, ext, minScore, subPixel);
                 return PyramidSearch.Finish(poses, crop, g, p => Box, maxOverlap, num);
             }
             finally { foreach (var m in imgs) m.Dispose(); }

@@ -168,23 +168,64 @@ namespace SenseAlgorithmFSI.Tests
             Assert.All(results, r => Assert.Equal(new[] { 0, 1, 1, 0 }, r.centers.Select(c => c.DieType)));
         }
 
-        [OpenCvFact]
-        public void SetFeature_TeachesTheShotModel_GetDieSizeGivesThePitch()
+        /// <summary>Crosses (size 0.8) centred at (r, c), turned by a, drawn on a flat background without noise: 1600x1200.</summary>
+        static byte[] Marks(params (double R, double C, double A)[] marks)
+        {
+            using (var m = new Mat(1200, 1600, MatType.CV_8UC1, Scalar.All(60)))
+            {
+                foreach (var p in marks) Draw(m, p.R, p.C, p.A, 0, 0.8);
+                m.GetArray(out byte[] data);
+                return data;
+            }
+        }
+
+        /// <summary>Product P1 with its shot model taught by SetFeature on four identical marks at a pitch of 600 x 450; the tool is returned.</summary>
+        static MatchTool ShotProduct(out byte[] image)
         {
             NewProduct(1, 1);
             ModelDir();
-            byte[] image = Scene(1600, 1200, 7, 0.5, (300, 400, 0.02, 0), (300, 1000, 0.02, 0), (750, 400, 0.02, 0), (750, 1000, 0.02, 0));
+            image = Marks((300, 400, 0.02), (300, 1000, 0.02), (750, 400, 0.02), (750, 1000, 0.02));
             var tool = new MatchTool();
             tool.InitProduct("P1");
-
             Assert.True(tool.SetFeature(image, 1600, 1200, new System.Drawing.Rectangle(340, 240, 120, 120)));
-            DieSize size = tool.GetDieSize(image, 1600, 1200, -10, 20, 70);
-            MatchResult shots = tool.GetShot(HalconTypeHelper.Bytes2HImage(image, 1600, 1200), 0);
-
             Assert.True(File.Exists(Path.Combine(AppCfg.BasePath, "P1", "shotModel.ncm")));
+            return tool;
+        }
+
+        [OpenCvFact]
+        public void SetFeature_TeachesTheShotModel_GetDieSizeGivesThePitch()
+        {
+            MatchTool tool = ShotProduct(out byte[] image);
+
+            DieSize size = tool.GetDieSize(image, 1600, 1200, -10, 20, 70);
+
             Assert.Equal(600, size.Width, 1.0);
             Assert.Equal(450, size.Height, 1.0);
-            Assert.Equal(4, shots.centers.Count);
+        }
+
+        [OpenCvFact]
+        public void ShotStream_RaisesOneEventPerImage_HoldingExactlyItsMarks()
+        {
+            ShotProduct(out _);
+            var frames = new[]
+            {
+                new (double R, double C, double A)[] { (250, 250, 0.05), (250, 800, -0.03), (250, 1350, 0.08), (850, 250, -0.07), (850, 800, 0), (850, 1350, 0.1) },
+                new (double R, double C, double A)[] { (600, 700, -0.04) },
+            };
+            var stream = new MatchShotThreads { ThreadCount = 2 };
+            var results = new System.Collections.Concurrent.ConcurrentBag<MatchResult>();
+            stream.ShotDoneEvent += results.Add;
+            Assert.True(stream.Start("P1"));
+
+            for (int i = 0; i < frames.Length; i++) stream.AddShotData(new ShotData { imageData = Marks(frames[i]), imageIndex = i, imageWidth = 1600, imageHeight = 1200 });
+            var until = DateTime.Now.AddSeconds(30);
+            while (results.Count < frames.Length && DateTime.Now < until) Thread.Sleep(20);
+            stream.Stop();
+            GC.SuppressFinalize(stream);
+
+            Assert.Equal(frames.Length, results.Count);
+            foreach (var f in frames)
+                Assert.Single(results, r => r.centers.Count == f.Length && f.All(p => r.centers.Any(c => Math.Abs(c.X - p.C) < 1.5 && Math.Abs(c.Y - p.R) < 1.5)));
         }
 
         [OpenCvFact]
