@@ -15,7 +15,7 @@ namespace HalconDotNet
     /// <summary>Coarse-to-fine search shared by both model kinds: every angle on the top pyramid level, candidates refined level by level, then sub-pixel.</summary>
     internal static class PyramidSearch
     {
-        internal static double Step(double radius, int level) => Math.Min(0.3, Math.Max(0.004, (1 << level) / Math.Max(radius, 2)));
+        internal static double Step(double radius, int level) => Math.Min(0.3, (1 << level) / Math.Max(radius, 2));
         static double Thr(double minScore, int level) => minScore * (level == 0 ? 0.9 : Math.Max(0.45, 1 - 0.15 * level));
         static Rect Scale(Rect r, int l, Size s)
         {

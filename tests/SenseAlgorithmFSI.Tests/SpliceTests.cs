@@ -26,28 +26,64 @@ namespace SenseAlgorithmFSI.Tests
             sp.ModelSizeWidth = 180;
             sp.ModelSizeHeight = 120;
             Assert.False(sp.SpliceImages(new[] { Tile(m, 0, 0), Tile(m, 0, 400), Tile(m, 280, 0), Tile(m, 280, 400) }, 2, 2, out string err)); // the job runs on its own threads
+            return Wait(sp, err);
+        }
+
+        static SpliceImagePlus Wait(SpliceImagePlus sp, string err)
+        {
             Assert.Equal("", err);
             for (int i = 0; i < 1200 && !sp.SpliceDone; i++) Thread.Sleep(100);
             Assert.True(sp.SpliceDone);
             return sp;
         }
 
+        static void AssertSplicedInto(SpliceImagePlus sp, Mat m)
+        {
+            Assert.True(sp.SpliceSuccess, sp.SpliceErrorMessage);
+            byte[] bytes = sp.GetBytes(out int w, out int h);
+            Assert.Equal((m.Cols - 18, m.Rows - 18), (w, h)); // each join trims CropSize: 5 px top/left, 4 px bottom/right
+            using var got = new Mat(h, w, MatType.CV_8UC1);
+            using var expected = new Mat(m, new Rect(10, 10, w, h));
+            using var diff = new Mat();
+            got.SetArray(bytes);
+            Cv2.Absdiff(got, expected, diff);
+            Assert.Equal(0, Cv2.CountNonZero(diff)); // pixels that differ from the image
+        }
+
+        static void DrawBoxes(Mat m, int count, int min, int max)
+        {
+            var rnd = new Random(7);
+            for (int i = 0; i < count; i++)
+                Cv2.Rectangle(m, new Rect(rnd.Next(m.Cols - max), rnd.Next(m.Rows - max), rnd.Next(min, max), rnd.Next(min, max)), Scalar.All(rnd.Next(80, 250)), -1);
+        }
+
         [OpenCvFact]
         public void SpliceImages_JoinsFourOverlappingTilesBackIntoTheImage()
         {
             using var m = new Mat(H, W, MatType.CV_8UC1, Scalar.All(30));
-            var rnd = new Random(7);
-            for (int i = 0; i < 150; i++)
-                Cv2.Rectangle(m, new Rect(rnd.Next(W - 60), rnd.Next(H - 60), rnd.Next(25, 60), rnd.Next(25, 60)), Scalar.All(rnd.Next(80, 250)), -1);
+            DrawBoxes(m, 150, 25, 60);
 
-            var sp = Splice(m);
+            AssertSplicedInto(Splice(m), m);
+        }
 
-            Assert.True(sp.SpliceSuccess, sp.SpliceErrorMessage);
-            byte[] bytes = sp.GetBytes(out int w, out int h);
-            Assert.Equal((W - 18, H - 18), (w, h)); // each join trims CropSize: 5 px top/left, 4 px bottom/right
-            using var expected = new Mat(m, new Rect(10, 10, w, h)).Clone();
-            expected.GetArray(out byte[] e);
-            Assert.Equal(e, bytes);
+        /// <summary>The splice screen's 拼接测试: four 4096x3072 camera tiles as bytes, the default model strips (500 and 250 px); the rows are
+        /// about 7000 px wide, so the vertical join's model strip is too.</summary>
+        [OpenCvFact]
+        public void SpliceImages_JoinsFourCameraTilesBackIntoTheDie()
+        {
+            using var m = new Mat(5400, 7000, MatType.CV_8UC1, Scalar.All(30));
+            DrawBoxes(m, 3000, 25, 60);
+            var tiles = new[] { (0, 0), (0, 7000 - 4096), (5400 - 3072, 0), (5400 - 3072, 7000 - 4096) }.Select(p =>
+            {
+                using var t = new Mat(m, new Rect(p.Item2, p.Item1, 4096, 3072)).Clone();
+                t.GetArray(out byte[] b);
+                return b;
+            }).ToList();
+
+            var sp = SpliceImagePlus.Instance;
+            Assert.False(sp.SpliceImages(tiles, 2, 2, out string err));
+
+            AssertSplicedInto(Wait(sp, err), m);
         }
 
         [OpenCvFact]
