@@ -238,7 +238,7 @@ namespace Sense.Algorithm.FSI.UI
                 file = folderBrowserDlg.SelectedPath;
 
                 DirectoryInfo root = new DirectoryInfo(file);
-                FileInfo[] files = root.GetFiles();
+                FileInfo[] files = root.GetFiles().OrderBy(f => f.Name).ToArray();
                 DieProcModel dieProcData = new DieProcModel();
                 dieProcData.MeterialID = this.ledType;
                 dieProcData.SiteProcs = new List<SiteProcModel>();
@@ -246,8 +246,8 @@ namespace Sense.Algorithm.FSI.UI
                 for (int i = 0; i < files.Length; i++)
                 {
                     SiteProcModel site = new SiteProcModel();
-                    // Files map to sites in the order GetFiles returns them, starting at Pos value
-                    // 1. The first file becomes site 1, the second site 2, and so on.
+                    // Files map to sites in name order, starting at Pos value 1. The first file
+                    // becomes site 1, the second site 2, and so on.
                     site.SiteIndex = (Pos)(i + 1);
 
                     byte[] bytes = HalconTypeHelper.ImageFile2Bytes(files[i].FullName, 4096, 3072);

@@ -25,7 +25,9 @@ namespace SenseAlgorithmFSI.Tests
             void Box(double r1, double c1, double r2, double c2, int gray) =>
                 m.Rectangle(new Rect((int)((col + c1) * Scale), (int)((row + r1) * Scale), (int)((c2 - c1) * Scale), (int)((r2 - r1) * Scale)), Scalar.All(gray), -1);
             if (site == 0) { Box(34, 30, 74, 70, 190); Box(88, 20, 98, 108, 150); Box(20, 92, 98, 102, 150); }
-            else { m.Circle(new Point((int)((col + 50) * Scale), (int)((row + 50) * Scale)), 22 * Scale, Scalar.All(180), -1); Box(86, 20, 96, 108, 140); Box(20, 84, 40, 104, 200); }
+            else if (site == 1) { m.Circle(new Point((int)((col + 50) * Scale), (int)((row + 50) * Scale)), 22 * Scale, Scalar.All(180), -1); Box(86, 20, 96, 108, 140); Box(20, 84, 40, 104, 200); }
+            else if (site == 2) { Box(20, 20, 108, 32, 180); Box(96, 32, 108, 108, 180); Box(30, 60, 60, 90, 220); }
+            else { Box(20, 20, 50, 50, 200); Box(70, 70, 100, 100, 120); Box(20, 80, 30, 108, 160); }
         }
 
         /// <summary>8-bit image: sites at their frame origins, spots (row, col, radius, gray) centred on pixel (row, col).</summary>
@@ -58,16 +60,18 @@ namespace SenseAlgorithmFSI.Tests
             GC.WaitForPendingFinalizers();
         }
 
-        /// <summary>Writes the model tree and the product configuration in a new RootDir (no variation model yet).</summary>
-        public static void Build()
+        /// <summary>Writes the model tree and the product configuration (no variation model yet) in root, else in a new RootDir.
+        /// Up to 4 sites, 2 to a row of the die image.</summary>
+        public static void Build(string id = Id, int sites = Sites, string root = null)
         {
             Settle();
-            AppCfg.RootDir = Path.Combine(Path.GetTempPath(), "fsi-" + Guid.NewGuid().ToString("N"));
+            AppCfg.RootDir = root ?? Path.Combine(Path.GetTempPath(), "fsi-" + Guid.NewGuid().ToString("N"));
+            string dieDir = Path.Combine(AppCfg.BasePath, id, "Die_0");
             var positions = new List<PositionInfo> { new PositionInfo { id = 1 } };
-            for (int s = 0; s < Sites; s++)
+            for (int s = 0; s < sites; s++)
             {
                 var pos = new PositionInfo { id = s + 2, SiteWidth = Size / 2, SiteHeight = Size / 2, FineMatchs = { AngleStart = -5, AngleEnd = 10, MinScore = 70 } };
-                string dir = Path.Combine(DieDir, "Pos" + pos.id);
+                string dir = Path.Combine(dieDir, "Pos" + pos.id);
                 Directory.CreateDirectory(dir);
                 HImage reference = HalconTypeHelper.Bytes2HImage(Bytes(Size, Size, new[] { (s, 0.0, 0.0) }), Size, Size);
                 var domain = new HRegion();
@@ -79,7 +83,9 @@ namespace SenseAlgorithmFSI.Tests
                 pos.ModelRow = row.D; pos.ModelCol = col.D; pos.ModelAngle = angle.D;
                 positions.Add(pos);
             }
-            HalconTypeHelper.Bytes2HImage(Bytes(300, 170, new[] { (0, 20.0, 16.0), (1, 20.0, 156.0) }), 300, 170).WriteImage("bmp", 0, Path.Combine(DieDir, "model.bmp"));
+            int h = 30 + 140 * ((sites + 1) / 2);
+            HalconTypeHelper.Bytes2HImage(Bytes(300, h, Enumerable.Range(0, sites).Select(s => (s, 20.0 + 140 * (s / 2), 16.0 + 140 * (s % 2))).ToArray()), 300, h)
+                .WriteImage("bmp", 0, Path.Combine(dieDir, "model.bmp"));
             var regions = new List<RegionInfo>
             {
                 new RegionInfo { ID = 0, RegionName = "die", RegionType = RegionType.检测区域 },
@@ -87,27 +93,28 @@ namespace SenseAlgorithmFSI.Tests
                 new RegionInfo { ID = 2, RegionName = "pad", RegionType = RegionType.针迹区域, PadThreDown = 170, PadAreaDown = 1000, PadAreaUp = 2500,
                     NeedleThreUp = 100, NeedleAreaDown = 10, NeedleAreaUp = 400, NeedleMinArea = 300 }
             };
-            int[][] boxes = { new[] { 0, 0, 169, 299 }, new[] { 0, 0, 169, 299 }, new[] { 48, 40, 99, 91 } }; // die frame; site 0's pad is rows 54..93, cols 46..85
+            int[][] boxes = { new[] { 0, 0, h - 1, 299 }, new[] { 0, 0, h - 1, 299 }, new[] { 48, 40, 99, 91 } }; // die frame; site 0's pad is rows 54..93, cols 46..85
             for (int i = 0; i < regions.Count; i++)
             {
                 var r = new HRegion();
                 r.GenRectangle1(boxes[i][0], boxes[i][1], boxes[i][2], boxes[i][3]);
-                r.WriteRegion(Path.Combine(DieDir, $"region_{i}.tif"));
+                r.WriteRegion(Path.Combine(dieDir, $"region_{i}.tif"));
             }
-            var product = new ProductInfo { id = Id, GoldenSample = { BrightGrayFactor = 1.5, DarkGrayFactor = 1.5 } };
+            var product = new ProductInfo { id = id, GoldenSample = { BrightGrayFactor = 1.5, DarkGrayFactor = 1.5 } };
             product.DiePositions.Add(positions);
             product.DieRegionInfos.Add(regions);
+            AppCfg.Instance.Cfg.products.RemoveAll(p => p.id == id);
             AppCfg.Instance.Cfg.products.Add(product);
             Assert.True(AppCfg.Instance.SaveCfg(false));
         }
 
         /// <summary>GoldenSample on the good training images of every site (the images' HImage path).</summary>
-        public static void Train(string title = "")
+        public static void Train(string title = "", string id = Id, int sites = Sites)
         {
             using (var golden = new GoldenSample())
             {
-                Assert.True(golden.Init(Id, Sites, title));
-                for (int s = 0; s < Sites; s++)
+                Assert.True(golden.Init(id, sites, title));
+                for (int s = 0; s < sites; s++)
                 {
                     for (int k = 0; k < Shifts.Length; k++)
                         golden.AddTrainDieGoldenSample(SiteImage(s, Shifts[k]), k, s, k == Shifts.Length - 1, out _, out _);

@@ -105,6 +105,96 @@ namespace SenseAlgorithmFSI.Tests
             }
         }
 
+        /// <summary>仿真测试 on a taught four-site product in the program's data: site images named in site order, written last to first.</summary>
+        [OpenCvFact]
+        public void Simulation_GivesEachSiteItsOwnImage_AndListsTheDefectOnItsSite()
+        {
+            string cfg = Path.Combine(AppCfg.BasePath, "AlgorithmCfg.xml"), shipped = File.ReadAllText(cfg), dir = TempDir();
+            try
+            {
+                TestProduct.Build(LedType, 4, "data");
+                TestProduct.Train("", LedType, 4);
+                var at = (Row: 36.25, Col: 35.75);
+                for (int s = 4; s >= 1; s--)
+                {
+                    var px = Enumerable.Repeat((byte)70, 4096 * 3072).ToArray();
+                    byte[] site = TestProduct.SiteBytes(s - 1, at, s == 3 ? new[] { TestProduct.Spot(at.Row, at.Col) } : new (double, double, double, int)[0]);
+                    for (int r = 0; r < TestProduct.ImageSize; r++)
+                        Array.Copy(site, r * TestProduct.ImageSize, px, (1400 + r) * 4096 + 1900, TestProduct.ImageSize);
+                    HalconTypeHelper.Bytes2HImage(px, 4096, 3072).WriteImage("bmp", 0, Path.Combine(dir, $"site{s}.bmp"));
+                }
+                AppStatus.Instance.InspectToolPro.ledType = null;   // as at the program's start: PanelFunction sets the tool up
+                var screen = new PanelFunction(LedType);
+                var param = Get<PanelParamSet>(screen, "panelParam");
+                string[] got = null;
+                int listed = -1;
+                var until = DateTime.Now.AddSeconds(60);
+                using (Steps(Pick(dir), () => param.DieProcData?.SiteProcs.All(p => p.ImageResult != null) == true || DateTime.Now > until, () =>
+                {
+                    got = param.DieProcData.SiteProcs.Select(p => $"{p.SiteIndex}:{p.SiteResult?.DefectNGResults.Count}").ToArray();
+                    Get<ComboBox>(param, "cbSiteIndex").SelectedIndex = 2;
+                    Call(param, "OnSelectSiteUp", 0);
+                    listed = Get<ListView>(param, "lvDefects").Items.Count;
+                    Get<Form>(screen, "frm").Close();
+                    return true;
+                }))
+                    Press(screen, "bnSimulater_Click");
+                Assert.Equal(new[] { "Site_1:0", "Site_2:0", "Site_3:1", "Site_4:0" }, got);
+                Assert.Equal(1, listed);
+            }
+            finally
+            {
+                File.WriteAllText(cfg, shipped);
+                Directory.Delete(Path.Combine(Path.GetDirectoryName(cfg), LedType), true);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        static string TempDir() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+
+        /// <summary>Runs the steps in turn from a timer of the message loops the handler opens (dialogs, modal forms, drawing); a step returns true when done.</summary>
+        static IDisposable Steps(params Func<bool>[] steps)
+        {
+            int i = 0;
+            var t = new System.Windows.Forms.Timer { Interval = 50 };
+            t.Tick += (s, e) => { if (i < steps.Length && steps[i]()) i++; };
+            t.Start();
+            return t;
+        }
+
+        /// <summary>A step: chooses path in the open folder or file dialog and confirms it. A file dialog is first taken to the temp
+        /// folder: Mono's remembers the folder it shows and hangs on opening a file when that folder is gone.</summary>
+        static Func<bool> Pick(string path) => () =>
+        {
+            var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().DeclaringType == typeof(CommonDialog));
+            if (form == null) return false;
+            var dialog = Get<CommonDialog>(form, "owner");
+            if (dialog is FolderBrowserDialog folder) { folder.SelectedPath = path; form.DialogResult = DialogResult.OK; }
+            else foreach (string name in new[] { Path.GetTempPath(), path })
+                {
+                    Get<ComboBox>(dialog, "fileNameComboBox").Text = name;
+                    Call(dialog, "OnClickOpenSaveButton", null, EventArgs.Empty);
+                }
+            return true;
+        };
+
+        const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        static T Get<T>(object o, string field)
+        {
+            for (var t = o.GetType(); ; t = t.BaseType)
+                if (t.GetField(field, Members | BindingFlags.DeclaredOnly) is FieldInfo f) return (T)f.GetValue(o);
+        }
+
+        static object Call(object o, string method, params object[] args)
+        {
+            for (var t = o.GetType(); ; t = t.BaseType)
+                if (t.GetMethod(method, Members | BindingFlags.DeclaredOnly) is MethodInfo m) return m.Invoke(o, args);
+        }
+
+        /// <summary>Clicks a screen's button through its handler.</summary>
+        static void Press(object screen, string handler) => Call(screen, handler, null, EventArgs.Empty);
+
         /// <summary>A 400×200 window showing a 200×100 image (fitted: 2 window pixels per image pixel).</summary>
         static Form Host(out FormSuperRender w)
         {
