@@ -892,6 +892,7 @@ namespace Sense.Algorithm.FSI.UI
             string s5 = Path.Combine(path2, s1, s3);
             if (!Directory.Exists(s5))
                 Directory.CreateDirectory(s5);
+            Directory.CreateDirectory(path3);
 
             int[] c = new int[4];
             string[] d = new string[4];
@@ -938,9 +939,6 @@ namespace Sense.Algorithm.FSI.UI
                 }        
             }
 
-            var okDir = new DirectoryInfo(path3);    //OK文件夹
-            var okFiles = okDir.GetFiles();          //4张参考图
-
             //wafer分类
             StreamReader srStr1 = new StreamReader(path5);
             for (int i = 0; i < 3; i++)
@@ -974,8 +972,8 @@ namespace Sense.Algorithm.FSI.UI
                         for (int k = 0; k < 4; ++k)
                         {
                             string a1 = c[k].ToString() + ".bmp";
-                            // okFiles is matched to sites by position in the GetFiles result.
-                            d[k] = okFiles[k].ToString();
+                            // Image k of the cell is the reference image k.bmp in OKSites.
+                            d[k] = Path.Combine(path3, k.ToString() + ".bmp");
                             dest[k] = Path.Combine(s5, a1);
                             File.Copy(d[k], dest[k], true);
                         }

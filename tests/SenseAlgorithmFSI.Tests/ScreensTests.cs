@@ -1,6 +1,7 @@
 using Sense.ProcessImage;
 using System.Drawing;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using HalconDotNet;
 using Sense.Algorithm.FSI;
@@ -148,6 +149,35 @@ namespace SenseAlgorithmFSI.Tests
                 Directory.Delete(Path.Combine(Path.GetDirectoryName(cfg), LedType), true);
                 Directory.Delete(dir, true);
             }
+        }
+
+        [DllImport("libc")] static extern int symlink(string target, string link);
+        [DllImport("libc")] static extern int unlink(string path);
+
+        /// <summary>图片预处理 on a fresh X:\TestImages\图片处理 tree: '1' cells keep their images, '2' cells get the reference cell's.
+        /// Here Directory.* take the backslash path as one folder name and File.* (MONO_IOMAP) as nested folders: the tree has both names.</summary>
+        [OpenCvFact]
+        public void ImagePreprocessing_FillsEachReferenceCellWithTheOkImageOfItsOwnSite()
+        {
+            string top = Path.GetFullPath("X:/TestImages/图片处理"), link = Path.Combine(Environment.CurrentDirectory, @"X:\TestImages\图片处理");
+            string old = Path.Combine(top, "ImagesOld", "lot1", "wafer1"), map = Path.Combine(top, "MapTxt", "lot1.txt");
+            try
+            {
+                Directory.CreateDirectory(old);
+                Assert.Equal(0, symlink(top, link));
+                Directory.CreateDirectory(Path.GetDirectoryName(map));
+                for (int n = 0; n < 324; n++)
+                    File.WriteAllText(Path.Combine(old, n + ".bmp"), "image " + n);
+                // cell (0,0) normal: images 0, 1, 35, 34; (2,3) the first reference cell of the centre: images 78, 79, 101, 100 become
+                // OKSites 0..3; (4,5) another reference cell: images 154, 155, 169, 168
+                File.WriteAllLines(map, new[] { "h", "h", "h", "100000000", "000000000", "000200000", "000000000", "000002000", "000000000", "000000000", "000000000", "000000000" });
+                using (Steps(Pick(map)))
+                    Press(new PanelFunction(LedType), "btn040WaferImagesCopy_Click");
+                string Image(int n) => File.ReadAllText(Path.Combine(top, "ImagesNew", "lot1", "wafer1", n + ".bmp"));
+                Assert.Equal(new[] { "image 0", "image 1", "image 35", "image 34" }, new[] { Image(0), Image(1), Image(35), Image(34) });
+                Assert.Equal(new[] { "image 78", "image 79", "image 101", "image 100" }, new[] { Image(154), Image(155), Image(169), Image(168) });
+            }
+            finally { unlink(link); Directory.Delete(Path.GetFullPath("X:"), true); }
         }
 
         static string TempDir() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
