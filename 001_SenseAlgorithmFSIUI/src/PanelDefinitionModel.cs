@@ -576,6 +576,7 @@ namespace Sense.Algorithm.FSI.UI
                     CurrProduct.DefinitionModel.ModelRow = rowD;
                     CurrProduct.DefinitionModel.ModelCol = colD;
                     CurrProduct.DefinitionModel.ModelAngle = angleD;
+                    Directory.CreateDirectory(ModelPath);
                     shapeModel.WriteShapeModel(Path.Combine(ModelPath, Definition.Instance.ModelFile));
                     // The region the template is made from, for 选图计算清晰度's local measure (Definition.InitData reads it).
                     (rdContour.Checked ? modelregion : modelXLD.GenRegionContourXld("filled").Union1()).WriteRegion(Path.Combine(ModelPath, Definition.Instance.RegionFile));
@@ -984,6 +985,7 @@ namespace Sense.Algorithm.FSI.UI
                 {
                     if (!AppUtil.ShowAskBox("模板图片已存在，是否替换？")) return;
                 }
+                Directory.CreateDirectory(ModelPath);
                 ModelImage.WriteImage("bmp", 0, modelImgPath);
 
             }

@@ -16,6 +16,7 @@ namespace SenseAlgorithmFSI.Tests
     {
         const string LedType = "3a09fa8a-b688-8a1d-f4e2-ea5b339dd0cc";
         readonly string oldRoot = AppCfg.RootDir;
+        string copy;
 
         public ScreensTests()
         {
@@ -31,6 +32,7 @@ namespace SenseAlgorithmFSI.Tests
             match.Dispose();
             AppUtil.Answer = null;
             AppCfg.RootDir = oldRoot;
+            if (copy != null) Directory.Delete(copy, true);
         }
 
         /// <summary>The shipped product has no taught templates yet: PanelModelSet reports its missing Image.bmp in boxes.</summary>
@@ -180,7 +182,46 @@ namespace SenseAlgorithmFSI.Tests
             finally { unlink(link); Directory.Delete(Path.GetFullPath("X:"), true); }
         }
 
+        /// <summary>清晰度模板 on a fresh copy of the shipped data: a template from the bright boxes, saved, then a chosen image is scored.</summary>
+        [OpenCvFact]
+        public void DefinitionModel_SavesItsTemplateOnTheShippedData_AndScoresAChosenImage()
+        {
+            string file = Path.Combine(ShippedCopy(), "die.bmp");
+            TestProduct.SiteImage(0, (36, 36)).WriteImage("bmp", 0, file);
+            var boxes = new List<string>();
+            AppUtil.Answer = m => { boxes.Add(m); return false; };
+            var screen = new PanelDefinitionModel(LedType);
+            using (new Form { Size = new Size(1600, 1000), Controls = { screen } })
+            {
+                screen.Dock = DockStyle.Fill;
+                screen.FindForm().Show();
+                using (Steps(Pick(file)))
+                    Press(screen, "bnFile_Click");
+                Get<NumericUpDown>(screen, "txtThreDown").Value = 120;
+                Get<NumericUpDown>(screen, "txtThreUp").Value = 255;
+                Press(screen, "bnClearAddProcRegion_Click");
+                Get<TreeView>(screen, "tvProcRegions").Nodes[0].Checked = true;
+                Call(screen, "CheckChange");
+                Press(screen, "bnSaveModel_Click");
+                Press(screen, "bnSaveModelImage_Click");
+                using (Steps(Pick(file)))
+                    Press(screen, "bnCalDefination_Click");
+            }
+            Assert.True(File.Exists(Path.Combine(AppCfg.BasePath, LedType, "DefinitionModel.bmp")));
+            Assert.Matches(@"^清晰度计算成功：[\d.]+$", string.Join(" | ", boxes));
+        }
+
         static string TempDir() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+
+        /// <summary>A new RootDir holding the shipped configuration only (removed after the test); returns the folder.</summary>
+        string ShippedCopy()
+        {
+            string dir = copy = TempDir();
+            Directory.CreateDirectory(Path.Combine(dir, "configs"));
+            File.Copy(Path.Combine(AppCfg.BasePath, "AlgorithmCfg.xml"), Path.Combine(dir, "configs", "AlgorithmCfg.xml"));
+            AppCfg.RootDir = dir;
+            return dir;
+        }
 
         /// <summary>Runs the steps in turn from a timer of the message loops the handler opens (dialogs, modal forms, drawing); a step returns true when done.</summary>
         static IDisposable Steps(params Func<bool>[] steps)
