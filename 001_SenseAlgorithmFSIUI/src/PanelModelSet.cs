@@ -1878,15 +1878,8 @@ namespace Sense.Algorithm.FSI.UI
                     HNCCModel nccModel = zoom.CreateNccModel("auto", -0.39, 0.79, "auto", "use_polarity");
                     nccModel.WriteNccModel(savePath);
                     AppUtil.ShowInfoTip("Die类别模板保存成功！");
-                    // The match tool is loaded in the background, and only when it is neither
-                    // loaded nor loading. The UI does not wait for it.
-                    Task.Run(() =>
-                    {
-                        if (!match.isInit && !match.isIniting)
-                        {
-                            match.InitProduct(CurrProduct.id);
-                        }
-                    });
+                    // The match tool reloads the product, so the new template is used at once.
+                    match.InitProduct(CurrProduct.id);
                 }
                 else if (rbAdj.Checked)
                 {

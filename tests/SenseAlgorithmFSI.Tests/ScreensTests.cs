@@ -211,6 +211,47 @@ namespace SenseAlgorithmFSI.Tests
             Assert.Matches(@"^清晰度计算成功：[\d.]+$", string.Join(" | ", boxes));
         }
 
+        /// <summary>选取Die模板范围 then at once 选图测试Die模板 (fresh copy of the shipped data): the die just taught is found, also after re-teaching the other die.</summary>
+        [OpenCvFact]
+        public void DieTemplate_TheTestFindsTheDieJustTaught()
+        {
+            string file = Path.Combine(ShippedCopy(), "dies.bmp");
+            using (var m = new OpenCvSharp.Mat(800, 1600, OpenCvSharp.MatType.CV_8UC1, OpenCvSharp.Scalar.All(70)))
+            {
+                m.Rectangle(new OpenCvSharp.Rect(150, 150, 250, 150), OpenCvSharp.Scalar.All(200), -1);      // die A: columns 0..799
+                m.Rectangle(new OpenCvSharp.Rect(200, 450, 400, 80), OpenCvSharp.Scalar.All(150), -1);
+                m.Circle(new OpenCvSharp.Point(550, 250), 60, OpenCvSharp.Scalar.All(230), -1);
+                m.Circle(new OpenCvSharp.Point(1150, 350), 150, OpenCvSharp.Scalar.All(180), -1);            // die B: columns 800..1599
+                m.Rectangle(new OpenCvSharp.Rect(1350, 550, 150, 150), OpenCvSharp.Scalar.All(120), -1);
+                OpenCvSharp.Cv2.ImWrite(file, m);
+            }
+            var boxes = new List<string>();
+            AppUtil.Answer = m => { boxes.Add(m); return m.Contains("覆盖"); };
+            var screen = new PanelModelSet(LedType);
+            screen.InitProduct();
+            var w = Get<FormSuperRender>(screen, "_HWin");
+            using (new Form { Size = new Size(1600, 1000), Controls = { screen } })
+            {
+                screen.Dock = DockStyle.Fill;
+                screen.FindForm().Show();
+                using (Steps(Pick(file)))
+                    Press(screen, "bnFile_Click");
+                foreach (int c in new[] { 0, 800 })
+                {
+                    using (Steps(() => Get<object>(w.HWin.HalconWindow, "drag") != null && Drag(w, 50, c + 50, 750, c + 750)))
+                        Press(screen, "uiButton1_Click_1");
+                    boxes.Clear();
+                    using (Steps(Pick(file)))
+                        Press(screen, "bnTestDieModel_Click");
+                    string box = string.Join(" | ", boxes);
+                    var found = System.Text.RegularExpressions.Regex.Match(box, @"^Die类别识别成功：\s*X:([\d.]+),Y:([\d.]+),Type:0\s*$");
+                    Assert.True(found.Success, box);
+                    Assert.InRange(double.Parse(found.Groups[1].Value), c + 390, c + 410);
+                    Assert.InRange(double.Parse(found.Groups[2].Value), 390, 410);
+                }
+            }
+        }
+
         static string TempDir() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
 
         /// <summary>A new RootDir holding the shipped configuration only (removed after the test); returns the folder.</summary>
@@ -248,6 +289,15 @@ namespace SenseAlgorithmFSI.Tests
                 }
             return true;
         };
+
+        /// <summary>Drags the left mouse button from one image point to another in the window.</summary>
+        static bool Drag(FormSuperRender w, double r1, double c1, double r2, double c2)
+        {
+            w.HWin.HalconWindow.ConvertCoordinatesImageToWindow(r1, c1, out double y1, out double x1);
+            w.HWin.HalconWindow.ConvertCoordinatesImageToWindow(r2, c2, out double y2, out double x2);
+            Mouse(w, "MouseDown", (int)x1, (int)y1); Mouse(w, "MouseMove", (int)x2, (int)y2); Mouse(w, "MouseUp", (int)x2, (int)y2);
+            return true;
+        }
 
         const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
