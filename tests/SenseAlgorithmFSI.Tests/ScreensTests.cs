@@ -1,6 +1,7 @@
 using Sense.ProcessImage;
 using System.Drawing;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using HalconDotNet;
 using Sense.Algorithm.FSI;
@@ -15,6 +16,7 @@ namespace SenseAlgorithmFSI.Tests
     {
         const string LedType = "3a09fa8a-b688-8a1d-f4e2-ea5b339dd0cc";
         readonly string oldRoot = AppCfg.RootDir;
+        string copy;
 
         public ScreensTests()
         {
@@ -30,6 +32,7 @@ namespace SenseAlgorithmFSI.Tests
             match.Dispose();
             AppUtil.Answer = null;
             AppCfg.RootDir = oldRoot;
+            if (copy != null) Directory.Delete(copy, true);
         }
 
         /// <summary>The shipped product has no taught templates yet: PanelModelSet reports its missing Image.bmp in boxes.</summary>
@@ -104,6 +107,214 @@ namespace SenseAlgorithmFSI.Tests
                     "paint 10,20", "end", "any 10,20,False", "any 30,40,False", "any 30,40,True", "select 10,20", "site 5", "proc " + LedType }, got);
             }
         }
+
+        /// <summary>仿真测试 on a taught four-site product in the program's data: site images named in site order, written last to first.</summary>
+        [OpenCvFact]
+        public void Simulation_GivesEachSiteItsOwnImage_AndListsTheDefectOnItsSite()
+        {
+            string cfg = Path.Combine(AppCfg.BasePath, "AlgorithmCfg.xml"), shipped = File.ReadAllText(cfg), dir = TempDir();
+            try
+            {
+                TestProduct.Build(LedType, 4, "data");
+                TestProduct.Train("", LedType, 4);
+                var at = (Row: 36.25, Col: 35.75);
+                for (int s = 4; s >= 1; s--)
+                {
+                    var px = Enumerable.Repeat((byte)70, 4096 * 3072).ToArray();
+                    byte[] site = TestProduct.SiteBytes(s - 1, at, s == 3 ? new[] { TestProduct.Spot(at.Row, at.Col) } : new (double, double, double, int)[0]);
+                    for (int r = 0; r < TestProduct.ImageSize; r++)
+                        Array.Copy(site, r * TestProduct.ImageSize, px, (1400 + r) * 4096 + 1900, TestProduct.ImageSize);
+                    HalconTypeHelper.Bytes2HImage(px, 4096, 3072).WriteImage("bmp", 0, Path.Combine(dir, $"site{s}.bmp"));
+                }
+                AppStatus.Instance.InspectToolPro.ledType = null;   // as at the program's start: PanelFunction sets the tool up
+                var screen = new PanelFunction(LedType);
+                var param = Get<PanelParamSet>(screen, "panelParam");
+                string[] got = null;
+                int listed = -1;
+                var until = DateTime.Now.AddSeconds(60);
+                using (Steps(Pick(dir), () => param.DieProcData?.SiteProcs.All(p => p.ImageResult != null) == true || DateTime.Now > until, () =>
+                {
+                    got = param.DieProcData.SiteProcs.Select(p => $"{p.SiteIndex}:{p.SiteResult?.DefectNGResults.Count}").ToArray();
+                    Get<ComboBox>(param, "cbSiteIndex").SelectedIndex = 2;
+                    Call(param, "OnSelectSiteUp", 0);
+                    listed = Get<ListView>(param, "lvDefects").Items.Count;
+                    Get<Form>(screen, "frm").Close();
+                    return true;
+                }))
+                    Press(screen, "bnSimulater_Click");
+                Assert.Equal(new[] { "Site_1:0", "Site_2:0", "Site_3:1", "Site_4:0" }, got);
+                Assert.Equal(1, listed);
+            }
+            finally
+            {
+                File.WriteAllText(cfg, shipped);
+                Directory.Delete(Path.Combine(Path.GetDirectoryName(cfg), LedType), true);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [DllImport("libc")] static extern int symlink(string target, string link);
+        [DllImport("libc")] static extern int unlink(string path);
+
+        /// <summary>图片预处理 on a fresh X:\TestImages\图片处理 tree: '1' cells keep their images, '2' cells get the reference cell's.
+        /// Here Directory.* take the backslash path as one folder name and File.* (MONO_IOMAP) as nested folders: the tree has both names.</summary>
+        [OpenCvFact]
+        public void ImagePreprocessing_FillsEachReferenceCellWithTheOkImageOfItsOwnSite()
+        {
+            string top = Path.GetFullPath("X:/TestImages/图片处理"), link = Path.Combine(Environment.CurrentDirectory, @"X:\TestImages\图片处理");
+            string old = Path.Combine(top, "ImagesOld", "lot1", "wafer1"), map = Path.Combine(top, "MapTxt", "lot1.txt");
+            try
+            {
+                Directory.CreateDirectory(old);
+                Assert.Equal(0, symlink(top, link));
+                Directory.CreateDirectory(Path.GetDirectoryName(map));
+                for (int n = 0; n < 324; n++)
+                    File.WriteAllText(Path.Combine(old, n + ".bmp"), "image " + n);
+                // cell (0,0) normal: images 0, 1, 35, 34; (2,3) the first reference cell of the centre: images 78, 79, 101, 100 become
+                // OKSites 0..3; (4,5) another reference cell: images 154, 155, 169, 168
+                File.WriteAllLines(map, new[] { "h", "h", "h", "100000000", "000000000", "000200000", "000000000", "000002000", "000000000", "000000000", "000000000", "000000000" });
+                using (Steps(Pick(map)))
+                    Press(new PanelFunction(LedType), "btn040WaferImagesCopy_Click");
+                string Image(int n) => File.ReadAllText(Path.Combine(top, "ImagesNew", "lot1", "wafer1", n + ".bmp"));
+                Assert.Equal(new[] { "image 0", "image 1", "image 35", "image 34" }, new[] { Image(0), Image(1), Image(35), Image(34) });
+                Assert.Equal(new[] { "image 78", "image 79", "image 101", "image 100" }, new[] { Image(154), Image(155), Image(169), Image(168) });
+            }
+            finally { unlink(link); Directory.Delete(Path.GetFullPath("X:"), true); }
+        }
+
+        /// <summary>清晰度模板 on a fresh copy of the shipped data: a template from the bright boxes, saved, then a chosen image is scored.</summary>
+        [OpenCvFact]
+        public void DefinitionModel_SavesItsTemplateOnTheShippedData_AndScoresAChosenImage()
+        {
+            string file = Path.Combine(ShippedCopy(), "die.bmp");
+            TestProduct.SiteImage(0, (36, 36)).WriteImage("bmp", 0, file);
+            var boxes = new List<string>();
+            AppUtil.Answer = m => { boxes.Add(m); return false; };
+            var screen = new PanelDefinitionModel(LedType);
+            using (new Form { Size = new Size(1600, 1000), Controls = { screen } })
+            {
+                screen.Dock = DockStyle.Fill;
+                screen.FindForm().Show();
+                using (Steps(Pick(file)))
+                    Press(screen, "bnFile_Click");
+                Get<NumericUpDown>(screen, "txtThreDown").Value = 120;
+                Get<NumericUpDown>(screen, "txtThreUp").Value = 255;
+                Press(screen, "bnClearAddProcRegion_Click");
+                Get<TreeView>(screen, "tvProcRegions").Nodes[0].Checked = true;
+                Call(screen, "CheckChange");
+                Press(screen, "bnSaveModel_Click");
+                Press(screen, "bnSaveModelImage_Click");
+                using (Steps(Pick(file)))
+                    Press(screen, "bnCalDefination_Click");
+            }
+            Assert.True(File.Exists(Path.Combine(AppCfg.BasePath, LedType, "DefinitionModel.bmp")));
+            Assert.Matches(@"^清晰度计算成功：[\d.]+$", string.Join(" | ", boxes));
+        }
+
+        /// <summary>选取Die模板范围 then at once 选图测试Die模板 (fresh copy of the shipped data): the die just taught is found, also after re-teaching the other die.</summary>
+        [OpenCvFact]
+        public void DieTemplate_TheTestFindsTheDieJustTaught()
+        {
+            string file = Path.Combine(ShippedCopy(), "dies.bmp");
+            using (var m = new OpenCvSharp.Mat(800, 1600, OpenCvSharp.MatType.CV_8UC1, OpenCvSharp.Scalar.All(70)))
+            {
+                m.Rectangle(new OpenCvSharp.Rect(150, 150, 250, 150), OpenCvSharp.Scalar.All(200), -1);      // die A: columns 0..799
+                m.Rectangle(new OpenCvSharp.Rect(200, 450, 400, 80), OpenCvSharp.Scalar.All(150), -1);
+                m.Circle(new OpenCvSharp.Point(550, 250), 60, OpenCvSharp.Scalar.All(230), -1);
+                m.Circle(new OpenCvSharp.Point(1150, 350), 150, OpenCvSharp.Scalar.All(180), -1);            // die B: columns 800..1599
+                m.Rectangle(new OpenCvSharp.Rect(1350, 550, 150, 150), OpenCvSharp.Scalar.All(120), -1);
+                OpenCvSharp.Cv2.ImWrite(file, m);
+            }
+            var boxes = new List<string>();
+            AppUtil.Answer = m => { boxes.Add(m); return m.Contains("覆盖"); };
+            var screen = new PanelModelSet(LedType);
+            screen.InitProduct();
+            var w = Get<FormSuperRender>(screen, "_HWin");
+            using (new Form { Size = new Size(1600, 1000), Controls = { screen } })
+            {
+                screen.Dock = DockStyle.Fill;
+                screen.FindForm().Show();
+                using (Steps(Pick(file)))
+                    Press(screen, "bnFile_Click");
+                foreach (int c in new[] { 0, 800 })
+                {
+                    using (Steps(() => Get<object>(w.HWin.HalconWindow, "drag") != null && Drag(w, 50, c + 50, 750, c + 750)))
+                        Press(screen, "uiButton1_Click_1");
+                    boxes.Clear();
+                    using (Steps(Pick(file)))
+                        Press(screen, "bnTestDieModel_Click");
+                    string box = string.Join(" | ", boxes);
+                    var found = System.Text.RegularExpressions.Regex.Match(box, @"^Die类别识别成功：\s*X:([\d.]+),Y:([\d.]+),Type:0\s*$");
+                    Assert.True(found.Success, box);
+                    Assert.InRange(double.Parse(found.Groups[1].Value), c + 390, c + 410);
+                    Assert.InRange(double.Parse(found.Groups[2].Value), 390, 410);
+                }
+            }
+        }
+
+        static string TempDir() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+
+        /// <summary>A new RootDir holding the shipped configuration only (removed after the test); returns the folder.</summary>
+        string ShippedCopy()
+        {
+            string dir = copy = TempDir();
+            Directory.CreateDirectory(Path.Combine(dir, "configs"));
+            File.Copy(Path.Combine(AppCfg.BasePath, "AlgorithmCfg.xml"), Path.Combine(dir, "configs", "AlgorithmCfg.xml"));
+            AppCfg.RootDir = dir;
+            return dir;
+        }
+
+        /// <summary>Runs the steps in turn from a timer of the message loops the handler opens (dialogs, modal forms, drawing); a step returns true when done.</summary>
+        static IDisposable Steps(params Func<bool>[] steps)
+        {
+            int i = 0;
+            var t = new System.Windows.Forms.Timer { Interval = 50 };
+            t.Tick += (s, e) => { if (i < steps.Length && steps[i]()) i++; };
+            t.Start();
+            return t;
+        }
+
+        /// <summary>A step: chooses path in the open folder or file dialog and confirms it. A file dialog is first taken to the temp
+        /// folder: Mono's remembers the folder it shows and hangs on opening a file when that folder is gone.</summary>
+        static Func<bool> Pick(string path) => () =>
+        {
+            var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().DeclaringType == typeof(CommonDialog));
+            if (form == null) return false;
+            var dialog = Get<CommonDialog>(form, "owner");
+            if (dialog is FolderBrowserDialog folder) { folder.SelectedPath = path; form.DialogResult = DialogResult.OK; }
+            else foreach (string name in new[] { Path.GetTempPath(), path })
+                {
+                    Get<ComboBox>(dialog, "fileNameComboBox").Text = name;
+                    Call(dialog, "OnClickOpenSaveButton", null, EventArgs.Empty);
+                }
+            return true;
+        };
+
+        /// <summary>Drags the left mouse button from one image point to another in the window.</summary>
+        static bool Drag(FormSuperRender w, double r1, double c1, double r2, double c2)
+        {
+            w.HWin.HalconWindow.ConvertCoordinatesImageToWindow(r1, c1, out double y1, out double x1);
+            w.HWin.HalconWindow.ConvertCoordinatesImageToWindow(r2, c2, out double y2, out double x2);
+            Mouse(w, "MouseDown", (int)x1, (int)y1); Mouse(w, "MouseMove", (int)x2, (int)y2); Mouse(w, "MouseUp", (int)x2, (int)y2);
+            return true;
+        }
+
+        const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        static T Get<T>(object o, string field)
+        {
+            for (var t = o.GetType(); ; t = t.BaseType)
+                if (t.GetField(field, Members | BindingFlags.DeclaredOnly) is FieldInfo f) return (T)f.GetValue(o);
+        }
+
+        static object Call(object o, string method, params object[] args)
+        {
+            for (var t = o.GetType(); ; t = t.BaseType)
+                if (t.GetMethod(method, Members | BindingFlags.DeclaredOnly) is MethodInfo m) return m.Invoke(o, args);
+        }
+
+        /// <summary>Clicks a screen's button through its handler.</summary>
+        static void Press(object screen, string handler) => Call(screen, handler, null, EventArgs.Empty);
 
         /// <summary>A 400×200 window showing a 200×100 image (fitted: 2 window pixels per image pixel).</summary>
         static Form Host(out FormSuperRender w)
