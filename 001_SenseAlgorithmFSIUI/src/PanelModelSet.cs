@@ -410,9 +410,12 @@ namespace Sense.Algorithm.FSI.UI
                 HImage crop = reduceImg.CropDomain();
                 // The NCC search starts at −0.39 rad and spans 0.79 rad, about −22° to +23°.
                 // "use_polarity" requires the contrast to run the same way as in the template.
-                HNCCModel nccModel = crop.CreateNccModel("auto", -0.39, 0.79, "auto", "use_polarity");
+                // As in 普通 mode, the template is scaled by the down-sampling rate the search uses.
+                HImage zoom = crop.ZoomImageFactor(txtDieRate.DoubleValue, txtDieRate.DoubleValue, "constant");
+                HNCCModel nccModel = zoom.CreateNccModel("auto", -0.39, 0.79, "auto", "use_polarity");
                 nccModel.WriteNccModel(System.IO.Path.Combine(diePath, dieModelFile));
                 AppUtil.ShowInfoTip("Die类别模板保存成功！");
+                match.InitProduct(CurrProduct.id);
             }
             drawROI.Dispose();
         }

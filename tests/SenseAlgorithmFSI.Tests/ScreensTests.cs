@@ -236,10 +236,12 @@ namespace SenseAlgorithmFSI.Tests
                 screen.FindForm().Show();
                 using (Steps(Pick(file)))
                     Press(screen, "bnFile_Click");
-                foreach (int c in new[] { 0, 800 })
+                foreach (var (c, adjustable) in new[] { (0, false), (800, false), (0, true) })   // 普通: die A, then die B; 可调: die A again
                 {
+                    Get<RadioButton>(screen, "rbAdj").Checked = adjustable;
                     using (Steps(() => Get<object>(w.HWin.HalconWindow, "drag") != null && Drag(w, 50, c + 50, 750, c + 750)))
                         Press(screen, "uiButton1_Click_1");
+                    if (adjustable) Drag(w, 50, c + 50, 750, c + 750);                          // the range is drawn after the click returns
                     boxes.Clear();
                     using (Steps(Pick(file)))
                         Press(screen, "bnTestDieModel_Click");
