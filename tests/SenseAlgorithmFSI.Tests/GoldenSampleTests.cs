@@ -1,4 +1,3 @@
-using System.Reflection;
 using HalconDotNet;
 using Sense.Algorithm.FSI;
 using Sense.Algorithm.FSI.UI;
@@ -70,20 +69,18 @@ namespace SenseAlgorithmFSI.Tests
             {
                 var panel = new PanelTrainGolden(0, TestProduct.Id) { CurSiteIndex = 1 };
                 Assert.True(panel.InitProduct());
-                T Field<T>(string name) => (T)typeof(PanelTrainGolden).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
-                void Click(string handler) => typeof(PanelTrainGolden).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { null, EventArgs.Empty });
                 for (int k = 0; k < Good; k++)
                 {
                     string file = Path.Combine(AppCfg.RootDir, $"{k}.bmp");
                     Image(Training(1, k)).WriteImage("bmp", 0, file);
-                    Field<List<string>>("imageNodes").Add(file);
-                    Field<List<List<string>>>("siteNodes").Add(new List<string>());
+                    ScreensTests.Get<List<string>>(panel, "imageNodes").Add(file);
+                    ScreensTests.Get<List<List<string>>>(panel, "siteNodes").Add(new List<string>());
                 }
 
-                Click("bnTrainFirst_Click");
-                Click("bnSecondTrain_Click");
+                ScreensTests.Press(panel, "bnTrainFirst_Click");
+                ScreensTests.Press(panel, "bnSecondTrain_Click");
 
-                Assert.All(Field<List<List<string>>>("siteNodes"), s => Assert.Single(s));
+                Assert.All(ScreensTests.Get<List<List<string>>>(panel, "siteNodes"), s => Assert.Single(s));
                 Assert.True(File.Exists(VamFile(1)));
             }
             finally

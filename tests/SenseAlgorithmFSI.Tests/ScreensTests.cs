@@ -303,7 +303,7 @@ namespace SenseAlgorithmFSI.Tests
 
         const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
-        static T Get<T>(object o, string field)
+        internal static T Get<T>(object o, string field)
         {
             for (var t = o.GetType(); ; t = t.BaseType)
                 if (t.GetField(field, Members | BindingFlags.DeclaredOnly) is FieldInfo f) return (T)f.GetValue(o);
@@ -316,7 +316,7 @@ namespace SenseAlgorithmFSI.Tests
         }
 
         /// <summary>Clicks a screen's button through its handler.</summary>
-        static void Press(object screen, string handler) => Call(screen, handler, null, EventArgs.Empty);
+        internal static void Press(object screen, string handler) => Call(screen, handler, null, EventArgs.Empty);
 
         /// <summary>A 400×200 window showing a 200×100 image (fitted: 2 window pixels per image pixel).</summary>
         static Form Host(out FormSuperRender w)
