@@ -630,6 +630,9 @@ namespace HalconDotNet
             using (var src = new Mat(g.Channels[0], crop)) { imgs[0] = new Mat(); src.ConvertTo(imgs[0], MatType.CV_32FC1); }
             for (int l = 0; l < L; l++) { if (l > 0) { imgs[l] = new Mat(); Cv2.PyrDown(imgs[l - 1], imgs[l]); } sizes[l] = imgs[l].Size(); }
             bool absScore = Metric == "ignore_global_polarity";
+            // a template with no contrast (deviation under a gray value) has no defined correlation (OpenCV gives 1 everywhere): it matches nothing
+            Cv2.MeanStdDev(Tpl, out _, out Scalar dev, Msk);
+            bool flatTemplate = dev.Val0 < 1;
             Mat Score(int l, double a, Rect win, bool fine, out Point org)
             {
                 org = default;
@@ -654,6 +657,7 @@ namespace HalconDotNet
                             }
                     }
                     Cv2.PatchNaNs(res, 0);
+                    if (flatTemplate) res.SetTo(Scalar.All(0));
                     if (absScore) Cv2.Absdiff(res, Scalar.All(0), res);
                     return res;
                 }

@@ -204,6 +204,20 @@ namespace SenseAlgorithmFSI.Tests
         }
 
         [OpenCvFact]
+        public void SetFeature_OnARectWithNoMark_KeepsTheTaughtShotModel()
+        {
+            MatchTool tool = ShotProduct(out byte[] image);
+            string file = Path.Combine(AppCfg.BasePath, "P1", "shotModel.ncm");
+            byte[] taught = File.ReadAllBytes(file);
+
+            // plain background; 129 × 129 pixels, so the template turned by 0 needs no mask on any pyramid level
+            tool.SetFeature(image, 1600, 1200, new System.Drawing.Rectangle(1300, 500, 128, 128));
+
+            Assert.Equal(taught, File.ReadAllBytes(file));
+            Assert.Equal(600, tool.GetDieSize(image, 1600, 1200, -10, 20, 70).Width, 1.0);
+        }
+
+        [OpenCvFact]
         public void ShotStream_RaisesOneEventPerImage_HoldingExactlyItsMarks()
         {
             ShotProduct(out _);
