@@ -17,6 +17,8 @@ namespace Sense.Algorithm.FSI.UI
         private UIButton bnOpen, bnSplice, bnSave;
         private UILabel lbFiles;
         private List<string> tileFiles = new List<string>();
+        /// <summary>The image this screen spliced last (the shared SpliceImagePlus also holds 拼接测试's), null until a splice succeeds here.</summary>
+        private HImage splicedImage;
 
         public int CurDieType { get; set; }
         public string MaterialID { get; set; } = "";
@@ -96,6 +98,7 @@ namespace Sense.Algorithm.FSI.UI
             }
             var splice = SpliceImagePlus.Instance;
             splice.SpliceDone = splice.SpliceSuccess = false;
+            splicedImage = null;
             splice.SpliceImages(files.Select(f => new HImage(f)).ToArray(), rows, cols, out msg);
             if (msg != "")
             {
@@ -111,13 +114,14 @@ namespace Sense.Algorithm.FSI.UI
                 msg = splice.SpliceErrorMessage;
                 return false;
             }
-            _ = _HWin.SetHImage(splice.SplicedImage);
+            splicedImage = splice.SplicedImage;
+            _ = _HWin.SetHImage(splicedImage);
             return true;
         }
 
         private void bnSave_Click(object sender, EventArgs e)
         {
-            if (!SpliceImagePlus.Instance.SpliceSuccess)
+            if (splicedImage == null)
             {
                 AppUtil.ShowErrorBox("请先拼接图片！");
                 return;

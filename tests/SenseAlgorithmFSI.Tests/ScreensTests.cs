@@ -156,30 +156,38 @@ namespace SenseAlgorithmFSI.Tests
         [DllImport("libc")] static extern int symlink(string target, string link);
         [DllImport("libc")] static extern int unlink(string path);
 
-        /// <summary>图片预处理 on a fresh X:\TestImages\图片处理 tree: '1' cells keep their images, '2' cells get the reference cell's.
-        /// Here Directory.* take the backslash path as one folder name and File.* (MONO_IOMAP) as nested folders: the tree has both names.</summary>
+        /// <summary>图片预处理 on a fresh X:\TestImages\图片处理 tree: '1' cells keep their images, '2' cells get the reference cell's; then
+        /// WaferID和GUID lists the lots. Set up as the README says: nested folders, and the backslash names Directory.* take linked to them.</summary>
         [OpenCvFact]
-        public void ImagePreprocessing_FillsEachReferenceCellWithTheOkImageOfItsOwnSite()
+        public void ImagePreprocessing_FillsEachReferenceCellWithTheOkImageOfItsOwnSite_AndWaferIdListsTheLots()
         {
             string top = Path.GetFullPath("X:/TestImages/图片处理"), link = Path.Combine(Environment.CurrentDirectory, @"X:\TestImages\图片处理");
+            string oldLink = link + @"\ImagesOld";
             string old = Path.Combine(top, "ImagesOld", "lot1", "wafer1"), map = Path.Combine(top, "MapTxt", "lot1.txt");
             try
             {
                 Directory.CreateDirectory(old);
                 Assert.Equal(0, symlink(top, link));
+                Assert.Equal(0, symlink(Path.Combine(top, "ImagesOld"), oldLink));
                 Directory.CreateDirectory(Path.GetDirectoryName(map));
                 for (int n = 0; n < 324; n++)
                     File.WriteAllText(Path.Combine(old, n + ".bmp"), "image " + n);
                 // cell (0,0) normal: images 0, 1, 35, 34; (2,3) the first reference cell of the centre: images 78, 79, 101, 100 become
                 // OKSites 0..3; (4,5) another reference cell: images 154, 155, 169, 168
                 File.WriteAllLines(map, new[] { "h", "h", "h", "100000000", "000000000", "000200000", "000000000", "000002000", "000000000", "000000000", "000000000", "000000000" });
+                var screen = new PanelFunction(LedType);
                 using (Steps(Pick(map)))
-                    Press(new PanelFunction(LedType), "btn040WaferImagesCopy_Click");
+                    Press(screen, "btn040WaferImagesCopy_Click");
                 string Image(int n) => File.ReadAllText(Path.Combine(top, "ImagesNew", "lot1", "wafer1", n + ".bmp"));
                 Assert.Equal(new[] { "image 0", "image 1", "image 35", "image 34" }, new[] { Image(0), Image(1), Image(35), Image(34) });
                 Assert.Equal(new[] { "image 78", "image 79", "image 101", "image 100" }, new[] { Image(154), Image(155), Image(169), Image(168) });
+
+                TextWriter console = Console.Out, lots = new StringWriter();
+                Console.SetOut(lots);
+                try { Press(screen, "btnGetWaferIDAndGUID_Click"); } finally { Console.SetOut(console); }
+                Assert.Equal("lot1", lots.ToString().Trim());
             }
-            finally { unlink(link); Directory.Delete(Path.GetFullPath("X:"), true); }
+            finally { unlink(oldLink); unlink(link); Directory.Delete(Path.GetFullPath("X:"), true); }
         }
 
         /// <summary>清晰度模板 on a fresh copy of the shipped data: a template from the bright boxes, saved, then a chosen image is scored.</summary>
@@ -341,10 +349,9 @@ namespace SenseAlgorithmFSI.Tests
                 .Invoke(w.HWin, new object[] { new MouseEventArgs(b, 1, x, y, what == "MouseWheel" ? 120 : 0) });
     
         [OpenCvFact]
-        public void PanelSplicing_Splice_JoinsFourTileFilesIntoTheFullDie_AndRefusesAWrongCount()
+        public void PanelSplicing_Splice_JoinsFourTileFilesIntoTheFullDie_AndSavesOnlyItsOwnSplice()
         {
-            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
+            string dir = ShippedCopy();
             using var die = new OpenCvSharp.Mat(1200, 1800, OpenCvSharp.MatType.CV_8UC1, OpenCvSharp.Scalar.All(30));
             var rnd = new Random(7);
             for (int i = 0; i < 500; i++)
@@ -356,14 +363,21 @@ namespace SenseAlgorithmFSI.Tests
                 using var tile = new OpenCvSharp.Mat(die, new OpenCvSharp.Rect(c, r, 1200, 800));
                 OpenCvSharp.Cv2.ImWrite(files[files.Count - 1], tile);
             }
+            var boxes = new List<string>();
+            AppUtil.Answer = m => { boxes.Add(m); return true; };
+            Assert.True(new PanelSplicing(0, LedType).Splice(files, 2, 2, out string msg), msg); // another screen's splice
             var screen = new PanelSplicing(0, LedType);
             Assert.True(screen.InitProduct());
 
-            Assert.False(screen.Splice(files.Take(3).ToList(), 2, 2, out string msg));
+            Press(screen, "bnSave_Click");
+            Assert.Equal("请先拼接图片！", boxes.Single());
+            Assert.False(File.Exists(screen.ModelFile));
+            Assert.False(screen.Splice(files.Take(3).ToList(), 2, 2, out msg));
             Assert.Contains("需要4张图片", msg);
             Assert.True(screen.Splice(files, 2, 2, out msg), msg);
+            Press(screen, "bnSave_Click");
 
-            SpliceImagePlus.Instance.SplicedImage.GetImageSize(out int w, out int h);
+            new HImage(screen.ModelFile).GetImageSize(out int w, out int h);
             Assert.Equal((1782, 1182), (w, h)); // each join trims 5 px top/left and 4 px bottom/right
             Assert.False(new PanelSplicing(0, "unknown").InitProduct());
         }
