@@ -387,8 +387,8 @@ namespace Sense.Algorithm.FSI.UI
         }
 
         /// <summary>
-        /// Releases every collected region and contour and empties the tree. After this call, index
-        /// and Rows/Cols/Areas are the caller's responsibility.
+        /// Releases every collected region and contour and empties the tree, together with index
+        /// and Rows/Cols/Areas, so the next listing starts at the first node.
         /// </summary>
         private void DisposeObj()
         {
@@ -411,6 +411,10 @@ namespace Sense.Algorithm.FSI.UI
             }
             lstXLD = new List<HXLDCont>();
             tvProcRegions.Nodes.Clear();
+            index = 0;
+            Rows = new HTuple();
+            Cols = new HTuple();
+            Areas = new HTuple();
             GC.Collect();
         }
         /// <summary>

@@ -214,6 +214,19 @@ namespace SenseAlgorithmFSI.Tests
                 Press(screen, "bnSaveModelImage_Click");
                 using (Steps(Pick(file)))
                     Press(screen, "bnCalDefination_Click");
+
+                // the list replaced by fewer objects, then objects added after a new search rectangle: one tree node per object
+                var nodes = Get<TreeView>(screen, "tvProcRegions").Nodes;
+                Get<NumericUpDown>(screen, "txtThreDown").Value = 170;
+                Press(screen, "bnClearAddProcRegion_Click");
+                Assert.Equal((1, 1), (nodes.Count, Get<List<HRegion>>(screen, "lstRegion").Count));
+                var w = Get<FormSuperRender>(screen, "_HWin");
+                AppUtil.Answer = m => false;                                                    // one rectangle
+                using (Steps(() => Get<object>(w.HWin.HalconWindow, "drag") != null && Drag(w, 0, 0, 199, 199)))
+                    Press(screen, "bnRect_Click");
+                Get<NumericUpDown>(screen, "txtThreDown").Value = 120;
+                Press(screen, "bnAddProcRegion_Click");
+                Assert.Equal((2, 2), (nodes.Count, Get<List<HRegion>>(screen, "lstRegion").Count));
             }
             Assert.True(File.Exists(Path.Combine(AppCfg.BasePath, LedType, "DefinitionModel.bmp")));
             Assert.Matches(@"^清晰度计算成功：[\d.]+$", string.Join(" | ", boxes));
