@@ -313,7 +313,7 @@ namespace Sense.Algorithm.FSI.UI
         #region 处理一些事件
         private void RefreshSpace()  //刷新空间
         {
-            if (SpaceImages.Count > cbSpace.SelectedIndex && SpaceImages[cbSpace.SelectedIndex] != null)
+            if (cbSpace.SelectedIndex >= 0 && SpaceImages.Count > cbSpace.SelectedIndex && SpaceImages[cbSpace.SelectedIndex] != null)
             {
                 _HWin.SetHImage(SpaceImages[cbSpace.SelectedIndex], false, false, false);
             }
@@ -658,6 +658,7 @@ namespace Sense.Algorithm.FSI.UI
                         cbSpace.Items.Add("原图");
                         SpaceImages.Add(modelImage);
                     }
+                    if (currSpace < 0 || currSpace >= SpaceImages.Count) currSpace = 0;  //未选空间或新模板没有该空间时显示原图
                     cbSpace.SelectedIndex = currSpace;
                     _HWin.SetHImage(SpaceImages[currSpace], false, false, false);
                 }

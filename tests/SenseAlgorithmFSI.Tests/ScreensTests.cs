@@ -57,6 +57,27 @@ namespace SenseAlgorithmFSI.Tests
             }
         }
 
+        /// <summary>保存 reloads the template (fresh copy of the shipped data): a colour space chosen, then a grey template imported, or no space selected.</summary>
+        [OpenCvFact]
+        public void RegionSet_SaveReloadsTheTemplate_WhateverSpaceWasSelected()
+        {
+            string model = Path.Combine(ShippedCopy(), "configs", LedType, "Die_0", "model.bmp");
+            Directory.CreateDirectory(Path.GetDirectoryName(model));
+            using (var colour = new OpenCvSharp.Mat(100, 100, OpenCvSharp.MatType.CV_8UC3, new OpenCvSharp.Scalar(10, 100, 200)))
+                OpenCvSharp.Cv2.ImWrite(model, colour);
+            var screen = new PanelRegionSet(LedType);
+            Assert.True(screen.InitProduct());
+            var space = Get<ComboBox>(screen, "cbSpace");
+            space.SelectedIndex = 3;                                                        // 绿G
+            new HImage("byte", 100, 100).WriteImage("bmp", 0, model);
+            Press(screen, "bnSave_Click");
+            Assert.Equal(new object[] { "原图" }, space.Items.Cast<object>());
+            Assert.Equal(0, space.SelectedIndex);
+            space.SelectedIndex = -1;
+            Press(screen, "bnSave_Click");
+            Assert.Equal(0, space.SelectedIndex);
+        }
+
         [OpenCvFact]
         public void Render_ClickRoiZoomAndPan_GiveImageCoordinates()
         {
