@@ -44,13 +44,14 @@ namespace Sense.Algorithm.FSI.UI
         /// </summary>
         public ImageResult ImageResult { get; set; }
         /// <summary>
-        /// Freeing a site frees its two result objects and drops its raw pixel buffer; a die frees
-        /// every site this way.
+        /// Freeing a site frees its image and its two result objects and drops its raw pixel buffer;
+        /// a die frees every site this way.
         /// </summary>
         public void Dispose()
         {
-            // Either result may be unset, for example when the site was never inspected, so both
-            // calls are null-conditional.
+            // The image and either result may be unset, for example when the site was never
+            // inspected, so the calls are null-conditional.
+            HalconImage?.Dispose();
             SiteResult?.Dispose();
             ImageResult?.Dispose();
             // Dropping the reference lets the byte array be collected once nothing else holds it.

@@ -151,11 +151,13 @@ namespace SenseAlgorithmFSI.Tests
                 var screen = new PanelFunction(LedType);
                 var param = Get<PanelParamSet>(screen, "panelParam");
                 string[] got = null;
+                HImage[] images = null;
                 int listed = -1;
                 var until = DateTime.Now.AddSeconds(60);
                 using (Steps(Pick(dir), () => param.DieProcData?.SiteProcs.All(p => p.ImageResult != null) == true || DateTime.Now > until, () =>
                 {
                     got = param.DieProcData.SiteProcs.Select(p => $"{p.SiteIndex}:{p.SiteResult?.DefectNGResults.Count}").ToArray();
+                    images = param.DieProcData.SiteProcs.Select(p => p.HalconImage).ToArray();
                     Get<ComboBox>(param, "cbSiteIndex").SelectedIndex = 2;
                     Call(param, "OnSelectSiteUp", 0);
                     listed = Get<ListView>(param, "lvDefects").Items.Count;
@@ -165,6 +167,7 @@ namespace SenseAlgorithmFSI.Tests
                     Press(screen, "bnSimulater_Click");
                 Assert.Equal(new[] { "Site_1:0", "Site_2:0", "Site_3:1", "Site_4:0" }, got);
                 Assert.Equal(1, listed);
+                Assert.All(images, i => Assert.False(i.IsInitialized()));                  // the sites' images are released with the die
             }
             finally
             {
