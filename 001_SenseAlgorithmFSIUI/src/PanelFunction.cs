@@ -634,6 +634,8 @@ namespace Sense.Algorithm.FSI.UI
                     f1.MoveTo(path1);
 
                 }
+                // The new names, in name order: the padding makes it the images' number order.
+                files = Directory.GetFiles(path).OrderBy(f => f, StringComparer.Ordinal).ToArray();
 
                 // Four images per wafer. Integer division drops any leftover files that do not
                 // fill a wafer.
@@ -646,7 +648,7 @@ namespace Sense.Algorithm.FSI.UI
                     // Sites are sent in plain order 0..3 here, without the 2/3 swap used above.
                     for (int dieIndex = 0; dieIndex < 4; dieIndex++)//处理顺序需与触发顺序一致
                     {
-                        byte[] _bytesTemp= HalconTypeHelper.ImageFile2Bytes(files[wafIndex], 4096, 3072);
+                        byte[] _bytesTemp= HalconTypeHelper.ImageFile2Bytes(files[wafIndex * 4 + dieIndex], 4096, 3072);
                         ImageResult r = inspectDefect.GetImageResult(_bytesTemp, wafIndex, 4, dieIndex, 0, 0, 0, 0, null, 4096, 3072);
                         if (r.SitesResults.Count > 0)
                         {

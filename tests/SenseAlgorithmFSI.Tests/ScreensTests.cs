@@ -190,6 +190,44 @@ namespace SenseAlgorithmFSI.Tests
             finally { unlink(oldLink); unlink(link); Directory.Delete(Path.GetFullPath("X:"), true); }
         }
 
+        /// <summary>大die全wafer测试(GoldenSample) on a taught four-site product in its Z:\ (set up like X:\ in the README: nested folders, and the
+        /// names Mono makes of the job's paths, Z:\configs and Z:\本地测试\GoldenSample2, linked to them): one wafer's images, named as the
+        /// job's rename expects, go to sites 0..3 in number order.</summary>
+        [OpenCvFact]
+        public void WaferGoldenSampleTest_InspectsEachSiteOnItsOwnRenamedImage()
+        {
+            string top = Path.GetFullPath("Z:"), dir = Path.Combine(top, "本地测试", "GoldenSample2"), configs = Path.Combine(top, "configs");
+            string link = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Z:\configs"), dirLink = Path.Combine(Environment.CurrentDirectory, @"Z:\本地测试\GoldenSample2");
+            try
+            {
+                Directory.CreateDirectory(dir);
+                Directory.CreateDirectory(configs);
+                Assert.Equal(0, symlink(configs, link));
+                Assert.Equal(0, symlink(dir, dirLink));
+                TestProduct.Build(LedType, 4, @"Z:\");
+                TestProduct.Train("", LedType, 4);
+                var at = (Row: 36.25, Col: 35.75);
+                for (int s = 0; s < 4; s++)
+                {
+                    var px = Enumerable.Repeat((byte)70, 4096 * 3072).ToArray();
+                    byte[] site = TestProduct.SiteBytes(s, at, s == 2 ? new[] { TestProduct.Spot(at.Row, at.Col) } : new (double, double, double, int)[0]);
+                    for (int r = 0; r < TestProduct.ImageSize; r++)
+                        Array.Copy(site, r * TestProduct.ImageSize, px, (1400 + r) * 4096 + 1900, TestProduct.ImageSize);
+                    HalconTypeHelper.Bytes2HImage(px, 4096, 3072).WriteImage("bmp", 0, Path.Combine(dir, s + "-a.bmp"));
+                }
+                var screen = new PanelFunction(LedType);
+                var match = AppStatus.Instance.MatchTool;   // the screen loads the product of the program's data; the job reads its Z:\
+                SpinWait.SpinUntil(() => !match.isIniting, 10000);
+                match.Dispose();
+                TextWriter console = Console.Out, log = new StringWriter();
+                Console.SetOut(log);
+                try { Press(screen, "btnBigDieTest_Click"); } finally { Console.SetOut(console); }
+                Assert.Equal(new[] { "Site:0，缺陷总数0", "Site:1，缺陷总数0", "Site:2，缺陷总数1", "Site:3，缺陷总数0" },
+                    log.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("Site:")));
+            }
+            finally { unlink(dirLink); unlink(link); Directory.Delete(top, true); }
+        }
+
         /// <summary>清晰度模板 on a fresh copy of the shipped data: a template from the bright boxes, saved, then a chosen image is scored.</summary>
         [OpenCvFact]
         public void DefinitionModel_SavesItsTemplateOnTheShippedData_AndScoresAChosenImage()
