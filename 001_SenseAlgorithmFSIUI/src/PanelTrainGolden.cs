@@ -462,11 +462,16 @@ namespace Sense.Algorithm.FSI.UI
         {
             if (tvProcRegions.SelectedNode != null)
             {
-                int idx = tvProcRegions.SelectedNode.Index;
+                // A chosen site node stands for its image.
+                int idx = (tvProcRegions.SelectedNode.Parent ?? tvProcRegions.SelectedNode).Index;
                 if (new UIForm().ShowAskDialog("确定要删除所选图片吗？"))
                 {
                     imageNodes.RemoveAt(idx);
                     siteNodes.RemoveAt(idx);
+                    // The caches are keyed by image index: the later images' entries move up with them.
+                    siteTempResults = siteTempResults.Where(p => p.Key != idx).ToDictionary(p => p.Key > idx ? p.Key - 1 : p.Key, p => p.Value);
+                    siteCropedImages = siteCropedImages.Where(p => p.Key != idx).ToDictionary(p => p.Key > idx ? p.Key - 1 : p.Key, p => p.Value);
+                    siteProcResults = siteProcResults.Where(p => p.Key != idx).ToDictionary(p => p.Key > idx ? p.Key - 1 : p.Key, p => p.Value);
                     RefreshTreeview();
                 }
             }

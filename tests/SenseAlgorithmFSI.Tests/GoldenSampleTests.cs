@@ -1,4 +1,5 @@
 using HalconDotNet;
+using System.Windows.Forms;
 using Sense.Algorithm.FSI;
 using Sense.Algorithm.FSI.UI;
 using Xunit;
@@ -57,7 +58,8 @@ namespace SenseAlgorithmFSI.Tests
             }
         }
 
-        /// <summary>PanelTrainGolden driven as a user does (images added, 第一次训练, 第二次训练) while the other site has no template yet.</summary>
+        /// <summary>PanelTrainGolden driven as a user does (images added, 第一次训练, 第二次训练) while the other site has no template yet;
+        /// before the second pass the image of a chosen site is deleted: the last image (with a spot) moves up with its own crop.</summary>
         [OpenCvFact]
         public void Screen_TrainsItsSite_WhileAnotherSiteIsNotTaught()
         {
@@ -69,7 +71,7 @@ namespace SenseAlgorithmFSI.Tests
             {
                 var panel = new PanelTrainGolden(0, TestProduct.Id) { CurSiteIndex = 1 };
                 Assert.True(panel.InitProduct());
-                for (int k = 0; k < Good; k++)
+                for (int k = 0; k <= Good; k++)
                 {
                     string file = Path.Combine(AppCfg.RootDir, $"{k}.bmp");
                     Image(Training(1, k)).WriteImage("bmp", 0, file);
@@ -78,10 +80,20 @@ namespace SenseAlgorithmFSI.Tests
                 }
 
                 ScreensTests.Press(panel, "bnTrainFirst_Click");
+                panel.Show();
+                var tree = ScreensTests.Get<TreeView>(panel, "tvProcRegions");
+                tree.SelectedNode = tree.Nodes[Good - 1];
+                tree.SelectedNode = tree.Nodes[Good - 1].Nodes[0];
+                using (ScreensTests.Steps(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal) is Form box && (box.DialogResult = DialogResult.OK) == DialogResult.OK))
+                    ScreensTests.Press(panel, "bnDeleteCaliImage_Click");
+                Assert.DoesNotContain(ScreensTests.Get<List<string>>(panel, "imageNodes"), f => f.EndsWith($"{Good - 1}.bmp"));
+                tree.SelectedNode = tree.Nodes[Good - 1].Nodes[0];
+                Assert.False(ScreensTests.Get<Dictionary<int, List<SiteTempResult>>>(panel, "siteTempResults")[Good - 1][0].sitePassed);
                 ScreensTests.Press(panel, "bnSecondTrain_Click");
 
                 Assert.All(ScreensTests.Get<List<List<string>>>(panel, "siteNodes"), s => Assert.Single(s));
                 Assert.True(File.Exists(VamFile(1)));
+                panel.Close();
             }
             finally
             {

@@ -313,7 +313,7 @@ namespace SenseAlgorithmFSI.Tests
         }
 
         /// <summary>Runs the steps in turn from a timer of the message loops the handler opens (dialogs, modal forms, drawing); a step returns true when done.</summary>
-        static IDisposable Steps(params Func<bool>[] steps)
+        internal static IDisposable Steps(params Func<bool>[] steps)
         {
             int i = 0;
             var t = new System.Windows.Forms.Timer { Interval = 50 };
