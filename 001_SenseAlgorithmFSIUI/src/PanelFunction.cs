@@ -360,7 +360,7 @@ namespace Sense.Algorithm.FSI.UI
             try
             {
                 AppLog.Info("getresult 图片： " + result.ImgIndex.ToString());
-                procNum++;
+                lock (locker) procNum++;
             }
             catch (Exception ex)
             {
