@@ -186,6 +186,7 @@ namespace Sense.Algorithm.FSI.UI
                     AppUtil.ShowErrorBox("ModelPanel页面传入料型：" + productID + "和配置文件中料型名:" + CurrProduct.id + "不一致");
                 }
                 CurPos = (int)pos;
+                CurDieType = dieIndex;
 
                 // The path is Base/product/Die_N/PosM/Image.bmp. The site folder is 1-based, so
                 // CurPos 0 reads Pos1.
@@ -556,7 +557,7 @@ namespace Sense.Algorithm.FSI.UI
                 if (posInfo == null)
                 {
                     posInfo = new PositionInfo();
-                    posInfo.id = CurDieType;
+                    posInfo.id = CurPos + 1;
                     if (CurrProduct.DiePositions.Count <= CurDieType)
                     {
                         CurrProduct.DiePositions.Add(new List<PositionInfo>() { posInfo});
@@ -1301,7 +1302,7 @@ namespace Sense.Algorithm.FSI.UI
                 {
                     foreach (MatchCenter point in result.centers)
                     {
-                        if (point.Score > CurrProduct.GetPos(CurPos + 1,0).FineMatchs.MinScore / 100.0)
+                        if (point.Score > CurrProduct.GetPos(CurPos + 1,CurDieType).FineMatchs.MinScore / 100.0)
                         {
                             HXLDCont shape = match.hShapes[CurDieType][CurPos].GetShapeModelContours(1);
                             //匹配上，显示匹配区域

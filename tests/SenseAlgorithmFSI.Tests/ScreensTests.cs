@@ -262,6 +262,28 @@ namespace SenseAlgorithmFSI.Tests
             }
         }
 
+        /// <summary>PanelModelSet opened on the second die (fresh copy of the shipped data) shows that die's image and settings,
+        /// and 自检 keeps the matches by that die's minimum score.</summary>
+        [OpenCvFact]
+        public void ModelSet_OnTheSecondDie_ShowsItsSettings_AndSelfChecksByItsMinScore()
+        {
+            ShippedCopy();
+            var product = AppCfg.Instance.Cfg.GetProduct(LedType);
+            product.DieNum = 2;
+            product.GetPos(1).FineMatchs.MinScore = 100;                                              // die 0's would keep no match
+            product.DiePositions.Add(new List<PositionInfo> { new PositionInfo { id = 1, FineMatchs = { AngleStart = -5, AngleEnd = 10, MinScore = 50 } } });
+            string pos = Directory.CreateDirectory(Path.Combine(AppCfg.BasePath, LedType, "Die_1", "Pos1")).FullName;
+            HImage image = TestProduct.SiteImage(0, (36, 36));
+            image.WriteImage("bmp", 0, Path.Combine(pos, "Image.bmp"));
+            image.CreateShapeModel("auto", new HTuple(-5).TupleRad(), new HTuple(10).TupleRad(), "auto", "auto", "use_polarity", "auto", "auto")
+                .WriteShapeModel(Path.Combine(pos, "model.shm"));
+            AppStatus.Instance.MatchTool.Dispose();                                                    // the screen loads the product itself
+            var screen = new PanelModelSet(LedType, Pos.Pattern, 1);
+            Assert.Same(product.GetPos(1, 1).FineMatchs, Get<PropertyGrid>(screen, "proGrid2").SelectedObject);
+            Press(screen, "bnCheck_Click");
+            Assert.Equal(2, Get<System.Collections.IList>(Get<FormSuperRender>(screen, "_HWin"), "overlays").Count);   // site box and model contours
+        }
+
         static string TempDir() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
 
         /// <summary>A new RootDir holding the shipped configuration only (removed after the test); returns the folder.</summary>
