@@ -304,7 +304,7 @@ namespace Sense.Algorithm.FSI.UI
         /// <returns></returns>
         public bool InitProduct(out string errMsg, bool bDispose = false)
         {
-            bool bRet = false;
+            bool bRet = true;
 
             errMsg = "";
             if (CurrProduct == null)
@@ -316,8 +316,7 @@ namespace Sense.Algorithm.FSI.UI
             // entry count. For example, 5 entries give siteNum = 4.
             siteNum = CurrProduct.DiePositions[CurDieType].Count - 1;//Region的类别包括0类，位置数要-1
             // The tool is only re-initialised when it was last set up for a different material.
-            // Otherwise the existing setup is reused and bRet stays false until it is forced to
-            // true below.
+            // Otherwise the existing setup is reused and bRet stays true.
             if (inspectTool.ledType != materialID)
             {
                 bRet = inspectTool.Init(materialID, siteNum, out errMsg);
@@ -334,7 +333,6 @@ namespace Sense.Algorithm.FSI.UI
             if (cbDie.Items.Count > 0)
                 cbDie.SelectedIndex = 0;
             cbDie.SelectedIndexChanged += CbDie_SelectedIndexChanged;
-            bRet = true;
             return bRet;
         }
         private void InitRegion()
@@ -641,7 +639,7 @@ namespace Sense.Algorithm.FSI.UI
                 AppUtil.ShowErrorBox("siteIndex错误！");
                 return;
             }
-            if (IsProcData)
+            if (IsProcData && DieProcData != null)
             {
                 // In simulate mode the image comes from the site list entry at the combo box
                 // position, not from the file list. That entry's HalconImage may still be null if
@@ -757,7 +755,7 @@ namespace Sense.Algorithm.FSI.UI
                                         LeftTopPixelX = (ushort)(procModel.CenterX-CurrProduct.DiePositions[0][(int)procModel.SiteIndex].SiteWidth),
                                         LeftTopPixelY = (ushort)(procModel.CenterY - CurrProduct.DiePositions[0][(int)procModel.SiteIndex].SiteHeight),
                                         PixelWidth =(ushort)( CurrProduct.DiePositions[0][(int)procModel.SiteIndex].SiteWidth*2),
-                                        PixelHeight =(ushort)( procModel.CenterY - CurrProduct.DiePositions[0][(int)procModel.SiteIndex].SiteHeight*2),
+                                        PixelHeight =(ushort)( CurrProduct.DiePositions[0][(int)procModel.SiteIndex].SiteHeight*2),
                                         NeedleType = NeedleMarks.NeedleAndInspect  }};
 
                                         // The same one-below conversion from SiteIndex to a

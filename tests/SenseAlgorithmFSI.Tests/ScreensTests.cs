@@ -35,7 +35,8 @@ namespace SenseAlgorithmFSI.Tests
             if (copy != null) Directory.Delete(copy, true);
         }
 
-        /// <summary>The shipped product has no taught templates yet: PanelModelSet reports its missing Image.bmp in boxes.</summary>
+        /// <summary>The shipped product has no taught templates yet: PanelModelSet reports its missing Image.bmp in boxes, and
+        /// PanelParamSet's InitProduct reports that its inspection tool cannot start.</summary>
         [OpenCvFact]
         public void EachPanel_OpensOnTheShippedProduct()
         {
@@ -46,7 +47,9 @@ namespace SenseAlgorithmFSI.Tests
             var modelSet = new PanelModelSet(LedType);
             modelSet.InitProduct();
             var train = new PanelTrainGolden(0, LedType);
-            foreach (Control panel in new Control[] { new PanelFunction(LedType), new PanelParamSet(LedType), modelSet, regionSet, definition, train })
+            var param = new PanelParamSet(LedType, new InspectDefectPro());
+            Assert.False(param.InitProduct(out string err), err);
+            foreach (Control panel in new Control[] { new PanelFunction(LedType), param, modelSet, regionSet, definition, train })
             {
                 var form = panel as Form ?? new Form { Size = new Size(1600, 1000), Controls = { panel } };
                 panel.Dock = DockStyle.Fill;
@@ -132,6 +135,8 @@ namespace SenseAlgorithmFSI.Tests
                 string[] got = null;
                 int listed = -1;
                 var until = DateTime.Now.AddSeconds(60);
+                Get<RadioButton>(param, "rbSimulate").Checked = true;              // 仿真 chosen before any site data: 当前 has nothing to inspect
+                Press(param, "bnCurr_Click");
                 using (Steps(Pick(dir), () => param.DieProcData?.SiteProcs.All(p => p.ImageResult != null) == true || DateTime.Now > until, () =>
                 {
                     got = param.DieProcData.SiteProcs.Select(p => $"{p.SiteIndex}:{p.SiteResult?.DefectNGResults.Count}").ToArray();
