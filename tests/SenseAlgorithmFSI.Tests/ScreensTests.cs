@@ -35,7 +35,8 @@ namespace SenseAlgorithmFSI.Tests
             if (copy != null) Directory.Delete(copy, true);
         }
 
-        /// <summary>The shipped product has no taught templates yet: PanelModelSet reports its missing Image.bmp in boxes.</summary>
+        /// <summary>The shipped product has no taught templates yet: PanelModelSet reports its missing Image.bmp in boxes, and
+        /// PanelParamSet's InitProduct reports that its inspection tool cannot start.</summary>
         [OpenCvFact]
         public void EachPanel_OpensOnTheShippedProduct()
         {
@@ -46,7 +47,9 @@ namespace SenseAlgorithmFSI.Tests
             var modelSet = new PanelModelSet(LedType);
             modelSet.InitProduct();
             var train = new PanelTrainGolden(0, LedType);
-            foreach (Control panel in new Control[] { new PanelFunction(LedType), new PanelParamSet(LedType), modelSet, regionSet, definition, train })
+            var param = new PanelParamSet(LedType, new InspectDefectPro());
+            Assert.False(param.InitProduct(out string err), err);
+            foreach (Control panel in new Control[] { new PanelFunction(LedType), param, modelSet, regionSet, definition, train })
             {
                 var form = panel as Form ?? new Form { Size = new Size(1600, 1000), Controls = { panel } };
                 panel.Dock = DockStyle.Fill;
@@ -154,6 +157,8 @@ namespace SenseAlgorithmFSI.Tests
                 HImage[] images = null;
                 int listed = -1;
                 var until = DateTime.Now.AddSeconds(60);
+                Get<RadioButton>(param, "rbSimulate").Checked = true;              // 仿真 chosen before any site data: 当前 has nothing to inspect
+                Press(param, "bnCurr_Click");
                 using (Steps(Pick(dir), () => param.DieProcData?.SiteProcs.All(p => p.ImageResult != null) == true || DateTime.Now > until, () =>
                 {
                     got = param.DieProcData.SiteProcs.Select(p => $"{p.SiteIndex}:{p.SiteResult?.DefectNGResults.Count}").ToArray();
@@ -335,6 +340,28 @@ namespace SenseAlgorithmFSI.Tests
                     Assert.InRange(double.Parse(found.Groups[2].Value), 390, 410);
                 }
             }
+        }
+
+        /// <summary>PanelModelSet opened on the second die (fresh copy of the shipped data) shows that die's image and settings,
+        /// and 自检 keeps the matches by that die's minimum score.</summary>
+        [OpenCvFact]
+        public void ModelSet_OnTheSecondDie_ShowsItsSettings_AndSelfChecksByItsMinScore()
+        {
+            ShippedCopy();
+            var product = AppCfg.Instance.Cfg.GetProduct(LedType);
+            product.DieNum = 2;
+            product.GetPos(1).FineMatchs.MinScore = 100;                                              // die 0's would keep no match
+            product.DiePositions.Add(new List<PositionInfo> { new PositionInfo { id = 1, FineMatchs = { AngleStart = -5, AngleEnd = 10, MinScore = 50 } } });
+            string pos = Directory.CreateDirectory(Path.Combine(AppCfg.BasePath, LedType, "Die_1", "Pos1")).FullName;
+            HImage image = TestProduct.SiteImage(0, (36, 36));
+            image.WriteImage("bmp", 0, Path.Combine(pos, "Image.bmp"));
+            image.CreateShapeModel("auto", new HTuple(-5).TupleRad(), new HTuple(10).TupleRad(), "auto", "auto", "use_polarity", "auto", "auto")
+                .WriteShapeModel(Path.Combine(pos, "model.shm"));
+            AppStatus.Instance.MatchTool.Dispose();                                                    // the screen loads the product itself
+            var screen = new PanelModelSet(LedType, Pos.Pattern, 1);
+            Assert.Same(product.GetPos(1, 1).FineMatchs, Get<PropertyGrid>(screen, "proGrid2").SelectedObject);
+            Press(screen, "bnCheck_Click");
+            Assert.Equal(2, Get<System.Collections.IList>(Get<FormSuperRender>(screen, "_HWin"), "overlays").Count);   // site box and model contours
         }
 
         static string TempDir() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
