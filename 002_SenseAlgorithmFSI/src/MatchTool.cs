@@ -125,8 +125,8 @@ namespace Sense.Algorithm.FSI
 
                 curProduct = AppCfg.Instance.Cfg.GetProduct(product);
                 string shapeModelPath = Path.Combine(AppCfg.BasePath, product);
-                // An unknown product leaves the loaded models and isInit unchanged, yet the method
-                // still returns true.
+                // An unknown product leaves the loaded models in place but clears isInit, so
+                // matching refuses to run and the method returns false.
                 if (curProduct != null)
                 {
                     if (hShapes != null)
@@ -230,8 +230,12 @@ namespace Sense.Algorithm.FSI
 
                     isInit = true;
                 }
+                else
+                {
+                    isInit = false;
+                }
 
-                ret = true;
+                ret = isInit;
             }
             catch (Exception ex)
             {
@@ -242,7 +246,8 @@ namespace Sense.Algorithm.FSI
             {
                 Logger.LogInfo("Thread " + thread + "MatchTool Init end");
                 isIniting = false;
-                _rwlock.ReleaseWriterLock();
+                if (_rwlock.IsWriterLockHeld)
+                    _rwlock.ReleaseWriterLock();
             }
             return ret;
         }
@@ -381,7 +386,8 @@ namespace Sense.Algorithm.FSI
             {
                 
                 Console.WriteLine($"匹配耗时:{ret.SearchTime}");
-                _rwlock.ReleaseReaderLock();
+                if (_rwlock.IsReaderLockHeld)
+                    _rwlock.ReleaseReaderLock();
             }
 
             return ret;

@@ -108,6 +108,27 @@ namespace SenseAlgorithmFSI.Tests
         }
 
         [OpenCvFact]
+        public void UnknownProductOrLockHeldElsewhere_InitAndMatchReportFailure()
+        {
+            MatchTool tool = ShapeProduct();
+            var rwlock = (ReaderWriterLock)typeof(MatchTool).GetField("_rwlock", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tool);
+            T WhileHeld<T>(bool writer, Func<T> call)
+            {
+                using (var held = new ManualResetEventSlim()) using (var done = new ManualResetEventSlim())
+                {
+                    var t = new Thread(() => { if (writer) rwlock.AcquireWriterLock(-1); else rwlock.AcquireReaderLock(-1); held.Set(); done.Wait(); rwlock.ReleaseLock(); });
+                    t.Start(); held.Wait();
+                    try { return call(); } finally { done.Set(); t.Join(); }
+                }
+            }
+
+            Assert.False(WhileHeld(false, () => tool.InitProduct("P1")));
+            Assert.Equal(3, WhileHeld(true, () => tool.FindShapeModelHimage(new HImage("byte", 64, 64), Pos.Pattern, true)).ErrCode);
+            Assert.False(tool.InitProduct("P2"));
+            Assert.Equal(1, tool.FindShapeModelHimage(new HImage("byte", 64, 64), Pos.Pattern, true).ErrCode);
+        }
+
+        [OpenCvFact]
         public void FindShapeModel_PatternAbsent_GivesNoMatch()
         {
             MatchTool tool = ShapeProduct();
