@@ -63,6 +63,8 @@ namespace SenseAlgorithmFSI.Tests
             Assert.Equal("尺寸错误", mds[1].ErrMsg);
             Assert.Equal(40, mds[2].Data, 1.0);
             Assert.True(mds[2].Passed);
+            Assert.False(measure.Init("Q")); // no such product
+            Assert.False(measure.IsInited);
         }
 
         [OpenCvFact]
@@ -70,6 +72,7 @@ namespace SenseAlgorithmFSI.Tests
         {
             TeachProduct();
             var vm = new MeasureToolViewModel("P", 1) { CurrImage = Draw(R, C), CurrIndex = 2 };
+            vm.CurrIndex = -1; // the bound list cleared its selection
 
             vm.MeasureSingleCommand.Execute(null);
 

@@ -101,9 +101,13 @@ namespace Sense.Algorithm.FSI.Measure2d
                         ShapeModel = shapeModel
                     });
                 }
-                // If the product is not found, isInited and the loaded models are left as they
-                // were and true is returned.
                 isInited = result;
+            }
+            else
+            {
+                // An unknown product releases the earlier models and reports failure.
+                Dispose();
+                result = false;
             }
             return result;
         }

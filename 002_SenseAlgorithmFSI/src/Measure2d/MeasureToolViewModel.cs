@@ -54,9 +54,9 @@ namespace Sense.Algorithm.FSI.Measure2d
                 // The index is stored even when out of range; MeasureInfo then keeps its previous
                 // selection rather than being cleared.
                 this.SetProperty(ref this.currIndex, value);
-                // Guards against a missing point and an index past the end; a negative index is
-                // not rejected here.
-                if ((this.PointTools != null) && (this.PointTools.MeasureInfos.Count > currIndex))
+                // Guards against a missing point and an index outside the list (-1 when the
+                // selection is cleared).
+                if ((this.PointTools != null) && (currIndex >= 0) && (this.PointTools.MeasureInfos.Count > currIndex))
                 {
                     MeasureInfo = this.PointTools.MeasureInfos[currIndex];
                 }
