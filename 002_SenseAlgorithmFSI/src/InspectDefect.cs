@@ -87,9 +87,9 @@ namespace Sense.Algorithm.FSI
 
         public void Dispose()
         {
-            // The MatchTool disposed here may be the shared instance that Init took from
-            // AppStatus.
-            matchTool?.Dispose();
+            // The shared MatchTool that Init took from AppStatus stays loaded for its other users.
+            if (matchTool != Algorithm.FSI.UI.AppStatus.Instance.MatchTool)
+                matchTool?.Dispose();
             // 清理模板区域列表中的内存
             if (fullRegions != null)
             {
@@ -189,10 +189,10 @@ namespace Sense.Algorithm.FSI
                     this.sitesNum = sitesNum;
                     procCount = Environment.ProcessorCount;
                     // The shared MatchTool from AppStatus replaces the one made in the
-                    // constructor. It is initialized for this LED type only if it is neither
-                    // initialized nor being initialized.
+                    // constructor. It is (re)initialized for this LED type unless it is being
+                    // initialized.
                     matchTool = Algorithm.FSI.UI.AppStatus.Instance.MatchTool;
-                    if (!matchTool.isInit && !matchTool.isIniting)
+                    if (!matchTool.isIniting)
                     {
                         matchTool.InitProduct(this.ledType);
                     }

@@ -53,18 +53,10 @@ namespace SenseAlgorithmFSI.Tests
 
         public static string DieDir => Path.Combine(AppCfg.BasePath, Id, "Die_0");
 
-        /// <summary>Runs pending finalizers first: a finalized stream (MatchTypeThreads) disposes the shared AppStatus MatchTool.</summary>
-        public static void Settle()
-        {
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-        }
-
         /// <summary>Writes the model tree and the product configuration (no variation model yet) in root, else in a new RootDir.
         /// Up to 4 sites, 2 to a row of the die image.</summary>
         public static void Build(string id = Id, int sites = Sites, string root = null)
         {
-            Settle();
             AppCfg.RootDir = root ?? Path.Combine(Path.GetTempPath(), "fsi-" + Guid.NewGuid().ToString("N"));
             string dieDir = Path.Combine(AppCfg.BasePath, id, "Die_0");
             var positions = new List<PositionInfo> { new PositionInfo { id = 1 } };
@@ -149,7 +141,6 @@ namespace SenseAlgorithmFSI.Tests
 
         public InspectDefectTests(TrainedProduct product)
         {
-            TestProduct.Settle();
             AppCfg.RootDir = product.Root;
         }
         public void Dispose() => AppCfg.RootDir = oldRoot;
@@ -178,6 +169,7 @@ namespace SenseAlgorithmFSI.Tests
                 Assert.Equal(Math.Round(d.flawRegion.Width * 2.75, 2), d.flawRegion.RealWidth);
                 Assert.Equal(1, bad.SitesResults[0].LocationResult.NGType);
             }
+            Assert.True(Sense.Algorithm.FSI.UI.AppStatus.Instance.MatchTool.isInit); // the shared tool outlives the disposed one
         }
 
         [OpenCvFact]

@@ -183,7 +183,7 @@ namespace SenseAlgorithmFSI.Tests
             var until = DateTime.Now.AddSeconds(30);
             while (results.Count < 3 && DateTime.Now < until) Thread.Sleep(20);
             stream.Stop();
-            GC.SuppressFinalize(stream); // its finalizer would Stop again, disposing the shared AppStatus MatchTool other tests use
+            Assert.True(Sense.Algorithm.FSI.UI.AppStatus.Instance.MatchTool.isInit); // the shared tool outlives the stream
 
             Assert.Equal(3, results.Count);
             Assert.All(results, r => Assert.Equal(new[] { 0, 1, 1, 0 }, r.centers.Select(c => c.DieType)));
@@ -256,7 +256,7 @@ namespace SenseAlgorithmFSI.Tests
             var until = DateTime.Now.AddSeconds(30);
             while (results.Count < frames.Length && DateTime.Now < until) Thread.Sleep(20);
             stream.Stop();
-            GC.SuppressFinalize(stream);
+            Assert.True(Sense.Algorithm.FSI.UI.AppStatus.Instance.MatchTool.isInit);
 
             Assert.Equal(frames.Length, results.Count);
             foreach (var f in frames)

@@ -43,9 +43,9 @@ namespace Sense.Algorithm.FSI.MulThread
             stopFlag = false;
             HOperatorSet.SetSystem("temporary_mem_cache", "false");
             this.matchTool = AppStatus.Instance.MatchTool;
-            // Only initialises when the shared tool is neither ready nor already initialising;
-            // another caller's init is not awaited.
-            if (!matchTool.isInit && !matchTool.isIniting)
+            // The product's models are (re)loaded on every Start unless another caller is already
+            // initialising the shared tool; that init is not awaited.
+            if (!matchTool.isIniting)
             {
                 matchTool.InitProduct(product);
             }
@@ -63,8 +63,7 @@ namespace Sense.Algorithm.FSI.MulThread
                 TypeThreads.Add(thread);
             }
 
-            // If init failed, the built workers are discarded unstarted and the shared tool is
-            // disposed.
+            // If init failed, the built workers are discarded unstarted.
             if (!isSucc)
             {
                 //清理
@@ -96,8 +95,9 @@ namespace Sense.Algorithm.FSI.MulThread
                 TypeThreads.Clear();
                 TypeThreads = null;
             }
-            // Disposes the tool taken from AppStatus, which other users of that instance share.
-            matchTool?.Dispose();
+            // The tool taken from AppStatus is shared with its other users and stays loaded.
+            if (matchTool != AppStatus.Instance.MatchTool)
+                matchTool?.Dispose();
             GC.Collect();
             _isRunning = false;
         }

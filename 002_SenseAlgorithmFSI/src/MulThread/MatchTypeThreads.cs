@@ -34,7 +34,7 @@ namespace Sense.Algorithm.FSI.MulThread
         }
 
         /// <summary>
-        /// The finalizer calls Stop, which also disposes the shared MatchTool.
+        /// The finalizer calls Stop, which leaves the shared MatchTool to its other users.
         /// </summary>
         ~MatchTypeThreads()
         {
@@ -51,9 +51,10 @@ namespace Sense.Algorithm.FSI.MulThread
             HOperatorSet.SetSystem("temporary_mem_cache", "false");
             //使用共享缓冲区
             matchTool = UI.AppStatus.Instance.MatchTool;
-            // While another caller is still initialising, InitProduct is skipped and isInit is
-            // read as it stands, so Start can return false during that window.
-            if(!matchTool.isInit && !matchTool.isIniting)
+            // The product's models are (re)loaded on every Start. While another caller is still
+            // initialising, InitProduct is skipped and isInit is read as it stands, so Start can
+            // return false during that window.
+            if(!matchTool.isIniting)
             {
                 matchTool.InitProduct(product);
             }
@@ -107,9 +108,9 @@ namespace Sense.Algorithm.FSI.MulThread
                 TypeThreads = null;
             }
 
-            // This disposes the MatchTool taken from AppStatus, which every other user of that
-            // instance shares.
-            matchTool?.Dispose();
+            // The MatchTool taken from AppStatus is shared with its other users and stays loaded.
+            if (matchTool != UI.AppStatus.Instance.MatchTool)
+                matchTool?.Dispose();
              
             GC.Collect();
 

@@ -4,7 +4,7 @@ namespace Sense.Algorithm.FSI.UI
 {
     /// <summary>
     /// Process-wide holder of the shared tools. The MatchTool here is the instance MatchTypeThreads
-    /// workers use and dispose.
+    /// workers use; their Start reloads it and their Stop leaves it loaded.
     /// </summary>
     public class AppStatus
     {
