@@ -299,11 +299,11 @@ namespace Sense.Algorithm.FSI
                                     // variation model files. Every site gets a list of null
                                     // variation model slots, one per region, to be filled by
                                     // training.
-                                    dieDetectModeltemp = InitEmptyDieModel(this.sitesNum, out sMsg, out result, i);
+                                    dieDetectModeltemp = InitEmptyDieModel(this.sitesNum, out sMsg, out isSuccess2, i);
                                 }
                                 else
                                 {
-                                    dieDetectModeltemp = ReadDieModel(this.sitesNum, out sMsg, out result, i);
+                                    dieDetectModeltemp = ReadDieModel(this.sitesNum, out sMsg, out isSuccess2, i);
                                 }
                                 result = result & isSuccess2;
                                 if (!dieDetectModel.ContainsKey(i))

@@ -296,5 +296,29 @@ namespace SenseAlgorithmFSI.Tests
                 Assert.False(tool.IsInit);
             }
         }
+
+        [OpenCvFact]
+        public void Init_AnEarlierDieFailsToLoad_FailsThoughTheLastDieLoads()
+        {
+            TestProduct.Build("TWO-DIES");
+            TestProduct.Train(id: "TWO-DIES");
+            string die0 = Path.Combine(AppCfg.BasePath, "TWO-DIES", "Die_0");
+            foreach (string f in Directory.GetFiles(die0, "*", SearchOption.AllDirectories))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(f.Replace("Die_0", "Die_1")));
+                File.Copy(f, f.Replace("Die_0", "Die_1"));
+            }
+            ProductInfo p = AppCfg.Instance.Cfg.GetProduct("TWO-DIES");
+            p.DieNum = 2;
+            p.DiePositions.Add(p.DiePositions[0]);
+            p.DieRegionInfos.Add(p.DieRegionInfos[0]);
+            File.Delete(Path.Combine(die0, "model.bmp"));
+
+            using (var tool = new InspectDefect())
+            {
+                Assert.False(tool.Init("TWO-DIES", TestProduct.Sites, out _));
+                Assert.False(tool.IsInit);
+            }
+        }
     }
 }
