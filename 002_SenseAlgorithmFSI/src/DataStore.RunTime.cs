@@ -57,51 +57,56 @@ namespace Sense.Algorithm.FSI
             // dispose and refill it at the same time.
             mutex.WaitOne();
             bool res = false;
-            LedType = ledType;
-            if (CurrProduct != null)
+            try
             {
-                if (Regions != null)
+                LedType = ledType;
+                if (CurrProduct != null)
                 {
-                    // HRegion holds HALCON memory, so each mask is disposed before the lists are
-                    // dropped.
-                    foreach (int dieIndex in Regions.Keys)
+                    if (Regions != null)
                     {
-                        //遍历清空每颗lite下 节点区域对象
-                        foreach (HRegion region in Regions[dieIndex])
-                            region?.Dispose();
-                        Regions[dieIndex].Clear();
-                    }
-                    Regions.Clear();
-                }
-                Regions = new Dictionary<int, List<HRegion>>();
-
-                for (int i = 0; i < CurrProduct.DieNum; i++)
-                {
-                    List<HRegion> dieRegions = new List<HRegion>();
-                    for (int j = 0; j < CurrProduct.DieRegionInfos[i].Count; j++)
-                    {
-                        var item = CurrProduct.DieRegionInfos[i][j];
-                        HRegion region = null;
-                        // For example, die 0 and ID 5 give BasePath/ledType/Die_0/region_5.tif.
-                        string path = System.IO.Path.Combine(AppCfg.BasePath, ledType, $"Die_{i}");
-                        string filename = $"region_{item.ID}.tif";
-                        if (System.IO.File.Exists(System.IO.Path.Combine(path, filename)))
+                        // HRegion holds HALCON memory, so each mask is disposed before the lists are
+                        // dropped.
+                        foreach (int dieIndex in Regions.Keys)
                         {
-                            region = new HRegion();
-                            region.ReadRegion(System.IO.Path.Combine(path, filename));
+                            //遍历清空每颗lite下 节点区域对象
+                            foreach (HRegion region in Regions[dieIndex])
+                                region?.Dispose();
+                            Regions[dieIndex].Clear();
                         }
-                        else AppLog.Error($"Die_{i},{filename}不存在，将添加一个null区域占位!");
-
-                        // A null entry is kept for a missing file, so list index j still matches
-                        // DieRegionInfos[i][j]. CalRegion skips those nulls.
-                        dieRegions.Add(region);
+                        Regions.Clear();
                     }
-                    Regions.Add(i, dieRegions);
-                }
-                res = true;
-            }
+                    Regions = new Dictionary<int, List<HRegion>>();
 
-            mutex.ReleaseMutex();
+                    for (int i = 0; i < CurrProduct.DieNum; i++)
+                    {
+                        List<HRegion> dieRegions = new List<HRegion>();
+                        for (int j = 0; j < CurrProduct.DieRegionInfos[i].Count; j++)
+                        {
+                            var item = CurrProduct.DieRegionInfos[i][j];
+                            HRegion region = null;
+                            // For example, die 0 and ID 5 give BasePath/ledType/Die_0/region_5.tif.
+                            string path = System.IO.Path.Combine(AppCfg.BasePath, ledType, $"Die_{i}");
+                            string filename = $"region_{item.ID}.tif";
+                            if (System.IO.File.Exists(System.IO.Path.Combine(path, filename)))
+                            {
+                                region = new HRegion();
+                                region.ReadRegion(System.IO.Path.Combine(path, filename));
+                            }
+                            else AppLog.Error($"Die_{i},{filename}不存在，将添加一个null区域占位!");
+
+                            // A null entry is kept for a missing file, so list index j still matches
+                            // DieRegionInfos[i][j]. CalRegion skips those nulls.
+                            dieRegions.Add(region);
+                        }
+                        Regions.Add(i, dieRegions);
+                    }
+                    res = true;
+                }
+            }
+            finally
+            {
+                mutex.ReleaseMutex();
+            }
             return res;
         }
         /// <summary>

@@ -294,7 +294,11 @@ namespace SenseAlgorithmFSI.Tests
                 Assert.False(tool.Init(TestProduct.Id, TestProduct.Sites, out string msg));
                 Assert.Equal("完整Die图片不存在", msg);
                 Assert.False(tool.IsInit);
+                File.WriteAllText(Path.Combine(TestProduct.DieDir, "region_0.tif"), "not a mask");
+                Assert.False(tool.Init(TestProduct.Id, TestProduct.Sites, out _));
             }
+            File.Delete(Path.Combine(TestProduct.DieDir, "region_0.tif"));
+            Assert.True(Task.Run(() => RegionSegment.Init(TestProduct.Id)).Wait(10000)); // from another thread
         }
 
         [OpenCvFact]
