@@ -87,9 +87,9 @@ namespace Sense.Algorithm.FSI
 
         public void Dispose()
         {
-            // The MatchTool disposed here may be the shared instance that Init took from
-            // AppStatus.
-            matchTool?.Dispose();
+            // The shared MatchTool that Init took from AppStatus stays loaded for its other users.
+            if (matchTool != Algorithm.FSI.UI.AppStatus.Instance.MatchTool)
+                matchTool?.Dispose();
             // 清理模板区域列表中的内存
             if (fullRegions != null)
             {
@@ -189,10 +189,10 @@ namespace Sense.Algorithm.FSI
                     this.sitesNum = sitesNum;
                     procCount = Environment.ProcessorCount;
                     // The shared MatchTool from AppStatus replaces the one made in the
-                    // constructor. It is initialized for this LED type only if it is neither
-                    // initialized nor being initialized.
+                    // constructor. It is (re)initialized for this LED type unless it is being
+                    // initialized.
                     matchTool = Algorithm.FSI.UI.AppStatus.Instance.MatchTool;
-                    if (!matchTool.isInit && !matchTool.isIniting)
+                    if (!matchTool.isIniting)
                     {
                         matchTool.InitProduct(this.ledType);
                     }
@@ -299,11 +299,11 @@ namespace Sense.Algorithm.FSI
                                     // variation model files. Every site gets a list of null
                                     // variation model slots, one per region, to be filled by
                                     // training.
-                                    dieDetectModeltemp = InitEmptyDieModel(this.sitesNum, out sMsg, out result, i);
+                                    dieDetectModeltemp = InitEmptyDieModel(this.sitesNum, out sMsg, out isSuccess2, i);
                                 }
                                 else
                                 {
-                                    dieDetectModeltemp = ReadDieModel(this.sitesNum, out sMsg, out result, i);
+                                    dieDetectModeltemp = ReadDieModel(this.sitesNum, out sMsg, out isSuccess2, i);
                                 }
                                 result = result & isSuccess2;
                                 if (!dieDetectModel.ContainsKey(i))

@@ -53,18 +53,10 @@ namespace SenseAlgorithmFSI.Tests
 
         public static string DieDir => Path.Combine(AppCfg.BasePath, Id, "Die_0");
 
-        /// <summary>Runs pending finalizers first: a finalized stream (MatchTypeThreads) disposes the shared AppStatus MatchTool.</summary>
-        public static void Settle()
-        {
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-        }
-
         /// <summary>Writes the model tree and the product configuration (no variation model yet) in root, else in a new RootDir.
         /// Up to 4 sites, 2 to a row of the die image.</summary>
         public static void Build(string id = Id, int sites = Sites, string root = null)
         {
-            Settle();
             AppCfg.RootDir = root ?? Path.Combine(Path.GetTempPath(), "fsi-" + Guid.NewGuid().ToString("N"));
             string dieDir = Path.Combine(AppCfg.BasePath, id, "Die_0");
             var positions = new List<PositionInfo> { new PositionInfo { id = 1 } };
@@ -149,7 +141,6 @@ namespace SenseAlgorithmFSI.Tests
 
         public InspectDefectTests(TrainedProduct product)
         {
-            TestProduct.Settle();
             AppCfg.RootDir = product.Root;
         }
         public void Dispose() => AppCfg.RootDir = oldRoot;
@@ -178,6 +169,7 @@ namespace SenseAlgorithmFSI.Tests
                 Assert.Equal(Math.Round(d.flawRegion.Width * 2.75, 2), d.flawRegion.RealWidth);
                 Assert.Equal(1, bad.SitesResults[0].LocationResult.NGType);
             }
+            Assert.True(Sense.Algorithm.FSI.UI.AppStatus.Instance.MatchTool.isInit); // the shared tool outlives the disposed one
         }
 
         [OpenCvFact]
@@ -301,6 +293,34 @@ namespace SenseAlgorithmFSI.Tests
             {
                 Assert.False(tool.Init(TestProduct.Id, TestProduct.Sites, out string msg));
                 Assert.Equal("完整Die图片不存在", msg);
+                Assert.False(tool.IsInit);
+                File.WriteAllText(Path.Combine(TestProduct.DieDir, "region_0.tif"), "not a mask");
+                Assert.False(tool.Init(TestProduct.Id, TestProduct.Sites, out _));
+            }
+            File.Delete(Path.Combine(TestProduct.DieDir, "region_0.tif"));
+            Assert.True(Task.Run(() => RegionSegment.Init(TestProduct.Id)).Wait(10000)); // from another thread
+        }
+
+        [OpenCvFact]
+        public void Init_AnEarlierDieFailsToLoad_FailsThoughTheLastDieLoads()
+        {
+            TestProduct.Build("TWO-DIES");
+            TestProduct.Train(id: "TWO-DIES");
+            string die0 = Path.Combine(AppCfg.BasePath, "TWO-DIES", "Die_0");
+            foreach (string f in Directory.GetFiles(die0, "*", SearchOption.AllDirectories))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(f.Replace("Die_0", "Die_1")));
+                File.Copy(f, f.Replace("Die_0", "Die_1"));
+            }
+            ProductInfo p = AppCfg.Instance.Cfg.GetProduct("TWO-DIES");
+            p.DieNum = 2;
+            p.DiePositions.Add(p.DiePositions[0]);
+            p.DieRegionInfos.Add(p.DieRegionInfos[0]);
+            File.Delete(Path.Combine(die0, "model.bmp"));
+
+            using (var tool = new InspectDefect())
+            {
+                Assert.False(tool.Init("TWO-DIES", TestProduct.Sites, out _));
                 Assert.False(tool.IsInit);
             }
         }

@@ -108,6 +108,27 @@ namespace SenseAlgorithmFSI.Tests
         }
 
         [OpenCvFact]
+        public void UnknownProductOrLockHeldElsewhere_InitAndMatchReportFailure()
+        {
+            MatchTool tool = ShapeProduct();
+            var rwlock = (ReaderWriterLock)typeof(MatchTool).GetField("_rwlock", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tool);
+            T WhileHeld<T>(bool writer, Func<T> call)
+            {
+                using (var held = new ManualResetEventSlim()) using (var done = new ManualResetEventSlim())
+                {
+                    var t = new Thread(() => { if (writer) rwlock.AcquireWriterLock(-1); else rwlock.AcquireReaderLock(-1); held.Set(); done.Wait(); rwlock.ReleaseLock(); });
+                    t.Start(); held.Wait();
+                    try { return call(); } finally { done.Set(); t.Join(); }
+                }
+            }
+
+            Assert.False(WhileHeld(false, () => tool.InitProduct("P1")));
+            Assert.Equal(3, WhileHeld(true, () => tool.FindShapeModelHimage(new HImage("byte", 64, 64), Pos.Pattern, true)).ErrCode);
+            Assert.False(tool.InitProduct("P2"));
+            Assert.Equal(1, tool.FindShapeModelHimage(new HImage("byte", 64, 64), Pos.Pattern, true).ErrCode);
+        }
+
+        [OpenCvFact]
         public void FindShapeModel_PatternAbsent_GivesNoMatch()
         {
             MatchTool tool = ShapeProduct();
@@ -162,7 +183,7 @@ namespace SenseAlgorithmFSI.Tests
             var until = DateTime.Now.AddSeconds(30);
             while (results.Count < 3 && DateTime.Now < until) Thread.Sleep(20);
             stream.Stop();
-            GC.SuppressFinalize(stream); // its finalizer would Stop again, disposing the shared AppStatus MatchTool other tests use
+            Assert.True(Sense.Algorithm.FSI.UI.AppStatus.Instance.MatchTool.isInit); // the shared tool outlives the stream
 
             Assert.Equal(3, results.Count);
             Assert.All(results, r => Assert.Equal(new[] { 0, 1, 1, 0 }, r.centers.Select(c => c.DieType)));
@@ -235,7 +256,7 @@ namespace SenseAlgorithmFSI.Tests
             var until = DateTime.Now.AddSeconds(30);
             while (results.Count < frames.Length && DateTime.Now < until) Thread.Sleep(20);
             stream.Stop();
-            GC.SuppressFinalize(stream);
+            Assert.True(Sense.Algorithm.FSI.UI.AppStatus.Instance.MatchTool.isInit);
 
             Assert.Equal(frames.Length, results.Count);
             foreach (var f in frames)
