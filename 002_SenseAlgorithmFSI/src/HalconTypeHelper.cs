@@ -274,7 +274,7 @@ public class HalconTypeHelper
         try
         {
             hObj.GenEmptyObj();
-            hTuple = HMisc.ListFiles(imagesFile, "files");
+            hTuple = HMisc.ListFiles(imagesFile, "files").TupleRegexpSelect(new HTuple(@"\.(bmp|jpg|jpeg|png|tif|tiff)$", "ignore_case"));
             HOperatorSet.ReadImage(out hObj, hTuple);
         }
         catch (Exception e)

@@ -34,6 +34,7 @@ namespace SenseAlgorithmFSI.Tests
             var mats = new[] { 60, 200 }.Select(v => new Mat(30, 40, MatType.CV_8UC1, Scalar.All(v))).ToList();
             Cv2.Circle(mats[1], new Point(20, 15), 8, Scalar.All(10), -1);
             for (int i = 0; i < mats.Count; i++) Cv2.ImWrite(Path.Combine(dir, "img" + i + ".bmp"), mats[i]);
+            File.WriteAllText(Path.Combine(dir, "notes.txt"), "not an image");
 
             List<byte[]> bytes = HalconTypeHelper.ImagesFile2ListBytes(dir);
             HImage[] images = HalconTypeHelper.ImagesFile2HImages(dir);
