@@ -97,5 +97,26 @@ namespace SenseAlgorithmFSI.Tests
             Assert.Equal("单行拼接失败!", sp.SpliceErrorMessage);
             Assert.Null(sp.GetBytes(out _, out _));
         }
+
+        /// <summary>The older 3x3 splice: init with no templates yet builds them from the crop images; nine raw images reach the splice
+        /// (its pair table links no tile to the start tile 5, so the result stays empty) and other counts are refused, without an exception.</summary>
+        [OpenCvFact]
+        public void SpliceImage_InitBuildsTheTemplatesFromTheCropFolder_AndSplicesNineImages()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            SpliceImage.nineCropedImagesPath = Path.Combine(dir, "Crop");
+            SpliceImage.spliceModelPath = Path.Combine(dir, "Splice");
+            Directory.CreateDirectory(SpliceImage.nineCropedImagesPath);
+            using var m = new Mat(H, W, MatType.CV_8UC1, Scalar.All(30));
+            DrawBoxes(m, 40, 100, 150);
+            for (int i = 1; i <= 8; i++) Cv2.ImWrite(Path.Combine(SpliceImage.nineCropedImagesPath, i + ".bmp"), m); // the templates take tiles 2, 5 and 8
+            var splice = new SpliceImage();
+
+            Assert.True(splice.init("", out string info), info);
+            Assert.True(File.Exists(Path.Combine(SpliceImage.spliceModelPath, "1_2shape.shm")));
+            splice.SpliceNineImages(Enumerable.Range(0, 9).Select(_ => Tile(m, 0, 0)).ToArray());
+            Assert.Equal("", splice.SpliceNineImagesLocal(SpliceImage.nineCropedImagesPath, 0, 0)); // not nine images: nothing spliced
+            Assert.Equal(new byte[SpliceImage.dieWidth * SpliceImage.dieHeight], splice.SpliceNineImagesOnline(new List<byte[]> { new byte[0] }, 0, 0));
+        }
     }
 }

@@ -105,7 +105,7 @@ namespace Sense.ProcessImage
                 }
                 else
                 {
-                    HImage[] images = new HImage[1];
+                    HImage[] images = new HImage[0];
                     spliceModelParms = CreateSpliceModels(images);
                     info = $"图像拼接初始化：创建：读取 SpliceModel";
                     Console.WriteLine(info);
@@ -663,7 +663,8 @@ namespace Sense.ProcessImage
             HImage[] spliceInputImages = new HImage[dieRawImages.Length];
             try
             {
-                spliceInputImages = new HImage[dieRawImages.Length];
+                for (int i = 0; i < dieRawImages.Length; i++)
+                    spliceInputImages[i] = dieRawImages[i].CropRectangle1(cropEdgeRow, cropEdgeCol, imageHeight - cropEdgeRow, imageWidth - cropEdgeCol);
                 nineImages = SpliceImages(spliceInputImages);
                 // Cropping from pixel 1 gives 5530 x 5210, the die size plus 10 px of margin.
                 fullDieImage = nineImages.CropRectangle1(1, 1, cropDieHeight, cropDieWidth);
@@ -740,7 +741,7 @@ namespace Sense.ProcessImage
             {
                 fullDieImage.Dispose();
                 for (int i = 0; i < nineImages.Length; i++)
-                    nineImages[i].Dispose();
+                    nineImages[i]?.Dispose();
             }
             return path;
         }
@@ -783,7 +784,7 @@ namespace Sense.ProcessImage
             {
                 fullDieImage.Dispose();
                 for (int i = 0; i < nineImages.Length; i++)
-                    nineImages[i].Dispose();
+                    nineImages[i]?.Dispose();
             }
             return resultData;
         }
