@@ -19,15 +19,17 @@ namespace SenseAlgorithmFSI.Tests
             return HalconTypeHelper.Bytes2HImage(b, TW, TH);
         }
 
-        /// <summary>Splices the four tiles at rows 0/280 and columns 0/400 (200 columns and 140 rows overlap) and waits for the job.</summary>
-        static SpliceImagePlus Splice(Mat m)
+        /// <summary>Starts splicing the four tiles at rows 0/280 and columns 0/400 (200 columns and 140 rows overlap).</summary>
+        static SpliceImagePlus Start(Mat m, out string err)
         {
             var sp = SpliceImagePlus.Instance;
             sp.ModelSizeWidth = 180;
             sp.ModelSizeHeight = 120;
-            Assert.False(sp.SpliceImages(new[] { Tile(m, 0, 0), Tile(m, 0, 400), Tile(m, 280, 0), Tile(m, 280, 400) }, 2, 2, out string err)); // the job runs on its own threads
-            return Wait(sp, err);
+            Assert.False(sp.SpliceImages(new[] { Tile(m, 0, 0), Tile(m, 0, 400), Tile(m, 280, 0), Tile(m, 280, 400) }, 2, 2, out err)); // the job runs on its own threads
+            return sp;
         }
+
+        static SpliceImagePlus Splice(Mat m) => Wait(Start(m, out string err), err);
 
         static SpliceImagePlus Wait(SpliceImagePlus sp, string err)
         {
@@ -62,6 +64,11 @@ namespace SenseAlgorithmFSI.Tests
         {
             using var m = new Mat(H, W, MatType.CV_8UC1, Scalar.All(30));
             DrawBoxes(m, 150, 25, 60);
+            using var earlier = (m + Scalar.All(20)).ToMat();
+            SpliceImagePlus.Instance.RowNum = 3; // left by a job of three rows
+
+            var sp = Start(earlier, out _);
+            while (!sp.LineSpliceMgrs.All(l => l.SpliceDone)) Thread.Sleep(1); // the earlier job now joins its rows
 
             AssertSplicedInto(Splice(m), m);
         }
@@ -90,6 +97,7 @@ namespace SenseAlgorithmFSI.Tests
         public void SpliceImages_FailsWhenTheTilesHaveNothingToMatch()
         {
             using var m = new Mat(H, W, MatType.CV_8UC1, Scalar.All(90));
+            SpliceImagePlus.Instance.SpliceDone = SpliceImagePlus.Instance.SpliceSuccess = true; // as a job that succeeded leaves them
 
             var sp = Splice(m);
 

@@ -6,8 +6,8 @@ using System.Collections.Generic;
 namespace Sense.ProcessImage
 {
     /// <summary>
-    /// Singleton that runs one splice job at a time; a new SpliceImages call disposes the previous
-    /// job's row managers and result image.
+    /// Singleton that runs one splice job at a time; a new SpliceImages call waits for the previous
+    /// job's threads, then disposes its row managers and result image.
     /// </summary>
     public class SpliceImagePlus : IDisposable
     {
@@ -37,6 +37,7 @@ namespace Sense.ProcessImage
         public int RowNum { get; set; } = 0;
         public int ColNum { get; set; } = 0;
         public List<LineSpliceMgr> LineSpliceMgrs { get; set; } = new List<LineSpliceMgr>();
+        private List<System.Threading.Thread> SpliceThreads = new List<System.Threading.Thread>();
         /// <summary>
         /// Template region size handed to every LineSpliceMgr: width bounds the right strip for
         /// horizontal joins, height the bottom strip for vertical joins.
@@ -115,8 +116,9 @@ namespace Sense.ProcessImage
             ErrMsg = "";
             try
             {
-                // Clears the previous job's managers and image before starting so SpliceAll only
-                // sees this job's rows.
+                // Waits for the previous job's row and SpliceAll threads, then clears its managers
+                // and image before starting so SpliceAll only sees this job's rows.
+                SpliceThreads.ForEach(t => t.Join()); SpliceThreads.Clear();
                 Dispose();
                 this.RowNum = RowNum; SpliceDone = SpliceSuccess = false;
                 for (int i = 0; i < RowNum; i++)
@@ -143,12 +145,12 @@ namespace Sense.ProcessImage
                     // Each row is joined on its own thread; SpliceAll polls their SpliceDone flags
                     // instead of joining the threads.
                     System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(lineSpliceMgr.SpliceImage));
-                    thread.Start();
+                    thread.Start(); SpliceThreads.Add(thread);
                     LineSpliceMgrs.Add(lineSpliceMgr);
                 }
 
                 System.Threading.Thread threadSpliceAll = new System.Threading.Thread(new System.Threading.ThreadStart(this.SpliceAll));
-                threadSpliceAll.Start();
+                threadSpliceAll.Start(); SpliceThreads.Add(threadSpliceAll);
             }
             catch (Exception ex)
             {
