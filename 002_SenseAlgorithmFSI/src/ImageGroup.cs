@@ -30,15 +30,15 @@ namespace Sense.Algorithm.FSI
             int dieTypeIndex = 0;
             foreach (var dieFile in waferFiles)
             {
-                int dieX = Convert.ToInt32(dieFile.Split('_')[1]);
-                int dieY = Convert.ToInt32(dieFile.Split('_')[2]);
+                int dieX = Convert.ToInt32(Path.GetFileName(dieFile).Split('_')[1]);
+                int dieY = Convert.ToInt32(Path.GetFileName(dieFile).Split('_')[2]);
 
-                // Abs makes dies on either side of the zero die count by distance, so the pattern
-                // mirrors about the zero die instead of wrapping.
-                int dieTypeX = (Math.Abs(dieX - zeroDieX)) % dieTypeColNum;
-                int dieTypeY = (Math.Abs(dieY - zeroDieY)) % dieTypeRowNum;
+                // The offset from the zero die wraps into the pattern, also on its negative side,
+                // so the die types repeat every dieTypeColNum columns and dieTypeRowNum rows.
+                int dieTypeX = ((dieX - zeroDieX) % dieTypeColNum + dieTypeColNum) % dieTypeColNum;
+                int dieTypeY = ((dieY - zeroDieY) % dieTypeRowNum + dieTypeRowNum) % dieTypeRowNum;
                 // With the defaults (2 columns, 4 rows, zero die at X 24, Y 73), die X 27, Y 70
-                // gives |3| % 2 = 1 and |-3| % 4 = 3, so index 1 * 4 + 3 = 7. Indices run from 0
+                // gives 3 mod 2 = 1 and -3 mod 4 = 1, so index 1 * 4 + 1 = 5. Indices run from 0
                 // to dieTypeNum - 1.
                 dieTypeIndex = dieTypeX * dieTypeRowNum + dieTypeY;
                 groupFiles[dieTypeIndex].Add(dieFile);
@@ -55,7 +55,8 @@ namespace Sense.Algorithm.FSI
             List<string> selectedFiles = new List<string>();
 
             List<string> currentGroupFiles = groupsFiles[dieTypeIndex];
-            // Max and Min throw InvalidOperationException when this group has no files.
+            // A die type with no files (a small or partial wafer) selects nothing.
+            if (currentGroupFiles.Count == 0) return selectedFiles;
             List<int> allDiesXs = currentGroupFiles.Select(f => Convert.ToInt32(Path.GetFileName(f).Split('_')[1])).ToList();
             List<int> allDiesYs = currentGroupFiles.Select(f => Convert.ToInt32(Path.GetFileName(f).Split('_')[2])).ToList();
 

@@ -51,6 +51,15 @@ namespace SenseAlgorithmFSI.Tests
 
             Assert.Equal(new[] { "W_0_1_1.bmp" }, Directory.GetFiles(Path.Combine(dst, "0")).Select(Path.GetFileName));
             Assert.Equal(new[] { "W_1_1_1.bmp" }, Directory.GetFiles(Path.Combine(dst, "1")).Select(Path.GetFileName));
+
+            // a part wafer in a folder named with '_', die types repeating every 4 rows: the rows either side of the zero die are types 3 and 1, types 0 and 2 have no dies
+            string part = Path.Combine(NewDir(), "wafer_1"), to = NewDir();
+            Directory.CreateDirectory(part);
+            Touch(part, "W_0_1_1", "W_0_3_1");
+            new ImageGroup().CopyWafer(part, to, 1, dieTypeRowNum: 4, dieTypeColNum: 1, siteNum: 1, zeroDieX: 0, zeroDieY: 2);
+            Assert.Equal(new[] { "W_0_1_1.bmp" }, Directory.GetFiles(Path.Combine(to, "3")).Select(Path.GetFileName));
+            Assert.Equal(new[] { "W_0_3_1.bmp" }, Directory.GetFiles(Path.Combine(to, "1")).Select(Path.GetFileName));
+            Assert.Empty(Directory.GetFiles(Path.Combine(to, "0")));
         }
     }
 }
