@@ -67,6 +67,18 @@ namespace SenseAlgorithmFSI.Tests
         }
 
         [OpenCvFact]
+        public void FindBlobDefect_GrayFilter_FindsDefectsOfTheChosenContrast()
+        {
+            // a 3 px wide, 25 px high background: fills the disc and the bar (6 px high), not the bar's 40 px length
+            var rules = new RegionInfo { funenable = true, funtype = FunType.Gray, matrixwidth = 3, matrixheight = 25, threfun = 30, areafun = 100 };
+
+            Assert.True(new DetectTool().FindBlobDefect(rules, Roi(), DrawImage(), out HRegion defect));
+            Assert.Equal(2, defect.Connection().CountObj());
+            rules.contrast = DefectContrast.亮瑕疵;
+            Assert.False(new DetectTool().FindBlobDefect(rules, Roi(), DrawImage(), out _));
+        }
+
+        [OpenCvFact]
         public void FindBlobDefect_FilterBorder_KeepsOnlyBlobsTouchingTheRoiEdge()
         {
             var rules = new RegionInfo { enabled = true, thresholddown = 0, thresholdup = 60, filterBorder = true, area = 1 };

@@ -698,23 +698,23 @@ namespace Sense.Algorithm.FSI.Tool
                             break;
                         //灰度滤波
                         case FunType.Gray:
-                            // For dark defects, grey erosion then dilation gives a grey opening.
-                            // For light defects, dilation then erosion gives a grey closing. Both
+                            // For dark defects, grey dilation then erosion gives a grey closing.
+                            // For light defects, erosion then dilation gives a grey opening. Both
                             // use a matrixwidth by matrixheight rectangle.
-                            if (color == "dark")
+                            if (color == "light")
                             {
-                                imageGray = defectImage.GrayErosionRect(defect.matrixwidth, defect.matrixheight);
-                                imageMedian = imageGray.GrayDilationRect(defect.matrixwidth, defect.matrixheight);
+                                imageGray = defectImage.GrayErosionRect(defect.matrixheight, defect.matrixwidth);
+                                imageMedian = imageGray.GrayDilationRect(defect.matrixheight, defect.matrixwidth);
                             }
                             else
                             {
-                                imageGray = defectImage.GrayDilationRect(defect.matrixwidth, defect.matrixheight);
-                                imageMedian = imageGray.GrayErosionRect(defect.matrixwidth, defect.matrixheight);
+                                imageGray = defectImage.GrayDilationRect(defect.matrixheight, defect.matrixwidth);
+                                imageMedian = imageGray.GrayErosionRect(defect.matrixheight, defect.matrixwidth);
                             }
-                            // Unlike Mean and Median, the filtered image is the one thresholded
-                            // here, and the original is the reference. The argument order matters
-                            // for which side of the difference counts as dark or light.
-                            regionThreshold = imageMedian.DynThreshold(defectImage, defect.threfun, color);
+                            // As with Mean and Median, the original is thresholded against the
+                            // filtered background, which has the defects of the chosen polarity
+                            // filled in.
+                            regionThreshold = defectImage.DynThreshold(imageMedian, defect.threfun, color);
 
                             break;
                         //标准灰度值阈值分割
