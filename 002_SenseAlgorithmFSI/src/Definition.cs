@@ -184,6 +184,8 @@ namespace Sense.Algorithm.FSI
                     definition = Math.Round(definition, 2);
                     ret = true;
                 }
+                imageAmp.Dispose();
+                imageDomain.Dispose();
             }
             catch (Exception ex1)
             {
