@@ -27,7 +27,9 @@ namespace Sense.Algorithm.FSI
                     // The Mat wraps data.Image in BGR order, three bytes per pixel.
                     Mat src = Mat.FromPixelData(data.Height, data.Width, MatType.CV_8UC3, data.Image);
                     Image.GenImageInterleaved(src.Data, "bgr", data.Width, data.Height, -1, "byte", data.Width, data.Height, 0, 0, -1, 0);
-                    Image = Image.Rgb1ToGray();
+                    HImage gray = Image.Rgb1ToGray();
+                    Image.Dispose();
+                    Image = gray;
                     src.Dispose();
                 }
 
@@ -68,6 +70,7 @@ namespace Sense.Algorithm.FSI
                         rows.Append(point_row[0]);
                         cols.Append(point_col[0]);
                     }
+                    MeasureHandle.Dispose();
                 }
                 HXLDCont XLD_result = new HXLDCont();
                 XLD_result.GenContourPolygonXld(rows, cols);
