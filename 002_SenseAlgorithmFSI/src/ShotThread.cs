@@ -88,8 +88,8 @@ namespace Sense.Algorithm.FSI
         }
         public void Stop(long nWait = 100)
         {
-            // The worker loop reads this flag once per pass, so it exits only between frames,
-            // never in the middle of a match.
+            // The worker loop reads this flag once per pass, so it exits between frames; only a
+            // worker still matching after nWait is aborted.
             _StopFlag = true;
 
             try
@@ -103,8 +103,7 @@ namespace Sense.Algorithm.FSI
                         bool fJoin = true;
                         while (true)
                         {
-                            // Waits at most nWait milliseconds in total; with nWait <= 0 the
-                            // thread is neither joined nor aborted, only flagged.
+                            // Waits at most nWait milliseconds in total.
                             if (timeCount.GetTime() > nWait) break;
                             fJoin = this._threadRun.Join(1);
                             if (_threadRun != null)
@@ -114,12 +113,14 @@ namespace Sense.Algorithm.FSI
                             Thread.Sleep(1);
                             if (fJoin) break;
                         }
-                        if (_threadRun.IsAlive)
-                        {
-                            // On .NET 6 Thread.Abort throws PlatformNotSupportedException; the
-                            // catch logs it and the finally block still resets state.
-                            _threadRun.Abort();
-                        }
+                    }
+                    // A worker still busy after nWait (at once with nWait <= 0) is aborted, so no
+                    // old loop runs on beside the one a later Start creates.
+                    if (_threadRun.IsAlive)
+                    {
+                        // On .NET 6 Thread.Abort throws PlatformNotSupportedException; the
+                        // catch logs it and the finally block still resets state.
+                        _threadRun.Abort();
                     }
                 }
 

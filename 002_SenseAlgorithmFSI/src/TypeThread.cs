@@ -181,12 +181,14 @@ namespace Sense.Algorithm.FSI
                             if (bresult)
                                 break;//结束
                         }
-                        // Thread.Abort throws PlatformNotSupportedException on .NET 6; it is
-                        // caught below, and the finally block still clears the thread reference.
-                        if (_threadRun.IsAlive)
-                        {
-                            _threadRun.Abort();
-                        }
+                    }
+                    // A worker still busy after nWait (at once with no wait) is aborted, so no old
+                    // loop runs on beside the one a later Start creates. Thread.Abort throws
+                    // PlatformNotSupportedException on .NET 6; it is caught below, and the
+                    // finally block still clears the thread reference.
+                    if (_threadRun.IsAlive)
+                    {
+                        _threadRun.Abort();
                     }
                 }
                 //彻底清除此对象所未的变量，以免再次启动本类时误读其值  
