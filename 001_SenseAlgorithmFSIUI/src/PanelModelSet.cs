@@ -34,6 +34,10 @@ namespace Sense.Algorithm.FSI.UI
         private int CurDieType = 0;
         List<HImage> SpaceImages = new List<HImage>();
         bool bShowSelect = true;
+        /// <summary>
+        /// Set while 可调 mode draws the die template range (选取Die模板范围) rather than the processing range.
+        /// </summary>
+        bool bDrawDie = false;
         public DrawingHandle DrawingHandleEvent;
         /// <summary>
         /// This is the folder for one die type. It holds dieModel.ncm and the site folders.
@@ -156,6 +160,25 @@ namespace Sense.Algorithm.FSI.UI
             if (cbDie.SelectedIndex != -1)
                 CurDieType = cbDie.SelectedIndex;
             _HWin.CurDie = CurDieType;
+            // The chosen die's Image.bmp replaces the previous die's image, as a site change does.
+            string imgPath = Path.Combine(posPath, "Image.bmp");
+            dataSrc = new DataInfo();
+            imgSrc?.Dispose();
+            imgSrc = new HImage();
+            if (File.Exists(imgPath))
+            {
+                imgSrc.ReadImage(imgPath);
+                var pointer = imgSrc.GetImagePointer1(out _, out int w, out int h);
+                dataSrc.Image = new byte[w * h];
+                System.Runtime.InteropServices.Marshal.Copy(pointer, dataSrc.Image, 0, w * h);
+                dataSrc.Width = w;
+                dataSrc.Height = h;
+                dataSrc.channels = ImageType.Gray;
+            }
+            else
+            {
+                AppUtil.ShowErrorBox("料型：" + CurrProduct.id + " Pos:" + (CurPos + 1) + "下，" + imgPath + "原图不存在");
+            }
             InitDie();
         }
         /// <summary>
@@ -199,15 +222,14 @@ namespace Sense.Algorithm.FSI.UI
                     imgSrc.ReadImage(imgPath);
                     var pointer = imgSrc.GetImagePointer1(out _, out int w, out int h);
                     // The buffer is sized for one byte per pixel. GetImagePointer1 gives the first
-                    // channel only, so a colour image keeps only that plane here, although
-                    // channels records the real channel count.
+                    // channel only, so a colour image keeps only that plane here.
                     dataSrc.Image = new byte[w * h];
                     System.Runtime.InteropServices.Marshal.Copy(pointer, dataSrc.Image, 0, w * h);
                     dataSrc.Width = w;
                     dataSrc.Height = h;
-                    // The channel count read from the file is cast straight to ImageType. Matching
-                    // and conversion depend on this value.
-                    dataSrc.channels = (ImageType)imgSrc.CountChannels().I;
+                    // The buffer holds that one plane, so it is marked gray whatever the file's
+                    // channel count. Matching and conversion depend on this value.
+                    dataSrc.channels = ImageType.Gray;
                 }
                 else
                 {
@@ -326,6 +348,7 @@ namespace Sense.Algorithm.FSI.UI
                 _HWin.imgChannel = 1;
                 _HWin.CanMove = true;
                 _HWin.CanWheel = true;
+                _HWin.DrawUp += OnDrawMouseUp;
                 _HWin.SelectUp += SelectByMouse;
                 _HWin.changeSizeShow += ChangeSizeShow;
 
@@ -405,18 +428,22 @@ namespace Sense.Algorithm.FSI.UI
             {
                 _HWin.IsDrawing = false;
                 _HWin.DrawROI = null;
-                // The NCC model is built only from the pixels inside the drawn range. The image is
-                // cropped to that range first.
-                HImage reduceImg = SpaceImages[cbSpace.SelectedIndex].ReduceDomain(xldRect);
-                HImage crop = reduceImg.CropDomain();
-                // The NCC search starts at −0.39 rad and spans 0.79 rad, about −22° to +23°.
-                // "use_polarity" requires the contrast to run the same way as in the template.
-                // As in 普通 mode, the template is scaled by the down-sampling rate the search uses.
-                HImage zoom = crop.ZoomImageFactor(txtDieRate.DoubleValue, txtDieRate.DoubleValue, "constant");
-                HNCCModel nccModel = zoom.CreateNccModel("auto", -0.39, 0.79, "auto", "use_polarity");
-                nccModel.WriteNccModel(System.IO.Path.Combine(diePath, dieModelFile));
-                AppUtil.ShowInfoTip("Die类别模板保存成功！");
-                match.InitProduct(CurrProduct.id);
+                // A processing range (选择处理范围) ends here; only a die template range is saved.
+                if (bDrawDie)
+                {
+                    // The NCC model is built only from the pixels inside the drawn range. The image is
+                    // cropped to that range first.
+                    HImage reduceImg = SpaceImages[cbSpace.SelectedIndex].ReduceDomain(xldRect);
+                    HImage crop = reduceImg.CropDomain();
+                    // The NCC search starts at −0.39 rad and spans 0.79 rad, about −22° to +23°.
+                    // "use_polarity" requires the contrast to run the same way as in the template.
+                    // As in 普通 mode, the template is scaled by the down-sampling rate the search uses.
+                    HImage zoom = crop.ZoomImageFactor(txtDieRate.DoubleValue, txtDieRate.DoubleValue, "constant");
+                    HNCCModel nccModel = zoom.CreateNccModel("auto", -0.39, 0.79, "auto", "use_polarity");
+                    nccModel.WriteNccModel(System.IO.Path.Combine(diePath, dieModelFile));
+                    AppUtil.ShowInfoTip("Die类别模板保存成功！");
+                    match.InitProduct(CurrProduct.id);
+                }
             }
             drawROI.Dispose();
         }
@@ -520,7 +547,7 @@ namespace Sense.Algorithm.FSI.UI
                 string modelPath = "model.shm";
                 if (File.Exists(Path.Combine(posPath, modelPath)))
                 {
-                    if (!match.isInit && !match.isIniting)
+                    if (!match.isInit && !match.isIniting || match.curProduct?.id != CurrProduct.id)
                     {
                         match.InitProduct(CurrProduct.id);
                     }
@@ -936,7 +963,7 @@ namespace Sense.Algorithm.FSI.UI
                 {
                     string imgPath = selectFile.FileName;
                     bool isPosCamera = CurPos == 0;
-                    if (!match.isInit && !match.isIniting)
+                    if (!match.isInit && !match.isIniting || match.curProduct?.id != CurrProduct.id)
                     {
                         match.InitProduct(CurrProduct.id);
                     }
@@ -1266,6 +1293,7 @@ namespace Sense.Algorithm.FSI.UI
                 }
                 else if (rbAdj.Checked)
                 {
+                    bDrawDie = false;
                     xldRect?.Dispose();
                     xldRect = new HRegion();
                     xldRect.GenEmptyRegion();
@@ -1292,7 +1320,7 @@ namespace Sense.Algorithm.FSI.UI
             try
             {
                 bool isPosCamera = CurPos == 0;
-                if (!match.isInit && !match.isIniting)
+                if (!match.isInit && !match.isIniting || match.curProduct?.id != CurrProduct.id)
                 {
                     match.InitProduct(CurrProduct.id);
                 }
@@ -1368,7 +1396,7 @@ namespace Sense.Algorithm.FSI.UI
                     System.Runtime.InteropServices.Marshal.Copy(pointer, dataSrc.Image, 0, w * h);
                     dataSrc.Width = w;
                     dataSrc.Height = h;
-                    dataSrc.channels = (ImageType)imgSrc.CountChannels().I;
+                    dataSrc.channels = ImageType.Gray;
                 }
                 else
                 {
@@ -1518,15 +1546,15 @@ namespace Sense.Algorithm.FSI.UI
                 {
                     string imgPath = selectFile.FileName;
 
-                    // The chosen file is read into the current image, and dataSrc keeps the real
-                    // channel count. Image.bmp is not changed until bnSaveImage is used.
+                    // The chosen file is read into the current image, and dataSrc keeps its first
+                    // plane as gray. Image.bmp is not changed until bnSaveImage is used.
                     imgSrc.ReadImage(imgPath);
                     var pointer = imgSrc.GetImagePointer1(out _, out int w, out int h);
                     dataSrc.Image = new byte[w * h];
                     System.Runtime.InteropServices.Marshal.Copy(pointer, dataSrc.Image, 0, w * h);
                     dataSrc.Width = w;
                     dataSrc.Height = h;
-                    dataSrc.channels = (ImageType)imgSrc.CountChannels().I;
+                    dataSrc.channels = ImageType.Gray;
                    
                     InitProduct();
                 }
@@ -1887,6 +1915,7 @@ namespace Sense.Algorithm.FSI.UI
                 }
                 else if (rbAdj.Checked)
                 {
+                    bDrawDie = true;
                     xldRect?.Dispose();
                     xldRect = new HRegion();
                     xldRect.GenEmptyRegion();
@@ -1923,7 +1952,7 @@ namespace Sense.Algorithm.FSI.UI
                     bool isPosCamera = CurPos == 0;
 
                     HImage image = new HImage(imgPath);
-                    if (!match.isInit && !match.isIniting)
+                    if (!match.isInit && !match.isIniting || match.curProduct?.id != CurrProduct.id)
                     {
                         match.InitProduct(CurrProduct.id);
                     }

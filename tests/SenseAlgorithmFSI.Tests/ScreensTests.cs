@@ -324,21 +324,27 @@ namespace SenseAlgorithmFSI.Tests
                 screen.FindForm().Show();
                 using (Steps(Pick(file)))
                     Press(screen, "bnFile_Click");
-                foreach (var (c, adjustable) in new[] { (0, false), (800, false), (0, true) })   // 普通: die A, then die B; 可调: die A again
+                var frame = new PanelModelSet(new DataInfo { Image = HalconTypeHelper.ImageFile2Bytes(file, 1600, 800), Width = 1600, Height = 800 }, LedType, Pos.Pattern);
+                // 普通: die A, then die B; 可调: die A again, a 选择处理范围 over die B keeps it; 可调 on a screen given the camera frame: die B
+                foreach (var (s, c, adjustable, button, die) in new[] { (screen, 0, false, "uiButton1_Click_1", 0), (screen, 800, false, "uiButton1_Click_1", 800),
+                    (screen, 0, true, "uiButton1_Click_1", 0), (screen, 800, true, "bnRect_Click", 0), (frame, 800, true, "uiButton1_Click_1", 800) })
                 {
-                    Get<RadioButton>(screen, "rbAdj").Checked = adjustable;
+                    if (s == frame) new Form { Size = new Size(1600, 1000), Controls = { frame } }.Show();
+                    w = Get<FormSuperRender>(s, "_HWin");
+                    Get<RadioButton>(s, "rbAdj").Checked = adjustable;
                     using (Steps(() => Get<object>(w.HWin.HalconWindow, "drag") != null && Drag(w, 50, c + 50, 750, c + 750)))
-                        Press(screen, "uiButton1_Click_1");
+                        Press(s, button);
                     if (adjustable) Drag(w, 50, c + 50, 750, c + 750);                          // the range is drawn after the click returns
                     boxes.Clear();
                     using (Steps(Pick(file)))
-                        Press(screen, "bnTestDieModel_Click");
+                        Press(s, "bnTestDieModel_Click");
                     string box = string.Join(" | ", boxes);
                     var found = System.Text.RegularExpressions.Regex.Match(box, @"^Die类别识别成功：\s*X:([\d.]+),Y:([\d.]+),Type:0\s*$");
                     Assert.True(found.Success, box);
-                    Assert.InRange(double.Parse(found.Groups[1].Value), c + 390, c + 410);
+                    Assert.InRange(double.Parse(found.Groups[1].Value), die + 390, die + 410);
                     Assert.InRange(double.Parse(found.Groups[2].Value), 390, 410);
                 }
+                frame.FindForm().Close();
             }
         }
 
@@ -355,13 +361,19 @@ namespace SenseAlgorithmFSI.Tests
             string pos = Directory.CreateDirectory(Path.Combine(AppCfg.BasePath, LedType, "Die_1", "Pos1")).FullName;
             HImage image = TestProduct.SiteImage(0, (36, 36));
             image.WriteImage("bmp", 0, Path.Combine(pos, "Image.bmp"));
+            using (var colour = OpenCvSharp.Cv2.ImRead(Path.Combine(pos, "Image.bmp")))                 // a colour bitmap
+                OpenCvSharp.Cv2.ImWrite(Path.Combine(pos, "Image.bmp"), colour);
             image.CreateShapeModel("auto", new HTuple(-5).TupleRad(), new HTuple(10).TupleRad(), "auto", "auto", "use_polarity", "auto", "auto")
                 .WriteShapeModel(Path.Combine(pos, "model.shm"));
-            AppStatus.Instance.MatchTool.Dispose();                                                    // the screen loads the product itself
+            AppCfg.Instance.Cfg.products.Add(new ProductInfo { id = "other" });
+            Assert.True(AppStatus.Instance.MatchTool.InitProduct("other"));                            // the screen loads its own product
             var screen = new PanelModelSet(LedType, Pos.Pattern, 1);
             Assert.Same(product.GetPos(1, 1).FineMatchs, Get<PropertyGrid>(screen, "proGrid2").SelectedObject);
             Press(screen, "bnCheck_Click");
             Assert.Equal(2, Get<System.Collections.IList>(Get<FormSuperRender>(screen, "_HWin"), "overlays").Count);   // site box and model contours
+            new HImage("byte", 100, 100).WriteImage("bmp", 0, Path.Combine(Directory.CreateDirectory(Path.Combine(AppCfg.BasePath, LedType, "Die_0", "Pos1")).FullName, "Image.bmp"));
+            Get<ComboBox>(screen, "cbDie").SelectedIndex = 0;                                          // die 0 shows its own image
+            Assert.Equal(100, Get<DataInfo>(screen, "dataSrc").Width);
         }
 
         static string TempDir() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
