@@ -254,8 +254,8 @@ namespace Sense.Algorithm.FSI.UI
         /// </summary>
         GoldenSample golden = new GoldenSample();
         /// <summary>
-        /// Set only after a first pass finishes without an exception. Cleared again after a
-        /// successful second pass, so each second pass needs a new first pass.
+        /// Set only after a first pass finishes without an exception. Cleared when a first pass
+        /// starts and after a successful second pass, so each second pass needs a new first pass.
         /// </summary>
         bool firstDone = false;
         private void tvProcRegions_AfterSelect(object sender, TreeViewEventArgs e)
@@ -448,6 +448,7 @@ namespace Sense.Algorithm.FSI.UI
                 else
                 {
                     errCode = "未找到Site实例！";
+                    RefreshTreeNode(idx);
                 }
             }
             catch (Exception ex)
@@ -567,6 +568,8 @@ namespace Sense.Algorithm.FSI.UI
             try
             {
                 bnTrainFirst.Enabled = false;
+                bnSecondTrain.Enabled = false;
+                firstDone = false;
                 this.Cursor = Cursors.WaitCursor;
 
                 golden?.Dispose();
@@ -582,11 +585,12 @@ namespace Sense.Algorithm.FSI.UI
 
                     golden.AddTrainDieGoldenSample(img, i, CurSiteIndex, false, out List<SiteTempResult> tmps, out List<HImage> imgs);
 
-                    // The site list and crop cache for an image change only when at least one site
-                    // is found. The temp results are stored even when the list is empty.
+                    // The site list is emptied first, so an image where nothing is found shows no
+                    // site. The crop cache changes only when at least one site is found. The temp
+                    // results are stored even when the list is empty.
+                    siteNodes[i].Clear();
                     if (tmps.Count > 0)
                     {
-                        siteNodes[i].Clear();
                         for (int j = 0; j < tmps.Count; j++)
                         {
                             // Node labels carry the pass result, for example "Site_2_False".

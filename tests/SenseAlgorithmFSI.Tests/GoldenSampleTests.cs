@@ -93,6 +93,12 @@ namespace SenseAlgorithmFSI.Tests
 
                 Assert.All(ScreensTests.Get<List<List<string>>>(panel, "siteNodes"), s => Assert.Single(s));
                 Assert.True(File.Exists(VamFile(1)));
+
+                panel.CurSiteIndex = 0;                 // the untaught site: nothing is found, and no image keeps the other site's crops
+                tree.SelectedNode = tree.Nodes[0];
+                Assert.Empty(tree.Nodes[0].Nodes);
+                ScreensTests.Press(panel, "bnTrainFirst_Click");
+                Assert.All(tree.Nodes.Cast<TreeNode>(), n => Assert.Empty(n.Nodes));
                 panel.Close();
             }
             finally
