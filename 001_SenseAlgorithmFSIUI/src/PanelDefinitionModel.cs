@@ -759,36 +759,42 @@ namespace Sense.Algorithm.FSI.UI
         /// </summary>
         private void bnAddProcXLD_Click(object sender, EventArgs e)
         {
+            try
+            {
+                if (lstXLD == null)
+                {
+                    lstXLD = new List<HXLDCont>();
+                }
+                int num = SegXLDs.CountObj();
+                HTuple lenarea = SegXLDs.LengthXld();
+                HTuple sortedIndex = new HTuple();
+                sortedIndex = lenarea.TupleSortIndex().TupleInverse();
+                int num1 = sortedIndex.Length;
+                for (int i = 1; i <= num; i++)
+                {
+                    HXLDCont selectRegion = SegXLDs.SelectObj(sortedIndex[i - 1].I + 1);
+                    selectRegion.AreaCenterXld(out double row, out double col, out string order);
+                    double length = selectRegion.LengthXld();
+                    Rows[index] = row;
+                    Cols[index] = col;
+                    Areas[index] = length;
+                    ++index;
+                    lstXLD.Add(selectRegion);
+                }
 
-            if (lstXLD == null)
-            {
-                lstXLD = new List<HXLDCont>();
+                tvProcRegions.Nodes.Clear();
+                for (int i = 1; i <= Rows.TupleLength(); i++)
+                {
+                    int row = (int)Rows[i - 1].D;
+                    int col = (int)Cols[i - 1].D;
+                    int area = (int)Areas[i - 1].D;
+                    tvProcRegions.Nodes.Add(row.ToString() + "," + col.ToString() + "," + area.ToString());
+                    Checks.Add(false);
+                }
             }
-            int num = SegXLDs.CountObj();
-            HTuple lenarea = SegXLDs.LengthXld();
-            HTuple sortedIndex = new HTuple();
-            sortedIndex = lenarea.TupleSortIndex().TupleInverse();
-            int num1 = sortedIndex.Length;
-            for (int i = 1; i <= num; i++)
+            catch (Exception ex)
             {
-                HXLDCont selectRegion = SegXLDs.SelectObj(sortedIndex[i - 1].I + 1);
-                selectRegion.AreaCenterXld(out double row, out double col, out string order);
-                double length = selectRegion.LengthXld();
-                Rows[index] = row;
-                Cols[index] = col;
-                Areas[index] = length;
-                ++index;
-                lstXLD.Add(selectRegion);
-            }
-
-            tvProcRegions.Nodes.Clear();
-            for (int i = 1; i <= Rows.TupleLength(); i++)
-            {
-                int row = (int)Rows[i - 1].D;
-                int col = (int)Cols[i - 1].D;
-                int area = (int)Areas[i - 1].D;
-                tvProcRegions.Nodes.Add(row.ToString() + "," + col.ToString() + "," + area.ToString());
-                Checks.Add(false);
+                AppLog.Info("bnAddProcXLD_Click " + ex.ToString());
             }
         }
         /// <summary>
@@ -950,17 +956,25 @@ namespace Sense.Algorithm.FSI.UI
             dig.Filter = "*.bmp|";
             if (dig.ShowDialog() == DialogResult.OK)
             {
-                string filePath = dig.FileName;
-                HImage modelImage = new HImage(filePath);
-                double def = 0;
-                if (Definition.Instance.CalDefinition(modelImage, out def,ckByRegion.Checked))
+                try
                 {
-                    _HWin.SetHImage(modelImage, false);
-                    AppUtil.ShowInfoBox($"清晰度计算成功：{def}");
+                    string filePath = dig.FileName;
+                    HImage modelImage = new HImage(filePath);
+                    double def = 0;
+                    if (Definition.Instance.CalDefinition(modelImage, out def,ckByRegion.Checked))
+                    {
+                        _HWin.SetHImage(modelImage, false);
+                        AppUtil.ShowInfoBox($"清晰度计算成功：{def}");
+                    }
+                    else
+                    {
+                        AppUtil.ShowErrorBox("清晰度计算失败！");
+                    }
                 }
-                else
+                catch (Exception ex)
                 {
-                    AppUtil.ShowErrorBox("清晰度计算失败！");
+                    AppLog.Error(ex.ToString());
+                    AppUtil.ShowErrorBox(ex.Message);
                 }
             }
             bnCalDefination.Enabled = true;

@@ -272,6 +272,7 @@ namespace SenseAlgorithmFSI.Tests
                 screen.FindForm().Show();
                 using (Steps(Pick(file)))
                     Press(screen, "bnFile_Click");
+                Press(screen, "bnAddProcXLD_Click");                                            // no edges extracted yet: nothing to add
                 Get<NumericUpDown>(screen, "txtThreDown").Value = 120;
                 Get<NumericUpDown>(screen, "txtThreUp").Value = 255;
                 Press(screen, "bnClearAddProcRegion_Click");
@@ -294,6 +295,12 @@ namespace SenseAlgorithmFSI.Tests
                 Get<NumericUpDown>(screen, "txtThreDown").Value = 120;
                 Press(screen, "bnAddProcRegion_Click");
                 Assert.Equal((2, 2), (nodes.Count, Get<List<HRegion>>(screen, "lstRegion").Count));
+
+                // a chosen file that is no image: the calculation can be started again
+                File.WriteAllText(file, "no image");
+                using (Steps(Pick(file)))
+                    Press(screen, "bnCalDefination_Click");
+                Assert.True(Get<Control>(screen, "bnCalDefination").Enabled);
             }
             Assert.True(File.Exists(Path.Combine(AppCfg.BasePath, LedType, "DefinitionModel.bmp")));
             Assert.Matches(@"^清晰度计算成功：[\d.]+$", string.Join(" | ", boxes));
