@@ -163,6 +163,8 @@ namespace Sense.Algorithm.FSI.UI
             {
                 file = folderBrowserDlg.SelectedPath;
             }
+            else
+                return;
             
 
 
@@ -804,6 +806,8 @@ namespace Sense.Algorithm.FSI.UI
                 pathOrigin = folderBrowserDlg.SelectedPath;
                 imagePath = Path.GetDirectoryName(pathOrigin);
             }
+            else
+                return;
 
             int[] c = new int[4];
             string[] d = new string[4];
@@ -881,6 +885,8 @@ namespace Sense.Algorithm.FSI.UI
 
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
                 path5 = openFileDialog1.FileName;
+            else
+                return;
 
             // The map file name, without its extension, names the lot folder under ImagesOld and
             // the output folder under ImagesNew.
@@ -1106,6 +1112,8 @@ namespace Sense.Algorithm.FSI.UI
 
         private void button6_Click(object sender, EventArgs e)
         {
+            // The shared image is the first file of the benchmark's test folder.
+            image = new HImage(Directory.GetFiles(@"D:\test\")[0]);
             int i = 0;
             while (i < 8)
             {

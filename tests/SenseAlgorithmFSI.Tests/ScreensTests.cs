@@ -483,5 +483,33 @@ namespace SenseAlgorithmFSI.Tests
             Assert.Equal((1782, 1182), (w, h)); // each join trims 5 px top/left and 4 px bottom/right
             Assert.False(new PanelSplicing(0, "unknown").InitProduct());
         }
+
+        /// <summary>The bench with its dialogs cancelled: 040全Wafer图片分组, 图片预处理 and 多线程训练大Die GoldenSample do nothing. 测试canny
+        /// edges the first image of its D:\test\ (a link of that name, as the README sets up X:\) until 释放图像.</summary>
+        [OpenCvFact]
+        public void FunctionBench_CancelledDialogsDoNothing_AndCannyEdgesTheTestImage()
+        {
+            var screen = new PanelFunction(LedType);
+            var ui = Thread.CurrentThread;
+            foreach (string job in new[] { "button4_Click", "btn040WaferImagesCopy_Click", "button3_Click" })
+                using (new System.Threading.Timer(_ => ui.Interrupt(), null, 10000, -1))                // the training waited for ever
+                using (Steps(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().DeclaringType == typeof(CommonDialog)) is Form f
+                    && (f.DialogResult = DialogResult.Cancel) == DialogResult.Cancel))
+                    Press(screen, job);
+
+            string dir = TempDir(), link = Path.Combine(Environment.CurrentDirectory, @"D:\test\");
+            var text = new StringWriter();
+            TextWriter console = Console.Out, log = TextWriter.Synchronized(text);
+            try
+            {
+                TestProduct.SiteImage(0, (36, 36)).WriteImage("bmp", 0, Path.Combine(dir, "0.bmp"));
+                Assert.Equal(0, symlink(dir, link));
+                Console.SetOut(log);
+                Press(screen, "button6_Click");
+                Assert.True(SpinWait.SpinUntil(() => { lock (log) return text.ToString().Contains("数量："); }, 10000));
+                Press(screen, "button7_Click");
+            }
+            finally { Console.SetOut(console); unlink(link); Directory.Delete(dir, true); }
+        }
 }
 }
