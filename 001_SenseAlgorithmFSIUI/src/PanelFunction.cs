@@ -327,9 +327,9 @@ namespace Sense.Algorithm.FSI.UI
 
                         lock (locker)
                         {
-                            // The pass ends when 300 results have been counted, and the counter is
-                            // reset to 0 for the next pass.
-                            if (procNum == 300)
+                            // The pass ends when a result has been counted for every queued image,
+                            // and the counter is reset to 0 for the next pass.
+                            if (procNum == files.Count() * 300)
                             {
                                 Console.WriteLine("总处理时长：" + ((int)tk.GetTime()).ToString());
                                 procNum = 0;
