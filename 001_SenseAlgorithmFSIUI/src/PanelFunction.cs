@@ -163,6 +163,8 @@ namespace Sense.Algorithm.FSI.UI
             {
                 file = folderBrowserDlg.SelectedPath;
             }
+            else
+                return;
             
 
 
@@ -325,9 +327,9 @@ namespace Sense.Algorithm.FSI.UI
 
                         lock (locker)
                         {
-                            // The pass ends when 300 results have been counted, and the counter is
-                            // reset to 0 for the next pass.
-                            if (procNum == 300)
+                            // The pass ends when a result has been counted for every queued image,
+                            // and the counter is reset to 0 for the next pass.
+                            if (procNum == files.Count() * 300)
                             {
                                 Console.WriteLine("总处理时长：" + ((int)tk.GetTime()).ToString());
                                 procNum = 0;
@@ -804,6 +806,8 @@ namespace Sense.Algorithm.FSI.UI
                 pathOrigin = folderBrowserDlg.SelectedPath;
                 imagePath = Path.GetDirectoryName(pathOrigin);
             }
+            else
+                return;
 
             int[] c = new int[4];
             string[] d = new string[4];
@@ -881,6 +885,8 @@ namespace Sense.Algorithm.FSI.UI
 
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
                 path5 = openFileDialog1.FileName;
+            else
+                return;
 
             // The map file name, without its extension, names the lot folder under ImagesOld and
             // the output folder under ImagesNew.
@@ -1106,6 +1112,8 @@ namespace Sense.Algorithm.FSI.UI
 
         private void button6_Click(object sender, EventArgs e)
         {
+            // The shared image is the first file of the benchmark's test folder.
+            image = new HImage(Directory.GetFiles(@"D:\test\")[0]);
             int i = 0;
             while (i < 8)
             {
