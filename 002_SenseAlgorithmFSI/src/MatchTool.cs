@@ -318,7 +318,7 @@ namespace Sense.Algorithm.FSI
                         {
                             // Among the matches, the one closest to the taught ModelRow/ModelCol
                             // of this position is kept.
-                            double dis = Math.Sqrt(Math.Pow(row[i] - curProduct.GetPos((int)posIndex + 1).ModelRow, 2) + Math.Pow(column[i] - curProduct.GetPos((int)posIndex + 1).ModelCol, 2));
+                            double dis = Math.Sqrt(Math.Pow(row[i] - curProduct.GetPos((int)posIndex + 1, dieIndex).ModelRow, 2) + Math.Pow(column[i] - curProduct.GetPos((int)posIndex + 1, dieIndex).ModelCol, 2));
                             // Only scores strictly above MinScore count. If none passes, the first
                             // match (index 0) is returned.
                             if (score[i] > info.MinScore / 100.0 && dis < mindis)
@@ -659,6 +659,7 @@ namespace Sense.Algorithm.FSI
                 HImage image = new HImage();
                 image = HalconTypeHelper.Bytes2HImage(imageData, width, height);
                 ret = GetDieTypes(image, dieInfos);
+                image.Dispose();
 
             }
             catch (Exception ex)
@@ -748,6 +749,7 @@ namespace Sense.Algorithm.FSI
                 HImage image = new HImage();
                 image = HalconTypeHelper.Bytes2HImage(imageData, width, height);
                 dieSize = GetDieSize(image, start, end, score, rate);
+                image.Dispose();
 
             }
             catch (Exception ex)

@@ -61,16 +61,19 @@ namespace SenseAlgorithmFSI.Tests
             return dir;
         }
 
-        /// <summary>Pos1: shape model from the image inside a rectangle; Pos2: shape model from the cross outline (XLD); both taught at (700, 1000).</summary>
+        /// <summary>Pos1: shape model from the image inside a rectangle; Pos2: shape model from the cross outline (XLD); both taught at (700, 1000).
+        /// Die_1 Pos1: the Pos1 model taught at (300, 400).</summary>
         static MatchTool ShapeProduct()
         {
-            ProductInfo p = NewProduct(1, 2);
+            ProductInfo p = NewProduct(2, 2);
             p.GetPos(1).ModelRow = 700; p.GetPos(1).ModelCol = 1000;
+            p.GetPos(1, 1).ModelRow = 300; p.GetPos(1, 1).ModelCol = 400;
             HImage reference = HalconTypeHelper.Bytes2HImage(Scene(2048, 1536, 1, 1, (700, 1000, 0, 0)), 2048, 1536);
             var rect = new HRegion();
             rect.GenRectangle1(600, 900, 800, 1100);
             HShapeModel fromImage = reference.ReduceDomain(rect).CreateShapeModel("auto", 0, 2 * Math.PI, "auto", "auto", "use_polarity", "auto", "auto");
             fromImage.WriteShapeModel(Path.Combine(ModelDir("Die_0", "Pos1"), "model.shm"));
+            fromImage.WriteShapeModel(Path.Combine(ModelDir("Die_1", "Pos1"), "model.shm"));
             var outline = new HXLDCont();
             outline.GenContourPolygonXld(new HTuple(610.0, 610, 682, 682, 718, 718, 790, 790, 718, 718, 682, 682, 610), new HTuple(982.0, 1018, 1018, 1070, 1070, 1018, 1018, 982, 982, 930, 930, 982, 982));
             outline.CreateShapeModelXld("auto", 0, 2 * Math.PI, "auto", "auto", "ignore_local_polarity", 5).WriteShapeModel(Path.Combine(ModelDir("Die_0", "Pos2"), "model.shm"));
@@ -86,6 +89,7 @@ namespace SenseAlgorithmFSI.Tests
             var image = new DataInfo { Image = Scene(2048, 1536, 2, 1, (812.3, 1403.7, 0.1234, 0), (300, 400, -0.05, 0)), Width = 2048, Height = 1536 };
 
             MatchResult nearest = tool.FindShapeModel(image, Pos.Pattern, true);
+            MatchResult nearestOfDie1 = tool.FindShapeModel(image, Pos.Pattern, true, 1);
             MatchResult all = tool.FindShapeModel(image, Pos.Site_1, false);
             MatchResult rgb;
             using (var gray = new Mat(1536, 2048, MatType.CV_8UC1)) using (var bgr = new Mat())
@@ -100,6 +104,7 @@ namespace SenseAlgorithmFSI.Tests
             Assert.InRange(m.Y, 811.3, 813.3);
             Assert.InRange(m.Angle * 180 / Math.PI, 6.07, 8.07);
             Assert.Equal(m.X, Assert.Single(rgb.centers).X, 0.1);
+            Assert.InRange(Assert.Single(nearestOfDie1.centers).X, 399, 401); // nearest to die 1's own taught position
             Assert.Equal(2, all.centers.Count);
             MatchCenter other = all.centers.Single(c => c.X < 1000);
             Assert.InRange(other.X, 399, 401);
