@@ -113,13 +113,18 @@ namespace Sense.Algorithm.FSI
             {
                 HImage img = new HImage();
                 System.Runtime.InteropServices.GCHandle pin = System.Runtime.InteropServices.GCHandle.Alloc(imgData, System.Runtime.InteropServices.GCHandleType.Pinned);
-                IntPtr ptr = pin.AddrOfPinnedObject();
-                img.GenImage1("byte", imgWidth, imgHeight, ptr);
-                ret = CalDefinition(img, out definition, byRegion);
-                // These lines are skipped when the inner call throws, because the exception goes
-                // straight to the catch.
-                pin.Free();
-                img.Dispose();
+                try
+                {
+                    IntPtr ptr = pin.AddrOfPinnedObject();
+                    img.GenImage1("byte", imgWidth, imgHeight, ptr);
+                    ret = CalDefinition(img, out definition, byRegion);
+                }
+                finally
+                {
+                    // Also run when building the image or the inner call throws.
+                    pin.Free();
+                    img.Dispose();
+                }
             }
             catch (Exception ex)
             {

@@ -124,10 +124,13 @@ namespace Sense.Algorithm.FSI
                     }
                 }
 
-                InspectDataQueue.Clear();
-                // Replaced rather than only cleared, so a worker still running keeps the old queue
-                // and later frames go to the new one.
-                InspectDataQueue = new Queue<ShotData>();
+                lock (locker)
+                {
+                    InspectDataQueue.Clear();
+                    // Replaced rather than only cleared, so a worker still running keeps the old
+                    // queue and later frames go to the new one.
+                    InspectDataQueue = new Queue<ShotData>();
+                }
                 GC.Collect();
             }
             catch (Exception er)
@@ -158,7 +161,10 @@ namespace Sense.Algorithm.FSI
                 {
                     Console.WriteLine("处理线程(" + TName + ")请求停止:" + TName);
                     Sense.Client.SDK.Logger.LogInfo("处理线程(" + TName + ")请求停止:" + TName);
-                    InspectDataQueue.Clear();
+                    lock (locker)
+                    {
+                        InspectDataQueue.Clear();
+                    }
                     break;
                 }
                 try

@@ -192,8 +192,11 @@ namespace Sense.Algorithm.FSI
                     }
                 }
                 //彻底清除此对象所未的变量，以免再次启动本类时误读其值  
-                InspectDataQueue.Clear();
-                InspectDataQueue = new Queue<DieTypeData>();
+                lock (locker)
+                {
+                    InspectDataQueue.Clear();
+                    InspectDataQueue = new Queue<DieTypeData>();
+                }
                 System.GC.Collect();//强制回收  
 
             }
@@ -232,9 +235,12 @@ namespace Sense.Algorithm.FSI
                 {
                     Console.WriteLine("处理线程(" + TName + ")请求停止:" + TName);
                     Logger.LogInfo("处理线程(" + TName + ")请求停止:" + TName);
-                    // Pending items are discarded here without taking the lock, while
-                    // AddInspectData may still be enqueuing.
-                    InspectDataQueue.Clear();
+                    // Pending items are discarded under the lock, as AddInspectData may still be
+                    // enqueuing.
+                    lock (locker)
+                    {
+                        InspectDataQueue.Clear();
+                    }
                     break;
                 }
                 try
