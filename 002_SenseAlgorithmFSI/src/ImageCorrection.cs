@@ -114,10 +114,9 @@ public class ImageCorrection
                 hImageIn = HalconTypeHelper.Bytes2HImage(imageDataIn, imageWidth , imageHeight);
                 hImageOut = CorrectHImage(hImageIn, lensIndex);
                 imageDataOut = HalconTypeHelper.HImage2Bytes(hImageOut);
-                // Success is reported even if the correction failed inside CorrectHImage, because
-                // that method only logs its own errors.
-                result = true;
-                message = "图像畸变校正 成功";
+                // CorrectHImage logs its own errors and returns an empty image on failure.
+                result = hImageOut.IsInitialized();
+                message = result ? "图像畸变校正 成功" : "图像畸变校正 失败";
             }
             else
             {

@@ -39,6 +39,7 @@ namespace SenseAlgorithmFSI.Tests
             var corr = new ImageCorrection { CameraParmDir = dir };
             Assert.True(corr.Init(out _));
             Assert.True(corr.CorrectImageData(bytes, 3, out byte[] outBytes, out _, W, H));
+            Assert.False(corr.CorrectImageData(bytes, 5, out _, out _, W, H)); // lenses 0 to 4 only
 
             using var straight = Mat.FromPixelData(H, W, MatType.CV_8UC1, outBytes);
             var rows = Enumerable.Range(40, 400).Where(r => (r - 60) % 90 is > 10 and < 80);
