@@ -477,7 +477,7 @@ namespace Sense.Algorithm.FSI
 
                             trans_region?.Dispose();
                         }
-                        if ((int)siteRegionModels[i].Region.Area == 0)
+                        if (fullDieRegionModels[i] != null && (int)siteRegionModel.Region.Area == 0)
                         {
                             string sMsg = $"DieIndex:{dieIndex},SiteIndex: {(int)posIndex - 1},第{i}个检测区域未交集，将不执行检测";
                             AppLog.Info(sMsg);
@@ -1838,9 +1838,8 @@ namespace Sense.Algorithm.FSI
             transInfo = new TransInfo();
             try
             {
-                // Matching runs on the cropped site image with die index 0, whichever dieIndex is
-                // passed.
-                MatchResult matchResult = matchTool.FindShapeModelHimage(siteCropedImage, posIndex, true, 0);
+                // Matching runs on the cropped site image with the site model of dieIndex.
+                MatchResult matchResult = matchTool.FindShapeModelHimage(siteCropedImage, posIndex, true, dieIndex);
                 if (matchResult.centers.Count == 1)
                 {
                     double matchRow = matchResult.centers[0].Y;
@@ -2423,8 +2422,11 @@ namespace Sense.Algorithm.FSI
                     isSuccess = true;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                errCode = "跨Site融合 异常" + ex.ToString();
+                Logger.LogError(errCode);
+                Console.WriteLine(errCode);
             }
             return isSuccess;
         }
@@ -2538,7 +2540,7 @@ namespace Sense.Algorithm.FSI
                     // The ROI is used only when the product has more than one site.
                     if (sitesNum > 1)
                         useRoi = true;
-                    MatchResult matchResult = matchTool.FindShapeModelHimage(image, posIndex, useRoi, 0);
+                    MatchResult matchResult = matchTool.FindShapeModelHimage(image, posIndex, useRoi, dieIndex);
 
                     int siteNum = matchResult.centers.Count;
                     if (siteNum > 0)

@@ -247,6 +247,19 @@ namespace SenseAlgorithmFSI.Tests
             Assert.Equal(new[] { 0, 1, 1 }, results.OrderBy(r => r.Key).Select(r => r.Value.SitesResults.Sum(s => s.DefectNGResults.Count)));
         }
 
+        /// <summary>A die region whose mask file is missing (null) is skipped; the others keep their indices.</summary>
+        [OpenCvFact]
+        public void ReadSiteRegionModel_ANullDieRegion_KeepsTheOthers()
+        {
+            using (var tool = Ready(new InspectDefect()))
+            {
+                var regions = tool.fullRegions[0].Select((r, i) => i == 0 ? null : r).ToList();
+                List<RegionModel> site = tool.ReadSiteRegionModel(new HImage(Path.Combine(TestProduct.DieDir, "model.bmp")), regions, Pos.Site_1, out _, out List<RegionModel> needles);
+                Assert.Equal(new[] { 1, 2, 3 }, site.Select(r => r.RegionModelIndex));
+                Assert.Equal(2, needles.Count);
+            }
+        }
+
         [OpenCvFact]
         public void UpdateDieModel_AppliesChangedThresholds()
         {
@@ -275,6 +288,9 @@ namespace SenseAlgorithmFSI.Tests
                     tool.GetImageResultPro(TestProduct.SiteImage(s, At, TestProduct.Spot(At.Row, At.Col)), s, null, machineID: 0, triggerNum: 0, productID: 0, needleType: 0)).ToList();
                 Assert.All(results, r => Assert.Equal(0, r.SitesResults[0].LocationResult.NGType));
 
+                var unfinished = new List<ImageResult> { results[0], null };
+                Assert.False(tool.PostProcImageResult(ref unfinished, 2, 0, out string err));
+                Assert.NotEmpty(err);
                 Assert.True(tool.PostProcImageResult(ref results, 2, 0, out _));
 
                 Assert.All(results, r => Assert.Equal(1, r.SitesResults[0].LocationResult.NGType));
@@ -302,7 +318,7 @@ namespace SenseAlgorithmFSI.Tests
         }
 
         [OpenCvFact]
-        public void Init_AnEarlierDieFailsToLoad_FailsThoughTheLastDieLoads()
+        public void TwoDies_EachMatchesItsOwnModels_AnEarlierDieFailingToLoadFailsInit()
         {
             TestProduct.Build("TWO-DIES");
             TestProduct.Train(id: "TWO-DIES");
@@ -316,6 +332,13 @@ namespace SenseAlgorithmFSI.Tests
             p.DieNum = 2;
             p.DiePositions.Add(p.DiePositions[0]);
             p.DieRegionInfos.Add(p.DieRegionInfos[0]);
+            File.Copy(Path.Combine(die0, "Pos3", "model.shm"), Path.Combine(die0, "Pos2", "model.shm"), true); // die 0's site 0 model no longer fits die 1's site 0
+            using (var tool = new InspectDefect())
+            {
+                Assert.True(tool.Init("TWO-DIES", TestProduct.Sites, out string msg), msg);
+                ImageResult bad = tool.GetImageResult(TestProduct.SiteImage(0, At, TestProduct.Spot(At.Row, At.Col)), 0, dieIndex: 1);
+                Assert.Equal(At.Col + 50, Assert.Single(Assert.Single(bad.SitesResults).DefectNGResults).XReal, 0.7);
+            }
             File.Delete(Path.Combine(die0, "model.bmp"));
 
             using (var tool = new InspectDefect())
