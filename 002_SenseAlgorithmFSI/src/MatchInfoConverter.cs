@@ -154,6 +154,8 @@ namespace Sense.Algorithm.FSI
                 MatchInfo m = (MatchInfo)value;
                 return "匹配信息";
             }
+            if (destinationType == typeof(MatchInfo) && value is MatchInfo)
+                return value;
             return base.ConvertTo(context, culture, value, destinationType);
         }
 

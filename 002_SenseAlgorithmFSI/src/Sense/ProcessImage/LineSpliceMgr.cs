@@ -211,6 +211,7 @@ namespace Sense.ProcessImage
                             {
                                 SpliceMsg = $"ImageF内未匹配到创建的模板! F = {F}";
                             }
+                            models.Dispose();
                         }
                         else
                         {
