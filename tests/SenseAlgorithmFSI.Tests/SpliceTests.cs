@@ -106,25 +106,42 @@ namespace SenseAlgorithmFSI.Tests
             Assert.Null(sp.GetBytes(out _, out _));
         }
 
-        /// <summary>The older 3x3 splice: init with no templates yet builds them from the crop images; nine raw images reach the splice
-        /// (its pair table links no tile to the start tile 5, so the result stays empty) and other counts are refused, without an exception.</summary>
+        /// <summary>The older 3x3 splice, its sizes scaled to 600x420 tiles cut from one image where its search regions look for the
+        /// neighbours: init with no templates yet builds them from the crop folder (a later init reads them back); the nine tiles
+        /// splice back into the image (less its first row and column, where the die crop starts); a local splice returns the file
+        /// it saved; other counts are refused, without an exception.</summary>
         [OpenCvFact]
         public void SpliceImage_InitBuildsTheTemplatesFromTheCropFolder_AndSplicesNineImages()
         {
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             SpliceImage.nineCropedImagesPath = Path.Combine(dir, "Crop");
             SpliceImage.spliceModelPath = Path.Combine(dir, "Splice");
+            SpliceImage.dieSavePath = Path.Combine(dir, "FullDie");
+            (SpliceImage.cropWidth, SpliceImage.cropHeight, SpliceImage.overlapCol, SpliceImage.overlapRow) = (TW, TH, 100, 60);
             Directory.CreateDirectory(SpliceImage.nineCropedImagesPath);
-            using var m = new Mat(H, W, MatType.CV_8UC1, Scalar.All(30));
-            DrawBoxes(m, 40, 100, 150);
-            for (int i = 1; i <= 8; i++) Cv2.ImWrite(Path.Combine(SpliceImage.nineCropedImagesPath, i + ".bmp"), m); // the templates take tiles 2, 5 and 8
+            using var m = new Mat(790, 1160, MatType.CV_8UC1, Scalar.All(30));
+            DrawBoxes(m, 60, 60, 120);
+            int[] rows = { 0, 80, 370 }, cols = { 0, 130, 560 }; // the first step is the shorter, as in the search regions
+            var tiles = Enumerable.Range(0, 9).Select(i => Tile(m, rows[i / 3], cols[i % 3])).ToArray();
+            for (int i = 0; i < 9; i++) tiles[i].WriteImage("bmp", 0, Path.Combine(SpliceImage.nineCropedImagesPath, i + 1 + ".bmp"));
             var splice = new SpliceImage();
 
             Assert.True(splice.init("", out string info), info);
             Assert.True(File.Exists(Path.Combine(SpliceImage.spliceModelPath, "1_2shape.shm")));
-            splice.SpliceNineImages(Enumerable.Range(0, 9).Select(_ => Tile(m, 0, 0)).ToArray());
+            using HImage full = splice.SpliceNineImages(tiles);
+            full.GetImageSize(out int w, out int h);
+            Assert.True(Math.Abs(w - m.Cols) <= 2 && Math.Abs(h - m.Rows) <= 2, $"{w} x {h}");
+            using var got = new Mat(h, w, MatType.CV_8UC1);
+            got.SetArray(HalconTypeHelper.HImage2Bytes(full));
+            var r = new Rect(0, 0, Math.Min(w, m.Cols - 1), Math.Min(h, m.Rows - 1));
+            Assert.InRange(Cv2.Norm(new Mat(got, r), new Mat(m, r + new Point(1, 1)), NormTypes.L1) / r.Width / r.Height, 0, 1); // mean gray difference (1.7 with tile 1 unplaced)
+            Assert.True(splice.init("", out info), info);
+            using (var saved = Cv2.ImRead(splice.SpliceNineImagesLocal(SpliceImage.nineCropedImagesPath, 0, 0), ImreadModes.Unchanged))
+                Assert.Equal(new Size(w, h), saved.Size()); // the path returned names the die image saved
+            File.Delete(Path.Combine(SpliceImage.nineCropedImagesPath, "9.bmp"));
             Assert.Equal("", splice.SpliceNineImagesLocal(SpliceImage.nineCropedImagesPath, 0, 0)); // not nine images: nothing spliced
             Assert.Equal(new byte[SpliceImage.dieWidth * SpliceImage.dieHeight], splice.SpliceNineImagesOnline(new List<byte[]> { new byte[0] }, 0, 0));
+            Directory.Delete(dir, true);
         }
     }
 }

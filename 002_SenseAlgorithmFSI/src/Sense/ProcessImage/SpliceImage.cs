@@ -61,11 +61,14 @@ namespace Sense.ProcessImage
         public static int cropDieHeight = dieHeight + 10;
 
         /// <summary>
-        /// Pair table for the mosaic, using 1-based tile numbers: tile 1→3, tile 2→4, tile 1→2.
+        /// Pair table for the mosaic, using 1-based tile numbers: the horizontal neighbours of each
+        /// tile row (1→2, 2→3, 4→5, 5→6, 7→8, 8→9), then the middle column's vertical ones (2→5,
+        /// 5→8), which link the three rows through the start tile 5. These are the eight pairs
+        /// CreateSpliceModels builds templates for.
         /// Entry i must line up with spliceModelParms[i] and with homMatsNoWarp[i].
         /// </summary>
-        public static int[] from = { 1, 2, 1 };
-        public static int[] to = { 3, 4, 2 };
+        public static int[] from = { 1, 2, 4, 5, 7, 8, 2, 5 };
+        public static int[] to = { 2, 3, 5, 6, 8, 9, 5, 8 };
         public static int modelNum = from.Length;
         public static bool isFindModelRegionDynamic = false;
 
@@ -129,9 +132,9 @@ namespace Sense.ProcessImage
         //读取同一个产品 9张原图，并裁剪后，得到 ModelParms 参数
         public ModelParms[] CreateSpliceModels(HImage[] originImages)
         {
-            // Four slots are allocated, but each result is stored at index i (the tile row, 0..2),
-            // so at most three are filled. The pair names written to disk come from `number`.
-            spliceModelParms = new ModelParms[4];
+            // One slot per entry of the from/to pair table; each result is stored in the slot of
+            // its pair, whose name (from `number`) is also the one written to disk.
+            spliceModelParms = new ModelParms[modelNum];
             for (int i = 0; i < originImages.Length; i++)
                 originImages[i] = originImages[i].CropRectangle1(cropEdgeRow, cropEdgeCol, imageHeight - cropEdgeRow, imageWidth - cropEdgeCol);
             HImage[] nineImages = HalconTypeHelper.ImagesFile2HImages(nineCropedImagesPath);
@@ -257,7 +260,8 @@ namespace Sense.ProcessImage
                         model.ContourPointsRows = ContourPointsRows;
                         model.ContourPointsCols = ContourPointsCols;
 
-                        spliceModelParms[i] = model;
+                        // The slot of this pair in the from/to table: 1_2..8_9 are 0..5, 2_5 and 5_8 are 6 and 7.
+                        spliceModelParms[i == 1 && j > 1 ? j + 4 : i * 2 + j] = model;
                         // 保持到文件：.shm 、tup
                         if (!Directory.Exists(spliceModelPath))
                             Directory.CreateDirectory(spliceModelPath);
@@ -496,17 +500,15 @@ namespace Sense.ProcessImage
             {
 
                 int tempT, tempH;
-                // Horizontal neighbours. By default tempT = 1700 and tempH = 1520, so the source
-                // search columns run 900..1700 (1700 - 700 - 100), and the target columns run
-                // 0..800.
+                // Horizontal neighbours. By default tempT = 1700, so the source search columns run
+                // 900..1700 (1700 - 700 - 100), and the target columns run 0..800. Both tiles of a
+                // row lie at the same height and the templates' strips span it, so every row is
+                // searched over the full height of 3040.
                 if (toIndex - fromIndex == 1)
                 {
                     tempT = cropWidth / 2;
-                    tempH = cropHeight / 2;
+                    tempH = cropHeight;
 
-                    // Tiles 4 and 5 are searched over the full height of 3040.
-                    if (fromIndex == 4 || fromIndex == 5)
-                        tempH = cropHeight;
                     // Tiles 2, 5 and 8 are searched up to the full width of 3400, which gives
                     // source columns 2600..3400.
                     if (fromIndex % 3 == 2)
@@ -647,7 +649,7 @@ namespace Sense.ProcessImage
                 imagePicName.Dispose();
                 fullDieImage.Dispose();
                 for (int i = 0; i < nineCropedImages.Length; i++)
-                    nineCropedImages[i].Dispose();
+                    nineCropedImages[i]?.Dispose();
             }
             Console.WriteLine( "SpliceImage 本地：9张模板裁剪图拼接 完成");
         }
@@ -721,9 +723,8 @@ namespace Sense.ProcessImage
                 {
                     nineImages = HalconTypeHelper.ImagesFile2HImages(diePath);
                     fullDieImage = SpliceNineImages(nineImages);
-                    // The returned path uses "<X>_<Y>.bmp", while WriteFullDieImage saves under
-                    // "<index>_<X>_<Y>.bmp".
-                    path = dieSavePath + @"\" + X.ToString() + "_"+Y.ToString() + ".bmp";
+                    // The same "<index>_<X>_<Y>.bmp" that WriteFullDieImage saves under.
+                    path = dieSavePath + @"\" + ((4 - X) * 9 + 4 - Y).ToString() + "_" + X.ToString() + "_"+Y.ToString() + ".bmp";
                     WriteFullDieImage(fullDieImage, X, Y);
                 }
                 else
