@@ -1748,7 +1748,7 @@ namespace Sense.Algorithm.FSI.UI
                     image.ReadImage(Path.Combine(AppCfg.BasePath, CurrProduct.id, "model.bmp"));
                     image.FindShapeModel(shapeModel,
                         new HTuple(fineMatch.AngleStart).TupleRad(), new HTuple(fineMatch.AngleEnd).TupleRad(),
-                        (double)fineMatch.MinScore / 100, 0, fineMatch.OverLap, "least_squares_very_high",
+                        fineMatch.MinScore / 100, 0, fineMatch.OverLap, "least_squares_very_high",
                         fineMatch.NumLevels, fineMatch.Greediness, out hv_Row, out hv_Column, out hv_Angle, out hv_Score);
 
                     if (!(hv_Row.TupleLength() > 0))
@@ -1767,7 +1767,7 @@ namespace Sense.Algorithm.FSI.UI
                 //模板禅城匹配图片验证
                 segImageSub.FindShapeModel(shapeModel,
                     new HTuple(fineMatch.AngleStart).TupleRad(), new HTuple(fineMatch.AngleEnd).TupleRad(),
-                            (double)fineMatch.MinScore / 100, 0, fineMatch.OverLap, "least_squares_very_high",
+                            fineMatch.MinScore / 100, 0, fineMatch.OverLap, "least_squares_very_high",
                             fineMatch.NumLevels, fineMatch.Greediness, out hv_Row, out hv_Column, out hv_Angle, out hv_Score);
                 if (hv_Column.TupleLength() > 0)
                 {
