@@ -1771,18 +1771,18 @@ namespace Sense.Algorithm.FSI.UI
                             fineMatch.NumLevels, fineMatch.Greediness, out hv_Row, out hv_Column, out hv_Angle, out hv_Score);
                 if (hv_Column.TupleLength() > 0)
                 {
-                    int num1 = 0;
+                    int matchIndex = 0;
                     for (int labelIndex = 0; labelIndex < hv_Row.TupleLength(); labelIndex++)
                     {
                         HRegion temRegion = new HRegion();
                         temRegion.GenCircle(hv_Row[labelIndex].D, hv_Column[labelIndex].D, 5);
                         // This keeps the first match whose 5-pixel circle overlaps the processing
-                        // range. If no match touches the range, num1 stays 0 and the first match
+                        // range. If no match touches the range, matchIndex stays 0 and the first match
                         // is used.
                         temRegion = xldRect.Intersection(temRegion);
                         if (temRegion.Area[0] > 0)
                         {
-                            num1 = labelIndex;
+                            matchIndex = labelIndex;
                             break;
                         }
                         temRegion.Dispose();
@@ -1791,9 +1791,9 @@ namespace Sense.Algorithm.FSI.UI
                     // This is the match chosen above. Its position and angle become the model
                     // reference (ModelRow, ModelCol, ModelAngle) that later crop offsets are
                     // measured against.
-                    double row = hv_Row[num1];
-                    double col = hv_Column[num1];
-                    double angle = hv_Angle[num1];
+                    double row = hv_Row[matchIndex];
+                    double col = hv_Column[matchIndex];
+                    double angle = hv_Angle[matchIndex];
 
                     // The model file is written only after it has been found on the current image.
                     // If it is not found, the old model.shm stays in place.
