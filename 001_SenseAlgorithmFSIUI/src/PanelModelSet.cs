@@ -1182,7 +1182,6 @@ namespace Sense.Algorithm.FSI.UI
             // Edges are taken longest first, using the same sort-and-reverse step as for regions.
             Sort = length.TupleSortIndex();
             Sort = Sort.TupleInverse();
-            int Length = Sort.Length;
             for (int i = 1; i <= SegXLD_Count; i++)
             {
                 HXLDCont mode = SegXLDs.SelectObj(Sort[i - 1] + 1);
@@ -1681,7 +1680,6 @@ namespace Sense.Algorithm.FSI.UI
 
                     //查找轮廓模板
                     HXLDCont ModelContoursSplit = modelXLD;
-                    int ModelContoursSplit_Count = modelXLD.CountObj();
                     if (ModelContoursSplit.CountObj() > 0)
                     {
                         ModelContoursSplit.WriteObject(Path.Combine(posPath, "model_contour.hobj"));
@@ -1694,7 +1692,6 @@ namespace Sense.Algorithm.FSI.UI
                 }
                 else if (rdShape.Checked)
                 {//形状模板
-                    string  modelPath2 = "segRegion.hobj";
                     if (xldRect != null && xldRect.Area > 0)
                     {
                         // For the NCC-labelled option, the model is cut from the image inside the
