@@ -1366,15 +1366,15 @@ namespace Sense.Algorithm.FSI.UI
             HalconDotNet.HTuple rowsTuple, colsTuple;
             HalconDotNet.HTuple areaTuple = segRegions.AreaCenter(out rowsTuple, out colsTuple);
 
-            // Step 2: Get indices that would sort areaTuple in ascending order
+            // Get indices that would sort areaTuple in ascending order
             HalconDotNet.HTuple sortedIndicesAscending = areaTuple.TupleSortIndex();
 
-            // Step 3: Reverse the indices to sort in descending order
+            // Reverse the indices to sort in descending order
             HalconDotNet.HTuple sortedIndicesDescending = sortedIndicesAscending.TupleInverse();
 
             HalconDotNet.HTuple sortedIndicesDescending2 = sortedIndicesDescending.TupleAdd(1);
 
-            // Step 4: Use the sorted indices to rearrange segRegions
+            // Use the sorted indices to rearrange segRegions
             segRegions = segRegions.SelectObj(sortedIndicesDescending2);
         }
 
