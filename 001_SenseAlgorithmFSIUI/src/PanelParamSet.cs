@@ -785,7 +785,7 @@ namespace Sense.Algorithm.FSI.UI
                                         {
                                             procModel.SiteResult = imageResult.SitesResults[0];
                                         }
-                                        // Only the ST02 task moves the selection back to the first
+                                        // Only the Site_2 task moves the selection back to the first
                                         // entry, and it does so through SetSelectIndex because it
                                         // runs off the UI thread.
                                         if (procModel.SiteIndex == Pos.Site_2)
