@@ -661,11 +661,9 @@ namespace Sense.Algorithm.FSI.UI
                     }
                 };
 
-                List<SiteInfoInCameraView> siteInfoList = siteInfoInCameraViews;
-
                 // Machine, trigger, product and needle type are passed as 0 for this single-image
                 // test run.
-                ImageResult imageResult = inspectTool.GetImageResultPro(CurrImg, siteIndex, siteInfoList, machineID: 0, triggerNum: 0, productID: 0, needleType: 0);
+                ImageResult imageResult = inspectTool.GetImageResultPro(CurrImg, siteIndex, siteInfoInCameraViews, machineID: 0, triggerNum: 0, productID: 0, needleType: 0);
 
                 if (imageResult.SitesNum > 0)
                 {
