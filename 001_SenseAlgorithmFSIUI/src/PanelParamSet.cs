@@ -655,8 +655,8 @@ namespace Sense.Algorithm.FSI.UI
                     new SiteInfoInCameraView
                     {
                         NeedleType = ckNeedle.Checked ? NeedleMarks.NeedleAndInspect : NeedleMarks.NoNeedle,
-                        PixelHeight = (ushort)10000,
-                        PixelWidth = (ushort)10000,
+                        PixelHeight = 10000,
+                        PixelWidth = 10000,
                         DieType = (ushort)CurDieType
                     }
                 };
