@@ -655,17 +655,15 @@ namespace Sense.Algorithm.FSI.UI
                     new SiteInfoInCameraView
                     {
                         NeedleType = ckNeedle.Checked ? NeedleMarks.NeedleAndInspect : NeedleMarks.NoNeedle,
-                        PixelHeight = (ushort)10000,
-                        PixelWidth = (ushort)10000,
+                        PixelHeight = 10000,
+                        PixelWidth = 10000,
                         DieType = (ushort)CurDieType
                     }
                 };
 
-                List<SiteInfoInCameraView> siteInfoList = siteInfoInCameraViews;
-
                 // Machine, trigger, product and needle type are passed as 0 for this single-image
                 // test run.
-                ImageResult imageResult = inspectTool.GetImageResultPro(CurrImg, siteIndex, siteInfoList, machineID: 0, triggerNum: 0, productID: 0, needleType: 0);
+                ImageResult imageResult = inspectTool.GetImageResultPro(CurrImg, siteIndex, siteInfoInCameraViews, machineID: 0, triggerNum: 0, productID: 0, needleType: 0);
 
                 if (imageResult.SitesNum > 0)
                 {
@@ -785,7 +783,7 @@ namespace Sense.Algorithm.FSI.UI
                                         {
                                             procModel.SiteResult = imageResult.SitesResults[0];
                                         }
-                                        // Only the ST02 task moves the selection back to the first
+                                        // Only the Site_2 task moves the selection back to the first
                                         // entry, and it does so through SetSelectIndex because it
                                         // runs off the UI thread.
                                         if (procModel.SiteIndex == Pos.Site_2)
