@@ -631,12 +631,12 @@ namespace Sense.Algorithm.FSI
                                 // region's own delta and factor. The threshold images read right
                                 // after therefore belong to region j, not to the previous one.
                                 siteVarModel.PrepareVariationModel(delta, factor);
-                                HImage varImageBright = siteVarModel.GetThreshImagesVariationModel(out HImage varImageDark);
-                                siteModel.VarBrightImage.Add(varImageDark.Clone());
-                                siteModel.VarDarkImage.Add(varImageBright.Clone());
+                                HImage varImageDark = siteVarModel.GetThreshImagesVariationModel(out HImage varImageBright);
+                                siteModel.VarBrightImage.Add(varImageBright.Clone());
+                                siteModel.VarDarkImage.Add(varImageDark.Clone());
                                 siteModel.VariationModelID.Add(siteVarModel);
-                                varImageDark?.Dispose();
                                 varImageBright?.Dispose();
+                                varImageDark?.Dispose();
                             }
                             else
                             {
@@ -1247,8 +1247,8 @@ namespace Sense.Algorithm.FSI
             HTuple test_row = new HTuple();
             HTuple test_col = new HTuple();
 
-            HTuple dist = new HTuple();
-            HTuple index = new HTuple();
+            HTuple dist_max = new HTuple();
+            HTuple dist_min = new HTuple();
             HTuple dist_mean = new HTuple();
 
             HRegion result = new HRegion();
@@ -1292,11 +1292,11 @@ namespace Sense.Algorithm.FSI
                     {
                         temp_cont?.Dispose();
                         temp_cont = model_xld.SelectObj(i);
-                        dist?.Dispose();
-                        index?.Dispose();
-                        temp_cont.DistancePc(test_row, test_col, out index, out dist);
+                        dist_max?.Dispose();
+                        dist_min?.Dispose();
+                        temp_cont.DistancePc(test_row, test_col, out dist_min, out dist_max);
                         dist_mean?.Dispose();
-                        dist_mean = index.TupleMean();
+                        dist_mean = dist_min.TupleMean();
                         double dist_d = dist_mean.D;
                         dist_mean?.Dispose();
                         if (dist_d < min_disp)
@@ -1398,8 +1398,8 @@ namespace Sense.Algorithm.FSI
                 test_row?.Dispose();
                 test_col?.Dispose();
 
-                dist?.Dispose();
-                index?.Dispose();
+                dist_max?.Dispose();
+                dist_min?.Dispose();
 
                 temp_cont.Dispose();
                 mini_cont.Dispose();
