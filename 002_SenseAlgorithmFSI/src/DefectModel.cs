@@ -48,7 +48,7 @@ public class DieModel : IDisposable
 public class SiteModel : IDisposable
 {
     public int SiteIndex { get; set; }
-    public int DieTye { get; set; }
+    public int DieType { get; set; }
     public TransInfo transInfo { get; set; }
     public List<RegionModel> RegionModels { get; set; } = new List<RegionModel>();
     public List<RegionModel> NeedleRegionModels { get; set; } = new List<RegionModel>();

@@ -606,7 +606,7 @@ namespace Sense.Algorithm.FSI
 
                     SiteModel siteModel = new SiteModel();
                     siteModel.transInfo = transInfo;
-                    siteModel.DieTye = dieType;
+                    siteModel.DieType = dieType;
                     siteModel.NeedleRegionModels = NeedleRegionModels;
                     // A site is usable only if its variation model file exists and every die
                     // region produced a site region. Otherwise the slot becomes null and the
@@ -748,7 +748,7 @@ namespace Sense.Algorithm.FSI
                     List<RegionModel> siteRegionModels = ReadSiteRegionModel(fullDieImage, fullDieRegionModels, (Pos)(i + 1), out TransInfo transInfo, out NeedleRegionModels, dieIndex);
                     SiteModel siteModel = new SiteModel();
                     siteModel.transInfo = transInfo;
-                    siteModel.DieTye = dieIndex;
+                    siteModel.DieType = dieIndex;
                     siteModel.NeedleRegionModels = NeedleRegionModels;
                     if (siteRegionModels.Count == fullDieRegionModels.Count)
                     {
@@ -814,7 +814,7 @@ namespace Sense.Algorithm.FSI
                 regionModelDilation?.Dispose();
                 transRegionImage = transImage.ReduceDomain(regionModel);
                 varImage = siteModel.VarImage.ReduceDomain(regionModel);
-                Console.WriteLine($"siteIndex:{siteIndex},dieType:{siteModel.DieTye}");
+                Console.WriteLine($"siteIndex:{siteIndex},dieType:{siteModel.DieType}");
                 transRegionImage.GetImageSize(out int width0, out int height0);
                 Console.WriteLine($"transRegionImage Size : width ={width0},height={height0}");
                 siteModel.VarBrightImage[regionIndex].GetImageSize(out int width1, out int height1);
@@ -931,19 +931,19 @@ namespace Sense.Algorithm.FSI
                             regionCheckNeedUseEdgeDiffIgnore = regionCheckNeedUseEdge.Difference(siteModel.ignore);
                         }
                         HRegion regionCheck = regionCheckAll.Union2(regionCheckNeedUseEdgeDiffIgnore);
-                        HRegion hight_variety_region = GetHighContrastRegion(modelRegionImage, varImage, transRegionImage, siteModel.ModelMax, siteModel.ModelMin, regionDiff, regionInfo);
+                        HRegion high_variety_region = GetHighContrastRegion(modelRegionImage, varImage, transRegionImage, siteModel.ModelMax, siteModel.ModelMin, regionDiff, regionInfo);
                         if (AppCfg.Instance.Cfg.ShowMode)
                         {
-                            show_region.high_region = hight_variety_region.Clone();
+                            show_region.high_region = high_variety_region.Clone();
                         }
 
-                        HRegion concat_region = regionCheck.Union2(hight_variety_region);
-                        hight_variety_region?.Dispose();
+                        HRegion concat_region = regionCheck.Union2(high_variety_region);
+                        high_variety_region?.Dispose();
                         // Closing with radius 1.5 joins pieces from the two sources that are
                         // separated by a pixel or so, so they are measured as one defect.
-                        hight_variety_region = concat_region.ClosingCircle(1.5);
+                        high_variety_region = concat_region.ClosingCircle(1.5);
                         concat_region?.Dispose();
-                        concat_region = hight_variety_region;
+                        concat_region = high_variety_region;
                         // FilterEdgeRegion is given the whole difference as candidates, but only
                         // the part of each blob that lies in the combined check region is kept,
                         // unless the blob is large enough.
@@ -1004,7 +1004,7 @@ namespace Sense.Algorithm.FSI
         /// <returns></returns>
         public HRegion GetHighContrastRegion(HImage modelRegionImage, HImage varImage, HImage transRegionImage, HImage imageMax, HImage imageMin, HRegion regionDiff, RegionInfo regionInfo)
         {
-            HRegion hight_variety_region = new HRegion();
+            HRegion high_variety_region = new HRegion();
 
             try
             {
@@ -1050,9 +1050,9 @@ namespace Sense.Algorithm.FSI
                 dark_delta_region = intersect_temp.Clone();
                 intersect_temp.Dispose();
                 HRegion total_diff_region = bright_delta_region.Union2(dark_delta_region);
-                hight_variety_region = total_diff_region.Connection();
+                high_variety_region = total_diff_region.Connection();
                 total_diff_region.Dispose();
-                int connect_nums = hight_variety_region.CountObj();
+                int connect_nums = high_variety_region.CountObj();
                 //提取交集，获取该区域中的高对比度区域：差分模板类别影响图像边缘的分割，由于图像整体亮度对识别会有影响所以需要和差分区域做交集，考虑阈值差
                 HRegion concat_region = new HRegion();
                 concat_region.GenEmptyRegion();
@@ -1061,7 +1061,7 @@ namespace Sense.Algorithm.FSI
                 // plain difference region.
                 for (int i = 0; i < connect_nums; i++)
                 {
-                    HRegion select_region = hight_variety_region.SelectObj(i + 1);
+                    HRegion select_region = high_variety_region.SelectObj(i + 1);
                     HRegion intersect_region = select_region.Intersection(regionDiff);
                     if (intersect_region.Area > 0)
                     {
@@ -1073,7 +1073,7 @@ namespace Sense.Algorithm.FSI
                     select_region.Dispose();
                 }
                 // If there is no overlap at all, the union of the empty object is an empty region.
-                hight_variety_region = concat_region.Union1();
+                high_variety_region = concat_region.Union1();
 
                 //release the middle variations
                 bright_diff_region.Dispose();
@@ -1088,7 +1088,7 @@ namespace Sense.Algorithm.FSI
                 Logger.LogError(sMsg);
                 Console.WriteLine(sMsg);
             }
-            return hight_variety_region;
+            return high_variety_region;
         }
 
         //使用边缘核查算法进行图像边缘校验
@@ -1455,13 +1455,13 @@ namespace Sense.Algorithm.FSI
             HXLDCont cannyEdgeFilterEdgeXLDContSelect = new HXLDCont();
             HTuple row = new HTuple();
             HTuple col = new HTuple();
-            HImage modelReionImageClone = new HImage();
+            HImage modelRegionImageClone = new HImage();
             try
             {
-                modelReionImageClone?.Dispose();
-                modelReionImageClone = modelRegionImage.Clone();
-                cannyEdgeFilterEdgeXLDCont = modelReionImageClone.EdgesSubPix("canny", regionInfo.CannyEdgeAlpha, regionInfo.CannyEdgeLow, regionInfo.CannyEdgeHigh);
-                modelReionImageClone?.Dispose();
+                modelRegionImageClone?.Dispose();
+                modelRegionImageClone = modelRegionImage.Clone();
+                cannyEdgeFilterEdgeXLDCont = modelRegionImageClone.EdgesSubPix("canny", regionInfo.CannyEdgeAlpha, regionInfo.CannyEdgeLow, regionInfo.CannyEdgeHigh);
+                modelRegionImageClone?.Dispose();
                 // Only contours at least CannyEdgeMinLength long are used as edges.
                 cannyEdgeFilterEdgeXLDContSelect = cannyEdgeFilterEdgeXLDCont.SelectContoursXld("contour_length", regionInfo.CannyEdgeMinLength, 9.999999e+06, -0.5, 0.5);
                 int objNum = cannyEdgeFilterEdgeXLDContSelect.CountObj();
@@ -1505,9 +1505,9 @@ namespace Sense.Algorithm.FSI
                 cannyEdgeFilterEdgeXLDContSelect?.Dispose();
                 row?.Dispose();
                 col?.Dispose();
-                if (modelReionImageClone != null)
+                if (modelRegionImageClone != null)
                 {
-                    modelReionImageClone?.Dispose();
+                    modelRegionImageClone?.Dispose();
                 }
             }
             return cannyEdgeFilterEdgeRegion;
@@ -2096,11 +2096,11 @@ namespace Sense.Algorithm.FSI
                         AppLog.Error($"当前Site:{siteIndex},检测模板为空!");
                         return siteResult;
                     }
-                    Pos posIdex = (Pos)(siteIndex + 1);
+                    Pos posIndex = (Pos)(siteIndex + 1);
                     List<ShowRegionInfo> show_regions;
                     List<HRegion> inspectRegions;
                     //计算Site上的缺陷信息
-                    siteDefectNGResults = GetSiteDefectNGResult(siteCropedImage, siteModel, siteIndex, imageIndex, out int siteDefectNGsNum, out show_regions, out transInfo, out regionModelDefectNGs, posIdex, rowSta, colSta, trans, out inspectRegions, dieIndex, isTrain);
+                    siteDefectNGResults = GetSiteDefectNGResult(siteCropedImage, siteModel, siteIndex, imageIndex, out int siteDefectNGsNum, out show_regions, out transInfo, out regionModelDefectNGs, posIndex, rowSta, colSta, trans, out inspectRegions, dieIndex, isTrain);
 
                     //Site的位置信息
                     locationResult = GetSiteLocationResult(siteIndex, imageIndex, siteCenterRow, siteCenterCol, siteDefectNGsNum, dieRow, dieCol);
@@ -2341,10 +2341,10 @@ namespace Sense.Algorithm.FSI
                                         AppLog.Error($"SiteIndex(从0开始):{imageResult.SiteIndex}未检测到对应site结果");
                                     }
                                 }
-                                HRegion connectRegin = pre_region.Connection();
+                                HRegion connectRegion = pre_region.Connection();
                                 // An upper bound of 2147483647 means no maximum, so every
                                 // non-empty merged blob is kept.
-                                HRegion preObj = connectRegin.SelectShape("area", "and", 1, 2.147483647e+09);
+                                HRegion preObj = connectRegion.SelectShape("area", "and", 1, 2.147483647e+09);
                                 int preObjnum = preObj.CountObj();
                                 for (int k = 1; k <= preObjnum; k++)
                                 {
@@ -2407,7 +2407,7 @@ namespace Sense.Algorithm.FSI
                                     }
 
                                 }
-                                connectRegin?.Dispose();
+                                connectRegion?.Dispose();
                                 preObj?.Dispose();
                             }
                         }
@@ -2489,28 +2489,28 @@ namespace Sense.Algorithm.FSI
                                     HHomMat2D trans = new HHomMat2D();
                                     trans.VectorAngleToRigid(modelRow, modelCol, modelAngle, matchResult.centers[j].Y,
                                         matchResult.centers[j].X, matchResult.centers[j].Angle);
-                                    SiteResult singleSiteResult1 = GetSiteResult(siteIndex, siteCropImage, imageIndex, siteCenterRow, siteCenterCol, dieRow, dieCol, rowStart, colStart, trans, dieType);
-                                    singleSiteResult1.SiteInnerID = j;
-                                    singleSiteResult1.MatchContour = matchResult.centers[j].MatchContour;
+                                    SiteResult singleSiteResult = GetSiteResult(siteIndex, siteCropImage, imageIndex, siteCenterRow, siteCenterCol, dieRow, dieCol, rowStart, colStart, trans, dieType);
+                                    singleSiteResult.SiteInnerID = j;
+                                    singleSiteResult.MatchContour = matchResult.centers[j].MatchContour;
 
                                     HHomMat2D transTemp = new HHomMat2D();
                                     // This translation maps full image coordinates to crop
                                     // coordinates, so the match contour lines up with the cropped
                                     // image.
                                     transTemp.VectorAngleToRigid(rowStart, colStart, 0, 0, 0, 0);
-                                    singleSiteResult1.Definition = GetSiteDefinition(siteCropImage, singleSiteResult1.MatchContour, transTemp);
+                                    singleSiteResult.Definition = GetSiteDefinition(siteCropImage, singleSiteResult.MatchContour, transTemp);
 
-                                    singleSiteResult1.SiteMatchRow = matchResult.centers[j].Y;
-                                    singleSiteResult1.SiteMatchColumn = matchResult.centers[j].X;
-                                    singleSiteResult1.SiteMatchAngle = matchResult.centers[j].Angle;
+                                    singleSiteResult.SiteMatchRow = matchResult.centers[j].Y;
+                                    singleSiteResult.SiteMatchColumn = matchResult.centers[j].X;
+                                    singleSiteResult.SiteMatchAngle = matchResult.centers[j].Angle;
 
-                                    singleSiteResult1.DieNo = dieNo;
-                                    singleSiteResult1.DieRow = dieInfos[idieinfo].DieRow;
-                                    singleSiteResult1.DieCol = dieInfos[idieinfo].DieCol;
-                                    siteResults.Add(singleSiteResult1);
+                                    singleSiteResult.DieNo = dieNo;
+                                    singleSiteResult.DieRow = dieInfos[idieinfo].DieRow;
+                                    singleSiteResult.DieCol = dieInfos[idieinfo].DieCol;
+                                    siteResults.Add(singleSiteResult);
                                     // Only kept sites fill definitions, in order, so the mean
                                     // below ignores skipped sites.
-                                    definitions[i] = singleSiteResult1.Definition;
+                                    definitions[i] = singleSiteResult.Definition;
                                     i += 1;
                                     siteCropImage.Dispose();
                                 }
@@ -2560,21 +2560,21 @@ namespace Sense.Algorithm.FSI
                                 HHomMat2D trans = new HHomMat2D();
                                 trans.VectorAngleToRigid(modelRow, modelCol, modelAngle, matchResult.centers[j].Y,
                                     matchResult.centers[j].X, matchResult.centers[j].Angle);
-                                SiteResult singleSiteResult1 = GetSiteResult(siteIndex, siteCropImage, imageIndex, siteCenterRow, siteCenterCol, dieRow, dieCol, rowStart, colStart, trans, dieIndex);
-                                singleSiteResult1.SiteInnerID = j;
-                                singleSiteResult1.MatchContour = matchResult.centers[j].MatchContour;
+                                SiteResult singleSiteResult = GetSiteResult(siteIndex, siteCropImage, imageIndex, siteCenterRow, siteCenterCol, dieRow, dieCol, rowStart, colStart, trans, dieIndex);
+                                singleSiteResult.SiteInnerID = j;
+                                singleSiteResult.MatchContour = matchResult.centers[j].MatchContour;
 
                                 HHomMat2D transTemp = new HHomMat2D();
                                 transTemp.VectorAngleToRigid(rowStart, colStart, 0, 0, 0, 0);
-                                singleSiteResult1.Definition = GetSiteDefinition(siteCropImage, singleSiteResult1.MatchContour, transTemp);
+                                singleSiteResult.Definition = GetSiteDefinition(siteCropImage, singleSiteResult.MatchContour, transTemp);
 
-                                singleSiteResult1.SiteMatchRow = matchResult.centers[j].Y;
-                                singleSiteResult1.SiteMatchColumn = matchResult.centers[j].X;
-                                singleSiteResult1.SiteMatchAngle = matchResult.centers[j].Angle;
+                                singleSiteResult.SiteMatchRow = matchResult.centers[j].Y;
+                                singleSiteResult.SiteMatchColumn = matchResult.centers[j].X;
+                                singleSiteResult.SiteMatchAngle = matchResult.centers[j].Angle;
 
-                                singleSiteResult1.DieNo = dieNo;
-                                siteResults.Add(singleSiteResult1);
-                                definitions[i] = singleSiteResult1.Definition;
+                                singleSiteResult.DieNo = dieNo;
+                                siteResults.Add(singleSiteResult);
+                                definitions[i] = singleSiteResult.Definition;
                                 i += 1;
                                 siteCropImage.Dispose();
                             }

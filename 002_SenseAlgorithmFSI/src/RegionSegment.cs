@@ -130,11 +130,11 @@ namespace Sense.Algorithm.FSI
             if (Regions[dieIndex][regionID]!=null && item.Enabled)
             {
                 //缺陷检测
-                HTuple ferAea = new HTuple();
+                HTuple ferArea = new HTuple();
                 HTuple ferWidth = new HTuple();
                 HTuple ferLength = new HTuple();
 
-                ferAea = defectRegion.RegionFeatures("area");
+                ferArea = defectRegion.RegionFeatures("area");
                 // SmallestRectangle2 gives half-lengths, hence the doubling to full width and
                 // length.
                 defectRegion.SmallestRectangle2(out _, out _, out _, out HTuple alh, out HTuple asw);
@@ -148,22 +148,22 @@ namespace Sense.Algorithm.FSI
 
                     if (item.JudgeStandard == 1)  //满足下列任意条件 then 异常
                     {
-                        isFlaw = (((ferAea > MinDefectAreaPX) || (ferWidth > MinDefectWidthPX)) || (ferLength > MinDefectLengthPX));
+                        isFlaw = (((ferArea > MinDefectAreaPX) || (ferWidth > MinDefectWidthPX)) || (ferLength > MinDefectLengthPX));
                     }
                     if (item.JudgeStandard == 2)  //满足下列任意两个条件 then 异常
                     {
                         // True when at least two of the three limits are exceeded.
-                        isFlaw = (((ferAea > MinDefectAreaPX) && (ferWidth > MinDefectWidthPX)) || ((ferAea > MinDefectAreaPX) && (ferLength > MinDefectLengthPX)) || ((ferWidth > MinDefectWidthPX) && (ferLength > MinDefectLengthPX)));
+                        isFlaw = (((ferArea > MinDefectAreaPX) && (ferWidth > MinDefectWidthPX)) || ((ferArea > MinDefectAreaPX) && (ferLength > MinDefectLengthPX)) || ((ferWidth > MinDefectWidthPX) && (ferLength > MinDefectLengthPX)));
                     }
                     if (item.JudgeStandard == 3)  //如果区域面积，长或宽都大于最小值 then 异常
                     {
-                        isFlaw = (ferAea > MinDefectAreaPX) && (ferWidth > MinDefectWidthPX) && (ferLength > MinDefectLengthPX);
+                        isFlaw = (ferArea > MinDefectAreaPX) && (ferWidth > MinDefectWidthPX) && (ferLength > MinDefectLengthPX);
                     }
                     if (isFlaw)
                     {
                         flaw = new FlawRegion();
                         // Values are in pixels. The Real* fields are not set here.
-                        flaw.Area = ferAea;
+                        flaw.Area = ferArea;
                         flaw.Width = ferWidth;
                         flaw.Length = ferLength;
                         flaw.RegionID = regionID;
