@@ -201,10 +201,10 @@ namespace Sense.Algorithm.FSI
                         AppLog.Info($"matchTool已经初始化或正在初始化！");
                     }
 
-                    bool inspect0 = matchTool.isInit;
-                    bool inspect2 = RegionSegment.Init(this.ledType);
+                    bool isMatchInit = matchTool.isInit;
+                    bool isRegionInit = RegionSegment.Init(this.ledType);
                     AppLog.Info("多线程 匹配和区域初始化完成");
-                    if (inspect0 && inspect2)
+                    if (isMatchInit && isRegionInit)
                     {
                         ProductInfo product_Info = AppCfg.Instance.Cfg.GetProduct(this.ledType);
 
@@ -1554,10 +1554,10 @@ namespace Sense.Algorithm.FSI
                     double length = length1 * 2;
                     // A blob that meets at least two of the three limits (area, width, length) is
                     // kept whole. Otherwise only its opened overlap with edgeRegion is kept.
-                    bool empty = area >= regionInfo.EdgeFilterArea && width >= regionInfo.EdgeFilterWidth
+                    bool keepWhole = area >= regionInfo.EdgeFilterArea && width >= regionInfo.EdgeFilterWidth
                         || area >= regionInfo.EdgeFilterArea && length >= regionInfo.EdgeFilterLength
                         || width >= regionInfo.EdgeFilterWidth && length >= regionInfo.EdgeFilterLength;
-                    if (empty) //添加缺陷检测算法
+                    if (keepWhole) //添加缺陷检测算法
                     {
                         HRegion temp = filter_region.Union2(select_diff_region);
                         filter_region?.Dispose();
