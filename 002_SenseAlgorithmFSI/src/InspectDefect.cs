@@ -2596,7 +2596,7 @@ namespace Sense.Algorithm.FSI
                 {
                     // The image definition is the mean of the site values, rounded to 2 decimals;
                     // with no kept sites it stays unset.
-                    imageResult.Definition = Math.Round((double)(double)definitions.TupleMean(), 2);
+                    imageResult.Definition = Math.Round((double)definitions.TupleMean(), 2);
                 }
                 if (AppCfg.Instance.Cfg.ShowMode)
                 {

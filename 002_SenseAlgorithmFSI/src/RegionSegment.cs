@@ -214,9 +214,9 @@ namespace Sense.Algorithm.FSI
                     region = unionRegion.Clone();
                 }
                 unionRegion.Dispose();
-                // Drops empty objects, including the one from GenEmptyRegion. 2147483647 is
-                // int.MaxValue, used as an open upper bound.
-                unionRegion = region.SelectShape("area", "and", 1, 2147483647);     //滤除面积小于1的region，很重要的步骤
+                // Drops empty objects, including the one from GenEmptyRegion. int.MaxValue is
+                // used as an open upper bound.
+                unionRegion = region.SelectShape("area", "and", 1, int.MaxValue);     //滤除面积小于1的region，很重要的步骤
                 region.Dispose();
                 region = unionRegion;
 
