@@ -33,10 +33,10 @@ namespace Sense.Algorithm.FSI.Tool
 
             try
             {
-                // Contrast value 0 selects dark defects and anything else selects light ones. The
+                // Contrast 暗瑕疵 selects dark defects and anything else selects light ones. The
                 // dynamic and variance thresholds use this string, and the Gray filter branch uses
                 // it too.
-                string color = (int)defect.contrast == 0 ? "dark" : "light";//判断瑕疵极性
+                string color = defect.contrast == DefectContrast.暗瑕疵 ? "dark" : "light";//判断瑕疵极性
 
                 int image_width;
                 int image_height;
