@@ -298,12 +298,12 @@ namespace Sense.Algorithm.FSI
                 MatchInfo info = curProduct.GetPos((int)posIndex + 1, dieIndex).FineMatchs;
 
                 HTuple row, column, angle, score;
-                double minsocre = info.MinScore;
+                double minScore = info.MinScore;
 
                 // MinScore is stored as a percentage and the angles in degrees. A match count of 0
                 // returns all matches. The contours returned later are the model contours moved by
                 // each match's rigid transform.
-                image.FindShapeModel(hShapes[dieIndex][(int)posIndex], new HTuple(info.AngleStart).TupleRad(), new HTuple(info.AngleEnd).TupleRad(), minsocre / 100.0, 0, info.OverLap, "least_squares_very_high", info.NumLevels, info.Greediness, out row, out column, out angle, out score);
+                image.FindShapeModel(hShapes[dieIndex][(int)posIndex], new HTuple(info.AngleStart).TupleRad(), new HTuple(info.AngleEnd).TupleRad(), minScore / 100.0, 0, info.OverLap, "least_squares_very_high", info.NumLevels, info.Greediness, out row, out column, out angle, out score);
                 ret.centers.Clear();
                 if (row.TupleLength() > 0)
                 {
