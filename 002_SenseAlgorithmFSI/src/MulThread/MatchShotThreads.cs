@@ -14,7 +14,7 @@ namespace Sense.Algorithm.FSI.MulThread
     {
         private bool _isRunning;
         private bool stopFlag;
-        public List<ShotThread> TypeThreads;
+        public List<ShotThread> ShotThreads;
         public int ThreadCount { get; set; } = 8;
         public MatchTool matchTool { get; private set; }
         
@@ -28,7 +28,7 @@ namespace Sense.Algorithm.FSI.MulThread
         {
             stopFlag = false;
             _isRunning = false;
-            TypeThreads = new List<ShotThread>();
+            ShotThreads = new List<ShotThread>();
             matchTool = new MatchTool();
         }
 
@@ -52,15 +52,15 @@ namespace Sense.Algorithm.FSI.MulThread
             //匹配Tool初始化是否OK
             var isSucc = matchTool.isInit;
             
-            TypeThreads = new List<ShotThread>();
+            ShotThreads = new List<ShotThread>();
             for (var i = 0; i < ThreadCount; i++)
             {
                 var thread = new ShotThread();
                 thread.TName = "Type-" + (i + 1);
                 thread.TIndex = i;
                 thread.matchTool = this.matchTool;
-                thread.ProcDone += OnTypeDone;
-                TypeThreads.Add(thread);
+                thread.ProcDone += OnShotDone;
+                ShotThreads.Add(thread);
             }
 
             // If init failed, the built workers are discarded unstarted.
@@ -71,7 +71,7 @@ namespace Sense.Algorithm.FSI.MulThread
             }
             else
             {
-                foreach (var item in TypeThreads)
+                foreach (var item in ShotThreads)
                 {
                     item.Start();
                 }
@@ -82,18 +82,18 @@ namespace Sense.Algorithm.FSI.MulThread
         public void Stop()
         {
             stopFlag = true;
-            if (TypeThreads != null && TypeThreads.Count > 0)
+            if (ShotThreads != null && ShotThreads.Count > 0)
             {
-                foreach (var item in TypeThreads)
+                foreach (var item in ShotThreads)
                 {
                     if (item != null)
                     {
-                        item.ProcDone -= OnTypeDone;
+                        item.ProcDone -= OnShotDone;
                         item.Stop(100);
                     }
                 }
-                TypeThreads.Clear();
-                TypeThreads = null;
+                ShotThreads.Clear();
+                ShotThreads = null;
             }
             // The tool taken from AppStatus is shared with its other users and stays loaded.
             if (matchTool != AppStatus.Instance.MatchTool)
@@ -104,17 +104,17 @@ namespace Sense.Algorithm.FSI.MulThread
 
         public void AddShotData(ShotData input)
         {
-            if (this.IsRunning && TypeThreads.Count > 0)
+            if (this.IsRunning && ShotThreads.Count > 0)
             {
                 // Round-robin by frame number, e.g. index 19 with 8 workers goes to worker 3; the
                 // same index always lands on the same worker.
-                TypeThreads[input.imageIndex % ThreadCount].AddInspectData(input);
+                ShotThreads[input.imageIndex % ThreadCount].AddInspectData(input);
             }
         }
         /// <summary>
         /// Called from any worker thread, so ShotDoneEvent handlers must tolerate concurrent calls.
         /// </summary>
-        private void OnTypeDone(MatchResult result)
+        private void OnShotDone(MatchResult result)
         {
             try
             {
