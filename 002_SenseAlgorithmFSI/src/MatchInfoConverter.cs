@@ -145,13 +145,12 @@ namespace Sense.Algorithm.FSI
 
         /// <summary>
         /// Every MatchInfo shows the same fixed label in the collapsed grid row, whatever its
-        /// values. The cast result is not used in building the label.
+        /// values.
         /// </summary>
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
         {
             if (destinationType == typeof(string) && value is MatchInfo)
             {
-                MatchInfo m = (MatchInfo)value;
                 return "匹配信息";
             }
             if (destinationType == typeof(MatchInfo) && value is MatchInfo)
