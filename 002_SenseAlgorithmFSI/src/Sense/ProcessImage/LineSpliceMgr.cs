@@ -74,17 +74,17 @@ namespace Sense.ProcessImage
                         // 3596..4076. Vertical: bottom ModelSizeHeight rows.
                         if (IsHorizontal)
                         {
-                            t1 = 20;
+                            t1 = ModelSizeEdge;
                             t2 = width - ModelSizeWidth;
-                            t3 = height - 20;
-                            t4 = width - 20;
+                            t3 = height - ModelSizeEdge;
+                            t4 = width - ModelSizeEdge;
                         }
                         else
                         {
                             t1 = height - ModelSizeHeight;
-                            t2 = 20;
-                            t3 = height - 20;
-                            t4 = width - 20;
+                            t2 = ModelSizeEdge;
+                            t3 = height - ModelSizeEdge;
+                            t4 = width - ModelSizeEdge;
                         }
                         HRegion regionObj = new HRegion();
                         regionObj.GenEmptyRegion();
