@@ -579,7 +579,7 @@ namespace Sense.ProcessImage
                 {
                 }
                 else
-                    ReadModelRegion.GenRectangle2((double)(fullImageH / 2), (double)(fullImageW / 2), 0, 1520, 320);  // 1520 320
+                    ReadModelRegion.GenRectangle2(fullImageH / 2, fullImageW / 2, 0, 1520, 320);  // 1520 320
 
                 readModelImage = fullImage.ReduceDomain(ReadModelRegion);
 
