@@ -761,7 +761,7 @@ namespace Sense.ProcessImage
                 if (count == 9)
                 {
                     // 将通讯传过来的字节集转化为图像 4096,3072为一张原始图尺寸
-                    nineImages = HalconTypeHelper.Bytes2HImages(imageData , 4096, 3072);
+                    nineImages = HalconTypeHelper.Bytes2HImages(imageData , imageWidth, imageHeight);
 
                     //图像拼接
                     fullDieImage = SpliceNineImages(nineImages);
