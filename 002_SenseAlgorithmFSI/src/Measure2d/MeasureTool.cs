@@ -542,7 +542,7 @@ namespace Sense.Algorithm.FSI.Measure2d
                         ,
                         new HTuple(info.AngleStart).TupleRad().D,
                         new HTuple(info.AngleEnd).TupleRad().D,
-                        (double)info.MinScore / 100,
+                        info.MinScore / 100,
                         1,            // 最大匹配1个目标
                         info.OverLap,           // 目标之间不重合
                         "least_squares",    // 亚像素匹配算法
