@@ -89,7 +89,7 @@ public class HalconTypeHelper
                 hImage.GetImageSize(out int width, out int height);
                 imageData = new byte[width * height];
                 intPtr = hImage.GetImagePointer1(out string type, out int wid, out int hei);
-                Marshal.Copy(intPtr, imageData, 0, (int)imageData.Length);
+                Marshal.Copy(intPtr, imageData, 0, imageData.Length);
             }
         }
         catch (Exception e)

@@ -128,7 +128,7 @@ namespace Sense.Algorithm.FSI
                 int eachTaskNum = Math.Max(1, taskNum / dieTypeNum);
                 // For example, 36 files over 2 tasks gives 18 files each. Slices past the end come
                 // out empty, and their tasks copy nothing.
-                int eachTaskFileNum = (int)Math.Ceiling((double)selectedFiles.Count / (double)eachTaskNum);
+                int eachTaskFileNum = (int)Math.Ceiling((double)selectedFiles.Count / eachTaskNum);
                 for (var j = 0; j < eachTaskNum; j++)
                 {
                     // taskFiles and destDiePath are declared inside the loop, so each task
