@@ -76,10 +76,10 @@ namespace Sense.Algorithm.FSI
                 XLD_result.GenContourPolygonXld(rows, cols);
                 XLD_result.FitCircleContourXld("atukey", -1, 0, 0, 3, 2, out row0, out col0, out radius, out StartPhi, out EndPhi, out PointOrder);
                 // Output units per pixel. For example, an X span of 20 over 4000 px gives 0.005.
-                var temp = (data.bottomRight.X - data.topLeft.X) / data.Width;
-                center.X = col0 * temp + data.topLeft.X;
-                center.Y = row0 * temp + data.topLeft.Y;
-                radius = radius * temp;
+                var unitsPerPixel = (data.bottomRight.X - data.topLeft.X) / data.Width;
+                center.X = col0 * unitsPerPixel + data.topLeft.X;
+                center.Y = row0 * unitsPerPixel + data.topLeft.Y;
+                radius = radius * unitsPerPixel;
             }
             catch(Exception)
             {
