@@ -29,13 +29,13 @@ public class ImageCorrection
                 {
                     // Five zero entries are passed as the distortion coefficients for the target
                     // camera parameters.
-                    HTuple codeType = new HTuple(new int[5]);
+                    HTuple distortionCoeffs = new HTuple(new int[5]);
 
                     HCamPar camPar = new HCamPar();
                     HCamPar cameraParam = new HCamPar();
 
                     camPar.ReadCamPar(camParameterPath);
-                    cameraParam = camPar.ChangeRadialDistortionCamPar("adaptive", codeType);
+                    cameraParam = camPar.ChangeRadialDistortionCamPar("adaptive", distortionCoeffs);
                     // One map per lens is stored in MapImages in lens order, so MapImages[i] is
                     // the map for lens i.
                     HImage mapImage = camPar.GenRadialDistortionMap(cameraParam, "bilinear");
