@@ -213,13 +213,13 @@ public class HalconTypeHelper
     {
         List<HRegion> regions = new List<HRegion>();
         HTuple regionFiles = new HTuple();
-        HTuple tuple1 = new HTuple();
+        HTuple expression = new HTuple();
         HTuple tupleSelected = new HTuple();
         try
         {
             regionFiles = HMisc.ListFiles(regionsFileDir, "files");
-            tuple1 = new HTuple(fileExpression);
-            tupleSelected = regionFiles.TupleRegexpSelect(tuple1);
+            expression = new HTuple(fileExpression);
+            tupleSelected = regionFiles.TupleRegexpSelect(expression);
             int regionCount = tupleSelected.Length;
             for (int i = 0; i < regionCount; i++)
             {
@@ -236,7 +236,7 @@ public class HalconTypeHelper
         finally
         {
             regionFiles.Dispose();
-            tuple1.Dispose();
+            expression.Dispose();
             tupleSelected.Dispose();
         }
         return regions;
@@ -297,12 +297,12 @@ public class HalconTypeHelper
     {
         HObject hObject = new HObject();
         HTuple tuple = new HTuple();
-        HTuple tupleSelected = new HTuple(".tif");
+        HTuple expression = new HTuple(".tif");
         try
         {
             hObject.GenEmptyObj();
             tuple = HMisc.ListFiles(regionsFile, "files");
-            HOperatorSet.TupleRegexpSelect(tuple, tupleSelected, out HTuple regionFiles);
+            HOperatorSet.TupleRegexpSelect(tuple, expression, out HTuple regionFiles);
             HOperatorSet.ReadRegion(out hObject, regionFiles);
         }
         catch (Exception e)
@@ -313,7 +313,7 @@ public class HalconTypeHelper
         finally
         {
             tuple.Dispose();
-            tupleSelected.Dispose();
+            expression.Dispose();
         }
         return hObject;
     }
