@@ -59,7 +59,7 @@ namespace Sense.Algorithm.FSI
                     HMeasure MeasureHandle = new HMeasure();
                     double phi = i / 5.0;
                     phi = phi / 180 * Math.PI;
-                    MeasureHandle.GenMeasureRectangle2(row0 - radius * Math.Sin(phi), col0 + radius * Math.Cos(phi), phi, 100, 15, (int)data.Width, (int)data.Height, "nearest_neighbor");
+                    MeasureHandle.GenMeasureRectangle2(row0 - radius * Math.Sin(phi), col0 + radius * Math.Cos(phi), phi, 100, 15, data.Width, data.Height, "nearest_neighbor");
                     // Looks for light-to-dark edges of amplitude 30 or more after smoothing with
                     // sigma 1, and keeps the last one along the profile.
                     MeasureHandle.MeasurePos(Image, 1, 30, "negative", "last", out HTuple point_row, out HTuple point_col, out HTuple value, out HTuple amp);
@@ -76,10 +76,10 @@ namespace Sense.Algorithm.FSI
                 XLD_result.GenContourPolygonXld(rows, cols);
                 XLD_result.FitCircleContourXld("atukey", -1, 0, 0, 3, 2, out row0, out col0, out radius, out StartPhi, out EndPhi, out PointOrder);
                 // Output units per pixel. For example, an X span of 20 over 4000 px gives 0.005.
-                var temp = (data.bottomRight.X - data.topLeft.X) / data.Width;
-                center.X = col0 * temp + data.topLeft.X;
-                center.Y = row0 * temp + data.topLeft.Y;
-                radius = radius * temp;
+                var unitsPerPixel = (data.bottomRight.X - data.topLeft.X) / data.Width;
+                center.X = col0 * unitsPerPixel + data.topLeft.X;
+                center.Y = row0 * unitsPerPixel + data.topLeft.Y;
+                radius = radius * unitsPerPixel;
             }
             catch(Exception)
             {
