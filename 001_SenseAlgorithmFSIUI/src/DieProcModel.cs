@@ -43,6 +43,6 @@ namespace Sense.Algorithm.FSI.UI
         /// <summary>
         /// MES 上料的Die ID
         /// </summary>
-        public string MeterialID { get; set; } = "";
+        public string MaterialID { get; set; } = "";
     }
 }

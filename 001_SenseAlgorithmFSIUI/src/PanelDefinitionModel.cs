@@ -358,23 +358,23 @@ namespace Sense.Algorithm.FSI.UI
         /// </summary>
         private void SelectByMouse(int row, int col)
         {
-            HTuple rows = new HTuple();
-            HTuple cols = new HTuple();
+            HTuple distanceMin = new HTuple();
+            HTuple distanceMax = new HTuple();
             HTuple Distance = new HTuple();
             for (int i = 0; i < tvProcRegions.Nodes.Count; i++)
             {
                 if (rdContour.Checked)
                 {
 
-                    lstRegion[i].DistancePr(row, col, out rows, out cols);
+                    lstRegion[i].DistancePr(row, col, out distanceMin, out distanceMax);
                 }
                 else if (rdCanny.Checked)
                 {
-                    lstXLD[i].DistancePc(row, col, out rows, out cols);
+                    lstXLD[i].DistancePc(row, col, out distanceMin, out distanceMax);
                 }
-                if (rows.TupleLength() > 0)
+                if (distanceMin.TupleLength() > 0)
                 {
-                    Distance.Append(rows[0].D);
+                    Distance.Append(distanceMin[0].D);
                 }
             }
             if (Distance.TupleLength() > 0)
@@ -540,19 +540,18 @@ namespace Sense.Algorithm.FSI.UI
                         // Threshold mode ignores local edge polarity, so the model still matches
                         // when contrast is inverted locally. It allows any rotation from 0 to 360
                         // degrees.
-                        shapeModel.CreateShapeModelXld(xld, "auto", new HTuple(0).TupleRad(), new HTuple(360).TupleRad(), "auto", "auto", "ignore_local_polarity", 5); ;
+                        shapeModel.CreateShapeModelXld(xld, "auto", new HTuple(0).TupleRad(), new HTuple(360).TupleRad(), "auto", "auto", "ignore_local_polarity", 5);
                     }
                 }
                 else if (this.rdCanny.Checked)
                 {
                     HXLDCont xld = modelXLD;
-                    int cnt = modelXLD.CountObj();
                     if (xld.CountObj() > 0)
                     {
                         xld.WriteObject(Path.Combine(AppCfg.BasePath, "definition_model_contour.hobj"));
                         // Edge mode keeps polarity, so dark-to-light and light-to-dark edges are
                         // not interchangeable.
-                        shapeModel.CreateShapeModelXld(xld, "auto", new HTuple(0).TupleRad(), new HTuple(360).TupleRad(), "auto", "auto", "use_polarity",5); ;
+                        shapeModel.CreateShapeModelXld(xld, "auto", new HTuple(0).TupleRad(), new HTuple(360).TupleRad(), "auto", "auto", "use_polarity",5);
                     }
                 }
                 else
@@ -769,7 +768,6 @@ namespace Sense.Algorithm.FSI.UI
                 HTuple lenarea = SegXLDs.LengthXld();
                 HTuple sortedIndex = new HTuple();
                 sortedIndex = lenarea.TupleSortIndex().TupleInverse();
-                int num1 = sortedIndex.Length;
                 for (int i = 1; i <= num; i++)
                 {
                     HXLDCont selectRegion = SegXLDs.SelectObj(sortedIndex[i - 1].I + 1);

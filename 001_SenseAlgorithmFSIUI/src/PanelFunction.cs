@@ -242,7 +242,7 @@ namespace Sense.Algorithm.FSI.UI
                 DirectoryInfo root = new DirectoryInfo(file);
                 FileInfo[] files = root.GetFiles().OrderBy(f => f.Name).ToArray();
                 DieProcModel dieProcData = new DieProcModel();
-                dieProcData.MeterialID = this.ledType;
+                dieProcData.MaterialID = this.ledType;
                 dieProcData.SiteProcs = new List<SiteProcModel>();
 
                 for (int i = 0; i < files.Length; i++)
@@ -579,7 +579,6 @@ namespace Sense.Algorithm.FSI.UI
                     for (int imgIndex = 0; imgIndex < 4; imgIndex++)//处理顺序需与触发顺序一致
                     {
                         int index = imgIndex;
-                        index = imgIndex;
                         if (imgIndex == 2)
                         {
                             index = 3;

@@ -659,7 +659,7 @@ namespace Sense.Algorithm.FSI.UI
         private void SelectByMouse(int row, int col)
         {
             HTuple Distance = new HTuple();
-            HTuple Angle = new HTuple();
+            HTuple DistanceMax = new HTuple();
             HTuple DistanceLst = new HTuple();
             for (int i = 0; i < tvProcRegions.Nodes.Count; i++)
             {
@@ -667,11 +667,11 @@ namespace Sense.Algorithm.FSI.UI
                 {
                     // DistancePr gives the smallest and largest distance from the point to the
                     // region, and [0] takes the smallest one.
-                    lstRegion[i].DistancePr(row, col, out Distance, out Angle);
+                    lstRegion[i].DistancePr(row, col, out Distance, out DistanceMax);
                 }
                 else if (rdCanny.Checked)
                 {
-                    lstXLD[i].DistancePc(row, col, out Distance, out Angle);
+                    lstXLD[i].DistancePc(row, col, out Distance, out DistanceMax);
                 }
                 if (Distance.TupleLength() > 0)
                 {

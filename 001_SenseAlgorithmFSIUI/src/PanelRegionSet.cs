@@ -291,11 +291,11 @@ namespace Sense.Algorithm.FSI.UI
                 {
                     if (SegRegions.CountObj() < i)
                         continue;
-                    HalconDotNet.HRegion ReginiGet = SegRegions.SelectObj(i);
-                    double Dir;
-                    double DisCent;
-                    ReginiGet.DistancePr(row, col, out Dir, out DisCent);//计算点到区域最小距离
-                    if (Dir == 0)
+                    HalconDotNet.HRegion selectedRegion = SegRegions.SelectObj(i);
+                    double distanceMin;
+                    double distanceMax;
+                    selectedRegion.DistancePr(row, col, out distanceMin, out distanceMax);//计算点到区域最小距离
+                    if (distanceMin == 0)
                     {
                         tvProcRegions.Nodes[i - 1].Checked = !tvProcRegions.Nodes[i - 1].Checked;
                         CheckChange();
@@ -452,9 +452,9 @@ namespace Sense.Algorithm.FSI.UI
                         {
                             if (!SegRegions.IsInitialized())
                                 SegRegions.GenEmptyRegion();
-                            var newRegin = SegRegions.Union2(regionGrow);
+                            var newRegion = SegRegions.Union2(regionGrow);
                             SegRegions.Dispose();
-                            SegRegions = newRegin;
+                            SegRegions = newRegion;
                             regionGrow.Dispose();
                         }
                         else
@@ -1611,18 +1611,18 @@ namespace Sense.Algorithm.FSI.UI
             }
             else if (rdCircle.Checked)
             {
-                ROICircle roiRectangle1 = new ROICircle();
-                _HWin.SetROI(roiRectangle1);
+                ROICircle roiCircle = new ROICircle();
+                _HWin.SetROI(roiCircle);
             }
             else if (rdLine.Checked)
             {
-                ROILine roiRectangle1 = new ROILine();
-                _HWin.SetROI(roiRectangle1);
+                ROILine roiLine = new ROILine();
+                _HWin.SetROI(roiLine);
             }
             else if (rdRect2.Checked)
             {
-                ROIRectangle2 roiRectangle1 = new ROIRectangle2();
-                _HWin.SetROI(roiRectangle1);
+                ROIRectangle2 roiRectangle2 = new ROIRectangle2();
+                _HWin.SetROI(roiRectangle2);
             }
 
         

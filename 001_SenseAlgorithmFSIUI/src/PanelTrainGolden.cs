@@ -495,7 +495,7 @@ namespace Sense.Algorithm.FSI.UI
                 }
                 else
                 {
-                    List<HImage>? manualSelectdImages = new List<HImage>();
+                    List<HImage>? manualSelectedImages = new List<HImage>();
                     foreach (TreeNode item in tvProcRegions.Nodes)
                     {
                         var siteFatherIdx = item.Index;
@@ -507,17 +507,17 @@ namespace Sense.Algorithm.FSI.UI
                                 // Parent index and child index address the crop cache the same way
                                 // CheckImage and the first pass filled it. A ticked site whose
                                 // image was never cropped has no entry there.
-                                manualSelectdImages.Add(siteCropedImages[siteFatherIdx][siteIdx]);
+                                manualSelectedImages.Add(siteCropedImages[siteFatherIdx][siteIdx]);
                             }
                         }
                     }
                     // Nothing is written when no site is ticked; the operator is asked to pick
                     // again.
-                    if (manualSelectdImages.Count > 0)
+                    if (manualSelectedImages.Count > 0)
                     {
-                        var var = golden.CreateOneSiteVariationModel(manualSelectdImages, (Pos)(CurSiteIndex + 1));
+                        var variationModel = golden.CreateOneSiteVariationModel(manualSelectedImages, (Pos)(CurSiteIndex + 1));
                         string basepath = Path.Combine(AppCfg.BasePath, golden.ledType, "Die_" + this.CurDieType.ToString(), golden.title);
-                        golden.WriteOneSiteVariationModelToLocal(var, basepath, CurSiteIndex, CompareStdType.Train_Type2, SiteNum);
+                        golden.WriteOneSiteVariationModelToLocal(variationModel, basepath, CurSiteIndex, CompareStdType.Train_Type2, SiteNum);
 
                         string msg = $"第{CurSiteIndex} 个 Site 训练结果保存完成";
                         AppLog.Info(msg);

@@ -829,7 +829,7 @@ namespace Sense.Algorithm.FSI
                     iZoom?.Dispose();
                     row?.Dispose();
                     column?.Dispose();
-                    angle?.Dispose(); ;
+                    angle?.Dispose();
                     score1?.Dispose();
                     r_index?.Dispose();
                     r1?.Dispose();
