@@ -310,23 +310,23 @@ namespace Sense.Algorithm.FSI
             // The property names are plain strings, so renaming one of these properties breaks the
             // lookup without a compile error. A wrong name makes collection[name] return null and
             // the next line throw.
-            SetPropertyAttributenNet6(this, "Row2", typeof(BrowsableAttribute), "Browsable", !flag);
-            SetPropertyAttributenNet6(this, "Column2", typeof(BrowsableAttribute), "Browsable", !flag);
-            SetPropertyAttributenNet6(this, "Radius2", typeof(BrowsableAttribute), "Browsable", !flag);
-            SetPropertyAttributenNet6(this, "ThreDown", typeof(BrowsableAttribute), "Browsable", flag);
-            SetPropertyAttributenNet6(this, "ThreUp", typeof(BrowsableAttribute), "Browsable", flag);
-            SetPropertyAttributenNet6(this, "OpenValue", typeof(BrowsableAttribute), "Browsable", flag);
-            SetPropertyAttributenNet6(this, "CloseValue", typeof(BrowsableAttribute), "Browsable", flag);
-            SetPropertyAttributenNet6(this, "OpenFirst", typeof(BrowsableAttribute), "Browsable", flag);
+            SetPropertyAttributeNet6(this, "Row2", typeof(BrowsableAttribute), "Browsable", !flag);
+            SetPropertyAttributeNet6(this, "Column2", typeof(BrowsableAttribute), "Browsable", !flag);
+            SetPropertyAttributeNet6(this, "Radius2", typeof(BrowsableAttribute), "Browsable", !flag);
+            SetPropertyAttributeNet6(this, "ThreDown", typeof(BrowsableAttribute), "Browsable", flag);
+            SetPropertyAttributeNet6(this, "ThreUp", typeof(BrowsableAttribute), "Browsable", flag);
+            SetPropertyAttributeNet6(this, "OpenValue", typeof(BrowsableAttribute), "Browsable", flag);
+            SetPropertyAttributeNet6(this, "CloseValue", typeof(BrowsableAttribute), "Browsable", flag);
+            SetPropertyAttributeNet6(this, "OpenFirst", typeof(BrowsableAttribute), "Browsable", flag);
 
-            SetPropertyAttributenNet6(this, "PolarityType", typeof(BrowsableAttribute), "Browsable", !flag);
-            SetPropertyAttributenNet6(this, "SelectType", typeof(BrowsableAttribute), "Browsable", !flag);
-            SetPropertyAttributenNet6(this, "ThreEdge", typeof(BrowsableAttribute), "Browsable", !flag);
+            SetPropertyAttributeNet6(this, "PolarityType", typeof(BrowsableAttribute), "Browsable", !flag);
+            SetPropertyAttributeNet6(this, "SelectType", typeof(BrowsableAttribute), "Browsable", !flag);
+            SetPropertyAttributeNet6(this, "ThreEdge", typeof(BrowsableAttribute), "Browsable", !flag);
         }
 
         /// <summary>
         /// A field-based version of the helper below. RefreshShow calls the Net6 variant instead,
-        /// and this one is not used in the code shown.
+        /// and this one is not used.
         /// </summary>
         private void SetPropertyAttribute(object obj, string propertyName, Type attrType, string attrField, object value)
         {
@@ -338,7 +338,7 @@ namespace Sense.Algorithm.FSI
         }
 
         // .Net6
-        private void SetPropertyAttributenNet6(object obj, string propertyName, Type attrType, string attrField, object value)
+        private void SetPropertyAttributeNet6(object obj, string propertyName, Type attrType, string attrField, object value)
         {
             // TypeDescriptor caches descriptors per type. Changing the attribute instance it
             // returns can change visibility for every DiameterInfo shown in a grid, not just this

@@ -463,13 +463,13 @@ public class HalconTypeHelper
     {
         HImage hImage = new HImage();
         HTuple inputAddress = new HTuple();
-        HTuple imagType = new HTuple();
+        HTuple imageType = new HTuple();
         HTuple imageWidth = new HTuple();
         HTuple imageHeight = new HTuple();
         try
         {
-            HOperatorSet.GetImagePointer1(hObject, out inputAddress, out imagType, out imageWidth, out imageHeight);
-            hImage.GenImage1(imagType, imageWidth, imageHeight, inputAddress);
+            HOperatorSet.GetImagePointer1(hObject, out inputAddress, out imageType, out imageWidth, out imageHeight);
+            hImage.GenImage1(imageType, imageWidth, imageHeight, inputAddress);
         }
         catch (Exception e)
         {
@@ -479,7 +479,7 @@ public class HalconTypeHelper
         finally
         {
             inputAddress.Dispose(); 
-            imagType.Dispose();
+            imageType.Dispose();
             imageWidth.Dispose(); 
             imageHeight.Dispose();
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Mail;
 using OpenCvSharp;
 using System.Threading.Tasks;
 
@@ -298,10 +297,10 @@ namespace Sense.Algorithm.FSI
             var allImages = Directory.GetFiles(waferPath, "*.bmp").ToList();
             // Keeps only dies whose X + Y is odd, a checkerboard half. Abs makes negative odd sums
             // count too.
-            var skipedFiles = allImages.Where(x => Math.Abs(Convert.ToInt32(Path.GetFileName(x).Split('_')[1]) + Convert.ToInt32(Path.GetFileName(x).Split('_')[2])) % 2 == 1).Select(x => x).ToList();
+            var skippedFiles = allImages.Where(x => Math.Abs(Convert.ToInt32(Path.GetFileName(x).Split('_')[1]) + Convert.ToInt32(Path.GetFileName(x).Split('_')[2])) % 2 == 1).Select(x => x).ToList();
             // Groups by site number in ascending order. Within a group the order follows
             // Directory.GetFiles.
-            groupedDies = skipedFiles.GroupBy(x => Convert.ToInt32(Path.GetFileNameWithoutExtension(x).Split('_')[3])).ToList().OrderBy(x => x.Key).Select(x => x.ToList()).ToList();
+            groupedDies = skippedFiles.GroupBy(x => Convert.ToInt32(Path.GetFileNameWithoutExtension(x).Split('_')[3])).ToList().OrderBy(x => x.Key).Select(x => x.ToList()).ToList();
 
             return groupedDies;
         }

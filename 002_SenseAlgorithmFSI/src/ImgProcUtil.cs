@@ -36,8 +36,8 @@ namespace Sense.Algorithm.FSI
                 // Coarse fit on a 5% image, so 4000×3000 becomes 200×150. The results are divided
                 // by scale to return to full resolution.
                 double scale = 0.05;
-                HImage ImageDowmSample = Image.ZoomImageFactor(scale, scale, "constant");
-                HRegion Region = ImageDowmSample.Threshold(threDown, threUp);
+                HImage ImageDownSample = Image.ZoomImageFactor(scale, scale, "constant");
+                HRegion Region = ImageDownSample.Threshold(threDown, threUp);
                 // The opening radius is a third of closingLength, so the default 9 gives 3.
                 Region = Region.OpeningCircle(closingLength / 3.0);
                 Region = Region.ClosingCircle((double)closingLength);
