@@ -484,7 +484,6 @@ namespace Sense.Algorithm.FSI
                     // The image is scaled by DieRate before the search, so die models and
                     // coordinates work in that scale.
                     HImage iZoom = image.ZoomImageFactor(productInfo.DieRate, productInfo.DieRate, "constant");
-                    MatchInfo matchInfo = productInfo.DieTypeMatch;
 
                     if (dieInfos != null && dieInfos.Count > 0)
                     {
@@ -656,8 +655,7 @@ namespace Sense.Algorithm.FSI
 
             try
             {
-                HImage image = new HImage();
-                image = HalconTypeHelper.Bytes2HImage(imageData, width, height);
+                HImage image = HalconTypeHelper.Bytes2HImage(imageData, width, height);
                 ret = GetDieTypes(image, dieInfos);
                 image.Dispose();
 
@@ -689,8 +687,7 @@ namespace Sense.Algorithm.FSI
 
 
 
-                HImage image = new HImage();
-                image = HalconTypeHelper.Bytes2HImage(imageData, width, height);
+                HImage image = HalconTypeHelper.Bytes2HImage(imageData, width, height);
 
                 HRegion hRegion = new HRegion();
 
@@ -746,8 +743,7 @@ namespace Sense.Algorithm.FSI
 
             try
             {
-                HImage image = new HImage();
-                image = HalconTypeHelper.Bytes2HImage(imageData, width, height);
+                HImage image = HalconTypeHelper.Bytes2HImage(imageData, width, height);
                 dieSize = GetDieSize(image, start, end, score, rate);
                 image.Dispose();
 

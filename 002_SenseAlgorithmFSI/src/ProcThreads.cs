@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Net.Sockets;
 using Sense.Client.SDK;
 
 namespace Sense.Algorithm.FSI
@@ -83,7 +82,7 @@ namespace Sense.Algorithm.FSI
             HalconDotNet.HOperatorSet.SetSystem("temporary_mem_cache", "false");
             this.ProcTheads = new List<MThread>();
 
-            var threadCount = Debugger.IsAttached ? ThreadCount : ThreadCount;
+            var threadCount = ThreadCount;
             string strReturn;
             // Every worker shares this one defect tool instance, so it must be initialised before
             // the workers are created and assigned it.

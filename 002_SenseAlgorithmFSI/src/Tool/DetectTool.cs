@@ -1,5 +1,4 @@
 using System;
-using System.Security.Cryptography;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
