@@ -766,8 +766,7 @@ namespace Sense.Algorithm.FSI.UI
                 }
                 int num = SegXLDs.CountObj();
                 HTuple lenarea = SegXLDs.LengthXld();
-                HTuple sortedIndex = new HTuple();
-                sortedIndex = lenarea.TupleSortIndex().TupleInverse();
+                HTuple sortedIndex = lenarea.TupleSortIndex().TupleInverse();
                 for (int i = 1; i <= num; i++)
                 {
                     HXLDCont selectRegion = SegXLDs.SelectObj(sortedIndex[i - 1].I + 1);
@@ -807,8 +806,7 @@ namespace Sense.Algorithm.FSI.UI
                 index = 0;
                 int num = SegXLDs.CountObj();
                 HTuple lenarea = SegXLDs.LengthXld();
-                HTuple sortedIndex = new HTuple();
-                sortedIndex = lenarea.TupleSortIndex().TupleInverse();
+                HTuple sortedIndex = lenarea.TupleSortIndex().TupleInverse();
                 for (int i = 1; i <= num; i++)
                 {
                     HXLDCont selectRegion = SegXLDs.SelectObj(sortedIndex[i - 1].I + 1);
@@ -904,8 +902,7 @@ namespace Sense.Algorithm.FSI.UI
                 }
                 int num = SegRegions.CountObj();
                 HTuple areas = SegRegions.Area;
-                HTuple sortedIndex = new HTuple();
-                sortedIndex = areas.TupleSortIndex().TupleInverse();
+                HTuple sortedIndex = areas.TupleSortIndex().TupleInverse();
                 for (int i = 1; i <= num; i++)
                 {
                     if (SegRegions.SelectObj(sortedIndex[i - 1].I + 1).Area <= 0)

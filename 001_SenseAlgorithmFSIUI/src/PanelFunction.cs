@@ -115,8 +115,7 @@ namespace Sense.Algorithm.FSI.UI
             var re = goldenSample.Init(guid, siteNum);
 
             var _path = @"D:\BELRONIX\DemoTest\MPR200\GoldenSampleImages\Images";
-            var bs = new List<byte[]>();
-            bs = HalconTypeHelper.ImagesFile2ListBytes(_path);
+            var bs = HalconTypeHelper.ImagesFile2ListBytes(_path);
 
             var bss = new List<List<byte[]>>();
             bss.Add(bs);
@@ -142,8 +141,7 @@ namespace Sense.Algorithm.FSI.UI
             for(int j=0;j<siteNum;j++)
             {
                 string _pathDie = _path+"\\"+j;
-                var pictures = new List<byte[]>();
-                pictures = HalconTypeHelper.ImagesFile2ListBytes(_pathDie);
+                var pictures = HalconTypeHelper.ImagesFile2ListBytes(_pathDie);
                 bss.Add(pictures);
             }
 
@@ -178,8 +176,7 @@ namespace Sense.Algorithm.FSI.UI
             for (int j = 0; j < siteNum; j++)
             {
                 string _pathDie = Path.Combine(file, j.ToString());
-                var pictures = new List<byte[]>();
-                pictures = HalconTypeHelper.ImagesFile2ListBytes(_pathDie);
+                var pictures = HalconTypeHelper.ImagesFile2ListBytes(_pathDie);
                 bss.Add(pictures);
 
                 Console.WriteLine("加载图片至byte："+ _pathDie);

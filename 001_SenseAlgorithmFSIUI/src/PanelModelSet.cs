@@ -1129,8 +1129,7 @@ namespace Sense.Algorithm.FSI.UI
                 }
                 int SegRegion_Count = SegRegions.CountObj();
                 var area = SegRegions.Area;
-                HTuple Sort = new HTuple();
-                Sort = area.TupleSortIndex();
+                HTuple Sort = area.TupleSortIndex();
                 Sort = Sort.TupleInverse();
                 for (int i = 1; i <= SegRegion_Count; i++)
                 {
@@ -1589,8 +1588,7 @@ namespace Sense.Algorithm.FSI.UI
 
                 int SegXLD_Count = SegXLDs.CountObj();
                 var length = SegXLDs.LengthXld();
-                HTuple Sort = new HTuple();
-                Sort = length.TupleSortIndex();
+                HTuple Sort = length.TupleSortIndex();
                 Sort = Sort.TupleInverse();
 
                 for (int i = 1; i <= SegXLD_Count; i++)

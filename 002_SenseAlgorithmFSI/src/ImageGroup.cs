@@ -279,9 +279,7 @@ namespace Sense.Algorithm.FSI
 
         private List<string> OrderWafer(List<string> disOrderFiles)
         {
-            List<string> orderFiles = new List<string>();
-
-            orderFiles = disOrderFiles.OrderBy(x => Convert.ToInt32(Path.GetFileName(x).Split('_')[1])).ThenBy(x => Convert.ToInt32(Path.GetFileName(x).Split('_')[1]))
+            List<string> orderFiles = disOrderFiles.OrderBy(x => Convert.ToInt32(Path.GetFileName(x).Split('_')[1]))
                 .ThenBy(x => Convert.ToInt32(Path.GetFileNameWithoutExtension(x).Split('_')[2])).ToList();
 
             return orderFiles;
