@@ -13,8 +13,8 @@ namespace Sense.Algorithm.FSI
     public enum DiameterType
     {
         /// <summary>
-        /// The numeric values are likely what gets stored when settings are saved. Keep them fixed
-        /// when adding or reordering members.
+        /// Saved settings refer to these members. Keep their names and values fixed when adding
+        /// or reordering members.
         /// </summary>
         [Description("阈值分割区域")] 阈值分割区域 = 0,
         [Description("扫描边界点")] 扫描边界点 = 1,

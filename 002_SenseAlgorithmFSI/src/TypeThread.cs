@@ -59,7 +59,7 @@ namespace Sense.Algorithm.FSI
 
         private readonly object locker = new object();
         /// <summary>
-        /// Not used by the shown queue logic; the queue is unbounded.
+        /// Not used by the queue logic; the queue is unbounded.
         /// </summary>
         private int MAX_Array = 200;
         #endregion
