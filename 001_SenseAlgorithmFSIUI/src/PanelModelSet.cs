@@ -1424,9 +1424,9 @@ namespace Sense.Algorithm.FSI.UI
             try
             {
                 _HWin.CanMove = false;
-                _HWin.DrawRectangle1(out double row, out double col, out double width, out double height);
+                _HWin.DrawRectangle1(out double row1, out double col1, out double row2, out double col2);
                 HRegion region = new HRegion();
-                region.GenRectangle1(row, col, width, height);
+                region.GenRectangle1(row1, col1, row2, col2);
                 HImage image = imgSrc.ReduceDomain(region);
                 if (AppUtil.ShowAskBox("确认扣图，如果扣图操作失误，可点击还原扣图？"))
                 {
