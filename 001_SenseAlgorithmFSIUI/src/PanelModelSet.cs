@@ -1048,13 +1048,13 @@ namespace Sense.Algorithm.FSI.UI
                         HRegion region = SegRegions.SelectObj(Sort[i - 1] + 1);
                         double row;
                         double col;
-                        double area2 = region.AreaCenter(out row, out col);
+                        double regionArea = region.AreaCenter(out row, out col);
 
                         // Rows, Cols and Areas grow at index across repeated clicks. The tree is
                         // then rebuilt from every entry added so far, not only the new ones.
                         Rows[index] = row;
                         Cols[index] = col;
-                        Areas[index] = area2;
+                        Areas[index] = regionArea;
                         index++;
                         lstRegion.Add(region);
                     }
@@ -1064,10 +1064,10 @@ namespace Sense.Algorithm.FSI.UI
                 {
                     int row = (int)Rows[i - 1].D;
                     int col = (int)Cols[i - 1].D;
-                    int width = (int)Areas[i - 1].D;
+                    int value = (int)Areas[i - 1].D;
                     // Each tree label is "row,col,value", rounded down to whole numbers. The value
                     // is the area for regions and the contour length for edges added here.
-                    tvProcRegions.Nodes.Add(row + "," + col + "," + width);
+                    tvProcRegions.Nodes.Add(row + "," + col + "," + value);
                     Checks.Add(false);
                 }
             }
@@ -1138,11 +1138,11 @@ namespace Sense.Algorithm.FSI.UI
                         HRegion region = SegRegions.SelectObj(Sort[i - 1] + 1);
                         double row;
                         double col;
-                        double area2 = region.AreaCenter(out row, out col);
+                        double regionArea = region.AreaCenter(out row, out col);
 
                         Rows[index] = row;
                         Cols[index] = col;
-                        Areas[index] = area2;
+                        Areas[index] = regionArea;
                         index++;
                         lstRegion.Add(region);
                     }
@@ -1152,8 +1152,8 @@ namespace Sense.Algorithm.FSI.UI
                 {
                     int row = (int)Rows[i - 1].D;
                     int col = (int)Cols[i - 1].D;
-                    int width = (int)Areas[i - 1].D;
-                    tvProcRegions.Nodes.Add(row + "," + col + "," + width);
+                    int value = (int)Areas[i - 1].D;
+                    tvProcRegions.Nodes.Add(row + "," + col + "," + value);
                     Checks.Add(false);
                 }
                 CheckChange();
@@ -1183,23 +1183,23 @@ namespace Sense.Algorithm.FSI.UI
             Sort = Sort.TupleInverse();
             for (int i = 1; i <= SegXLD_Count; i++)
             {
-                HXLDCont mode = SegXLDs.SelectObj(Sort[i - 1] + 1);
+                HXLDCont contour = SegXLDs.SelectObj(Sort[i - 1] + 1);
 
-                mode.AreaCenterXld(out double row, out double col, out string PointOrder);
-                double WidthCenter = mode.LengthXld();
+                contour.AreaCenterXld(out double row, out double col, out string PointOrder);
+                double contourLength = contour.LengthXld();
                 Rows[index] = row;
                 Cols[index] = col;
-                Areas[index] = WidthCenter;
+                Areas[index] = contourLength;
                 index++;
-                lstXLD.Add(mode);
+                lstXLD.Add(contour);
             }
             tvProcRegions.Nodes.Clear();
             for (int i = 1; i <= Rows.TupleLength(); i++)
             {
                 int row = (int)Rows[i - 1].D;
                 int col = (int)Cols[i - 1].D;
-                int width = (int)Areas[i - 1].D;
-                tvProcRegions.Nodes.Add(row + "," + col + "," + width);
+                int value = (int)Areas[i - 1].D;
+                tvProcRegions.Nodes.Add(row + "," + col + "," + value);
                 Checks.Add(false);
             }
         }
@@ -1593,25 +1593,25 @@ namespace Sense.Algorithm.FSI.UI
 
                 for (int i = 1; i <= SegXLD_Count; i++)
                 {
-                    HXLDCont mode = SegXLDs.SelectObj(Sort[i - 1] + 1);
+                    HXLDCont contour = SegXLDs.SelectObj(Sort[i - 1] + 1);
 
                     // On this path the third tree value comes from AreaCenterXld, not from the
                     // contour length as in bnAddProcXLD_Click.
-                    double area2 = mode.AreaCenterXld(out double row, out double col, out string PointOrder);
+                    double contourArea = contour.AreaCenterXld(out double row, out double col, out string PointOrder);
 
                     Rows[index] = row;
                     Cols[index] = col;
-                    Areas[index] = area2;
+                    Areas[index] = contourArea;
                     index++;
-                    lstXLD.Add(mode);
+                    lstXLD.Add(contour);
                 }
                 tvProcRegions.Nodes.Clear();
                 for (int i = 1; i <= Rows.TupleLength(); i++)
                 {
                     int row = (int)Rows[i - 1].D;
                     int col = (int)Cols[i - 1].D;
-                    int width = (int)Areas[i - 1].D;
-                    tvProcRegions.Nodes.Add(row + "," + col + "," + width);
+                    int value = (int)Areas[i - 1].D;
+                    tvProcRegions.Nodes.Add(row + "," + col + "," + value);
                     Checks.Add(false);
                 }
                 CheckChange();
