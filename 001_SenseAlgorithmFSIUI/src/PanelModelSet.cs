@@ -1035,10 +1035,9 @@ namespace Sense.Algorithm.FSI.UI
                 }
                 int SegRegion_Count = SegRegions.CountObj();
                 var area = SegRegions.Area;
-                HTuple Sort = new HTuple();
                 // TupleSortIndex sorts in ascending order and TupleInverse reverses it, so the
                 // regions are taken from the largest area down.
-                Sort = area.TupleSortIndex();
+                HTuple Sort = area.TupleSortIndex();
                 Sort = Sort.TupleInverse();
                 for (int i = 1; i <= SegRegion_Count; i++)
                 {
@@ -1177,9 +1176,8 @@ namespace Sense.Algorithm.FSI.UI
             }
             int SegXLD_Count = SegXLDs.CountObj();
             var length = SegXLDs.LengthXld();
-            HTuple Sort = new HTuple();
             // Edges are taken longest first, using the same sort-and-reverse step as for regions.
-            Sort = length.TupleSortIndex();
+            HTuple Sort = length.TupleSortIndex();
             Sort = Sort.TupleInverse();
             for (int i = 1; i <= SegXLD_Count; i++)
             {
@@ -1800,12 +1798,9 @@ namespace Sense.Algorithm.FSI.UI
                     HHomMat2D homMat = new HHomMat2D();
                     homMat.VectorAngleToRigid(0, 0, 0, row, col, angle);
                     shapes = homMat.AffineTransContourXld(shapes);
-                    double modelOffsetRow = row;
-                    double modelOffsetCol = col;
-                    double modelOffsetAngle = angle;
-                    CurrProduct.GetPos(CurPos + 1, CurDieType).ModelRow = modelOffsetRow;
-                    CurrProduct.GetPos(CurPos + 1, CurDieType).ModelCol = modelOffsetCol;
-                    CurrProduct.GetPos(CurPos + 1, CurDieType).ModelAngle = modelOffsetAngle;
+                    CurrProduct.GetPos(CurPos + 1, CurDieType).ModelRow = row;
+                    CurrProduct.GetPos(CurPos + 1, CurDieType).ModelCol = col;
+                    CurrProduct.GetPos(CurPos + 1, CurDieType).ModelAngle = angle;
                     // The site frame (the size boxes, half-lengths) is saved with the pose measured in it; golden training crops by it.
                     CurrProduct.GetPos(CurPos + 1, CurDieType).SiteWidth = txtImgSizeW.IntValue;
                     CurrProduct.GetPos(CurPos + 1, CurDieType).SiteHeight = txtImgSizeH.IntValue;
