@@ -286,9 +286,9 @@ namespace Sense.Algorithm.FSI.UI
 
                 //Die类别
                 cbDie.Items.Clear();
-                for (int dieIndex2 = 1; dieIndex2 <= CurrProduct.DieNum; dieIndex2++)
+                for (int dieNumber = 1; dieNumber <= CurrProduct.DieNum; dieNumber++)
                 {
-                    cbDie.Items.Add("Die" + dieIndex2);
+                    cbDie.Items.Add("Die" + dieNumber);
                 }
 
                 // The index is set before the handler is attached, so construction does not run
@@ -380,9 +380,9 @@ namespace Sense.Algorithm.FSI.UI
                 //Die类别
                 CurDieType = dieIndex;
                 cbDie.Items.Clear();
-                for (int dieIndex2 = 1; dieIndex2 <= CurrProduct.DieNum; dieIndex2++)
+                for (int dieNumber = 1; dieNumber <= CurrProduct.DieNum; dieNumber++)
                 {
-                    cbDie.Items.Add("Die" + dieIndex2);
+                    cbDie.Items.Add("Die" + dieNumber);
                 }
 
                 // The handler is attached after the index is set, as in the other constructor.
@@ -544,8 +544,8 @@ namespace Sense.Algorithm.FSI.UI
                 proGrid2.SelectedObject = CurrProduct.GetPos(CurPos + 1, CurDieType).FineMatchs;
                 _HWin.SetHImage(SpaceImages[cbSpace.SelectedIndex]);
                 //显示轮廓                 
-                string modelPath = "model.shm";
-                if (File.Exists(Path.Combine(posPath, modelPath)))
+                string modelFile = "model.shm";
+                if (File.Exists(Path.Combine(posPath, modelFile)))
                 {
                     if (!match.isInit && !match.isIniting || match.curProduct?.id != CurrProduct.id)
                     {
@@ -939,8 +939,8 @@ namespace Sense.Algorithm.FSI.UI
             CurrProduct.DieRate= txtDieRate.DoubleValue;
             // The answer to this question is passed to SaveCfg to choose between uploading all
             // files or only saving locally.
-            bool b = AppUtil.ShowAskBox("是否上传全部文件");
-            if (AppCfg.Instance.SaveCfg(b))
+            bool uploadAllFiles = AppUtil.ShowAskBox("是否上传全部文件");
+            if (AppCfg.Instance.SaveCfg(uploadAllFiles))
             {
                 AppUtil.ShowInfoBox("参数保存成功！");
             }
@@ -1627,8 +1627,8 @@ namespace Sense.Algorithm.FSI.UI
             {
                 _HWin.CanMove = false;
                 _HWin.CanWheel = false;
-                string modelPath = "model.shm";
-                if (File.Exists(Path.Combine(posPath, modelPath)))
+                string modelFile = "model.shm";
+                if (File.Exists(Path.Combine(posPath, modelFile)))
                 {
                     if (!AppUtil.ShowAskBox("模板文件已存在，是否要覆盖？覆盖后区域需要重新制作"))
                     {
@@ -1767,18 +1767,18 @@ namespace Sense.Algorithm.FSI.UI
                     int matchIndex = 0;
                     for (int labelIndex = 0; labelIndex < hv_Row.TupleLength(); labelIndex++)
                     {
-                        HRegion temRegion = new HRegion();
-                        temRegion.GenCircle(hv_Row[labelIndex].D, hv_Column[labelIndex].D, 5);
+                        HRegion circleRegion = new HRegion();
+                        circleRegion.GenCircle(hv_Row[labelIndex].D, hv_Column[labelIndex].D, 5);
                         // This keeps the first match whose 5-pixel circle overlaps the processing
                         // range. If no match touches the range, matchIndex stays 0 and the first match
                         // is used.
-                        temRegion = xldRect.Intersection(temRegion);
-                        if (temRegion.Area[0] > 0)
+                        circleRegion = xldRect.Intersection(circleRegion);
+                        if (circleRegion.Area[0] > 0)
                         {
                             matchIndex = labelIndex;
                             break;
                         }
-                        temRegion.Dispose();
+                        circleRegion.Dispose();
                     }
 
                     // This is the match chosen above. Its position and angle become the model
@@ -1790,7 +1790,7 @@ namespace Sense.Algorithm.FSI.UI
 
                     // The model file is written only after it has been found on the current image.
                     // If it is not found, the old model.shm stays in place.
-                    shapeModel.WriteShapeModel(Path.Combine(posPath, modelPath));
+                    shapeModel.WriteShapeModel(Path.Combine(posPath, modelFile));
                     //在图像中显示模板
 
                     HXLDCont shapes = shapeModel.GetShapeModelContours(1);
