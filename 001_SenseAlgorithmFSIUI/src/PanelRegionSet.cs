@@ -507,12 +507,12 @@ namespace Sense.Algorithm.FSI.UI
         {
             try
             {
-                double value1 = this.txtThreDown.Value;
-                double value2 = this.txtThreUp.Value;
-                if (value2 <= value1) return;
+                double minGray = this.txtThreDown.Value;
+                double maxGray = this.txtThreUp.Value;
+                if (maxGray <= minGray) return;
                 if (SpaceImages[cbSpace.SelectedIndex] != null)
                 {
-                    SegRegions = SpaceImages[cbSpace.SelectedIndex].Threshold(value1, value2);
+                    SegRegions = SpaceImages[cbSpace.SelectedIndex].Threshold(minGray, maxGray);
                     if (ProcSubRegion != null)
                     {
                         SegRegions = SegRegions.Difference(ProcSubRegion);
@@ -632,11 +632,11 @@ namespace Sense.Algorithm.FSI.UI
                     {
                         HalconDotNet.HImage ch1, ch2, ch3;
                         ch1 = modelImage.Decompose3(out ch2, out ch3);
-                        var hsvCH = ch1.Rgb3ToGray(ch2, ch3);
+                        var grayImage = ch1.Rgb3ToGray(ch2, ch3);
                         HalconDotNet.HImage h, sa, v;
                         h = ch1.TransFromRgb(ch2, ch3, out sa, out v, "hsv");
                         SpaceImages.Add(modelImage);
-                        SpaceImages.Add(hsvCH);
+                        SpaceImages.Add(grayImage);
                         SpaceImages.Add(ch1);
                         SpaceImages.Add(ch2);
                         SpaceImages.Add(ch3);
@@ -729,10 +729,10 @@ namespace Sense.Algorithm.FSI.UI
                         var currFile = Path.Combine(modelPath, $"region_{currInfos[i].ID}.tif");
                         if (File.Exists(currFile))
                         {
-                            HalconDotNet.HRegion tem = new HalconDotNet.HRegion();
-                            tem.ReadRegion(currFile);
-                            SavedRegions.Add(tem);
-                            info += "(" + tem.Area + ")";  //加个面积
+                            HalconDotNet.HRegion region = new HalconDotNet.HRegion();
+                            region.ReadRegion(currFile);
+                            SavedRegions.Add(region);
+                            info += "(" + region.Area + ")";  //加个面积
                         }
                         else
                         {
@@ -1092,9 +1092,9 @@ namespace Sense.Algorithm.FSI.UI
                 AppUtil.ShowInfoBox("区域保存成功！检测工具重新初始化...");
                 InitRegion();
                 AppStatus.Instance.InspectToolPro.Dispose();
-                int dieIndex = CurrProduct.DiePositions[CurDie].Count - 1;
+                int siteNum = CurrProduct.DiePositions[CurDie].Count - 1;
                 string error = "";
-                bool bInit = AppStatus.Instance.InspectToolPro.Init(materialID, dieIndex,out error);
+                bool bInit = AppStatus.Instance.InspectToolPro.Init(materialID, siteNum,out error);
                 if (!bInit)
                 {
                     AppUtil.ShowErrorBox(error);
