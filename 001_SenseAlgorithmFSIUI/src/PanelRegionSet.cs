@@ -157,7 +157,7 @@ namespace Sense.Algorithm.FSI.UI
             _HWin.MagicDown += new MagicMouseDown(OnMagicDown);
             _HWin.ReduceDown += new ReduceMouseDown(OnReduceDown);
             _HWin.PaintUp += new PaintMouseUp(_HWin_PaintUp);
-            _HWin.PaintEvent += new PaintEventHandler(_Hwin_Paint);
+            _HWin.PaintEvent += new PaintEventHandler(_HWin_Paint);
             _HWin.SubDown += new SubMouseDown(OnSubDown);  //鼠标拖拽画减法区域
             _HWin.DrawUp += new DrawManualUp(OnDrawMouseUp);  
             this.proGrid1.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -204,7 +204,7 @@ namespace Sense.Algorithm.FSI.UI
             _HWin.MagicDown += new MagicMouseDown(OnMagicDown);
             _HWin.ReduceDown += new ReduceMouseDown(OnReduceDown);
             _HWin.PaintUp += new PaintMouseUp(_HWin_PaintUp);
-            _HWin.PaintEvent += new PaintEventHandler(_Hwin_Paint);
+            _HWin.PaintEvent += new PaintEventHandler(_HWin_Paint);
             _HWin.SubDown += new SubMouseDown(OnSubDown);  //鼠标拖拽画减法区域
             _HWin.DrawUp += new DrawManualUp(OnDrawMouseUp);
             _HWin.SelectUp += _HWin_SelectUp;
@@ -343,7 +343,7 @@ namespace Sense.Algorithm.FSI.UI
         /// 相应绘图区域
         /// </summary>
         /// <param name="roi"></param>
-        void _Hwin_Paint(HalconDotNet.HRegion roi)
+        void _HWin_Paint(HalconDotNet.HRegion roi)
         {
             if (SegRegions != null)
             {
@@ -1239,16 +1239,16 @@ namespace Sense.Algorithm.FSI.UI
                 {
                     if (DrawingHandleEvent != null)
                         DrawingHandleEvent(true);
-                    double rdRow, rdCol, rdHeigh, rdWidth;
-                    _HWin.HWin.HalconWindow.DrawRectangle1(out rdRow, out rdCol, out rdHeigh, out rdWidth);
+                    double rdRow1, rdCol1, rdRow2, rdCol2;
+                    _HWin.HWin.HalconWindow.DrawRectangle1(out rdRow1, out rdCol1, out rdRow2, out rdCol2);
                     if (DrawingHandleEvent != null)
                         DrawingHandleEvent(false);
-                    if (rdRow > 0)
+                    if (rdRow1 > 0)
                     {
                         addsubRegion?.Dispose();
                         addsubRegion = new HalconDotNet.HRegion();
                         addsubRegion.GenEmptyRegion();
-                        addsubRegion.GenRectangle1(rdRow+1, rdCol+1, rdHeigh, rdWidth);
+                        addsubRegion.GenRectangle1(rdRow1+1, rdCol1+1, rdRow2, rdCol2);
                     }
                     else
                     {
@@ -1372,10 +1372,10 @@ namespace Sense.Algorithm.FSI.UI
             // Reverse the indices to sort in descending order
             HalconDotNet.HTuple sortedIndicesDescending = sortedIndicesAscending.TupleInverse();
 
-            HalconDotNet.HTuple sortedIndicesDescending2 = sortedIndicesDescending.TupleAdd(1);
+            HalconDotNet.HTuple objIndicesDescending = sortedIndicesDescending.TupleAdd(1);
 
             // Use the sorted indices to rearrange segRegions
-            segRegions = segRegions.SelectObj(sortedIndicesDescending2);
+            segRegions = segRegions.SelectObj(objIndicesDescending);
         }
 
 
@@ -1551,26 +1551,25 @@ namespace Sense.Algorithm.FSI.UI
                 return;
             }
             int SelectedIndex = tvRegions.SelectedNode.Index;
-            var du = CurrProduct.DieRegionInfos[CurDie][SelectedIndex];
-            if (!AppUtil.ShowAskBox($"确定要删除区域:id={du.ID},name={du.RegionName}吗？继续操作将重新排列组合区域参数及文件,此操作不可逆...."))
+            var regionInfo = CurrProduct.DieRegionInfos[CurDie][SelectedIndex];
+            if (!AppUtil.ShowAskBox($"确定要删除区域:id={regionInfo.ID},name={regionInfo.RegionName}吗？继续操作将重新排列组合区域参数及文件,此操作不可逆...."))
             {
                 return;
             }
             try
             {
                 this.Cursor = Cursors.WaitCursor;
-                List<RegionInfo> curDie1 = new List<RegionInfo>();
-                int id = du.ID;
+                List<RegionInfo> regionInfosCopy = new List<RegionInfo>();
                 //copy后操作
                 foreach (var d in CurrProduct.DieRegionInfos[CurDie])
                 {
-                    curDie1.Add(DeepCopyHelper.DeepCopyWithXmlSerializer(d));
+                    regionInfosCopy.Add(DeepCopyHelper.DeepCopyWithXmlSerializer(d));
                 }
                 //删除现场区域
                 CurrProduct.DieRegionInfos[CurDie].RemoveAt(SelectedIndex);  //删除这个区域
                 currRegionID = SelectedIndex - 1;  //为后面选中做准备
 
-                var filePath = Path.Combine(modelPath, $"region_{du.ID}.tif");
+                var filePath = Path.Combine(modelPath, $"region_{regionInfo.ID}.tif");
                 if (File.Exists(filePath))  //删除文件
                 {
                     File.Delete(filePath);
