@@ -1215,8 +1215,6 @@ namespace Sense.Algorithm.FSI.UI
         /// <param name="drawROI"></param>
         void OnDrawMouseUp(HalconDotNet.HRegion drawROI)
         {
-            addsubRegion = new HalconDotNet.HRegion();
-            addsubRegion.GenEmptyRegion();
             addsubRegion = drawROI.Clone();
             _HWin.DispObj(addsubRegion, false, false, true);
             drawROI.Dispose();
