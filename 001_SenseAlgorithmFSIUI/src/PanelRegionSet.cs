@@ -157,7 +157,7 @@ namespace Sense.Algorithm.FSI.UI
             _HWin.MagicDown += new MagicMouseDown(OnMagicDown);
             _HWin.ReduceDown += new ReduceMouseDown(OnReduceDown);
             _HWin.PaintUp += new PaintMouseUp(_HWin_PaintUp);
-            _HWin.PaintEvent += new PaintEventHandler(_Hwin_Paint);
+            _HWin.PaintEvent += new PaintEventHandler(_HWin_Paint);
             _HWin.SubDown += new SubMouseDown(OnSubDown);  //鼠标拖拽画减法区域
             _HWin.DrawUp += new DrawManualUp(OnDrawMouseUp);  
             this.proGrid1.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -204,7 +204,7 @@ namespace Sense.Algorithm.FSI.UI
             _HWin.MagicDown += new MagicMouseDown(OnMagicDown);
             _HWin.ReduceDown += new ReduceMouseDown(OnReduceDown);
             _HWin.PaintUp += new PaintMouseUp(_HWin_PaintUp);
-            _HWin.PaintEvent += new PaintEventHandler(_Hwin_Paint);
+            _HWin.PaintEvent += new PaintEventHandler(_HWin_Paint);
             _HWin.SubDown += new SubMouseDown(OnSubDown);  //鼠标拖拽画减法区域
             _HWin.DrawUp += new DrawManualUp(OnDrawMouseUp);
             _HWin.SelectUp += _HWin_SelectUp;
@@ -343,7 +343,7 @@ namespace Sense.Algorithm.FSI.UI
         /// 相应绘图区域
         /// </summary>
         /// <param name="roi"></param>
-        void _Hwin_Paint(HalconDotNet.HRegion roi)
+        void _HWin_Paint(HalconDotNet.HRegion roi)
         {
             if (SegRegions != null)
             {
@@ -507,12 +507,12 @@ namespace Sense.Algorithm.FSI.UI
         {
             try
             {
-                double value1 = this.txtThreDown.Value;
-                double value2 = this.txtThreUp.Value;
-                if (value2 <= value1) return;
+                double minGray = this.txtThreDown.Value;
+                double maxGray = this.txtThreUp.Value;
+                if (maxGray <= minGray) return;
                 if (SpaceImages[cbSpace.SelectedIndex] != null)
                 {
-                    SegRegions = SpaceImages[cbSpace.SelectedIndex].Threshold(value1, value2);
+                    SegRegions = SpaceImages[cbSpace.SelectedIndex].Threshold(minGray, maxGray);
                     if (ProcSubRegion != null)
                     {
                         SegRegions = SegRegions.Difference(ProcSubRegion);
@@ -632,11 +632,11 @@ namespace Sense.Algorithm.FSI.UI
                     {
                         HalconDotNet.HImage ch1, ch2, ch3;
                         ch1 = modelImage.Decompose3(out ch2, out ch3);
-                        var hsvCH = ch1.Rgb3ToGray(ch2, ch3);
+                        var grayImage = ch1.Rgb3ToGray(ch2, ch3);
                         HalconDotNet.HImage h, sa, v;
                         h = ch1.TransFromRgb(ch2, ch3, out sa, out v, "hsv");
                         SpaceImages.Add(modelImage);
-                        SpaceImages.Add(hsvCH);
+                        SpaceImages.Add(grayImage);
                         SpaceImages.Add(ch1);
                         SpaceImages.Add(ch2);
                         SpaceImages.Add(ch3);
@@ -729,10 +729,10 @@ namespace Sense.Algorithm.FSI.UI
                         var currFile = Path.Combine(modelPath, $"region_{currInfos[i].ID}.tif");
                         if (File.Exists(currFile))
                         {
-                            HalconDotNet.HRegion tem = new HalconDotNet.HRegion();
-                            tem.ReadRegion(currFile);
-                            SavedRegions.Add(tem);
-                            info += "(" + tem.Area + ")";  //加个面积
+                            HalconDotNet.HRegion region = new HalconDotNet.HRegion();
+                            region.ReadRegion(currFile);
+                            SavedRegions.Add(region);
+                            info += "(" + region.Area + ")";  //加个面积
                         }
                         else
                         {
@@ -1092,9 +1092,9 @@ namespace Sense.Algorithm.FSI.UI
                 AppUtil.ShowInfoBox("区域保存成功！检测工具重新初始化...");
                 InitRegion();
                 AppStatus.Instance.InspectToolPro.Dispose();
-                int dieIndex = CurrProduct.DiePositions[CurDie].Count - 1;
+                int siteNum = CurrProduct.DiePositions[CurDie].Count - 1;
                 string error = "";
-                bool bInit = AppStatus.Instance.InspectToolPro.Init(materialID, dieIndex,out error);
+                bool bInit = AppStatus.Instance.InspectToolPro.Init(materialID, siteNum,out error);
                 if (!bInit)
                 {
                     AppUtil.ShowErrorBox(error);
@@ -1215,8 +1215,6 @@ namespace Sense.Algorithm.FSI.UI
         /// <param name="drawROI"></param>
         void OnDrawMouseUp(HalconDotNet.HRegion drawROI)
         {
-            addsubRegion = new HalconDotNet.HRegion();
-            addsubRegion.GenEmptyRegion();
             addsubRegion = drawROI.Clone();
             _HWin.DispObj(addsubRegion, false, false, true);
             drawROI.Dispose();
@@ -1239,16 +1237,16 @@ namespace Sense.Algorithm.FSI.UI
                 {
                     if (DrawingHandleEvent != null)
                         DrawingHandleEvent(true);
-                    double rdRow, rdCol, rdHeigh, rdWidth;
-                    _HWin.HWin.HalconWindow.DrawRectangle1(out rdRow, out rdCol, out rdHeigh, out rdWidth);
+                    double rdRow1, rdCol1, rdRow2, rdCol2;
+                    _HWin.HWin.HalconWindow.DrawRectangle1(out rdRow1, out rdCol1, out rdRow2, out rdCol2);
                     if (DrawingHandleEvent != null)
                         DrawingHandleEvent(false);
-                    if (rdRow > 0)
+                    if (rdRow1 > 0)
                     {
                         addsubRegion?.Dispose();
                         addsubRegion = new HalconDotNet.HRegion();
                         addsubRegion.GenEmptyRegion();
-                        addsubRegion.GenRectangle1(rdRow+1, rdCol+1, rdHeigh, rdWidth);
+                        addsubRegion.GenRectangle1(rdRow1+1, rdCol1+1, rdRow2, rdCol2);
                     }
                     else
                     {
@@ -1372,10 +1370,10 @@ namespace Sense.Algorithm.FSI.UI
             // Reverse the indices to sort in descending order
             HalconDotNet.HTuple sortedIndicesDescending = sortedIndicesAscending.TupleInverse();
 
-            HalconDotNet.HTuple sortedIndicesDescending2 = sortedIndicesDescending.TupleAdd(1);
+            HalconDotNet.HTuple objIndicesDescending = sortedIndicesDescending.TupleAdd(1);
 
             // Use the sorted indices to rearrange segRegions
-            segRegions = segRegions.SelectObj(sortedIndicesDescending2);
+            segRegions = segRegions.SelectObj(objIndicesDescending);
         }
 
 
@@ -1551,26 +1549,25 @@ namespace Sense.Algorithm.FSI.UI
                 return;
             }
             int SelectedIndex = tvRegions.SelectedNode.Index;
-            var du = CurrProduct.DieRegionInfos[CurDie][SelectedIndex];
-            if (!AppUtil.ShowAskBox($"确定要删除区域:id={du.ID},name={du.RegionName}吗？继续操作将重新排列组合区域参数及文件,此操作不可逆...."))
+            var regionInfo = CurrProduct.DieRegionInfos[CurDie][SelectedIndex];
+            if (!AppUtil.ShowAskBox($"确定要删除区域:id={regionInfo.ID},name={regionInfo.RegionName}吗？继续操作将重新排列组合区域参数及文件,此操作不可逆...."))
             {
                 return;
             }
             try
             {
                 this.Cursor = Cursors.WaitCursor;
-                List<RegionInfo> curDie1 = new List<RegionInfo>();
-                int id = du.ID;
+                List<RegionInfo> regionInfosCopy = new List<RegionInfo>();
                 //copy后操作
                 foreach (var d in CurrProduct.DieRegionInfos[CurDie])
                 {
-                    curDie1.Add(DeepCopyHelper.DeepCopyWithXmlSerializer(d));
+                    regionInfosCopy.Add(DeepCopyHelper.DeepCopyWithXmlSerializer(d));
                 }
                 //删除现场区域
                 CurrProduct.DieRegionInfos[CurDie].RemoveAt(SelectedIndex);  //删除这个区域
                 currRegionID = SelectedIndex - 1;  //为后面选中做准备
 
-                var filePath = Path.Combine(modelPath, $"region_{du.ID}.tif");
+                var filePath = Path.Combine(modelPath, $"region_{regionInfo.ID}.tif");
                 if (File.Exists(filePath))  //删除文件
                 {
                     File.Delete(filePath);
