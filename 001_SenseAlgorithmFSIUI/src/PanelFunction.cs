@@ -120,11 +120,11 @@ namespace Sense.Algorithm.FSI.UI
             var bss = new List<List<byte[]>>();
             bss.Add(bs);
 
-            double begine = HSystem.CountSeconds();
+            double begin = HSystem.CountSeconds();
 
             double end = HSystem.CountSeconds();
 
-            Console.WriteLine($"训练小Die 的GoldenSample，用时{end - begine}");
+            Console.WriteLine($"训练小Die 的GoldenSample，用时{end - begin}");
         }
 
         private void btnTrainBigDieGoldenSample_Click(object sender, EventArgs e)
@@ -145,11 +145,11 @@ namespace Sense.Algorithm.FSI.UI
                 bss.Add(pictures);
             }
 
-            double begine = HSystem.CountSeconds();
+            double begin = HSystem.CountSeconds();
 
             double end = HSystem.CountSeconds();
 
-            Console.WriteLine($"训练大Die 的GoldenSample，用时{end - begine}");
+            Console.WriteLine($"训练大Die 的GoldenSample，用时{end - begin}");
         }
 
         private void button3_Click(object sender, EventArgs e)
@@ -183,7 +183,7 @@ namespace Sense.Algorithm.FSI.UI
             }
 
             AppLog.Info("多线程训练大Die 的GoldenSample，开始");
-            double begine = HSystem.CountSeconds();
+            double begin = HSystem.CountSeconds();
             // The outer bound comes from site 0's image count, so every other site must hold at
             // least as many images as site 0 or bss[j][i] throws.
             for(int i=0; i< bss[0].Count; i++)
@@ -200,7 +200,7 @@ namespace Sense.Algorithm.FSI.UI
             }
             double end = HSystem.CountSeconds();
 
-            AppLog.Info($"多线程训练大Die 的GoldenSample，用时{end - begine}");
+            AppLog.Info($"多线程训练大Die 的GoldenSample，用时{end - begin}");
 
 
             // Training finishes asynchronously, so this polls TrainDone every 500 ms. The sample
@@ -371,9 +371,9 @@ namespace Sense.Algorithm.FSI.UI
         {
             InspectDefect inspectDefect = new InspectDefect();
             inspectDefect.Init(ledType, 4, out var log);
-            int sitesNum = 0;
+            int dieIndex = 0;
             // The model for index 0 is read, and the loop below walks its four SiteModels.
-            DieModel dieModel = inspectDefect.dieDetectModel[sitesNum];
+            DieModel dieModel = inspectDefect.dieDetectModel[dieIndex];
 
             var path = @"D:\test\";
 
@@ -391,8 +391,8 @@ namespace Sense.Algorithm.FSI.UI
                     {
                         // Region file names join the site number and region number without a
                         // separator. For example, site 1 region 12 gives "112.tif".
-                        string temp = path + dNum.ToString() + i.ToString() + ".tif";
-                        region.WriteRegion(temp);
+                        string regionFile = path + dNum.ToString() + i.ToString() + ".tif";
+                        region.WriteRegion(regionFile);
                     }
                     else
                     {
@@ -423,12 +423,12 @@ namespace Sense.Algorithm.FSI.UI
             int dieCol = 0;
             int dieRow = 0;
             int wafCol = 0;
-            double begine = HSystem.CountSeconds();
+            double begin = HSystem.CountSeconds();
             ImageResult result = inspectDefect.GetImageResult(bytes, imgIndex, siteNum, dieCol, dieRow, wafCol, 0, 0, null, 4096, 3072);
 
             double end = HSystem.CountSeconds();
 
-            Console.WriteLine($"小die大图检测完成,die个数 {result.SitesNum} ,用时{end - begine}");
+            Console.WriteLine($"小die大图检测完成,die个数 {result.SitesNum} ,用时{end - begin}");
         }
 
         private void btnInspectSmallDieWafer_Click(object sender, EventArgs e)
@@ -453,7 +453,7 @@ namespace Sense.Algorithm.FSI.UI
 
             for (var imgIndex = 0; imgIndex < imgCount; imgIndex++)
             {
-                double begine = HSystem.CountSeconds();
+                double begin = HSystem.CountSeconds();
                 int sum = 0;
                 ImageResult r = inspectDefect.GetImageResult(bytess1[imgIndex], imgIndex, siteNum, mulDieCol, mulDieRow, mulWafCol, 0, 0, null, 4096, 3072);
                 // SitesResults can be null when nothing was found, so the defect sum stays 0 in
@@ -466,7 +466,7 @@ namespace Sense.Algorithm.FSI.UI
                     }
                 }
                 double end = HSystem.CountSeconds();
-                Console.WriteLine($"小die大图检测完成,die个数 {r.SitesNum},缺陷总数{sum} ,用时{end - begine}");
+                Console.WriteLine($"小die大图检测完成,die个数 {r.SitesNum},缺陷总数{sum} ,用时{end - begin}");
 
 
             }
@@ -695,7 +695,7 @@ namespace Sense.Algorithm.FSI.UI
             // last full run are ignored.
             var wafCount = images.Count / sitesNum;
             var _outObjArray = new HImage[sitesNum];
-            double begine = HSystem.CountSeconds();
+            double begin = HSystem.CountSeconds();
             for (int wafIndex = 0; wafIndex < wafCount; wafIndex++)
             {
                 for (int siteIndex = 0; siteIndex < sitesNum; siteIndex++)
@@ -711,7 +711,7 @@ namespace Sense.Algorithm.FSI.UI
                 }
             }
             double end = HSystem.CountSeconds();
-            Console.WriteLine($"畸变矫正测试完成，用时{end - begine}");
+            Console.WriteLine($"畸变矫正测试完成，用时{end - begin}");
         }
 
         private void btnGroup040Images_Click(object sender, EventArgs e)
@@ -1045,13 +1045,13 @@ namespace Sense.Algorithm.FSI.UI
 
         private void button5_Click(object sender, EventArgs e)
         {
-            PanelModelSet panelParam = new PanelModelSet(ledType, posSite, 0);
-            panelParam.DrawingHandleEvent += OnDrawingHandle;
-            panelParam.Dock = DockStyle.Fill;
-            panelParam.InitProduct();
+            PanelModelSet panelModelSet = new PanelModelSet(ledType, posSite, 0);
+            panelModelSet.DrawingHandleEvent += OnDrawingHandle;
+            panelModelSet.Dock = DockStyle.Fill;
+            panelModelSet.InitProduct();
             Form frm = new Form();
             frm.Size = new Size(1600, 1200);
-            frm.Controls.Add(panelParam);
+            frm.Controls.Add(panelModelSet);
             // The closing hook blocks closing the dialog while drawing is in progress, as reported
             // through DrawingHandleEvent.
             frm.FormClosing += Frm_FormClosing;
@@ -1079,9 +1079,9 @@ namespace Sense.Algorithm.FSI.UI
         private void bnSplice_Click(object sender, EventArgs e)
         {
             // The 2 x 2 grid passed to the splice call: the selected images are given as two
-            // columns by two rows.
-            int imageWidth = 2;
-            int imageHeigth = 2;
+            // rows by two columns.
+            int rowNum = 2;
+            int colNum = 2;
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Filter = "图片文件|*.bmp|图片文件|*.jpg|所有文件|*.*";
             openFileDialog.Multiselect = true;
@@ -1097,8 +1097,8 @@ namespace Sense.Algorithm.FSI.UI
                     // handles.
                     himage?.Dispose();
                 }
-                string spliceFilePath = null;
-                SpliceImagePlus.Instance.SpliceImages(imgs, imageWidth, imageHeigth, out spliceFilePath);
+                string errMsg = null;
+                SpliceImagePlus.Instance.SpliceImages(imgs, rowNum, colNum, out errMsg);
             }
         }
         private void button2_Click(object sender, EventArgs e)
