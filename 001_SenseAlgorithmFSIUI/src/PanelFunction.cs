@@ -1033,8 +1033,6 @@ namespace Sense.Algorithm.FSI.UI
             for (int i = 0; i < Dir.Length; i++)
             {
                 string lot = Path.GetFileName(Dir[i]);
-                string ff = Path.GetFullPath(Dir[i]);
-                bool x = false;
                 Console.WriteLine(lot);
                 
 

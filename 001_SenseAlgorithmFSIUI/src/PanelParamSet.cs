@@ -277,7 +277,6 @@ namespace Sense.Algorithm.FSI.UI
                         // The region name and pixel value are looked up by the defect's class
                         // number at index 0.
                         string RegionName = CurrProduct.GetRegion(result.ClassNumber, index: 0).RegionName;
-                        double region_area = CurrProduct.GetRegion(result.ClassNumber, index: 0).PixelValue;
                         double area = result.flawRegion.RealArea;
                         double width = result.flawRegion.RealWidth;
                         double length = result.flawRegion.RealLength;
@@ -438,9 +437,9 @@ namespace Sense.Algorithm.FSI.UI
             FBD.SelectedPath = SelectPath;
             if (FBD.ShowDialog() == DialogResult.Cancel) return;
             SelectPath = FBD.SelectedPath;
-            string[] jpgpFiles = Directory.GetFiles(SelectPath, "*.jpg");
+            string[] jpgFiles = Directory.GetFiles(SelectPath, "*.jpg");
             string[] bmpFiles = Directory.GetFiles(SelectPath, "*.bmp");
-            if (jpgpFiles.Length == 0 && bmpFiles.Length == 0)
+            if (jpgFiles.Length == 0 && bmpFiles.Length == 0)
             {
                 AppUtil.ShowInfoTip("未查找到照片！");
 
@@ -448,16 +447,16 @@ namespace Sense.Algorithm.FSI.UI
             else
             {
                 // When a folder holds both kinds of image, only the jpg files are used.
-                if (jpgpFiles.Length != 0)
+                if (jpgFiles.Length != 0)
                 {
                     ListImg = new List<string>();
-                    ListImg.AddRange(jpgpFiles);
+                    ListImg.AddRange(jpgFiles);
                     ListImgIndex = new List<int>();
                     // Starting at -1 means the first Next loads index 0. Until then, Current and
                     // Prev stay disabled.
                     nImgIndex = -1;
                     pattern = "jpg";
-                    AppUtil.ShowInfoTip("查找到" + jpgpFiles.Length.ToString() + "张jpg照片");
+                    AppUtil.ShowInfoTip("查找到" + jpgFiles.Length.ToString() + "张jpg照片");
 
 
                 }

@@ -163,7 +163,7 @@ namespace Sense.Algorithm.FSI.UI
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Multiselect = true;//是否允许选择多个文件
             openFileDialog.Title = "请选择一张或多张图片";
-            openFileDialog.Filter = "图片文件|*.bmp;*.jpg"; ;//设置选择的文件格式
+            openFileDialog.Filter = "图片文件|*.bmp;*.jpg";//设置选择的文件格式
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
                 try
