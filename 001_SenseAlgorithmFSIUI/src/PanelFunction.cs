@@ -420,11 +420,11 @@ namespace Sense.Algorithm.FSI.UI
 
 
             int imgIndex = 0;
-            int dieCol = 0;
+            int siteIndex = 0;
             int dieRow = 0;
-            int wafCol = 0;
+            int dieCol = 0;
             double begin = HSystem.CountSeconds();
-            ImageResult result = inspectDefect.GetImageResult(bytes, imgIndex, siteNum, dieCol, dieRow, wafCol, 0, 0, null, 4096, 3072);
+            ImageResult result = inspectDefect.GetImageResult(bytes, imgIndex, siteNum, siteIndex, dieRow, dieCol, 0, 0, null, 4096, 3072);
 
             double end = HSystem.CountSeconds();
 
@@ -436,9 +436,9 @@ namespace Sense.Algorithm.FSI.UI
 
             string materialuid = "MMC082";
             int siteNum = 1;                
-            int mulDieCol = 0;
+            int mulSiteIndex = 0;
             int mulDieRow = 0;
-            int mulWafCol = 0;
+            int mulDieCol = 0;
             InspectDefect inspectDefect = new InspectDefect();
             inspectDefect.Init(materialuid, siteNum, out var log);
             DieModel dieModel = inspectDefect.dieDetectModel[0];
@@ -455,7 +455,7 @@ namespace Sense.Algorithm.FSI.UI
             {
                 double begin = HSystem.CountSeconds();
                 int sum = 0;
-                ImageResult r = inspectDefect.GetImageResult(bytess1[imgIndex], imgIndex, siteNum, mulDieCol, mulDieRow, mulWafCol, 0, 0, null, 4096, 3072);
+                ImageResult r = inspectDefect.GetImageResult(bytess1[imgIndex], imgIndex, siteNum, mulSiteIndex, mulDieRow, mulDieCol, 0, 0, null, 4096, 3072);
                 // SitesResults can be null when nothing was found, so the defect sum stays 0 in
                 // that case.
                 if (r.SitesResults != null)
@@ -1000,7 +1000,7 @@ namespace Sense.Algorithm.FSI.UI
 
             var imgIndex = 979;
 
-            int mulDieCol = 0;
+            int mulSiteIndex = 0;
             InspectDefect inspectDefect = new InspectDefect();
              var re=inspectDefect.Init(materialuid, siteNum, out var log);
 
@@ -1008,7 +1008,7 @@ namespace Sense.Algorithm.FSI.UI
             var bytess = HalconTypeHelper.ImageFile2Bytes(filePath, 4096, 3072);
 
 
-            var r = inspectDefect.GetImageResult(bytess, imgIndex, siteNum, mulDieCol, 0, 0, 0, 0, null, 4096, 3072);
+            var r = inspectDefect.GetImageResult(bytess, imgIndex, siteNum, mulSiteIndex, 0, 0, 0, 0, null, 4096, 3072);
  
             int ngCount = 0;
 
