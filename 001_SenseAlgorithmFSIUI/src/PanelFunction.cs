@@ -302,7 +302,7 @@ namespace Sense.Algorithm.FSI.UI
                     {
                         // 获取图片数据
                         HImage image = new HImage();
-                        image.ReadImage(_path + files[0].Name.ToString());
+                        image.ReadImage(_path + files[0].Name);
                         byte[] imgData = HalconTypeHelper.HImage2Bytes(image);
                         // 塞图
 
@@ -694,7 +694,6 @@ namespace Sense.Algorithm.FSI.UI
             // Images are taken in runs of sitesNum per wafer, and any leftover images past the
             // last full run are ignored.
             var wafCount = images.Count / sitesNum;
-            var _outObjArray = new HImage[sitesNum];
             double begin = HSystem.CountSeconds();
             for (int wafIndex = 0; wafIndex < wafCount; wafIndex++)
             {
@@ -1116,18 +1115,18 @@ namespace Sense.Algorithm.FSI.UI
                 // times, with a 50 ms pause between runs.
                 Task.Run(() =>
                 {
-                    int tempCount = 0;
+                    int runCount = 0;
                     while (true)
                     {
                         var regionEdges = image.EdgesSubPix("canny", 1, 20, 40);
                         AppLog.Info("数量： " + regionEdges.CountObj().ToString());
                         regionEdges?.Dispose();
                         Thread.Sleep(50);
-                        if (tempCount > 1000)
+                        if (runCount > 1000)
                         {
                             return;
                         }
-                        tempCount++;
+                        runCount++;
                     }
                 });
             }

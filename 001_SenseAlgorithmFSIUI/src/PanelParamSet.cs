@@ -196,7 +196,6 @@ namespace Sense.Algorithm.FSI.UI
             rbNormal.CheckedChanged += RbNormal_CheckedChanged;
             rbSimulate.CheckedChanged += RbNormal_CheckedChanged;
             cbSiteIndex.SelectedIndexChanged += cbSiteIndex_SelectedIndexChanged;
-            ckShowMode.Checked = AppCfg.Instance.Cfg.ShowMode;
         }
         /// <summary>
         /// 鼠标抬起事件

@@ -62,7 +62,6 @@ namespace Sense.Algorithm.FSI.UI
             // controls.
             CheckForIllegalCrossThreadCalls = false;
             Checks = new List<bool>();
-            imageNodes = new List<string>();
             this.Text = $"当前料型:{materialID},Die序号:{this.CurDieType},SiteNum:{SiteNum}";
 
             cbPos.Items.Clear();
