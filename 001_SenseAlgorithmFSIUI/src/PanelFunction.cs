@@ -120,11 +120,11 @@ namespace Sense.Algorithm.FSI.UI
             var bss = new List<List<byte[]>>();
             bss.Add(bs);
 
-            double begine = HSystem.CountSeconds();
+            double begin = HSystem.CountSeconds();
 
             double end = HSystem.CountSeconds();
 
-            Console.WriteLine($"训练小Die 的GoldenSample，用时{end - begine}");
+            Console.WriteLine($"训练小Die 的GoldenSample，用时{end - begin}");
         }
 
         private void btnTrainBigDieGoldenSample_Click(object sender, EventArgs e)
@@ -145,11 +145,11 @@ namespace Sense.Algorithm.FSI.UI
                 bss.Add(pictures);
             }
 
-            double begine = HSystem.CountSeconds();
+            double begin = HSystem.CountSeconds();
 
             double end = HSystem.CountSeconds();
 
-            Console.WriteLine($"训练大Die 的GoldenSample，用时{end - begine}");
+            Console.WriteLine($"训练大Die 的GoldenSample，用时{end - begin}");
         }
 
         private void button3_Click(object sender, EventArgs e)
@@ -183,7 +183,7 @@ namespace Sense.Algorithm.FSI.UI
             }
 
             AppLog.Info("多线程训练大Die 的GoldenSample，开始");
-            double begine = HSystem.CountSeconds();
+            double begin = HSystem.CountSeconds();
             // The outer bound comes from site 0's image count, so every other site must hold at
             // least as many images as site 0 or bss[j][i] throws.
             for(int i=0; i< bss[0].Count; i++)
@@ -200,7 +200,7 @@ namespace Sense.Algorithm.FSI.UI
             }
             double end = HSystem.CountSeconds();
 
-            AppLog.Info($"多线程训练大Die 的GoldenSample，用时{end - begine}");
+            AppLog.Info($"多线程训练大Die 的GoldenSample，用时{end - begin}");
 
 
             // Training finishes asynchronously, so this polls TrainDone every 500 ms. The sample
@@ -302,7 +302,7 @@ namespace Sense.Algorithm.FSI.UI
                     {
                         // 获取图片数据
                         HImage image = new HImage();
-                        image.ReadImage(_path + files[0].Name.ToString());
+                        image.ReadImage(_path + files[0].Name);
                         byte[] imgData = HalconTypeHelper.HImage2Bytes(image);
                         // 塞图
 
@@ -371,9 +371,9 @@ namespace Sense.Algorithm.FSI.UI
         {
             InspectDefect inspectDefect = new InspectDefect();
             inspectDefect.Init(ledType, 4, out var log);
-            int sitesNum = 0;
+            int dieIndex = 0;
             // The model for index 0 is read, and the loop below walks its four SiteModels.
-            DieModel dieModel = inspectDefect.dieDetectModel[sitesNum];
+            DieModel dieModel = inspectDefect.dieDetectModel[dieIndex];
 
             var path = @"D:\test\";
 
@@ -391,8 +391,8 @@ namespace Sense.Algorithm.FSI.UI
                     {
                         // Region file names join the site number and region number without a
                         // separator. For example, site 1 region 12 gives "112.tif".
-                        string temp = path + dNum.ToString() + i.ToString() + ".tif";
-                        region.WriteRegion(temp);
+                        string regionFile = path + dNum.ToString() + i.ToString() + ".tif";
+                        region.WriteRegion(regionFile);
                     }
                     else
                     {
@@ -420,15 +420,15 @@ namespace Sense.Algorithm.FSI.UI
 
 
             int imgIndex = 0;
-            int dieCol = 0;
+            int siteIndex = 0;
             int dieRow = 0;
-            int wafCol = 0;
-            double begine = HSystem.CountSeconds();
-            ImageResult result = inspectDefect.GetImageResult(bytes, imgIndex, siteNum, dieCol, dieRow, wafCol, 0, 0, null, 4096, 3072);
+            int dieCol = 0;
+            double begin = HSystem.CountSeconds();
+            ImageResult result = inspectDefect.GetImageResult(bytes, imgIndex, siteNum, siteIndex, dieRow, dieCol, 0, 0, null, 4096, 3072);
 
             double end = HSystem.CountSeconds();
 
-            Console.WriteLine($"小die大图检测完成,die个数 {result.SitesNum} ,用时{end - begine}");
+            Console.WriteLine($"小die大图检测完成,die个数 {result.SitesNum} ,用时{end - begin}");
         }
 
         private void btnInspectSmallDieWafer_Click(object sender, EventArgs e)
@@ -436,9 +436,9 @@ namespace Sense.Algorithm.FSI.UI
 
             string materialuid = "MMC082";
             int siteNum = 1;                
-            int mulDieCol = 0;
+            int mulSiteIndex = 0;
             int mulDieRow = 0;
-            int mulWafCol = 0;
+            int mulDieCol = 0;
             InspectDefect inspectDefect = new InspectDefect();
             inspectDefect.Init(materialuid, siteNum, out var log);
             DieModel dieModel = inspectDefect.dieDetectModel[0];
@@ -453,9 +453,9 @@ namespace Sense.Algorithm.FSI.UI
 
             for (var imgIndex = 0; imgIndex < imgCount; imgIndex++)
             {
-                double begine = HSystem.CountSeconds();
+                double begin = HSystem.CountSeconds();
                 int sum = 0;
-                ImageResult r = inspectDefect.GetImageResult(bytess1[imgIndex], imgIndex, siteNum, mulDieCol, mulDieRow, mulWafCol, 0, 0, null, 4096, 3072);
+                ImageResult r = inspectDefect.GetImageResult(bytess1[imgIndex], imgIndex, siteNum, mulSiteIndex, mulDieRow, mulDieCol, 0, 0, null, 4096, 3072);
                 // SitesResults can be null when nothing was found, so the defect sum stays 0 in
                 // that case.
                 if (r.SitesResults != null)
@@ -466,7 +466,7 @@ namespace Sense.Algorithm.FSI.UI
                     }
                 }
                 double end = HSystem.CountSeconds();
-                Console.WriteLine($"小die大图检测完成,die个数 {r.SitesNum},缺陷总数{sum} ,用时{end - begine}");
+                Console.WriteLine($"小die大图检测完成,die个数 {r.SitesNum},缺陷总数{sum} ,用时{end - begin}");
 
 
             }
@@ -694,8 +694,7 @@ namespace Sense.Algorithm.FSI.UI
             // Images are taken in runs of sitesNum per wafer, and any leftover images past the
             // last full run are ignored.
             var wafCount = images.Count / sitesNum;
-            var _outObjArray = new HImage[sitesNum];
-            double begine = HSystem.CountSeconds();
+            double begin = HSystem.CountSeconds();
             for (int wafIndex = 0; wafIndex < wafCount; wafIndex++)
             {
                 for (int siteIndex = 0; siteIndex < sitesNum; siteIndex++)
@@ -711,7 +710,7 @@ namespace Sense.Algorithm.FSI.UI
                 }
             }
             double end = HSystem.CountSeconds();
-            Console.WriteLine($"畸变矫正测试完成，用时{end - begine}");
+            Console.WriteLine($"畸变矫正测试完成，用时{end - begin}");
         }
 
         private void btnGroup040Images_Click(object sender, EventArgs e)
@@ -1000,7 +999,7 @@ namespace Sense.Algorithm.FSI.UI
 
             var imgIndex = 979;
 
-            int mulDieCol = 0;
+            int mulSiteIndex = 0;
             InspectDefect inspectDefect = new InspectDefect();
              var re=inspectDefect.Init(materialuid, siteNum, out var log);
 
@@ -1008,7 +1007,7 @@ namespace Sense.Algorithm.FSI.UI
             var bytess = HalconTypeHelper.ImageFile2Bytes(filePath, 4096, 3072);
 
 
-            var r = inspectDefect.GetImageResult(bytess, imgIndex, siteNum, mulDieCol, 0, 0, 0, 0, null, 4096, 3072);
+            var r = inspectDefect.GetImageResult(bytess, imgIndex, siteNum, mulSiteIndex, 0, 0, 0, 0, null, 4096, 3072);
  
             int ngCount = 0;
 
@@ -1033,8 +1032,6 @@ namespace Sense.Algorithm.FSI.UI
             for (int i = 0; i < Dir.Length; i++)
             {
                 string lot = Path.GetFileName(Dir[i]);
-                string ff = Path.GetFullPath(Dir[i]);
-                bool x = false;
                 Console.WriteLine(lot);
                 
 
@@ -1045,13 +1042,13 @@ namespace Sense.Algorithm.FSI.UI
 
         private void button5_Click(object sender, EventArgs e)
         {
-            PanelModelSet panelParam = new PanelModelSet(ledType, posSite, 0);
-            panelParam.DrawingHandleEvent += OnDrawingHandle;
-            panelParam.Dock = DockStyle.Fill;
-            panelParam.InitProduct();
+            PanelModelSet panelModelSet = new PanelModelSet(ledType, posSite, 0);
+            panelModelSet.DrawingHandleEvent += OnDrawingHandle;
+            panelModelSet.Dock = DockStyle.Fill;
+            panelModelSet.InitProduct();
             Form frm = new Form();
             frm.Size = new Size(1600, 1200);
-            frm.Controls.Add(panelParam);
+            frm.Controls.Add(panelModelSet);
             // The closing hook blocks closing the dialog while drawing is in progress, as reported
             // through DrawingHandleEvent.
             frm.FormClosing += Frm_FormClosing;
@@ -1079,9 +1076,9 @@ namespace Sense.Algorithm.FSI.UI
         private void bnSplice_Click(object sender, EventArgs e)
         {
             // The 2 x 2 grid passed to the splice call: the selected images are given as two
-            // columns by two rows.
-            int imageWidth = 2;
-            int imageHeigth = 2;
+            // rows by two columns.
+            int rowNum = 2;
+            int colNum = 2;
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Filter = "图片文件|*.bmp|图片文件|*.jpg|所有文件|*.*";
             openFileDialog.Multiselect = true;
@@ -1097,8 +1094,8 @@ namespace Sense.Algorithm.FSI.UI
                     // handles.
                     himage?.Dispose();
                 }
-                string spliceFilePath = null;
-                SpliceImagePlus.Instance.SpliceImages(imgs, imageWidth, imageHeigth, out spliceFilePath);
+                string errMsg = null;
+                SpliceImagePlus.Instance.SpliceImages(imgs, rowNum, colNum, out errMsg);
             }
         }
         private void button2_Click(object sender, EventArgs e)
@@ -1118,18 +1115,18 @@ namespace Sense.Algorithm.FSI.UI
                 // times, with a 50 ms pause between runs.
                 Task.Run(() =>
                 {
-                    int tempCount = 0;
+                    int runCount = 0;
                     while (true)
                     {
                         var regionEdges = image.EdgesSubPix("canny", 1, 20, 40);
                         AppLog.Info("数量： " + regionEdges.CountObj().ToString());
                         regionEdges?.Dispose();
                         Thread.Sleep(50);
-                        if (tempCount > 1000)
+                        if (runCount > 1000)
                         {
                             return;
                         }
-                        tempCount++;
+                        runCount++;
                     }
                 });
             }

@@ -62,7 +62,6 @@ namespace Sense.Algorithm.FSI.UI
             // controls.
             CheckForIllegalCrossThreadCalls = false;
             Checks = new List<bool>();
-            imageNodes = new List<string>();
             this.Text = $"当前料型:{materialID},Die序号:{this.CurDieType},SiteNum:{SiteNum}";
 
             cbPos.Items.Clear();
@@ -163,7 +162,7 @@ namespace Sense.Algorithm.FSI.UI
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Multiselect = true;//是否允许选择多个文件
             openFileDialog.Title = "请选择一张或多张图片";
-            openFileDialog.Filter = "图片文件|*.bmp;*.jpg"; ;//设置选择的文件格式
+            openFileDialog.Filter = "图片文件|*.bmp;*.jpg";//设置选择的文件格式
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
                 try
