@@ -844,17 +844,17 @@ namespace Sense.Algorithm.FSI
 
                 /*--------------------------------------下面性能优化----------------------------------------*/
                 //首先判断是否大面积变色，大面积变色这种直接判断OK，如果没有，就进行下一步，找到全部区域的轮廓检查
-                HRegion connectdiffDefectRegion = regionDiff.OpeningCircle(1);
-                HRegion conncet = connectdiffDefectRegion.Connection();
+                HRegion openDiffRegion = regionDiff.OpeningCircle(1);
+                HRegion connect = openDiffRegion.Connection();
                 // The upper bound of about 1e10 means no maximum; only DefectAreaSelect limits the
                 // size.
-                HRegion select_diffarea_region1 = conncet.SelectShape("area", "and", regionInfo.DefectAreaSelect, 9.999999999e+09);
-                conncet?.Dispose();
-                conncet = select_diffarea_region1.Connection();
+                HRegion select_diffarea_region1 = connect.SelectShape("area", "and", regionInfo.DefectAreaSelect, 9.999999999e+09);
+                connect?.Dispose();
+                connect = select_diffarea_region1.Connection();
                 select_diffarea_region1.Dispose();
-                int defectCount = conncet.CountObj();
-                conncet?.Dispose();
-                connectdiffDefectRegion.Dispose();
+                int defectCount = connect.CountObj();
+                connect?.Dispose();
+                openDiffRegion.Dispose();
                 // When more blobs of at least DefectAreaSelect remain than DefectCountSelect
                 // allows, edge filtering is skipped. Only blobs that survive a radius-2 opening
                 // and are at least DefectAreaSelect+10 pixels are reported.
@@ -1018,12 +1018,12 @@ namespace Sense.Algorithm.FSI
                 // The variation image scaled by factor plus extra factor gives a per-pixel
                 // tolerance. Converting to byte saturates it at 255. Example: variation 4 with
                 // factor 3 and add 1 gives 16.
-                HImage bright_gray = varImage.ScaleImage(regionInfo.BrightGrayFactor + regionInfo.BrightGrayFactorAdd, 0);
-                HImage bright_gray_image = bright_gray.ConvertImageType("byte");
-                bright_gray.Dispose();
-                bright_gray = varImage.ScaleImage(regionInfo.DarkGrayFactor + regionInfo.DarkGrayFactorAdd, 0);
-                HImage dark_gray_image = bright_gray.ConvertImageType("byte");
-                bright_gray.Dispose();
+                HImage scaled_var = varImage.ScaleImage(regionInfo.BrightGrayFactor + regionInfo.BrightGrayFactorAdd, 0);
+                HImage bright_gray_image = scaled_var.ConvertImageType("byte");
+                scaled_var.Dispose();
+                scaled_var = varImage.ScaleImage(regionInfo.DarkGrayFactor + regionInfo.DarkGrayFactorAdd, 0);
+                HImage dark_gray_image = scaled_var.ConvertImageType("byte");
+                scaled_var.Dispose();
                 HImage bright_region_image = trans_max.SubImage(bright_gray_image, 1, 0);
                 HImage dark_region_image = trans_min.SubImage(dark_gray_image, 1, 0);
                 HRegion bright_diff_region = bright_region_image.Threshold(1, 255);
@@ -1681,9 +1681,9 @@ namespace Sense.Algorithm.FSI
                                 //屏蔽检测区域，只检测没有屏蔽掉的区域，首先两个区域要相交，然后屏蔽区域的顺序要大于检测的区域(结合产品经理意见和习惯后降低未知风险)
                                 if ((regionInfo_temp.RegionType != RegionType.屏蔽区域) && (i > regionModelIndex) && (intersectRegion.Area > 0) && (regionInfo.RegionType != RegionType.其他区域))
                                 {
-                                    HRegion diffRegion = inspectRegion.Union2(intersectRegion);
+                                    HRegion unionRegion = inspectRegion.Union2(intersectRegion);
                                     inspectRegion?.Dispose();
-                                    inspectRegion = diffRegion;
+                                    inspectRegion = unionRegion;
                                 }
                                 intersectRegion?.Dispose();
                             }
@@ -1752,20 +1752,20 @@ namespace Sense.Algorithm.FSI
                             int numDefectsSeg = regionSegDefect.CountObj();
                             for (int j = 0; j < numDefectsSeg; j++)
                             {
-                                HRegion temp = regionSegDefect.SelectObj(j + 1);
+                                HRegion singleDefect = regionSegDefect.SelectObj(j + 1);
                                 bool isSelected;
                                 FlawRegion flawRegion;
                                 // Blobs passing CalRegion are real defects and raise the count.
                                 // The rest are kept as pre-defects for merging across sites.
-                                isSelected = RegionSegment.CalRegion(temp, regionModelIndex, dieIndex, out flawRegion);
+                                isSelected = RegionSegment.CalRegion(singleDefect, regionModelIndex, dieIndex, out flawRegion);
                                 if (isSelected == true)
                                 {
-                                    defectNgs.Add(temp);
+                                    defectNgs.Add(singleDefect);
                                     oneRegionModelDefectNGsNum += 1;
                                 }
                                 else
                                 {
-                                    preDefectNgs.Add(temp);
+                                    preDefectNgs.Add(singleDefect);
                                 }
                             }
                             // Empty lists are stored as null; readers test for null before
@@ -1985,13 +1985,13 @@ namespace Sense.Algorithm.FSI
                 {
                     for (int i = siteModel.RegionModels.Count, j = 0; j < i; j++)
                     {
-                        RegionModelDefectNG temp = regionModelDefectNGs[j];
-                        if ((temp.DefectNGs != null) && (temp.DefectNGs.Count > 0))
+                        RegionModelDefectNG regionModelDefectNG = regionModelDefectNGs[j];
+                        if ((regionModelDefectNG.DefectNGs != null) && (regionModelDefectNG.DefectNGs.Count > 0))
                         {
-                            for (int l = temp.DefectNGs.Count(), k = 0; k < l; k++)
+                            for (int l = regionModelDefectNG.DefectNGs.Count(), k = 0; k < l; k++)
                             {
                                 DefectNGResult defectNGResult = new DefectNGResult();
-                                HRegion singleDefect = temp.DefectNGs[k];
+                                HRegion singleDefect = regionModelDefectNG.DefectNGs[k];
                                 defectNGResult = GetDefectNGResult(singleDefect, siteIndex, j, rowSta, colSta, trans, dieIndex);
 
                                 singleDefect.SmallestRectangle2(out double rowTemp, out double colTemp, out double phiTemp, out double lengthTemp1, out double lengthTemp2);
@@ -2011,9 +2011,9 @@ namespace Sense.Algorithm.FSI
                         }
                         // One entry is added per region, null when there is no region, so indices
                         // match regionInfos.
-                        if (temp.inspectRegion != null)
+                        if (regionModelDefectNG.inspectRegion != null)
                         {
-                            inspectRegions.Add(temp.inspectRegion.Clone());
+                            inspectRegions.Add(regionModelDefectNG.inspectRegion.Clone());
                         }
                         else
                         {
@@ -2222,9 +2222,9 @@ namespace Sense.Algorithm.FSI
                     siteResult.RegionModelDefectNGs = regionModelDefectNGs;
                     // The cloned inspection regions are used only to build the display copies
                     // above and are freed here.
-                    foreach (HRegion defectNG in inspectRegions)
+                    foreach (HRegion inspectRegion in inspectRegions)
                     {
-                        defectNG?.Dispose();
+                        inspectRegion?.Dispose();
                     }
                 }
 
