@@ -430,7 +430,6 @@ namespace Sense.Algorithm.FSI
                 double modelRow = siteParms[dieIndex][(int)posIndex].ModelRow;
                 double modelCol = siteParms[dieIndex][(int)posIndex].ModelCol;
                 double modelAngle = siteParms[dieIndex][(int)posIndex].ModelAngle;
-                int offset = siteWidth / 10;
 
                 // The shape match runs on the whole die model image with the ROI flag set. Only a
                 // single hit is accepted below; zero or several hits leave both lists empty.
@@ -579,7 +578,6 @@ namespace Sense.Algorithm.FSI
                     return null;
                 }
                 HImage fullDieImage = new HImage(modelImgPath);
-                fullDieImage.GetImageSize(out int imgCol, out int imgRow);
                 List<HRegion> fullDieRegionModels = fullRegions[dieType];
 
                 List<bool> initResult = new List<bool>();//判断线程是否读取正常
@@ -599,9 +597,8 @@ namespace Sense.Algorithm.FSI
                     //每个site读取完整的差分模板使用
                     HVariationModel siteVarModel = ReadSiteVariationModel(inspectParms[dieType].VariationModelPath, i, 2);
                     AppLog.Info($"多线程 DieType:{dieType}, Site:{i + 1},读取Var模板完成");
-                    List<RegionModel> NeedleRegionModels = new List<RegionModel>();
                     //基于整个Die的完整模板按比例计算site区域，并且读取所需区域
-                    List<RegionModel> siteRegionModels = ReadSiteRegionModel(fullDieImage, fullDieRegionModels, (Pos)(i + 1), out TransInfo transInfo, out NeedleRegionModels, dieType);
+                    List<RegionModel> siteRegionModels = ReadSiteRegionModel(fullDieImage, fullDieRegionModels, (Pos)(i + 1), out TransInfo transInfo, out List<RegionModel> NeedleRegionModels, dieType);
                     AppLog.Info($"多线程 DieType:{dieType}, Site:{i + 1},读取Region完成");
 
                     SiteModel siteModel = new SiteModel();
@@ -737,15 +734,13 @@ namespace Sense.Algorithm.FSI
                 }
 
                 HImage fullDieImage = new HImage(modelImgPath);
-                fullDieImage.GetImageSize(out int imgCol, out int imgRow);
                 List<HRegion> fullDieRegionModels = fullRegions[dieIndex];
                 for (int i = 0; i < sitesNum; i++)
                 {
                     string sMsg = $"Site{i + 1}开始读取DieModel";
                     Console.WriteLine(sMsg);
 
-                    List<RegionModel> NeedleRegionModels = new List<RegionModel>();
-                    List<RegionModel> siteRegionModels = ReadSiteRegionModel(fullDieImage, fullDieRegionModels, (Pos)(i + 1), out TransInfo transInfo, out NeedleRegionModels, dieIndex);
+                    List<RegionModel> siteRegionModels = ReadSiteRegionModel(fullDieImage, fullDieRegionModels, (Pos)(i + 1), out TransInfo transInfo, out List<RegionModel> NeedleRegionModels, dieIndex);
                     SiteModel siteModel = new SiteModel();
                     siteModel.transInfo = transInfo;
                     siteModel.DieType = dieIndex;
@@ -1230,9 +1225,7 @@ namespace Sense.Algorithm.FSI
             }
             // On an exception the partly built or empty select_defect is returned, so callers
             // always get a region.
-            HRegion result = select_defect;
-
-            return result;
+            return select_defect;
         }
         /// <summary>
         /// 计算左右轨迹之间的最少点的欧式距离
@@ -1530,11 +1523,9 @@ namespace Sense.Algorithm.FSI
                 int diff_model_count = connect_diff_model.CountObj();
                 for (int i = 1; i <= diff_model_count; i++)
                 {
-                    HRegion select_diff_region = new HRegion();
-                    HRegion intersect_region = new HRegion();
                     HRegion open_intersect_region = new HRegion();
-                    select_diff_region = connect_diff_model.SelectObj(i);
-                    intersect_region = select_diff_region.Intersection(edgeRegion);
+                    HRegion select_diff_region = connect_diff_model.SelectObj(i);
+                    HRegion intersect_region = select_diff_region.Intersection(edgeRegion);
 
                     // Radii below 0.5 skip the opening, since such a disk would remove nothing
                     // useful.
@@ -1866,9 +1857,7 @@ namespace Sense.Algorithm.FSI
                     // RegionModels, which GetSiteDefectNGResult relies on.
                     for (int i = siteModel.RegionModels.Count, j = 0; j < i; j++)
                     {
-                        ShowRegionInfo region_show = new ShowRegionInfo();
-
-                        RegionModelDefectNG regionModelDefectNG = GetRegionModelDefectNG(siteModel, j, imageTrans, siteIndex, imageIndex, out int oneRegionModelDefectNGsNum, out region_show, dieIndex, isTrain);
+                        RegionModelDefectNG regionModelDefectNG = GetRegionModelDefectNG(siteModel, j, imageTrans, siteIndex, imageIndex, out int oneRegionModelDefectNGsNum, out ShowRegionInfo region_show, dieIndex, isTrain);
                         oneSiteDefectNGsNum += oneRegionModelDefectNGsNum;
                         siteDefectNGs.Add(regionModelDefectNG);
                         show_regions.Add(region_show);
@@ -1990,9 +1979,8 @@ namespace Sense.Algorithm.FSI
                         {
                             for (int l = regionModelDefectNG.DefectNGs.Count(), k = 0; k < l; k++)
                             {
-                                DefectNGResult defectNGResult = new DefectNGResult();
                                 HRegion singleDefect = regionModelDefectNG.DefectNGs[k];
-                                defectNGResult = GetDefectNGResult(singleDefect, siteIndex, j, rowSta, colSta, trans, dieIndex);
+                                DefectNGResult defectNGResult = GetDefectNGResult(singleDefect, siteIndex, j, rowSta, colSta, trans, dieIndex);
 
                                 singleDefect.SmallestRectangle2(out double rowTemp, out double colTemp, out double phiTemp, out double lengthTemp1, out double lengthTemp2);
                                 double realSize = regionInfos[dieIndex][j].PixelValue;
@@ -2259,7 +2247,6 @@ namespace Sense.Algorithm.FSI
                         for (int i = 0; i < siteResults.Count; i++)
                         {
                             List<DefectNGResult> siteNG = new List<DefectNGResult>();
-                            SiteResult siteResult = siteResults[i];
                             results.Add(siteNG);
                         }
                     }
@@ -2292,8 +2279,6 @@ namespace Sense.Algorithm.FSI
                             modelRegion.GenRectangle1(rowStart, colStart, rowEnd, colEnd);
                             singleImageModelRegions.Add(modelRegion);
                         }
-
-                        List<DefectNGResult> temp = new List<DefectNGResult>();
 
                         for (int j = 0; j < regionInfos[dieIndex].Count; j++)
                         {
@@ -2624,11 +2609,8 @@ namespace Sense.Algorithm.FSI
                 HTuple cols = new HTuple();
                 for (int i = 1; i <= objNumContours; i++)
                 {
-                    HTuple rowTemp = new HTuple();
-                    HTuple colTemp = new HTuple();
-
                     HXLDCont contour = modelAffContours.SelectObj(i);
-                    contour.GetContourXld(out rowTemp, out colTemp);
+                    contour.GetContourXld(out HTuple rowTemp, out HTuple colTemp);
 
                     HTuple rowAll = rows.TupleConcat(rowTemp);
                     HTuple colAll = cols.TupleConcat(colTemp);
