@@ -430,7 +430,6 @@ namespace Sense.Algorithm.FSI
                 double modelRow = siteParms[dieIndex][(int)posIndex].ModelRow;
                 double modelCol = siteParms[dieIndex][(int)posIndex].ModelCol;
                 double modelAngle = siteParms[dieIndex][(int)posIndex].ModelAngle;
-                int offset = siteWidth / 10;
 
                 // The shape match runs on the whole die model image with the ROI flag set. Only a
                 // single hit is accepted below; zero or several hits leave both lists empty.
@@ -579,7 +578,6 @@ namespace Sense.Algorithm.FSI
                     return null;
                 }
                 HImage fullDieImage = new HImage(modelImgPath);
-                fullDieImage.GetImageSize(out int imgCol, out int imgRow);
                 List<HRegion> fullDieRegionModels = fullRegions[dieType];
 
                 List<bool> initResult = new List<bool>();//判断线程是否读取正常
@@ -599,9 +597,8 @@ namespace Sense.Algorithm.FSI
                     //每个site读取完整的差分模板使用
                     HVariationModel siteVarModel = ReadSiteVariationModel(inspectParms[dieType].VariationModelPath, i, 2);
                     AppLog.Info($"多线程 DieType:{dieType}, Site:{i + 1},读取Var模板完成");
-                    List<RegionModel> NeedleRegionModels = new List<RegionModel>();
                     //基于整个Die的完整模板按比例计算site区域，并且读取所需区域
-                    List<RegionModel> siteRegionModels = ReadSiteRegionModel(fullDieImage, fullDieRegionModels, (Pos)(i + 1), out TransInfo transInfo, out NeedleRegionModels, dieType);
+                    List<RegionModel> siteRegionModels = ReadSiteRegionModel(fullDieImage, fullDieRegionModels, (Pos)(i + 1), out TransInfo transInfo, out List<RegionModel> NeedleRegionModels, dieType);
                     AppLog.Info($"多线程 DieType:{dieType}, Site:{i + 1},读取Region完成");
 
                     SiteModel siteModel = new SiteModel();
@@ -737,15 +734,13 @@ namespace Sense.Algorithm.FSI
                 }
 
                 HImage fullDieImage = new HImage(modelImgPath);
-                fullDieImage.GetImageSize(out int imgCol, out int imgRow);
                 List<HRegion> fullDieRegionModels = fullRegions[dieIndex];
                 for (int i = 0; i < sitesNum; i++)
                 {
                     string sMsg = $"Site{i + 1}开始读取DieModel";
                     Console.WriteLine(sMsg);
 
-                    List<RegionModel> NeedleRegionModels = new List<RegionModel>();
-                    List<RegionModel> siteRegionModels = ReadSiteRegionModel(fullDieImage, fullDieRegionModels, (Pos)(i + 1), out TransInfo transInfo, out NeedleRegionModels, dieIndex);
+                    List<RegionModel> siteRegionModels = ReadSiteRegionModel(fullDieImage, fullDieRegionModels, (Pos)(i + 1), out TransInfo transInfo, out List<RegionModel> NeedleRegionModels, dieIndex);
                     SiteModel siteModel = new SiteModel();
                     siteModel.transInfo = transInfo;
                     siteModel.DieType = dieIndex;
@@ -844,17 +839,17 @@ namespace Sense.Algorithm.FSI
 
                 /*--------------------------------------下面性能优化----------------------------------------*/
                 //首先判断是否大面积变色，大面积变色这种直接判断OK，如果没有，就进行下一步，找到全部区域的轮廓检查
-                HRegion connectdiffDefectRegion = regionDiff.OpeningCircle(1);
-                HRegion conncet = connectdiffDefectRegion.Connection();
+                HRegion openDiffRegion = regionDiff.OpeningCircle(1);
+                HRegion connect = openDiffRegion.Connection();
                 // The upper bound of about 1e10 means no maximum; only DefectAreaSelect limits the
                 // size.
-                HRegion select_diffarea_region1 = conncet.SelectShape("area", "and", regionInfo.DefectAreaSelect, 9.999999999e+09);
-                conncet?.Dispose();
-                conncet = select_diffarea_region1.Connection();
+                HRegion select_diffarea_region1 = connect.SelectShape("area", "and", regionInfo.DefectAreaSelect, 9.999999999e+09);
+                connect?.Dispose();
+                connect = select_diffarea_region1.Connection();
                 select_diffarea_region1.Dispose();
-                int defectCount = conncet.CountObj();
-                conncet?.Dispose();
-                connectdiffDefectRegion.Dispose();
+                int defectCount = connect.CountObj();
+                connect?.Dispose();
+                openDiffRegion.Dispose();
                 // When more blobs of at least DefectAreaSelect remain than DefectCountSelect
                 // allows, edge filtering is skipped. Only blobs that survive a radius-2 opening
                 // and are at least DefectAreaSelect+10 pixels are reported.
@@ -1018,12 +1013,12 @@ namespace Sense.Algorithm.FSI
                 // The variation image scaled by factor plus extra factor gives a per-pixel
                 // tolerance. Converting to byte saturates it at 255. Example: variation 4 with
                 // factor 3 and add 1 gives 16.
-                HImage bright_gray = varImage.ScaleImage(regionInfo.BrightGrayFactor + regionInfo.BrightGrayFactorAdd, 0);
-                HImage bright_gray_image = bright_gray.ConvertImageType("byte");
-                bright_gray.Dispose();
-                bright_gray = varImage.ScaleImage(regionInfo.DarkGrayFactor + regionInfo.DarkGrayFactorAdd, 0);
-                HImage dark_gray_image = bright_gray.ConvertImageType("byte");
-                bright_gray.Dispose();
+                HImage scaled_var = varImage.ScaleImage(regionInfo.BrightGrayFactor + regionInfo.BrightGrayFactorAdd, 0);
+                HImage bright_gray_image = scaled_var.ConvertImageType("byte");
+                scaled_var.Dispose();
+                scaled_var = varImage.ScaleImage(regionInfo.DarkGrayFactor + regionInfo.DarkGrayFactorAdd, 0);
+                HImage dark_gray_image = scaled_var.ConvertImageType("byte");
+                scaled_var.Dispose();
                 HImage bright_region_image = trans_max.SubImage(bright_gray_image, 1, 0);
                 HImage dark_region_image = trans_min.SubImage(dark_gray_image, 1, 0);
                 HRegion bright_diff_region = bright_region_image.Threshold(1, 255);
@@ -1230,9 +1225,7 @@ namespace Sense.Algorithm.FSI
             }
             // On an exception the partly built or empty select_defect is returned, so callers
             // always get a region.
-            HRegion result = select_defect;
-
-            return result;
+            return select_defect;
         }
         /// <summary>
         /// 计算左右轨迹之间的最少点的欧式距离
@@ -1530,11 +1523,9 @@ namespace Sense.Algorithm.FSI
                 int diff_model_count = connect_diff_model.CountObj();
                 for (int i = 1; i <= diff_model_count; i++)
                 {
-                    HRegion select_diff_region = new HRegion();
-                    HRegion intersect_region = new HRegion();
                     HRegion open_intersect_region = new HRegion();
-                    select_diff_region = connect_diff_model.SelectObj(i);
-                    intersect_region = select_diff_region.Intersection(edgeRegion);
+                    HRegion select_diff_region = connect_diff_model.SelectObj(i);
+                    HRegion intersect_region = select_diff_region.Intersection(edgeRegion);
 
                     // Radii below 0.5 skip the opening, since such a disk would remove nothing
                     // useful.
@@ -1681,9 +1672,9 @@ namespace Sense.Algorithm.FSI
                                 //屏蔽检测区域，只检测没有屏蔽掉的区域，首先两个区域要相交，然后屏蔽区域的顺序要大于检测的区域(结合产品经理意见和习惯后降低未知风险)
                                 if ((regionInfo_temp.RegionType != RegionType.屏蔽区域) && (i > regionModelIndex) && (intersectRegion.Area > 0) && (regionInfo.RegionType != RegionType.其他区域))
                                 {
-                                    HRegion diffRegion = inspectRegion.Union2(intersectRegion);
+                                    HRegion unionRegion = inspectRegion.Union2(intersectRegion);
                                     inspectRegion?.Dispose();
-                                    inspectRegion = diffRegion;
+                                    inspectRegion = unionRegion;
                                 }
                                 intersectRegion?.Dispose();
                             }
@@ -1752,20 +1743,20 @@ namespace Sense.Algorithm.FSI
                             int numDefectsSeg = regionSegDefect.CountObj();
                             for (int j = 0; j < numDefectsSeg; j++)
                             {
-                                HRegion temp = regionSegDefect.SelectObj(j + 1);
+                                HRegion singleDefect = regionSegDefect.SelectObj(j + 1);
                                 bool isSelected;
                                 FlawRegion flawRegion;
                                 // Blobs passing CalRegion are real defects and raise the count.
                                 // The rest are kept as pre-defects for merging across sites.
-                                isSelected = RegionSegment.CalRegion(temp, regionModelIndex, dieIndex, out flawRegion);
+                                isSelected = RegionSegment.CalRegion(singleDefect, regionModelIndex, dieIndex, out flawRegion);
                                 if (isSelected == true)
                                 {
-                                    defectNgs.Add(temp);
+                                    defectNgs.Add(singleDefect);
                                     oneRegionModelDefectNGsNum += 1;
                                 }
                                 else
                                 {
-                                    preDefectNgs.Add(temp);
+                                    preDefectNgs.Add(singleDefect);
                                 }
                             }
                             // Empty lists are stored as null; readers test for null before
@@ -1866,9 +1857,7 @@ namespace Sense.Algorithm.FSI
                     // RegionModels, which GetSiteDefectNGResult relies on.
                     for (int i = siteModel.RegionModels.Count, j = 0; j < i; j++)
                     {
-                        ShowRegionInfo region_show = new ShowRegionInfo();
-
-                        RegionModelDefectNG regionModelDefectNG = GetRegionModelDefectNG(siteModel, j, imageTrans, siteIndex, imageIndex, out int oneRegionModelDefectNGsNum, out region_show, dieIndex, isTrain);
+                        RegionModelDefectNG regionModelDefectNG = GetRegionModelDefectNG(siteModel, j, imageTrans, siteIndex, imageIndex, out int oneRegionModelDefectNGsNum, out ShowRegionInfo region_show, dieIndex, isTrain);
                         oneSiteDefectNGsNum += oneRegionModelDefectNGsNum;
                         siteDefectNGs.Add(regionModelDefectNG);
                         show_regions.Add(region_show);
@@ -1985,14 +1974,13 @@ namespace Sense.Algorithm.FSI
                 {
                     for (int i = siteModel.RegionModels.Count, j = 0; j < i; j++)
                     {
-                        RegionModelDefectNG temp = regionModelDefectNGs[j];
-                        if ((temp.DefectNGs != null) && (temp.DefectNGs.Count > 0))
+                        RegionModelDefectNG regionModelDefectNG = regionModelDefectNGs[j];
+                        if ((regionModelDefectNG.DefectNGs != null) && (regionModelDefectNG.DefectNGs.Count > 0))
                         {
-                            for (int l = temp.DefectNGs.Count(), k = 0; k < l; k++)
+                            for (int l = regionModelDefectNG.DefectNGs.Count(), k = 0; k < l; k++)
                             {
-                                DefectNGResult defectNGResult = new DefectNGResult();
-                                HRegion singleDefect = temp.DefectNGs[k];
-                                defectNGResult = GetDefectNGResult(singleDefect, siteIndex, j, rowSta, colSta, trans, dieIndex);
+                                HRegion singleDefect = regionModelDefectNG.DefectNGs[k];
+                                DefectNGResult defectNGResult = GetDefectNGResult(singleDefect, siteIndex, j, rowSta, colSta, trans, dieIndex);
 
                                 singleDefect.SmallestRectangle2(out double rowTemp, out double colTemp, out double phiTemp, out double lengthTemp1, out double lengthTemp2);
                                 double realSize = regionInfos[dieIndex][j].PixelValue;
@@ -2011,9 +1999,9 @@ namespace Sense.Algorithm.FSI
                         }
                         // One entry is added per region, null when there is no region, so indices
                         // match regionInfos.
-                        if (temp.inspectRegion != null)
+                        if (regionModelDefectNG.inspectRegion != null)
                         {
-                            inspectRegions.Add(temp.inspectRegion.Clone());
+                            inspectRegions.Add(regionModelDefectNG.inspectRegion.Clone());
                         }
                         else
                         {
@@ -2222,9 +2210,9 @@ namespace Sense.Algorithm.FSI
                     siteResult.RegionModelDefectNGs = regionModelDefectNGs;
                     // The cloned inspection regions are used only to build the display copies
                     // above and are freed here.
-                    foreach (HRegion defectNG in inspectRegions)
+                    foreach (HRegion inspectRegion in inspectRegions)
                     {
-                        defectNG?.Dispose();
+                        inspectRegion?.Dispose();
                     }
                 }
 
@@ -2259,7 +2247,6 @@ namespace Sense.Algorithm.FSI
                         for (int i = 0; i < siteResults.Count; i++)
                         {
                             List<DefectNGResult> siteNG = new List<DefectNGResult>();
-                            SiteResult siteResult = siteResults[i];
                             results.Add(siteNG);
                         }
                     }
@@ -2292,8 +2279,6 @@ namespace Sense.Algorithm.FSI
                             modelRegion.GenRectangle1(rowStart, colStart, rowEnd, colEnd);
                             singleImageModelRegions.Add(modelRegion);
                         }
-
-                        List<DefectNGResult> temp = new List<DefectNGResult>();
 
                         for (int j = 0; j < regionInfos[dieIndex].Count; j++)
                         {
@@ -2624,11 +2609,8 @@ namespace Sense.Algorithm.FSI
                 HTuple cols = new HTuple();
                 for (int i = 1; i <= objNumContours; i++)
                 {
-                    HTuple rowTemp = new HTuple();
-                    HTuple colTemp = new HTuple();
-
                     HXLDCont contour = modelAffContours.SelectObj(i);
-                    contour.GetContourXld(out rowTemp, out colTemp);
+                    contour.GetContourXld(out HTuple rowTemp, out HTuple colTemp);
 
                     HTuple rowAll = rows.TupleConcat(rowTemp);
                     HTuple colAll = cols.TupleConcat(colTemp);
