@@ -68,12 +68,12 @@ namespace Sense.Algorithm.FSI.Tool
                             regionCont = regionCont.Union1();
 
                             HRegion connectDefect = regionThreshold.Connection();
-                            int ObjDefctNum = connectDefect.CountObj();
+                            int ObjDefectNum = connectDefect.CountObj();
                             HRegion regionDefects = new HRegion();
                             regionDefects.GenEmptyRegion();
-                            if (ObjDefctNum > 0)
+                            if (ObjDefectNum > 0)
                             {
-                                for (int i = 1; i <= ObjDefctNum; i++)
+                                for (int i = 1; i <= ObjDefectNum; i++)
                                 {
                                     HRegion regionSingleDefect = connectDefect.SelectObj(i);
                                     HTuple row1 = new HTuple();
@@ -212,32 +212,32 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[11] = "area_holes";
                                     features[12] = "dist_deviation";
                                     features[13] = "rect2_phi";
-                                    HTuple row = regionSingleDefect.RegionFeatures(features);
+                                    HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
                                     // Of the computed features, only circularity, roundness,
                                     // compactness, convexity, rectangularity, the rect2 lengths,
                                     // their ratio, hole count, hole area, distance deviation,
                                     // skeleton length and angle take part in the tests below.
                                     double outIn = regionSingleDefect.Area.TupleMax();
-                                    double cir = row[1];
-                                    double width = row[2];
-                                    double height = row[3];
-                                    double roundness = row[4];
-                                    double compactness = row[5];
-                                    double convexity = row[6];
-                                    double rectangularity = row[7];
-                                    double rect2_len1 = row[8];
-                                    double rect2_len2 = row[9];
+                                    double cir = featureValues[1];
+                                    double width = featureValues[2];
+                                    double height = featureValues[3];
+                                    double roundness = featureValues[4];
+                                    double compactness = featureValues[5];
+                                    double convexity = featureValues[6];
+                                    double rectangularity = featureValues[7];
+                                    double rect2_len1 = featureValues[8];
+                                    double rect2_len2 = featureValues[9];
                                     // Ratio of the long to the short half axis of the smallest
                                     // enclosing rotated rectangle. For example 20 / 5 gives 4.
                                     // This is double division, so a zero short axis yields
                                     // infinity or NaN rather than an exception.
                                     double rect2_len2_rate = rect2_len1 / rect2_len2;
-                                    double holes_num = row[10];
-                                    double area_holes = row[11];
-                                    double dist_deviation = row[12];
+                                    double holes_num = featureValues[10];
+                                    double area_holes = featureValues[11];
+                                    double dist_deviation = featureValues[12];
                                     double length = 0;
-                                    double rect2_angle = row[13];
+                                    double rect2_angle = featureValues[13];
 
                                     HRegion regionSkeleton = regionSingleDefect.Skeleton();
                                     // Skeleton length is taken as the pixel count of the skeleton
@@ -372,24 +372,24 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[11] = "area_holes";
                                     features[12] = "dist_deviation";
                                     features[13] = "rect2_phi";
-                                    HTuple row = regionSingleDefect.RegionFeatures(features);
+                                    HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
                                     double outIn = regionSingleDefect.Area.TupleMax();
-                                    double cir = row[1];
-                                    double width = row[2];
-                                    double height = row[3];
-                                    double roundness = row[4];
-                                    double compactness = row[5];
-                                    double convexity = row[6];
-                                    double rectangularity = row[7];
-                                    double rect2_len1 = row[8];
-                                    double rect2_len2 = row[9];
+                                    double cir = featureValues[1];
+                                    double width = featureValues[2];
+                                    double height = featureValues[3];
+                                    double roundness = featureValues[4];
+                                    double compactness = featureValues[5];
+                                    double convexity = featureValues[6];
+                                    double rectangularity = featureValues[7];
+                                    double rect2_len1 = featureValues[8];
+                                    double rect2_len2 = featureValues[9];
                                     double rect2_len2_rate = rect2_len1 / rect2_len2;
-                                    double holes_num = row[10];
-                                    double area_holes = row[11];
-                                    double dist_deviation = row[12];
+                                    double holes_num = featureValues[10];
+                                    double area_holes = featureValues[11];
+                                    double dist_deviation = featureValues[12];
                                     double length = 0;
-                                    double rect2_angle = row[13];
+                                    double rect2_angle = featureValues[13];
 
                                     HRegion regionSkeleton = regionSingleDefect.Skeleton();
                                     length = regionSkeleton.Area[0].D;
@@ -488,22 +488,22 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[10] = "holes_num";
                                     features[11] = "area_holes";
                                     features[12] = "dist_deviation";
-                                    HTuple row = regionSingleDefect.RegionFeatures(features);
+                                    HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
                                     double outIn = regionSingleDefect.Area.TupleMax();
-                                    double cir = row[1];
-                                    double width = row[2];
-                                    double height = row[3];
-                                    double roundness = row[4];
-                                    double compactness = row[5];
-                                    double convexity = row[6];
-                                    double rectangularity = row[7];
-                                    double rect2_len1 = row[8];
-                                    double rect2_len2 = row[9];
+                                    double cir = featureValues[1];
+                                    double width = featureValues[2];
+                                    double height = featureValues[3];
+                                    double roundness = featureValues[4];
+                                    double compactness = featureValues[5];
+                                    double convexity = featureValues[6];
+                                    double rectangularity = featureValues[7];
+                                    double rect2_len1 = featureValues[8];
+                                    double rect2_len2 = featureValues[9];
                                     double rect2_len2_rate = rect2_len1 / rect2_len2;
-                                    double holes_num = row[10];
-                                    double area_holes = row[11];
-                                    double dist_deviation = row[12];
+                                    double holes_num = featureValues[10];
+                                    double area_holes = featureValues[11];
+                                    double dist_deviation = featureValues[12];
 
                                     bool TJflag = false;
                                     if (!TJflag && cir >= defect.CircularityDown && cir <= defect.CircularityUp && defect.CircularityEnable)
@@ -605,21 +605,21 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[10] = "holes_num";
                                     features[11] = "area_holes";
                                     features[12] = "dist_deviation";
-                                    HTuple row = regionSingleDefect.RegionFeatures(features);
+                                    HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
                                     double outIn = regionSingleDefect.Area.TupleMax();
-                                    double cir = row[1];
-                                    double width = row[2];
-                                    double height = row[3];
-                                    double roundness = row[4];
-                                    double compactness = row[5];
-                                    double convexity = row[6];
-                                    double rectangularity = row[7];
-                                    double rect2_len1 = row[8];
-                                    double rect2_len2 = row[9];
-                                    double holes_num = row[10];
-                                    double area_holes = row[11];
-                                    double dist_deviation = row[12];
+                                    double cir = featureValues[1];
+                                    double width = featureValues[2];
+                                    double height = featureValues[3];
+                                    double roundness = featureValues[4];
+                                    double compactness = featureValues[5];
+                                    double convexity = featureValues[6];
+                                    double rectangularity = featureValues[7];
+                                    double rect2_len1 = featureValues[8];
+                                    double rect2_len2 = featureValues[9];
+                                    double holes_num = featureValues[10];
+                                    double area_holes = featureValues[11];
+                                    double dist_deviation = featureValues[12];
                                     double rect2_len2_rate = rect2_len1 / rect2_len2;
 
                                     if (cir >= defect.CircularityDown && cir <= defect.CircularityUp && defect.CircularityEnable || !defect.CircularityEnable)
@@ -723,11 +723,11 @@ namespace Sense.Algorithm.FSI.Tool
                             // variance window near the edge does not see the surroundings.
                             HRegion dilationRegion = regionTrans.DilationCircle(10);
                             HRegion differRegion = dilationRegion.Difference(regionTrans);
-                            double intensity = regionTrans.Intensity(image, out double rel);
+                            double intensity = regionTrans.Intensity(image, out double deviation);
                             HImage reduceImageInt = image.ReduceDomain(dilationRegion);
                             differRegion.GetRegionPoints(out HTuple row_diff, out HTuple col_diff);
                             HTuple greyValue = null;
-                            bool leftBoarderValue = false;
+                            bool ringFilled = false;
                             // The ring is filled only if every ring point lies inside the image.
                             // If the region comes within 10 pixels of an image border, the ring is
                             // left as it is.
@@ -737,14 +737,14 @@ namespace Sense.Algorithm.FSI.Tool
                                 int len = row_diff.TupleLength();
                                 HTuple fillValue = HTuple.TupleGenConst(len, intensity);
                                 reduceImageInt.SetGrayval(row_diff, col_diff, fillValue);
-                                leftBoarderValue = true;
+                                ringFilled = true;
                             }
                             HImage reduceImage = reduceImageInt.ReduceDomain(regionTrans);
                             // Variance threshold over a matrixwidth by matrixheight window. It
                             // uses a standard-deviation factor of 0.8 and an absolute offset of
                             // threfun, and is restricted to the inspection region.
                             regionThreshold = reduceImage.VarThreshold(defect.matrixwidth, defect.matrixheight, 0.8, defect.threfun, color);
-                            if (leftBoarderValue)
+                            if (ringFilled)
                                 reduceImageInt.SetGrayval(row_diff, col_diff, greyValue);
                             dilationRegion?.Dispose();
                             dilationRegion = null;
@@ -758,7 +758,7 @@ namespace Sense.Algorithm.FSI.Tool
                         //局部均值自适应
                         case FunType.Average:
                             // Global adaptive threshold based on the region's mean grey value.
-                            double averageV = regionTrans.Intensity(image, out double averageRel);
+                            double averageV = regionTrans.Intensity(image, out double averageDeviation);
                             HImage reduceImageA = image.ReduceDomain(regionTrans);
                             double thresholdDown = 0;
                             double thresholdUp = 255;
@@ -866,22 +866,22 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[10] = "holes_num";
                                     features[11] = "area_holes";
                                     features[12] = "dist_deviation";
-                                    HTuple row = regionSingleDefect.RegionFeatures(features);
+                                    HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
                                     double outIn = regionSingleDefect.Area.TupleMax();
-                                    double cir = row[1];
-                                    double width = row[2];
-                                    double height = row[3];
-                                    double roundness = row[4];
-                                    double compactness = row[5];
-                                    double convexity = row[6];
-                                    double rectangularity = row[7];
-                                    double rect2_len1 = row[8];
-                                    double rect2_len2 = row[9];
+                                    double cir = featureValues[1];
+                                    double width = featureValues[2];
+                                    double height = featureValues[3];
+                                    double roundness = featureValues[4];
+                                    double compactness = featureValues[5];
+                                    double convexity = featureValues[6];
+                                    double rectangularity = featureValues[7];
+                                    double rect2_len1 = featureValues[8];
+                                    double rect2_len2 = featureValues[9];
                                     double rect2_len2_rate = rect2_len1 / rect2_len2;
-                                    double holes_num = row[10];
-                                    double area_holes = row[11];
-                                    double dist_deviation = row[12];
+                                    double holes_num = featureValues[10];
+                                    double area_holes = featureValues[11];
+                                    double dist_deviation = featureValues[12];
 
                                     bool TJflag = false;
                                     if (!TJflag && cir >= defect.CircularityDown && cir <= defect.CircularityUp && defect.CircularityEnable)
@@ -984,21 +984,21 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[10] = "holes_num";
                                     features[11] = "area_holes";
                                     features[12] = "dist_deviation";
-                                    HTuple row = regionSingleDefect.RegionFeatures(features);
+                                    HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
                                     double outIn = regionSingleDefect.Area.TupleMax();
-                                    double cir = row[1];
-                                    double width = row[2];
-                                    double height = row[3];
-                                    double roundness = row[4];
-                                    double compactness = row[5];
-                                    double convexity = row[6];
-                                    double rectangularity = row[7];
-                                    double rect2_len1 = row[8];
-                                    double rect2_len2 = row[9];
-                                    double holes_num = row[10];
-                                    double area_holes = row[11];
-                                    double dist_deviation = row[12];
+                                    double cir = featureValues[1];
+                                    double width = featureValues[2];
+                                    double height = featureValues[3];
+                                    double roundness = featureValues[4];
+                                    double compactness = featureValues[5];
+                                    double convexity = featureValues[6];
+                                    double rectangularity = featureValues[7];
+                                    double rect2_len1 = featureValues[8];
+                                    double rect2_len2 = featureValues[9];
+                                    double holes_num = featureValues[10];
+                                    double area_holes = featureValues[11];
+                                    double dist_deviation = featureValues[12];
                                     double rect2_len2_rate = rect2_len1 / rect2_len2;
 
                                     if (cir >= defect.CircularityDown && cir <= defect.CircularityUp && defect.CircularityEnable || !defect.CircularityEnable)
