@@ -218,7 +218,6 @@ namespace Sense.Algorithm.FSI.Tool
                                     // compactness, convexity, rectangularity, the rect2 lengths,
                                     // their ratio, hole count, hole area, distance deviation,
                                     // skeleton length and angle take part in the tests below.
-                                    double outIn = regionSingleDefect.Area.TupleMax();
                                     double cir = featureValues[1];
                                     double width = featureValues[2];
                                     double height = featureValues[3];
@@ -374,7 +373,6 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[13] = "rect2_phi";
                                     HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
-                                    double outIn = regionSingleDefect.Area.TupleMax();
                                     double cir = featureValues[1];
                                     double width = featureValues[2];
                                     double height = featureValues[3];
@@ -490,7 +488,6 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[12] = "dist_deviation";
                                     HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
-                                    double outIn = regionSingleDefect.Area.TupleMax();
                                     double cir = featureValues[1];
                                     double width = featureValues[2];
                                     double height = featureValues[3];
@@ -607,7 +604,6 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[12] = "dist_deviation";
                                     HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
-                                    double outIn = regionSingleDefect.Area.TupleMax();
                                     double cir = featureValues[1];
                                     double width = featureValues[2];
                                     double height = featureValues[3];
@@ -825,7 +821,6 @@ namespace Sense.Algorithm.FSI.Tool
                         Num1 = selectArea.CountObj();
                         if (Num1 > defect.num2)
                         {
-                            HTuple temp = selectArea.RegionFeatures("area");
                             regionDefect = selectArea.Union1();
                             return true;
                         }
@@ -868,7 +863,6 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[12] = "dist_deviation";
                                     HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
-                                    double outIn = regionSingleDefect.Area.TupleMax();
                                     double cir = featureValues[1];
                                     double width = featureValues[2];
                                     double height = featureValues[3];
@@ -986,7 +980,6 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[12] = "dist_deviation";
                                     HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
-                                    double outIn = regionSingleDefect.Area.TupleMax();
                                     double cir = featureValues[1];
                                     double width = featureValues[2];
                                     double height = featureValues[3];
@@ -1024,7 +1017,6 @@ namespace Sense.Algorithm.FSI.Tool
                             Num1 = selectArea.CountObj();
                             if (Num1 > 0)
                             {
-                                HTuple temp = selectArea.RegionFeatures("area");
                                 regionDefect?.Dispose();
                                 regionDefect = selectArea.Union1();
                                 return true;
@@ -1052,7 +1044,6 @@ namespace Sense.Algorithm.FSI.Tool
                         Num1 = selectArea.CountObj();
                         if (Num1 > 0)
                         {
-                            HTuple temp = selectArea.RegionFeatures("area");
                             regionDefect?.Dispose();
                             regionDefect = selectArea.Union1();
                             return true;
