@@ -181,9 +181,9 @@ namespace Sense.Algorithm.FSI
                                 // The handle tuple grows by one die model per readable file, in
                                 // die order. The old tuple is disposed and replaced by the
                                 // concatenated one.
-                                HTuple tem = dieTypeModels.TupleConcat(dieTypeModel);
+                                HTuple concatModels = dieTypeModels.TupleConcat(dieTypeModel);
                                 dieTypeModels.Dispose();
-                                dieTypeModels = tem;
+                                dieTypeModels = concatModels;
                             }
                         }
                         else
@@ -312,7 +312,7 @@ namespace Sense.Algorithm.FSI
                     HXLDCont model = hShapes[dieIndex][(int)posIndex].GetShapeModelContours(1);
                     if (onlyOneTarget)
                     {
-                        int maxindex = 0;
+                        int nearestIndex = 0;
                         double mindis = double.MaxValue;
                         for (int i = 0; i < row.TupleLength(); i++)
                         {
@@ -324,20 +324,20 @@ namespace Sense.Algorithm.FSI
                             if (score[i] > info.MinScore / 100.0 && dis < mindis)
                             {
                                 mindis = dis;
-                                maxindex = i;
+                                nearestIndex = i;
                             }
                         }
                         HHomMat2D hv_HomMat = new HHomMat2D();
 
-                        hv_HomMat.VectorAngleToRigid(0, 0, 0, row[maxindex], column[maxindex], angle[maxindex]);
-                        HXLDCont tmp = hv_HomMat.AffineTransContourXld(model);
+                        hv_HomMat.VectorAngleToRigid(0, 0, 0, row[nearestIndex], column[nearestIndex], angle[nearestIndex]);
+                        HXLDCont matchContour = hv_HomMat.AffineTransContourXld(model);
                         MatchCenter match = new MatchCenter()
                         {
-                            X = column[maxindex],
-                            Y = row[maxindex],
-                            Angle = angle[maxindex],
-                            Score = score[maxindex],
-                            MatchContour = tmp
+                            X = column[nearestIndex],
+                            Y = row[nearestIndex],
+                            Angle = angle[nearestIndex],
+                            Score = score[nearestIndex],
+                            MatchContour = matchContour
                         };
                         ret.centers.Add(match);
                     }
@@ -350,14 +350,14 @@ namespace Sense.Algorithm.FSI
                                 HHomMat2D hv_HomMat = new HHomMat2D();
 
                                 hv_HomMat.VectorAngleToRigid(0, 0, 0, row[i], column[i], angle[i]);
-                                HXLDCont tmp = hv_HomMat.AffineTransContourXld(model);
+                                HXLDCont matchContour = hv_HomMat.AffineTransContourXld(model);
                                 MatchCenter match = new MatchCenter()
                                 {
                                     X = column[i],
                                     Y = row[i],
                                     Angle = angle[i],
                                     Score = score[i],
-                                    MatchContour = tmp
+                                    MatchContour = matchContour
                                 };
                                 ret.centers.Add(match);
                             }
@@ -431,9 +431,9 @@ namespace Sense.Algorithm.FSI
                     // RGB data is read as interleaved bgr and converted to gray, because the shape
                     // models search a single channel.
                     image.GenImageInterleaved(imageRGB.Data, "bgr", inputData.Width, inputData.Height, -1, "byte", inputData.Width, inputData.Height, 0, 0, -1, 0);
-                    HImage temp = image.Rgb1ToGray();
+                    HImage grayImage = image.Rgb1ToGray();
                     image.Dispose();
-                    image = temp;
+                    image = grayImage;
                     imageRGB.Dispose();
                 }
                 else
@@ -564,8 +564,8 @@ namespace Sense.Algorithm.FSI
 
                         // The call counts as a success when at least one die was classified.
                         // Unclassified dies stay in the list with type -1.
-                        bool b = ret.centers.Any(it => it.DieType >= 0);
-                        if (!b)
+                        bool anyClassified = ret.centers.Any(it => it.DieType >= 0);
+                        if (!anyClassified)
                         {
                             ret.ErrCode = 2;
                             ret.ErrMsg = "所有die类别识别失败!";
@@ -692,11 +692,11 @@ namespace Sense.Algorithm.FSI
                 HRegion hRegion = new HRegion();
 
                 hRegion.GenRectangle1(rect.Location.Y, rect.Location.X, rect.Location.Y + rect.Height, rect.Location.X + rect.Width);
-                HImage image1 = image.ReduceDomain(hRegion);
+                HImage imageReduced = image.ReduceDomain(hRegion);
                 // The shot model is cut from the given rectangle, with an angle range of 0 to π.
                 // It is then tested on the full image at score 0.6, and it is stored only if it
                 // finds itself.
-                HNCCModel hNCCModel = image1.CreateNccModel("auto", 0, Math.PI, "auto", "ignore_global_polarity");
+                HNCCModel hNCCModel = imageReduced.CreateNccModel("auto", 0, Math.PI, "auto", "ignore_global_polarity");
 
 
                 HTuple row, column, angle, score;
