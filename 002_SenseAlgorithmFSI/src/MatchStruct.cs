@@ -1,5 +1,3 @@
-using OpenCvSharp;
-
 namespace Sense.Algorithm.FSI
 {
     /// <summary>

@@ -174,7 +174,7 @@ namespace Sense.Algorithm.FSI
                         {
                             AppLog.Info($"MatchTool Die{i}读取类别模板");
 
-                            HTuple dieTypeModel = new HTuple();
+                            HTuple dieTypeModel;
                             HOperatorSet.ReadNccModel(Path.Combine(dieModelPath, fileDieModel), out dieTypeModel);
                             using (HDevDisposeHelper dh = new HDevDisposeHelper())
                             {
@@ -1161,7 +1161,6 @@ namespace Sense.Algorithm.FSI
         /// </summary>
         public void ProcRun()
         {
-            DateTime start = DateTime.Now;
             Console.WriteLine("处理线程(" + TName + ")启动");
             Logger.LogInfo("处理线程(" + TName + ")启动");
             _IsRuning = true;

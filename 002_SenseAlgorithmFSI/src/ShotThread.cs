@@ -150,7 +150,6 @@ namespace Sense.Algorithm.FSI
 
         public void ProcRun()
         {
-            DateTime cUpdateLastTime = DateTime.Now;
             Console.WriteLine("处理线程(" + TName + ")启动");
             Sense.Client.SDK.Logger.LogInfo("处理线程(" + TName + ")启动");
             _IsRuning = true;

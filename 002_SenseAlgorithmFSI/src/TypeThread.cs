@@ -219,8 +219,6 @@ namespace Sense.Algorithm.FSI
         /// </summary>
         public void ProcRun()
         {
-            //处理时间
-            DateTime dateTime = DateTime.Now;
             Console.WriteLine("处理线程(" + TName + ")启动");
             Logger.LogInfo("处理线程(" + TName + ")启动");
 

@@ -1,5 +1,4 @@
 using HalconDotNet;
-using OpenCvSharp.Dnn;
 using Sense.Algorithm.FSI.UI;
 using System;
 using System.Collections.Generic;
