@@ -61,7 +61,7 @@ namespace Sense.Algorithm.FSI
         }
         public bool Start()
         {
-            bool f = false;
+            bool ret = false;
             try
             {
                 // Calling Start on a running worker starts no second thread, yet still returns
@@ -76,14 +76,14 @@ namespace Sense.Algorithm.FSI
                     if (TName != null && TName.Length > 0) _threadRun.Name = TName;
                     _threadRun.Start();
                 }
-                f = true;
+                ret = true;
             }
             catch (Exception er)
             {
                 Console.WriteLine("MThread Start Error:" + er.ToString());
                 Sense.Client.SDK.Logger.LogInfo("MThread Start Error:" + er.ToString());
             }
-            return f;
+            return ret;
 
         }
         public void Stop(long nWait = 100)

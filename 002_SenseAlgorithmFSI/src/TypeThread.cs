@@ -271,10 +271,10 @@ namespace Sense.Algorithm.FSI
                         // at least width × height bytes.
                         var intPtr = Marshal.AllocHGlobal(imagedata.Length);
                         Marshal.Copy(imagedata, 0, intPtr, imagedata.Length);
-                        HalconDotNet.HImage m_image = new HalconDotNet.HImage();
-                        m_image.GenImage1("byte", inspectData.imageWidth, inspectData.imageHeight, intPtr);
+                        HalconDotNet.HImage hImage = new HalconDotNet.HImage();
+                        hImage.GenImage1("byte", inspectData.imageWidth, inspectData.imageHeight, intPtr);
                         Marshal.FreeHGlobal(intPtr);
-                        var data = matchTool.GetDieTypes(m_image, inspectData.DieInfos);
+                        var data = matchTool.GetDieTypes(hImage, inspectData.DieInfos);
 
                         // If the callback throws, the catch below logs it and the HImage is not
                         // disposed for that item.
@@ -283,7 +283,7 @@ namespace Sense.Algorithm.FSI
                             ProcDone(data);
                         }
 
-                        m_image.Dispose();
+                        hImage.Dispose();
                     }
                 }
                 catch (Exception ex)

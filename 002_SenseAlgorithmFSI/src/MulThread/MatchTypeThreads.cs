@@ -61,11 +61,11 @@ namespace Sense.Algorithm.FSI.MulThread
             bool result = matchTool.isInit;
 
             TypeThreads = new List<TypeThread>();
-            for (int i1 = 0; i1 < ThreadCount; i1++)
+            for (int i = 0; i < ThreadCount; i++)
             {
                 TypeThread thread = new TypeThread();
-                thread.TName = "Type-" + (i1 + 1).ToString();
-                thread.TIndex = i1;
+                thread.TName = "Type-" + (i + 1).ToString();
+                thread.TIndex = i;
                 thread.matchTool = matchTool;
                 thread.ProcDone += OnTypeDone;
                 TypeThreads.Add(thread);
@@ -100,7 +100,7 @@ namespace Sense.Algorithm.FSI.MulThread
                     if (thread != null)
                     {
                         thread.ProcDone -= OnTypeDone;
-                        // Each worker gets 100 as its stop argument.
+                        // Each worker waits at most 100 ms for its thread to end.
                         thread.Stop(100);
                     }
                 }
