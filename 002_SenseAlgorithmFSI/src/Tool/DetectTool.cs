@@ -145,19 +145,19 @@ namespace Sense.Algorithm.FSI.Tool
                     // Count rule: blobs of at least num1area pixels are counted. Normally a defect
                     // is reported when the count exceeds num1. With num1Reverse it is reported
                     // when the count is num1 or fewer, for example num1 = 2 with 2 blobs.
-                    int Num1 = 0;
+                    int blobCount = 0;
                     if (defect.num1 > 0)
                     {
                         HRegion selectNum1 = regionThreshold.SelectShape("area", "and", defect.num1area, 99999999);
-                        Num1 = selectNum1.CountObj();
-                        if (Num1 > defect.num1 && !defect.num1Reverse)
+                        blobCount = selectNum1.CountObj();
+                        if (blobCount > defect.num1 && !defect.num1Reverse)
                         {
 
                             regionDefect = selectNum1.Union1();
                             selectNum1?.Dispose();
                             return true;
                         }
-                        else if (Num1 <= defect.num1 && defect.num1Reverse)
+                        else if (blobCount <= defect.num1 && defect.num1Reverse)
                         {
 
                             regionDefect = selectNum1.Union1();
@@ -186,14 +186,14 @@ namespace Sense.Algorithm.FSI.Tool
                         HRegion tempRegionSelect = selectArea.SelectShape("area", "and", defect.area, defect.areaUp);
                         selectArea.Dispose();
                         selectArea = tempRegionSelect;
-                        Num1 = selectArea.CountObj();
-                        if (Num1 > 0)
+                        blobCount = selectArea.CountObj();
+                        if (blobCount > 0)
                         {
                             // Any-one mode: a blob is kept if at least one enabled feature lies
                             // within its bounds. If no feature is enabled, no blob is kept.
                             if (defect.Condition == ConditionType.满足任意一个)
                             {
-                                for (int i = 1; i <= Num1; i++)
+                                for (int i = 1; i <= blobCount; i++)
                                 {
                                     HRegion regionSingleDefect = selectArea.SelectObj(i);
                                     HTuple features = new HTuple();
@@ -352,7 +352,7 @@ namespace Sense.Algorithm.FSI.Tool
                             }
                             else if (defect.Condition == ConditionType.满足所有)
                             {
-                                for (int i = 1; i <= Num1; i++)
+                                for (int i = 1; i <= blobCount; i++)
                                 {
                                     HRegion regionSingleDefect = selectArea.SelectObj(i);
                                     HTuple features = new HTuple();
@@ -421,16 +421,16 @@ namespace Sense.Algorithm.FSI.Tool
                             }
                         }
 
-                        Num1 = selectArea.CountObj();
+                        blobCount = selectArea.CountObj();
                         // Without areaReverse, a defect means at least one blob survived the area
                         // and shape screens, and those blobs are returned.
-                        if (Num1 > 0 && !defect.areaReverse)
+                        if (blobCount > 0 && !defect.areaReverse)
                         {
                             regionDefect?.Dispose();
                             regionDefect = selectArea.Clone();
                             return true;
                         }
-                        else if (Num1 == 0 && defect.areaReverse)
+                        else if (blobCount == 0 && defect.areaReverse)
                         {
                             regionDefect?.Dispose();
                             regionDefect.GenEmptyRegion();
@@ -457,15 +457,15 @@ namespace Sense.Algorithm.FSI.Tool
                         // The merged region is a single object, so the count here is either 0 or
                         // 1.
                         selectArea = regionBlob.SelectShape("area", "and", defect.areaAdd, defect.areaAddMax);
-                        Num1 = selectArea.CountObj();
+                        blobCount = selectArea.CountObj();
                         // Indices collected by the area screen must not carry over into this
                         // screen.
                         remainDefect = new HTuple();
-                        if (Num1 > 0)
+                        if (blobCount > 0)
                         {
                             if (defect.Condition == ConditionType.满足任意一个)
                             {
-                                for (int i = 1; i <= Num1; i++)
+                                for (int i = 1; i <= blobCount; i++)
                                 {
                                     HRegion regionSingleDefect = selectArea.SelectObj(i);
                                     HTuple features = new HTuple();
@@ -584,7 +584,7 @@ namespace Sense.Algorithm.FSI.Tool
                             }
                             else if (defect.Condition == ConditionType.满足所有)
                             {
-                                for (int i = 1; i <= Num1; i++)
+                                for (int i = 1; i <= blobCount; i++)
                                 {
                                     HRegion regionSingleDefect = selectArea.SelectObj(i);
                                     HTuple features = new HTuple();
@@ -635,16 +635,16 @@ namespace Sense.Algorithm.FSI.Tool
                             }
                         }
 
-                        Num1 = selectArea.CountObj();
+                        blobCount = selectArea.CountObj();
                         // areaAddReverse works like areaReverse: the defect is either that the
                         // merged area qualifies or that it does not.
-                        if (Num1 > 0 && !defect.areaAddReverse)
+                        if (blobCount > 0 && !defect.areaAddReverse)
                         {
                             regionDefect?.Dispose();
                             regionDefect = selectArea.Union1();
                             return true;
                         }
-                        else if (Num1 == 0 && defect.areaAddReverse)
+                        else if (blobCount == 0 && defect.areaAddReverse)
                         {
                             regionDefect?.Dispose();
                             regionDefect.GenEmptyRegion();
@@ -812,14 +812,14 @@ namespace Sense.Algorithm.FSI.Tool
                     }
 
                     HRegion selectArea;
-                    int Num1 = 0;
+                    int blobCount = 0;
                     // Count rule for this block. There is no reverse option: a defect means more
                     // than num2 blobs of at least num2area pixels.
                     if (defect.num2 > 0)
                     {
                         selectArea = regionThreshold.SelectShape("area", "and", defect.num2area, 9999999);
-                        Num1 = selectArea.CountObj();
-                        if (Num1 > defect.num2)
+                        blobCount = selectArea.CountObj();
+                        if (blobCount > defect.num2)
                         {
                             regionDefect = selectArea.Union1();
                             return true;
@@ -836,14 +836,14 @@ namespace Sense.Algorithm.FSI.Tool
                     if (defect.areafun > 0)
                     {
                         selectArea = regionThreshold.SelectShape("area", "and", defect.areafun, 9999999);
-                        Num1 = selectArea.CountObj();
+                        blobCount = selectArea.CountObj();
 
-                        if (Num1 > 0)
+                        if (blobCount > 0)
                         {
                             //轮廓特征筛选
                             if (defect.Condition == ConditionType.满足任意一个)
                             {
-                                for (int i = 1; i <= Num1; i++)
+                                for (int i = 1; i <= blobCount; i++)
                                 {
                                     HRegion regionSingleDefect = selectArea.SelectObj(i);
                                     HTuple features = new HTuple();
@@ -960,7 +960,7 @@ namespace Sense.Algorithm.FSI.Tool
                             }
                             else if (defect.Condition == ConditionType.满足所有)
                             {
-                                for (int i = 1; i <= Num1; i++)
+                                for (int i = 1; i <= blobCount; i++)
                                 {
                                     HRegion regionSingleDefect = selectArea.SelectObj(i);
                                     HTuple features = new HTuple();
@@ -1014,8 +1014,8 @@ namespace Sense.Algorithm.FSI.Tool
                             }
                             // Any blob surviving the area and shape screens is reported as a
                             // defect, and the blobs are merged into one region.
-                            Num1 = selectArea.CountObj();
-                            if (Num1 > 0)
+                            blobCount = selectArea.CountObj();
+                            if (blobCount > 0)
                             {
                                 regionDefect?.Dispose();
                                 regionDefect = selectArea.Union1();
@@ -1041,8 +1041,8 @@ namespace Sense.Algorithm.FSI.Tool
                         selectArea = regionBlob.SelectShape("area", "and", defect.areafunAdd, 9999999);
                         regionBlob?.Dispose();
 
-                        Num1 = selectArea.CountObj();
-                        if (Num1 > 0)
+                        blobCount = selectArea.CountObj();
+                        if (blobCount > 0)
                         {
                             regionDefect?.Dispose();
                             regionDefect = selectArea.Union1();
