@@ -415,12 +415,12 @@ namespace Sense.Algorithm.FSI
             }
             // The buffer is pinned so the pointer given to HALCON and OpenCV stays fixed while the
             // image is built. It is released in finally.
-            GCHandle hImage = GCHandle.Alloc(inputData.Image, GCHandleType.Pinned);
+            GCHandle imageHandle = GCHandle.Alloc(inputData.Image, GCHandleType.Pinned);
 
             HImage image = new HImage();
             try
             {
-                IntPtr ptr = hImage.AddrOfPinnedObject();
+                IntPtr ptr = imageHandle.AddrOfPinnedObject();
                 if (inputData.channels == ImageType.Gray)
                 {
                     image.GenImage1("byte", inputData.Width, inputData.Height, ptr);
@@ -460,7 +460,7 @@ namespace Sense.Algorithm.FSI
             }
             finally
             {
-                hImage.Free();
+                imageHandle.Free();
                 // The image is built and owned here. FindShapeModelHimage only reads it.
                 image.Dispose();
             }
@@ -777,7 +777,7 @@ namespace Sense.Algorithm.FSI
                     HImage iZoom = image.ZoomImageFactor(rate, rate, "constant");
 
 
-                    HTuple row, column, angle, score1;
+                    HTuple row, column, angle, scores;
 
 
                     // The score is given as a percentage and the angles in degrees. Passing 0 as
@@ -791,7 +791,7 @@ namespace Sense.Algorithm.FSI
                                              0.5,
                                              "true",
                                              0,
-                                             out row, out column, out angle, out score1);
+                                             out row, out column, out angle, out scores);
 
 
                     HTuple r_index = row.TupleSortIndex();
@@ -826,7 +826,7 @@ namespace Sense.Algorithm.FSI
                     row?.Dispose();
                     column?.Dispose();
                     angle?.Dispose();
-                    score1?.Dispose();
+                    scores?.Dispose();
                     r_index?.Dispose();
                     r1?.Dispose();
                     c_index?.Dispose();
