@@ -68,12 +68,12 @@ namespace Sense.Algorithm.FSI.Tool
                             regionCont = regionCont.Union1();
 
                             HRegion connectDefect = regionThreshold.Connection();
-                            int ObjDefctNum = connectDefect.CountObj();
+                            int ObjDefectNum = connectDefect.CountObj();
                             HRegion regionDefects = new HRegion();
                             regionDefects.GenEmptyRegion();
-                            if (ObjDefctNum > 0)
+                            if (ObjDefectNum > 0)
                             {
-                                for (int i = 1; i <= ObjDefctNum; i++)
+                                for (int i = 1; i <= ObjDefectNum; i++)
                                 {
                                     HRegion regionSingleDefect = connectDefect.SelectObj(i);
                                     HTuple row1 = new HTuple();
@@ -145,19 +145,19 @@ namespace Sense.Algorithm.FSI.Tool
                     // Count rule: blobs of at least num1area pixels are counted. Normally a defect
                     // is reported when the count exceeds num1. With num1Reverse it is reported
                     // when the count is num1 or fewer, for example num1 = 2 with 2 blobs.
-                    int Num1 = 0;
+                    int blobCount = 0;
                     if (defect.num1 > 0)
                     {
                         HRegion selectNum1 = regionThreshold.SelectShape("area", "and", defect.num1area, 99999999);
-                        Num1 = selectNum1.CountObj();
-                        if (Num1 > defect.num1 && !defect.num1Reverse)
+                        blobCount = selectNum1.CountObj();
+                        if (blobCount > defect.num1 && !defect.num1Reverse)
                         {
 
                             regionDefect = selectNum1.Union1();
                             selectNum1?.Dispose();
                             return true;
                         }
-                        else if (Num1 <= defect.num1 && defect.num1Reverse)
+                        else if (blobCount <= defect.num1 && defect.num1Reverse)
                         {
 
                             regionDefect = selectNum1.Union1();
@@ -186,14 +186,14 @@ namespace Sense.Algorithm.FSI.Tool
                         HRegion tempRegionSelect = selectArea.SelectShape("area", "and", defect.area, defect.areaUp);
                         selectArea.Dispose();
                         selectArea = tempRegionSelect;
-                        Num1 = selectArea.CountObj();
-                        if (Num1 > 0)
+                        blobCount = selectArea.CountObj();
+                        if (blobCount > 0)
                         {
                             // Any-one mode: a blob is kept if at least one enabled feature lies
                             // within its bounds. If no feature is enabled, no blob is kept.
                             if (defect.Condition == ConditionType.满足任意一个)
                             {
-                                for (int i = 1; i <= Num1; i++)
+                                for (int i = 1; i <= blobCount; i++)
                                 {
                                     HRegion regionSingleDefect = selectArea.SelectObj(i);
                                     HTuple features = new HTuple();
@@ -212,32 +212,31 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[11] = "area_holes";
                                     features[12] = "dist_deviation";
                                     features[13] = "rect2_phi";
-                                    HTuple row = regionSingleDefect.RegionFeatures(features);
+                                    HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
                                     // Of the computed features, only circularity, roundness,
                                     // compactness, convexity, rectangularity, the rect2 lengths,
                                     // their ratio, hole count, hole area, distance deviation,
                                     // skeleton length and angle take part in the tests below.
-                                    double outIn = regionSingleDefect.Area.TupleMax();
-                                    double cir = row[1];
-                                    double width = row[2];
-                                    double height = row[3];
-                                    double roundness = row[4];
-                                    double compactness = row[5];
-                                    double convexity = row[6];
-                                    double rectangularity = row[7];
-                                    double rect2_len1 = row[8];
-                                    double rect2_len2 = row[9];
+                                    double cir = featureValues[1];
+                                    double width = featureValues[2];
+                                    double height = featureValues[3];
+                                    double roundness = featureValues[4];
+                                    double compactness = featureValues[5];
+                                    double convexity = featureValues[6];
+                                    double rectangularity = featureValues[7];
+                                    double rect2_len1 = featureValues[8];
+                                    double rect2_len2 = featureValues[9];
                                     // Ratio of the long to the short half axis of the smallest
                                     // enclosing rotated rectangle. For example 20 / 5 gives 4.
                                     // This is double division, so a zero short axis yields
                                     // infinity or NaN rather than an exception.
                                     double rect2_len2_rate = rect2_len1 / rect2_len2;
-                                    double holes_num = row[10];
-                                    double area_holes = row[11];
-                                    double dist_deviation = row[12];
+                                    double holes_num = featureValues[10];
+                                    double area_holes = featureValues[11];
+                                    double dist_deviation = featureValues[12];
                                     double length = 0;
-                                    double rect2_angle = row[13];
+                                    double rect2_angle = featureValues[13];
 
                                     HRegion regionSkeleton = regionSingleDefect.Skeleton();
                                     // Skeleton length is taken as the pixel count of the skeleton
@@ -353,7 +352,7 @@ namespace Sense.Algorithm.FSI.Tool
                             }
                             else if (defect.Condition == ConditionType.满足所有)
                             {
-                                for (int i = 1; i <= Num1; i++)
+                                for (int i = 1; i <= blobCount; i++)
                                 {
                                     HRegion regionSingleDefect = selectArea.SelectObj(i);
                                     HTuple features = new HTuple();
@@ -372,24 +371,23 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[11] = "area_holes";
                                     features[12] = "dist_deviation";
                                     features[13] = "rect2_phi";
-                                    HTuple row = regionSingleDefect.RegionFeatures(features);
+                                    HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
-                                    double outIn = regionSingleDefect.Area.TupleMax();
-                                    double cir = row[1];
-                                    double width = row[2];
-                                    double height = row[3];
-                                    double roundness = row[4];
-                                    double compactness = row[5];
-                                    double convexity = row[6];
-                                    double rectangularity = row[7];
-                                    double rect2_len1 = row[8];
-                                    double rect2_len2 = row[9];
+                                    double cir = featureValues[1];
+                                    double width = featureValues[2];
+                                    double height = featureValues[3];
+                                    double roundness = featureValues[4];
+                                    double compactness = featureValues[5];
+                                    double convexity = featureValues[6];
+                                    double rectangularity = featureValues[7];
+                                    double rect2_len1 = featureValues[8];
+                                    double rect2_len2 = featureValues[9];
                                     double rect2_len2_rate = rect2_len1 / rect2_len2;
-                                    double holes_num = row[10];
-                                    double area_holes = row[11];
-                                    double dist_deviation = row[12];
+                                    double holes_num = featureValues[10];
+                                    double area_holes = featureValues[11];
+                                    double dist_deviation = featureValues[12];
                                     double length = 0;
-                                    double rect2_angle = row[13];
+                                    double rect2_angle = featureValues[13];
 
                                     HRegion regionSkeleton = regionSingleDefect.Skeleton();
                                     length = regionSkeleton.Area[0].D;
@@ -423,16 +421,16 @@ namespace Sense.Algorithm.FSI.Tool
                             }
                         }
 
-                        Num1 = selectArea.CountObj();
+                        blobCount = selectArea.CountObj();
                         // Without areaReverse, a defect means at least one blob survived the area
                         // and shape screens, and those blobs are returned.
-                        if (Num1 > 0 && !defect.areaReverse)
+                        if (blobCount > 0 && !defect.areaReverse)
                         {
                             regionDefect?.Dispose();
                             regionDefect = selectArea.Clone();
                             return true;
                         }
-                        else if (Num1 == 0 && defect.areaReverse)
+                        else if (blobCount == 0 && defect.areaReverse)
                         {
                             regionDefect?.Dispose();
                             regionDefect.GenEmptyRegion();
@@ -459,15 +457,15 @@ namespace Sense.Algorithm.FSI.Tool
                         // The merged region is a single object, so the count here is either 0 or
                         // 1.
                         selectArea = regionBlob.SelectShape("area", "and", defect.areaAdd, defect.areaAddMax);
-                        Num1 = selectArea.CountObj();
+                        blobCount = selectArea.CountObj();
                         // Indices collected by the area screen must not carry over into this
                         // screen.
                         remainDefect = new HTuple();
-                        if (Num1 > 0)
+                        if (blobCount > 0)
                         {
                             if (defect.Condition == ConditionType.满足任意一个)
                             {
-                                for (int i = 1; i <= Num1; i++)
+                                for (int i = 1; i <= blobCount; i++)
                                 {
                                     HRegion regionSingleDefect = selectArea.SelectObj(i);
                                     HTuple features = new HTuple();
@@ -488,22 +486,21 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[10] = "holes_num";
                                     features[11] = "area_holes";
                                     features[12] = "dist_deviation";
-                                    HTuple row = regionSingleDefect.RegionFeatures(features);
+                                    HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
-                                    double outIn = regionSingleDefect.Area.TupleMax();
-                                    double cir = row[1];
-                                    double width = row[2];
-                                    double height = row[3];
-                                    double roundness = row[4];
-                                    double compactness = row[5];
-                                    double convexity = row[6];
-                                    double rectangularity = row[7];
-                                    double rect2_len1 = row[8];
-                                    double rect2_len2 = row[9];
+                                    double cir = featureValues[1];
+                                    double width = featureValues[2];
+                                    double height = featureValues[3];
+                                    double roundness = featureValues[4];
+                                    double compactness = featureValues[5];
+                                    double convexity = featureValues[6];
+                                    double rectangularity = featureValues[7];
+                                    double rect2_len1 = featureValues[8];
+                                    double rect2_len2 = featureValues[9];
                                     double rect2_len2_rate = rect2_len1 / rect2_len2;
-                                    double holes_num = row[10];
-                                    double area_holes = row[11];
-                                    double dist_deviation = row[12];
+                                    double holes_num = featureValues[10];
+                                    double area_holes = featureValues[11];
+                                    double dist_deviation = featureValues[12];
 
                                     bool TJflag = false;
                                     if (!TJflag && cir >= defect.CircularityDown && cir <= defect.CircularityUp && defect.CircularityEnable)
@@ -587,7 +584,7 @@ namespace Sense.Algorithm.FSI.Tool
                             }
                             else if (defect.Condition == ConditionType.满足所有)
                             {
-                                for (int i = 1; i <= Num1; i++)
+                                for (int i = 1; i <= blobCount; i++)
                                 {
                                     HRegion regionSingleDefect = selectArea.SelectObj(i);
                                     HTuple features = new HTuple();
@@ -605,21 +602,20 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[10] = "holes_num";
                                     features[11] = "area_holes";
                                     features[12] = "dist_deviation";
-                                    HTuple row = regionSingleDefect.RegionFeatures(features);
+                                    HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
-                                    double outIn = regionSingleDefect.Area.TupleMax();
-                                    double cir = row[1];
-                                    double width = row[2];
-                                    double height = row[3];
-                                    double roundness = row[4];
-                                    double compactness = row[5];
-                                    double convexity = row[6];
-                                    double rectangularity = row[7];
-                                    double rect2_len1 = row[8];
-                                    double rect2_len2 = row[9];
-                                    double holes_num = row[10];
-                                    double area_holes = row[11];
-                                    double dist_deviation = row[12];
+                                    double cir = featureValues[1];
+                                    double width = featureValues[2];
+                                    double height = featureValues[3];
+                                    double roundness = featureValues[4];
+                                    double compactness = featureValues[5];
+                                    double convexity = featureValues[6];
+                                    double rectangularity = featureValues[7];
+                                    double rect2_len1 = featureValues[8];
+                                    double rect2_len2 = featureValues[9];
+                                    double holes_num = featureValues[10];
+                                    double area_holes = featureValues[11];
+                                    double dist_deviation = featureValues[12];
                                     double rect2_len2_rate = rect2_len1 / rect2_len2;
 
                                     if (cir >= defect.CircularityDown && cir <= defect.CircularityUp && defect.CircularityEnable || !defect.CircularityEnable)
@@ -639,16 +635,16 @@ namespace Sense.Algorithm.FSI.Tool
                             }
                         }
 
-                        Num1 = selectArea.CountObj();
+                        blobCount = selectArea.CountObj();
                         // areaAddReverse works like areaReverse: the defect is either that the
                         // merged area qualifies or that it does not.
-                        if (Num1 > 0 && !defect.areaAddReverse)
+                        if (blobCount > 0 && !defect.areaAddReverse)
                         {
                             regionDefect?.Dispose();
                             regionDefect = selectArea.Union1();
                             return true;
                         }
-                        else if (Num1 == 0 && defect.areaAddReverse)
+                        else if (blobCount == 0 && defect.areaAddReverse)
                         {
                             regionDefect?.Dispose();
                             regionDefect.GenEmptyRegion();
@@ -723,11 +719,11 @@ namespace Sense.Algorithm.FSI.Tool
                             // variance window near the edge does not see the surroundings.
                             HRegion dilationRegion = regionTrans.DilationCircle(10);
                             HRegion differRegion = dilationRegion.Difference(regionTrans);
-                            double intensity = regionTrans.Intensity(image, out double rel);
+                            double intensity = regionTrans.Intensity(image, out double deviation);
                             HImage reduceImageInt = image.ReduceDomain(dilationRegion);
                             differRegion.GetRegionPoints(out HTuple row_diff, out HTuple col_diff);
                             HTuple greyValue = null;
-                            bool leftBoarderValue = false;
+                            bool ringFilled = false;
                             // The ring is filled only if every ring point lies inside the image.
                             // If the region comes within 10 pixels of an image border, the ring is
                             // left as it is.
@@ -737,14 +733,14 @@ namespace Sense.Algorithm.FSI.Tool
                                 int len = row_diff.TupleLength();
                                 HTuple fillValue = HTuple.TupleGenConst(len, intensity);
                                 reduceImageInt.SetGrayval(row_diff, col_diff, fillValue);
-                                leftBoarderValue = true;
+                                ringFilled = true;
                             }
                             HImage reduceImage = reduceImageInt.ReduceDomain(regionTrans);
                             // Variance threshold over a matrixwidth by matrixheight window. It
                             // uses a standard-deviation factor of 0.8 and an absolute offset of
                             // threfun, and is restricted to the inspection region.
                             regionThreshold = reduceImage.VarThreshold(defect.matrixwidth, defect.matrixheight, 0.8, defect.threfun, color);
-                            if (leftBoarderValue)
+                            if (ringFilled)
                                 reduceImageInt.SetGrayval(row_diff, col_diff, greyValue);
                             dilationRegion?.Dispose();
                             dilationRegion = null;
@@ -758,7 +754,7 @@ namespace Sense.Algorithm.FSI.Tool
                         //局部均值自适应
                         case FunType.Average:
                             // Global adaptive threshold based on the region's mean grey value.
-                            double averageV = regionTrans.Intensity(image, out double averageRel);
+                            double averageV = regionTrans.Intensity(image, out double averageDeviation);
                             HImage reduceImageA = image.ReduceDomain(regionTrans);
                             double thresholdDown = 0;
                             double thresholdUp = 255;
@@ -816,16 +812,15 @@ namespace Sense.Algorithm.FSI.Tool
                     }
 
                     HRegion selectArea;
-                    int Num1 = 0;
+                    int blobCount = 0;
                     // Count rule for this block. There is no reverse option: a defect means more
                     // than num2 blobs of at least num2area pixels.
                     if (defect.num2 > 0)
                     {
                         selectArea = regionThreshold.SelectShape("area", "and", defect.num2area, 9999999);
-                        Num1 = selectArea.CountObj();
-                        if (Num1 > defect.num2)
+                        blobCount = selectArea.CountObj();
+                        if (blobCount > defect.num2)
                         {
-                            HTuple temp = selectArea.RegionFeatures("area");
                             regionDefect = selectArea.Union1();
                             return true;
                         }
@@ -841,14 +836,14 @@ namespace Sense.Algorithm.FSI.Tool
                     if (defect.areafun > 0)
                     {
                         selectArea = regionThreshold.SelectShape("area", "and", defect.areafun, 9999999);
-                        Num1 = selectArea.CountObj();
+                        blobCount = selectArea.CountObj();
 
-                        if (Num1 > 0)
+                        if (blobCount > 0)
                         {
                             //轮廓特征筛选
                             if (defect.Condition == ConditionType.满足任意一个)
                             {
-                                for (int i = 1; i <= Num1; i++)
+                                for (int i = 1; i <= blobCount; i++)
                                 {
                                     HRegion regionSingleDefect = selectArea.SelectObj(i);
                                     HTuple features = new HTuple();
@@ -866,22 +861,21 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[10] = "holes_num";
                                     features[11] = "area_holes";
                                     features[12] = "dist_deviation";
-                                    HTuple row = regionSingleDefect.RegionFeatures(features);
+                                    HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
-                                    double outIn = regionSingleDefect.Area.TupleMax();
-                                    double cir = row[1];
-                                    double width = row[2];
-                                    double height = row[3];
-                                    double roundness = row[4];
-                                    double compactness = row[5];
-                                    double convexity = row[6];
-                                    double rectangularity = row[7];
-                                    double rect2_len1 = row[8];
-                                    double rect2_len2 = row[9];
+                                    double cir = featureValues[1];
+                                    double width = featureValues[2];
+                                    double height = featureValues[3];
+                                    double roundness = featureValues[4];
+                                    double compactness = featureValues[5];
+                                    double convexity = featureValues[6];
+                                    double rectangularity = featureValues[7];
+                                    double rect2_len1 = featureValues[8];
+                                    double rect2_len2 = featureValues[9];
                                     double rect2_len2_rate = rect2_len1 / rect2_len2;
-                                    double holes_num = row[10];
-                                    double area_holes = row[11];
-                                    double dist_deviation = row[12];
+                                    double holes_num = featureValues[10];
+                                    double area_holes = featureValues[11];
+                                    double dist_deviation = featureValues[12];
 
                                     bool TJflag = false;
                                     if (!TJflag && cir >= defect.CircularityDown && cir <= defect.CircularityUp && defect.CircularityEnable)
@@ -966,7 +960,7 @@ namespace Sense.Algorithm.FSI.Tool
                             }
                             else if (defect.Condition == ConditionType.满足所有)
                             {
-                                for (int i = 1; i <= Num1; i++)
+                                for (int i = 1; i <= blobCount; i++)
                                 {
                                     HRegion regionSingleDefect = selectArea.SelectObj(i);
                                     HTuple features = new HTuple();
@@ -984,21 +978,20 @@ namespace Sense.Algorithm.FSI.Tool
                                     features[10] = "holes_num";
                                     features[11] = "area_holes";
                                     features[12] = "dist_deviation";
-                                    HTuple row = regionSingleDefect.RegionFeatures(features);
+                                    HTuple featureValues = regionSingleDefect.RegionFeatures(features);
 
-                                    double outIn = regionSingleDefect.Area.TupleMax();
-                                    double cir = row[1];
-                                    double width = row[2];
-                                    double height = row[3];
-                                    double roundness = row[4];
-                                    double compactness = row[5];
-                                    double convexity = row[6];
-                                    double rectangularity = row[7];
-                                    double rect2_len1 = row[8];
-                                    double rect2_len2 = row[9];
-                                    double holes_num = row[10];
-                                    double area_holes = row[11];
-                                    double dist_deviation = row[12];
+                                    double cir = featureValues[1];
+                                    double width = featureValues[2];
+                                    double height = featureValues[3];
+                                    double roundness = featureValues[4];
+                                    double compactness = featureValues[5];
+                                    double convexity = featureValues[6];
+                                    double rectangularity = featureValues[7];
+                                    double rect2_len1 = featureValues[8];
+                                    double rect2_len2 = featureValues[9];
+                                    double holes_num = featureValues[10];
+                                    double area_holes = featureValues[11];
+                                    double dist_deviation = featureValues[12];
                                     double rect2_len2_rate = rect2_len1 / rect2_len2;
 
                                     if (cir >= defect.CircularityDown && cir <= defect.CircularityUp && defect.CircularityEnable || !defect.CircularityEnable)
@@ -1021,10 +1014,9 @@ namespace Sense.Algorithm.FSI.Tool
                             }
                             // Any blob surviving the area and shape screens is reported as a
                             // defect, and the blobs are merged into one region.
-                            Num1 = selectArea.CountObj();
-                            if (Num1 > 0)
+                            blobCount = selectArea.CountObj();
+                            if (blobCount > 0)
                             {
-                                HTuple temp = selectArea.RegionFeatures("area");
                                 regionDefect?.Dispose();
                                 regionDefect = selectArea.Union1();
                                 return true;
@@ -1049,10 +1041,9 @@ namespace Sense.Algorithm.FSI.Tool
                         selectArea = regionBlob.SelectShape("area", "and", defect.areafunAdd, 9999999);
                         regionBlob?.Dispose();
 
-                        Num1 = selectArea.CountObj();
-                        if (Num1 > 0)
+                        blobCount = selectArea.CountObj();
+                        if (blobCount > 0)
                         {
-                            HTuple temp = selectArea.RegionFeatures("area");
                             regionDefect?.Dispose();
                             regionDefect = selectArea.Union1();
                             return true;
