@@ -54,8 +54,8 @@ namespace Sense.ProcessImage
 
                     var iLength = TupleF.TupleLength();
 
-                    HTuple tupleF = new HTuple();
-                    HTuple tupleT = new HTuple();
+                    HTuple homMatrices2D = new HTuple();
+                    HTuple mosaicMatrices2D = new HTuple();
                     for (int i = 0; i < iLength; i++)
                     {
                         Int32 F = (Int32)(TupleF[i]);
@@ -170,18 +170,18 @@ namespace Sense.ProcessImage
                                     {
                                         // Each pair adds 9 values; a pair that fails adds none, so
                                         // the count check below stays false and the row fails.
-                                        var tupleF1 = tupleF.TupleConcat(homMat2D);
-                                        tupleF.Dispose();
-                                        tupleF = tupleF1;
+                                        var homMatrices2DNew = homMatrices2D.TupleConcat(homMat2D);
+                                        homMatrices2D.Dispose();
+                                        homMatrices2D = homMatrices2DNew;
                                     }
 
                                     // Mosaic is built only once all iLength matrices exist, in the
                                     // last pass of the loop.
-                                    if (tupleF.TupleLength() == iLength * 9)
+                                    if (homMatrices2D.TupleLength() == iLength * 9)
                                     {
                                         HObject imageMosaic = new HObject();
                                         imageMosaic.Dispose();
-                                        HOperatorSet.GenProjectiveMosaic(LineImages, out imageMosaic, 2, TupleF, TupleT, tupleF, "default", "false", out tupleT);
+                                        HOperatorSet.GenProjectiveMosaic(LineImages, out imageMosaic, 2, TupleF, TupleT, homMatrices2D, "default", "false", out mosaicMatrices2D);
                                         HOperatorSet.GetImageSize(imageMosaic, out var mosaicWidth, out var mosaicHeight);
                                         HObject imageCrop = null;
                                         // Trims CropSize pixels from every side to drop the
