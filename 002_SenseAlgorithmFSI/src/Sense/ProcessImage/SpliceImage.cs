@@ -226,14 +226,14 @@ namespace Sense.ProcessImage
                     }
 
                     //利用轮廓创建find模板
-                    HTuple metric = new HTuple("auto");
+                    HTuple autoParam = new HTuple("auto");
                     // The creation angle range is about -0.39..+0.40 rad, much wider than the
                     // ±0.003 rad used when matching at run time.
                     HShapeModel shapeModel = ContoursConCat
-                        .CreateShapeModelXld(metric, -0.39,//AngleStart: 约 -22°
+                        .CreateShapeModelXld(autoParam, -0.39,//AngleStart: 约 -22°
                                                     0.79,//AngleExtent: 约 45度
-                                                    metric,//AngleStep
-                                                    metric,//Optimization
+                                                    autoParam,//AngleStep
+                                                    autoParam,//Optimization
                                                     "ignore_local_polarity", 5
                         );
 
@@ -390,8 +390,8 @@ namespace Sense.ProcessImage
         public HHomMat2D GenSpliceHomMat2D(HImage imageF,HImage imageT,int fromIndex, int toIndex,ModelParms modelParms)
         {
             HHomMat2D projMatrix = new HHomMat2D();
-            HHomMat2D sourceToCenterMatrix = new HHomMat2D();
-            HHomMat2D targetToCenterMatrix = new HHomMat2D();
+            HHomMat2D centerToSourceMatrix = new HHomMat2D();
+            HHomMat2D centerToTargetMatrix = new HHomMat2D();
             HTuple emptyCovariance = new HTuple();
 
             //find模板结果
@@ -436,15 +436,15 @@ namespace Sense.ProcessImage
                     // The rigid transform moves the template from its reference pose to the pose
                     // found in this image. Applying it to the stored sample points gives the
                     // points' positions in this tile.
-                    sourceToCenterMatrix.VectorAngleToRigid(modelParms.ModelCenter[0], modelParms.ModelCenter[1]
+                    centerToSourceMatrix.VectorAngleToRigid(modelParms.ModelCenter[0], modelParms.ModelCenter[1]
                         , modelParms.ModelCenter[2], row1, column1, angle1);
-                    sourceToCenterMatrix.AffineTransPixel(modelParms.ContourPointsRows, modelParms.ContourPointsCols
+                    centerToSourceMatrix.AffineTransPixel(modelParms.ContourPointsRows, modelParms.ContourPointsCols
                         , out spliceTransformRow1, out spliceTransformColumn1);
 
-                    targetToCenterMatrix.VectorAngleToRigid(modelParms.ModelCenter[0], modelParms.ModelCenter[1]
+                    centerToTargetMatrix.VectorAngleToRigid(modelParms.ModelCenter[0], modelParms.ModelCenter[1]
                         , modelParms.ModelCenter[2], row2, column2, angle2);
 
-                    targetToCenterMatrix.AffineTransPixel(modelParms.ContourPointsRows, modelParms.ContourPointsCols
+                    centerToTargetMatrix.AffineTransPixel(modelParms.ContourPointsRows, modelParms.ContourPointsCols
                         , out spliceTransformRow2, out spliceTransformColumn2);
 
                     // The two transformed point sets are correspondences between the tiles, and
@@ -461,8 +461,8 @@ namespace Sense.ProcessImage
             }
             finally
             {
-                sourceToCenterMatrix = null;
-                targetToCenterMatrix = null;
+                centerToSourceMatrix = null;
+                centerToTargetMatrix = null;
 
                 emptyCovariance.Dispose();
 
@@ -499,43 +499,43 @@ namespace Sense.ProcessImage
             try
             {
 
-                int tempT, tempH;
-                // Horizontal neighbours. By default tempT = 1700, so the source search columns run
+                int colEnd, rowEnd;
+                // Horizontal neighbours. By default colEnd = 1700, so the source search columns run
                 // 900..1700 (1700 - 700 - 100), and the target columns run 0..800. Both tiles of a
                 // row lie at the same height and the templates' strips span it, so every row is
                 // searched over the full height of 3040.
                 if (toIndex - fromIndex == 1)
                 {
-                    tempT = cropWidth / 2;
-                    tempH = cropHeight;
+                    colEnd = cropWidth / 2;
+                    rowEnd = cropHeight;
 
                     // Tiles 2, 5 and 8 are searched up to the full width of 3400, which gives
                     // source columns 2600..3400.
                     if (fromIndex % 3 == 2)
-                        tempT = cropWidth;
+                        colEnd = cropWidth;
 
                     cropTableRow = new HTuple(new int[] { 0, 0 });
-                    cropHeightRow = new HTuple(new int[] { tempH, tempH });
-                    cropTableCol = new HTuple(new int[] { tempT - overlapCol - offsetCol * 5, 0 });
-                    cropWidthCol = new HTuple(new int[] { tempT, overlapCol + offsetCol * 5 });
+                    cropHeightRow = new HTuple(new int[] { rowEnd, rowEnd });
+                    cropTableCol = new HTuple(new int[] { colEnd - overlapCol - offsetCol * 5, 0 });
+                    cropWidthCol = new HTuple(new int[] { colEnd, overlapCol + offsetCol * 5 });
                 }
 
                 // Vertical neighbours. The source rows run 2740..3040 and the target rows 0..300,
                 // both across the full width.
                 if (toIndex - fromIndex == 3)
                 {
-                    tempT = cropWidth;
-                    tempH = cropHeight;
+                    colEnd = cropWidth;
+                    rowEnd = cropHeight;
 
                     // For tile 2 only, the source rows run 1220..1520, measured from half the
                     // height.
                     if (fromIndex == 2)
-                        tempH = cropHeight / 2;
+                        rowEnd = cropHeight / 2;
 
-                    cropTableRow = new HTuple(new int[] { tempH - overlapRow - offsetRow * 5, 0 });
-                    cropHeightRow = new HTuple(new int[] { tempH, overlapRow + offsetRow * 5 });
+                    cropTableRow = new HTuple(new int[] { rowEnd - overlapRow - offsetRow * 5, 0 });
+                    cropHeightRow = new HTuple(new int[] { rowEnd, overlapRow + offsetRow * 5 });
                     cropTableCol = new HTuple(new int[] { 0, 0 });
-                    cropWidthCol = new HTuple(new int[] { tempT, tempT });
+                    cropWidthCol = new HTuple(new int[] { colEnd, colEnd });
                 }
 
                 // The list order row1, col1, row2, col2 must match how GenSpliceHomMat2D indexes
@@ -625,13 +625,13 @@ namespace Sense.ProcessImage
         public void SpliceImagesLocal()
         {
             HImage[] nineCropedImages = new HImage[9];
-            HImage imagePicName = new HImage();
+            HImage splicedImage = new HImage();
             HImage fullDieImage = new HImage();
             try
             {
                 nineCropedImages = HalconTypeHelper.ImagesFile2HImages(nineCropedImagesPath);
-                imagePicName = SpliceImages(nineCropedImages);
-                fullDieImage = CropFullDie(imagePicName);
+                splicedImage = SpliceImages(nineCropedImages);
+                fullDieImage = CropFullDie(splicedImage);
 
                 if (!Directory.Exists(testPath))
                     Directory.CreateDirectory(testPath);
@@ -646,7 +646,7 @@ namespace Sense.ProcessImage
             }
             finally
             {
-                imagePicName.Dispose();
+                splicedImage.Dispose();
                 fullDieImage.Dispose();
                 for (int i = 0; i < nineCropedImages.Length; i++)
                     nineCropedImages[i]?.Dispose();
@@ -661,15 +661,15 @@ namespace Sense.ProcessImage
         public HImage SpliceNineImages(HImage[] dieRawImages)
         {
             HImage fullDieImage = new HImage();
-            HImage nineImages = new HImage();
+            HImage splicedImage = new HImage();
             HImage[] spliceInputImages = new HImage[dieRawImages.Length];
             try
             {
                 for (int i = 0; i < dieRawImages.Length; i++)
                     spliceInputImages[i] = dieRawImages[i].CropRectangle1(cropEdgeRow, cropEdgeCol, imageHeight - cropEdgeRow, imageWidth - cropEdgeCol);
-                nineImages = SpliceImages(spliceInputImages);
+                splicedImage = SpliceImages(spliceInputImages);
                 // Cropping from pixel 1 gives 5530 x 5210, the die size plus 10 px of margin.
-                fullDieImage = nineImages.CropRectangle1(1, 1, cropDieHeight, cropDieWidth);
+                fullDieImage = splicedImage.CropRectangle1(1, 1, cropDieHeight, cropDieWidth);
             }
             catch (Exception Ex)
             {
@@ -678,7 +678,7 @@ namespace Sense.ProcessImage
             }
             finally
             {
-                nineImages.Dispose();
+                splicedImage.Dispose();
                 for (int i = 0; i < dieRawImages.Length; i++)
                     spliceInputImages[i].Dispose();
             }
@@ -752,7 +752,6 @@ namespace Sense.ProcessImage
             // If splicing fails or the count is not 9, a zero-filled buffer of 5520 * 5200 =
             // 28,704,000 bytes is returned.
             byte[] resultData = new byte[dieWidth * dieHeight];
-            string path = "";
             int count = imageData.Count;
             HImage[] nineImages = new HImage[count];
             HImage fullDieImage = new HImage();
