@@ -202,9 +202,6 @@ namespace Sense.ProcessImage
                     {
                         if (tmpSpliceSuccess)
                         {
-                            var lineImageTmpWidth = LineSpliceMgrs[0].LineImageWidth;
-                            var lineImageTmpHeight = LineSpliceMgrs[0].LineImageHeight;
-                            var lineImageTmpSplitWidth = 30;
                             HImage totalImageTmp = new HImage();
                             totalImageTmp.GenEmptyObj();
                             totalImageTmp.Dispose();
