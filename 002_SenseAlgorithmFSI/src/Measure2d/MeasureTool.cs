@@ -344,8 +344,6 @@ namespace Sense.Algorithm.FSI.Measure2d
                         // One caliper every 5 pixels along the drawn line.
                         for (int i = 0; i < rowLeng; i += 5)
                         {
-                            if (i >= rowLeng) break;
-
                             //创建矩形测量对象
                             HMeasure measure = new HMeasure();
                             measure.GenMeasureRectangle2(
@@ -412,8 +410,6 @@ namespace Sense.Algorithm.FSI.Measure2d
                         int row2Leng = m2Rows.TupleLength();
                         for (int i = 0; i < row2Leng; i += 5)
                         {
-                            if (i >= row2Leng) break;
-
                             //创建矩形测量对象
                             HMeasure measure = new HMeasure();
                             measure.GenMeasureRectangle2(

@@ -34,9 +34,8 @@ namespace Sense.Algorithm.FSI.Measure2d
         {
             get
             {
-                // Null and empty material IDs both yield no product; the second and third
-                // comparisons test the same empty value.
-                if (this.materialID != null && this.materialID != "" && this.materialID != string.Empty)
+                // Null and empty material IDs both yield no product.
+                if (this.materialID != null && this.materialID != "")
                 {
                     return AppCfg.Instance.Cfg.GetProduct(this.materialID);
                 }
