@@ -303,25 +303,25 @@ namespace Sense.Algorithm.FSI
         /// </summary>
         public void RefreshShow()
         {
-            // flag = threshold-region mode. In that mode the threshold and morphology fields show,
-            // while the outer circle and the edge-scan fields are hidden. Scan mode flips each of
+            // In threshold-region mode the threshold and morphology fields show, while the outer
+            // circle and the edge-scan fields are hidden. Scan mode flips each of
             // these. Row1, Column1 and Radius1 are not touched and show in both modes.
-            bool flag = DiaType == DiameterType.阈值分割区域;
+            bool isThresholdRegion = DiaType == DiameterType.阈值分割区域;
             // The property names are plain strings, so renaming one of these properties breaks the
             // lookup without a compile error. A wrong name makes collection[name] return null and
             // the next line throw.
-            SetPropertyAttributeNet6(this, "Row2", typeof(BrowsableAttribute), "Browsable", !flag);
-            SetPropertyAttributeNet6(this, "Column2", typeof(BrowsableAttribute), "Browsable", !flag);
-            SetPropertyAttributeNet6(this, "Radius2", typeof(BrowsableAttribute), "Browsable", !flag);
-            SetPropertyAttributeNet6(this, "ThreDown", typeof(BrowsableAttribute), "Browsable", flag);
-            SetPropertyAttributeNet6(this, "ThreUp", typeof(BrowsableAttribute), "Browsable", flag);
-            SetPropertyAttributeNet6(this, "OpenValue", typeof(BrowsableAttribute), "Browsable", flag);
-            SetPropertyAttributeNet6(this, "CloseValue", typeof(BrowsableAttribute), "Browsable", flag);
-            SetPropertyAttributeNet6(this, "OpenFirst", typeof(BrowsableAttribute), "Browsable", flag);
+            SetPropertyAttributeNet6(this, "Row2", typeof(BrowsableAttribute), "Browsable", !isThresholdRegion);
+            SetPropertyAttributeNet6(this, "Column2", typeof(BrowsableAttribute), "Browsable", !isThresholdRegion);
+            SetPropertyAttributeNet6(this, "Radius2", typeof(BrowsableAttribute), "Browsable", !isThresholdRegion);
+            SetPropertyAttributeNet6(this, "ThreDown", typeof(BrowsableAttribute), "Browsable", isThresholdRegion);
+            SetPropertyAttributeNet6(this, "ThreUp", typeof(BrowsableAttribute), "Browsable", isThresholdRegion);
+            SetPropertyAttributeNet6(this, "OpenValue", typeof(BrowsableAttribute), "Browsable", isThresholdRegion);
+            SetPropertyAttributeNet6(this, "CloseValue", typeof(BrowsableAttribute), "Browsable", isThresholdRegion);
+            SetPropertyAttributeNet6(this, "OpenFirst", typeof(BrowsableAttribute), "Browsable", isThresholdRegion);
 
-            SetPropertyAttributeNet6(this, "PolarityType", typeof(BrowsableAttribute), "Browsable", !flag);
-            SetPropertyAttributeNet6(this, "SelectType", typeof(BrowsableAttribute), "Browsable", !flag);
-            SetPropertyAttributeNet6(this, "ThreEdge", typeof(BrowsableAttribute), "Browsable", !flag);
+            SetPropertyAttributeNet6(this, "PolarityType", typeof(BrowsableAttribute), "Browsable", !isThresholdRegion);
+            SetPropertyAttributeNet6(this, "SelectType", typeof(BrowsableAttribute), "Browsable", !isThresholdRegion);
+            SetPropertyAttributeNet6(this, "ThreEdge", typeof(BrowsableAttribute), "Browsable", !isThresholdRegion);
         }
 
         /// <summary>
@@ -333,7 +333,6 @@ namespace Sense.Algorithm.FSI
             PropertyDescriptorCollection collection = TypeDescriptor.GetProperties(obj);
             Attribute attribute = collection[propertyName].Attributes[attrType];
             FieldInfo fieldInfo = attrType.GetField(attrField);
-            FieldInfo[] fieldInfos = attrType.GetFields();
             fieldInfo?.SetValue(attribute, value);
         }
 
