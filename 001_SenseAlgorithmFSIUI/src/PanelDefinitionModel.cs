@@ -156,7 +156,7 @@ namespace Sense.Algorithm.FSI.UI
         /// </summary>
         public bool InitData(out string msg)
         {
-            bool flag = false;
+            bool result = false;
             msg = "";
             if (CurrProduct != null)
             {
@@ -202,7 +202,7 @@ namespace Sense.Algorithm.FSI.UI
                                 HXLDCont contoursAffinTrans = xld.AffineTransContourXld(hom2D);
                                 _HWin.DispXld(contoursAffinTrans, false, "", false, true);
                                 msg = "清晰度：模板界面初始化成功!";
-                                flag = true;
+                                result = true;
                             }
                             else
                             {
@@ -222,7 +222,7 @@ namespace Sense.Algorithm.FSI.UI
                     Console.WriteLine(ex.ToString());
                 }
             }
-            return flag;
+            return result;
         }
         #endregion
         #region 私有方法
@@ -628,10 +628,9 @@ namespace Sense.Algorithm.FSI.UI
                 }
                 int num = SegRegions.CountObj();
                 HTuple areas = SegRegions.Area;
-                HTuple sortedIndex = new HTuple();
                 // TupleSortIndex sorts in ascending order and TupleInverse reverses that, giving
                 // descending order. SelectObj counts from 1, hence the +1 below.
-                sortedIndex = areas.TupleSortIndex().TupleInverse();
+                HTuple sortedIndex = areas.TupleSortIndex().TupleInverse();
                 for (int i = 1; i <= num; i++)
                 {
                     // Empty regions are skipped, so they never get a tree node.
@@ -673,17 +672,17 @@ namespace Sense.Algorithm.FSI.UI
         {
             if (tvProcRegions.Nodes.Count > 0)
             {
-                bool flag = false;
+                bool changed = false;
                 for (int i = 0; i < tvProcRegions.Nodes.Count; i++)
                 {
                     if (tvProcRegions.Nodes[i].Checked != Checks[i])
                     {
                         Checks[i] = tvProcRegions.Nodes[i].Checked;
-                        flag = true;
+                        changed = true;
                     }
                 }
 
-                if (flag)
+                if (changed)
                 {
                     CheckChange();
                 }
@@ -765,18 +764,18 @@ namespace Sense.Algorithm.FSI.UI
                     lstXLD = new List<HXLDCont>();
                 }
                 int num = SegXLDs.CountObj();
-                HTuple lenarea = SegXLDs.LengthXld();
-                HTuple sortedIndex = lenarea.TupleSortIndex().TupleInverse();
+                HTuple contourLengths = SegXLDs.LengthXld();
+                HTuple sortedIndex = contourLengths.TupleSortIndex().TupleInverse();
                 for (int i = 1; i <= num; i++)
                 {
-                    HXLDCont selectRegion = SegXLDs.SelectObj(sortedIndex[i - 1].I + 1);
-                    selectRegion.AreaCenterXld(out double row, out double col, out string order);
-                    double length = selectRegion.LengthXld();
+                    HXLDCont selectContour = SegXLDs.SelectObj(sortedIndex[i - 1].I + 1);
+                    selectContour.AreaCenterXld(out double row, out double col, out string order);
+                    double length = selectContour.LengthXld();
                     Rows[index] = row;
                     Cols[index] = col;
                     Areas[index] = length;
                     ++index;
-                    lstXLD.Add(selectRegion);
+                    lstXLD.Add(selectContour);
                 }
 
                 tvProcRegions.Nodes.Clear();
@@ -805,18 +804,18 @@ namespace Sense.Algorithm.FSI.UI
                 DisposeObj();
                 index = 0;
                 int num = SegXLDs.CountObj();
-                HTuple lenarea = SegXLDs.LengthXld();
-                HTuple sortedIndex = lenarea.TupleSortIndex().TupleInverse();
+                HTuple contourLengths = SegXLDs.LengthXld();
+                HTuple sortedIndex = contourLengths.TupleSortIndex().TupleInverse();
                 for (int i = 1; i <= num; i++)
                 {
-                    HXLDCont selectRegion = SegXLDs.SelectObj(sortedIndex[i - 1].I + 1);
+                    HXLDCont selectContour = SegXLDs.SelectObj(sortedIndex[i - 1].I + 1);
                     double row, col;
-                    double area = selectRegion.AreaCenterXld(out row, out col, out string order);
+                    double area = selectContour.AreaCenterXld(out row, out col, out string order);
                     Rows[index] = row;
                     Cols[index] = col;
                     Areas[index] = area;
                     ++index;
-                    lstXLD.Add(selectRegion);
+                    lstXLD.Add(selectContour);
                 }
                 tvProcRegions.Nodes.Clear();
                 for (int i = 1; i <= Rows.TupleLength(); i++)
