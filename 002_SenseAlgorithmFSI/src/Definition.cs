@@ -6,8 +6,8 @@ using System.IO;
 namespace Sense.Algorithm.FSI
 {
     /// <summary>
-    /// Computes sharpness as the mean Sobel amplitude over either the whole image or a reference
-    /// region placed by shape matching.
+    /// Computes sharpness as the deviation of the Sobel amplitude over either the whole image or a
+    /// reference region placed by shape matching.
     /// </summary>
     public class Definition
     {
@@ -144,7 +144,7 @@ namespace Sense.Algorithm.FSI
             try
             {
                 // A 3×3 Sobel with "sum_abs" adds the absolute gradients, so a sharper focus gives
-                // a higher mean.
+                // a higher spread of the amplitude.
                 HImage imageAmp = image.SobelAmp("sum_abs", 3);
                 HRegion imageDomain = imageAmp.GetDomain();
                 if (byRegion)
@@ -168,9 +168,9 @@ namespace Sense.Algorithm.FSI
                             trans2d.VectorAngleToRigid(CurrProduct.DefinitionModel.ModelRow, CurrProduct.DefinitionModel.ModelCol, CurrProduct.DefinitionModel.ModelAngle, mrow[0].D, mcol[0].D, mangle[0].D);
                             using (var region = shapeRegion.AffineTransRegion(trans2d, "nearest_neighbor"))
                             {
-                                // Mean Sobel amplitude inside the moved region, rounded to two
-                                // decimals, for example 23.4567 becomes 23.46.
-                                double a = imageAmp.Intensity(region, out definition);
+                                // Deviation of the Sobel amplitude inside the moved region, rounded
+                                // to two decimals, for example 23.4567 becomes 23.46.
+                                double mean = imageAmp.Intensity(region, out definition);
                                 definition = Math.Round(definition, 2);
                                 region.Dispose();
                                 ret = true;
@@ -185,7 +185,7 @@ namespace Sense.Algorithm.FSI
                 else
                 {
                     // Whole-image mode uses the full image domain and needs no model.
-                    double a = imageAmp.Intensity(imageDomain, out definition);
+                    double mean = imageAmp.Intensity(imageDomain, out definition);
                     definition = Math.Round(definition, 2);
                     ret = true;
                 }

@@ -62,7 +62,7 @@ namespace Sense.Algorithm.FSI
                     MeasureHandle.GenMeasureRectangle2(row0 - radius * Math.Sin(phi), col0 + radius * Math.Cos(phi), phi, 100, 15, data.Width, data.Height, "nearest_neighbor");
                     // Looks for light-to-dark edges of amplitude 30 or more after smoothing with
                     // sigma 1, and keeps the last one along the profile.
-                    MeasureHandle.MeasurePos(Image, 1, 30, "negative", "last", out HTuple point_row, out HTuple point_col, out HTuple value, out HTuple amp);
+                    MeasureHandle.MeasurePos(Image, 1, 30, "negative", "last", out HTuple point_row, out HTuple point_col, out HTuple amplitude, out HTuple distance);
                     // Profiles without an edge are skipped, so the fine fit uses only the edges
                     // found.
                     if (point_row.TupleLength() > 0)
