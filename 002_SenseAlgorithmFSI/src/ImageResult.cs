@@ -61,8 +61,8 @@ namespace Sense.Algorithm.FSI
         /// </summary>
         public void Dispose()
         {
-            foreach (var tmp in SitesResults)
-                tmp?.Dispose();
+            foreach (var siteResult in SitesResults)
+                siteResult?.Dispose();
         }
 
 

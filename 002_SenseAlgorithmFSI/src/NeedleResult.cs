@@ -140,7 +140,6 @@ namespace Sense.Algorithm.FSI
         public void Dispose()
         {
             NeedleRegion?.Dispose();
-            NeedleRegion?.Dispose();
         }
     }
 }

@@ -99,15 +99,6 @@ namespace Sense.Algorithm.FSI
                 RegionPreDefects.Clear();
                 RegionPreDefects = null;
             }
-            // This block never runs, because the block above has already set RegionPreDefects to
-            // null.
-            if (RegionPreDefects != null)
-            {
-                foreach (var region in RegionPreDefects)
-                    region?.Dispose();
-                RegionPreDefects.Clear();
-                RegionPreDefects = null;
-            }
             foreach (var reg in InspectRegions)
                 reg?.Dispose();
             InspectRegions.Clear();
