@@ -137,9 +137,8 @@ public class HalconTypeHelper
         int imageCount = imageDatas.Count;
         for (int j = 0; j < imageCount; j++)
         {
-            HImage image = new HImage();
             byte[] imageData = imageDatas[j];
-            image = Bytes2HImage(imageData, imageWidth, imageHeight);
+            HImage image = Bytes2HImage(imageData, imageWidth, imageHeight);
             imageListHalcon.Add(image);
         }
         return imageListHalcon;
@@ -269,13 +268,13 @@ public class HalconTypeHelper
     public static HObject ImagesFile2HObjects(string imagesFile)
     {
         HObject hObj = new HObject();
-        HTuple hTuple = new HTuple();
+        HTuple imageFiles = new HTuple();
 
         try
         {
             hObj.GenEmptyObj();
-            hTuple = HMisc.ListFiles(imagesFile, "files").TupleRegexpSelect(new HTuple(@"\.(bmp|jpg|jpeg|png|tif|tiff)$", "ignore_case"));
-            HOperatorSet.ReadImage(out hObj, hTuple);
+            imageFiles = HMisc.ListFiles(imagesFile, "files").TupleRegexpSelect(new HTuple(@"\.(bmp|jpg|jpeg|png|tif|tiff)$", "ignore_case"));
+            HOperatorSet.ReadImage(out hObj, imageFiles);
         }
         catch (Exception e)
         {
@@ -284,7 +283,7 @@ public class HalconTypeHelper
         }
         finally
         {
-            hTuple.Dispose();
+            imageFiles.Dispose();
         }
         return hObj;
     }
@@ -296,13 +295,13 @@ public class HalconTypeHelper
     public static HObject RegionsFile2HObjects(string regionsFile)
     {
         HObject hObject = new HObject();
-        HTuple tuple = new HTuple();
+        HTuple files = new HTuple();
         HTuple expression = new HTuple(".tif");
         try
         {
             hObject.GenEmptyObj();
-            tuple = HMisc.ListFiles(regionsFile, "files");
-            HOperatorSet.TupleRegexpSelect(tuple, expression, out HTuple regionFiles);
+            files = HMisc.ListFiles(regionsFile, "files");
+            HOperatorSet.TupleRegexpSelect(files, expression, out HTuple regionFiles);
             HOperatorSet.ReadRegion(out hObject, regionFiles);
         }
         catch (Exception e)
@@ -312,7 +311,7 @@ public class HalconTypeHelper
         }
         finally
         {
-            tuple.Dispose();
+            files.Dispose();
             expression.Dispose();
         }
         return hObject;
