@@ -200,9 +200,9 @@ namespace Sense.Algorithm.FSI
                 areaIndex = area.TupleSortIndex();				//区域按面积升序索引
                 region.GenEmptyRegion();                          //关闭之前的区域分割
                 // For example, 5 regions with maxNum 2 pick 2, and 1 region with maxNum 2 picks 1.
-                int minIndex = area.Length < maxNum ? area.Length : maxNum;
+                int selectNum = area.Length < maxNum ? area.Length : maxNum;
                 //合并top的前N个
-                for (int i = 0; i < minIndex; i++)
+                for (int i = 0; i < selectNum; i++)
                 {
                     selectRegion.Dispose();
                     // SelectObj counts from 1, hence the +1.
