@@ -94,7 +94,7 @@ namespace Sense.Algorithm.FSI.UI
             tkCheckChanged.Interval = 20;
             tkCheckChanged.Enabled = true;
             tkCheckChanged.Start();
-            tkCheckChanged.Tick += tcCheckChanged_Tick;
+            tkCheckChanged.Tick += tkCheckChanged_Tick;
             Checks = new List<bool>();
         }
         /// <summary>
@@ -126,7 +126,7 @@ namespace Sense.Algorithm.FSI.UI
             tkCheckChanged.Interval = 20;
             tkCheckChanged.Enabled = true;
             tkCheckChanged.Start();
-            tkCheckChanged.Tick += tcCheckChanged_Tick;
+            tkCheckChanged.Tick += tkCheckChanged_Tick;
             Checks = new List<bool>();
             // The array is pinned so the garbage collector cannot move it while HALCON reads from
             // its address. It is released in finally even when GenImage1 throws.
@@ -668,7 +668,7 @@ namespace Sense.Algorithm.FSI.UI
         /// Syncs Checks with the tree and rebuilds the model selection once per tick in which any
         /// box changed.
         /// </summary>
-        private void tcCheckChanged_Tick(object sender, EventArgs e)
+        private void tkCheckChanged_Tick(object sender, EventArgs e)
         {
             if (tvProcRegions.Nodes.Count > 0)
             {

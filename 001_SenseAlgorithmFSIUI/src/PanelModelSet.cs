@@ -281,7 +281,7 @@ namespace Sense.Algorithm.FSI.UI
                 // with Checks. It catches check changes, whether they come from a mouse click in
                 // the tree or from SelectByMouse.
                 tkCheckChanged.Start();
-                tkCheckChanged.Tick += new EventHandler(tcCheckChanged_Tick);
+                tkCheckChanged.Tick += new EventHandler(tkCheckChanged_Tick);
                 Checks = new List<bool>();
 
                 //Die类别
@@ -374,7 +374,7 @@ namespace Sense.Algorithm.FSI.UI
                     Enabled = true
                 };
                 tkCheckChanged.Start();
-                tkCheckChanged.Tick += new EventHandler(tcCheckChanged_Tick);
+                tkCheckChanged.Tick += new EventHandler(tkCheckChanged_Tick);
                 Checks = new List<bool>();
 
                 //Die类别
@@ -686,7 +686,7 @@ namespace Sense.Algorithm.FSI.UI
                 tvProcRegions.Nodes[SortIndex[0].I].Checked = !tvProcRegions.Nodes[SortIndex[0].I].Checked;
             }
         }
-        private void tcCheckChanged_Tick(object sender, EventArgs e)
+        private void tkCheckChanged_Tick(object sender, EventArgs e)
         {
             if (tvProcRegions.Nodes.Count > 0)
             {

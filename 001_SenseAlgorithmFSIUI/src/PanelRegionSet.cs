@@ -175,7 +175,7 @@ namespace Sense.Algorithm.FSI.UI
             tkCheckChanged.Interval = 20;
             tkCheckChanged.Enabled = true;
             tkCheckChanged.Start();
-            tkCheckChanged.Tick += new EventHandler(tcCheckChanged_Tick);
+            tkCheckChanged.Tick += new EventHandler(tkCheckChanged_Tick);
 
             Checks = new List<bool>();
             RegionChecks = new List<bool>();
@@ -225,7 +225,7 @@ namespace Sense.Algorithm.FSI.UI
             tkCheckChanged.Interval = 20;
             tkCheckChanged.Enabled = true;
             tkCheckChanged.Start();
-            tkCheckChanged.Tick += new EventHandler(tcCheckChanged_Tick);
+            tkCheckChanged.Tick += new EventHandler(tkCheckChanged_Tick);
 
             Checks = new List<bool>();
             RegionChecks = new List<bool>();
@@ -544,7 +544,7 @@ namespace Sense.Algorithm.FSI.UI
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        void tcCheckChanged_Tick(object sender, EventArgs e)
+        void tkCheckChanged_Tick(object sender, EventArgs e)
         {
             if (tvProcRegions.Nodes.Count > 0)
             {
