@@ -192,7 +192,7 @@ namespace Sense.Algorithm.FSI.UI
                 {
                     // lastFlag is true only for the final image index of site j. For example, with
                     // 5 images per site, i == 4 marks the last sample of each site.
-                    bool lastFlag = i==(bss[j].Count-1) ? true : false;
+                    bool lastFlag = i == (bss[j].Count - 1);
                     // Images go in image-major order: all sites for image 0, then all sites for
                     // image 1, and so on. The 4096 x 3072 size must match the files on disk.
                     bool ree = goldenSample.AddTrainDieGoldenSample(bss[j][i], i, j, lastFlag, 4096, 3072);
